@@ -1,0 +1,105 @@
+using UnityEngine;
+using FairyGUI;
+
+public enum AddNumType
+{
+	common,
+	commonText,
+	commonStar,
+	scale,
+	text,
+	common_2,
+	bloodNum,
+}
+
+/// <summary>
+/// One-shot floating number: SetData supplies type, value and screen position, Display builds it
+/// and it disposes itself when the "t0" transition ends.
+/// </summary>
+public class AddNum : BaseTips
+{
+    private GComponent gp;
+    private Transition ut;
+    private GTextField count;
+    private AddNumType type;
+    private object value;
+    private Vector2 offset3dModelCamera;
+    public override void Display()
+    {
+        // common and commonText share one asset; any type not listed leaves gp unset.
+        switch (type)
+        {
+            case AddNumType.common:
+                gp = UIPackage.CreateObject("GameuiPackage", "AddNum1").asCom;
+                break;
+            case AddNumType.commonText:
+                gp = UIPackage.CreateObject("GameuiPackage", "AddNum1").asCom;
+                break;
+            case AddNumType.commonStar:
+                gp = UIPackage.CreateObject("ChapterPackage", "Addstar").asCom;
+                break;
+            case AddNumType.scale:
+                gp = UIPackage.CreateObject("GameuiPackage", "AddNum2").asCom;
+                break;
+            case AddNumType.text:
+                gp = UIPackage.CreateObject("GameuiPackage", "AddJN").asCom;
+                break;
+            case AddNumType.common_2:
+                gp = UIPackage.CreateObject("GameuiPackage", "AddNum4").asCom;
+                break;
+            case AddNumType.bloodNum:
+                gp = UIPackage.CreateObject("GameuiPackage", "AddNum5").asCom;
+                break;
+            default:
+                break;
+        }
+        // Not touchable, so the popup never blocks clicks under it.
+        gp.touchable = false;
+        GRoot.inst.AddChild(gp);
+        count = gp.GetChild("text").asTextField;
+        ut = gp.GetTransition("t0");
+        gp.x = offset3dModelCamera.x;
+        gp.y = offset3dModelCamera.y;
+        count.text = value.ToString();
+        // If playing the transition throws, dispose at once so the popup doesn't stay on screen.
+        try {
+            ut.Play(()=> {
+                Dispose();
+            });
+        }
+        catch (System.Exception e)
+        {
+            Dispose();
+            Debug.LogError(e);
+        }
+    }
+
+    /// <summary>
+    /// Arguments in order: AddNumType, value shown through ToString, Vector2 position; any that are
+    /// omitted keep their earlier values.
+    /// </summary>
+    public override void SetData(params object[] arvgs)
+    {
+        base.SetData(arvgs);
+        if (arvgs == null) return;
+        if (arvgs.Length > 0)
+        {
+            type = (AddNumType)arvgs[0];
+        }
+        if (arvgs.Length > 1)
+        {
+            value = arvgs[1];
+        }
+        if (arvgs.Length > 2)
+        {
+            offset3dModelCamera = (Vector2)arvgs[2];
+        }
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        GRoot.inst.RemoveChild(gp,true);
+    }
+
+}

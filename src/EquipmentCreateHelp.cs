@@ -1,0 +1,46 @@
+using FairyGUI;
+using FairyGUI.Utils;
+using UnityEngine;
+
+
+/// <summary>
+/// Lazily created popup form showing the forge help.
+/// </summary>
+public class EquipmentCreateHelp : BaseUIForm
+{
+    private static EquipmentCreateHelp dz;
+    public static EquipmentCreateHelp Instance
+    {
+        get
+        {
+            if (dz == null)
+            {
+                dz = new EquipmentCreateHelp();
+                // Set before first use so the UI manager treats it as a popup over the forge
+                // screen.
+                dz.FormMode = UIFormMode.Popup;
+            }
+            return dz;
+        }
+    }
+
+    protected override void OnInit()
+    {
+        base.OnInit();
+        contentPane = UIPackage.CreateObject("equipmentPackage", "help_dz").asCom;
+        UIUtility.Instance.SetUISize(contentPane);
+        contentPane.GetChild("Content").asCom.GetChild("frame").asCom.GetChild("closeButton").onClick.Set(close);
+    }
+
+    protected override void OnHide()
+    {
+        base.OnHide();
+        // Removes the form from the manager on hide, so the next open builds it afresh.
+        UIManager.Instance.RemoveUIForm("EquipmentCreateHelp");
+    }
+
+    void close()
+    {
+        UIManager.Instance.CloseOrReturnUIForms("EquipmentCreateHelp");
+    }
+}

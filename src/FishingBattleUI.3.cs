@@ -1,0 +1,1057 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using FairyGUI;
+using MCP.MVC;
+using MCP.MVC.Net;
+using UnityEngine;
+
+/// <summary>
+/// 捕鱼界面
+/// </summary>
+public partial class FishingBattleUI : BaseUIForm
+{
+    public static bool TestUseFGui = true;
+
+    /// <summary>
+    /// 图片锚点
+    /// </summary>
+    public static Vector2 ImagePivot = new Vector2(0.5f, 0f);
+
+    public static string HLWDefaultImageShader = "UI/Default No-Alpha";
+    public static Vector3 ImagePosition = new Vector3(0f, 0f, 0f);
+    public static Vector3 ModelRootLocalPostion = new Vector3(0, -1.66f, 14f);
+    public static Vector3 ModelRootLocalScale = Vector3.one;
+    public static Quaternion Init3DHlwQuat = Quaternion.Euler(new Vector3(-45, 0, 0));
+    public static Quaternion Init3DLinghuQuat = Quaternion.Euler(new Vector3(80, 0, 0));
+    public static List<int> gatePropIDs = new List<int>();
+    public static List<int> gateWaIDs = new List<int>();
+
+    #region 2.4.功能分析
+
+    #region 2.4.1.血量更新
+    public static GComponent layerBloodParent = new GComponent();
+    public static Vector3 HIDE_POS = new Vector3(-1000, -1000, 1000);
+    #endregion
+
+    /// <summary>闯关模式-击杀怪物数</summary>
+    public static int gateFishKilled = 0;
+
+    #endregion
+
+    #region 2.3.主要逻辑
+
+    #region 2.3.7.玩家交互
+
+    #region 2.3.7.0.任务奖励
+
+    void AnimExitFishing(uint propID, uint propCount)
+    {
+        // Prop 20004 adds propCount to the value held in adz before it is passed on. Prop 1 in
+        // GOLD mode is added directly to the local player's score, and the score display is
+        // refreshed.
+        if (propID == 20004)
+        {
+            ky(adx, (int)propID, (int)(adz + propCount), true);
+        }
+        else if (propID == 1 && FishingUtility.GetGameGenre() == GameGenre.GOLD)
+        {
+            CannonProp cannonProp = FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0];
+            FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score += propCount;
+            oj(BulletCount.MyUniqueChairID, FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score);
+        }
+    }
+
+    void FireFish_Tempo(uint itemID, uint itemCount, Vector2 position, ushort chairID, uint cannonID)
+    {
+        Debug.Log("ShowPrize itemID: " + itemID + " ,itemCount: " + itemCount);
+        if (!ns())
+            return;
+        GComponent com = GComPoolingSystem.Spawn("GameuiPackage", "act_prize_fish", acw);
+        GComponent prize = com.GetChild("prize").asCom;
+        PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>((int)itemID);
+        com.position = position;
+        com.GetTransition("t0").Play(new PlayCompleteCallback(delegate
+        {
+            //飞行动画结束
+            GameObject gameObject = GameObject.Find("pzlz");
+            POOLING.ReleaseItem(gameObject);
+            com.Dispose();
+        }));
+        prize.GetChild("prize_icon").asLoader.url = string.Format("ui://HuluUi/{0}", propTable.Pic);
+        prize.GetChild("name").asTextField.text = propTable.PropName;
+        prize.GetChild("count").asTextField.text = itemCount.ToString();
+        if (propTable.Quality == 0)
+        {
+            prize.GetChild("box").asLoader.url = "ui://BagPackage/bb_gezi2";
+        }
+        else
+        {
+            prize.GetChild("box").asLoader.url = string.Format("ui://BagPackage/pz_box{0}", propTable.Quality);
+        }
+    }
+
+    #endregion
+
+    #region 2.3.7.1.其他玩家的点击反馈
+
+    void AbortFishHandler(MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT a)
+    {
+        // Both loops rely on abr, abs and abt having at least abt.Length entries.
+        for (int i = 0; i < abt.Length; i++)
+        {
+            Debug.Log("set cannon false - AbortFishHandler " + i);
+
+            GComponent cannon = abr[i];
+            bool b = false;
+            abs[i].visible = b;
+            cannon.visible = b;
+
+            GObject recgObj = abt[i].jia;
+            b = false;
+            abt[i].jian.visible = b;
+            recgObj.visible = b;
+
+            aav.visible = false;
+            abb.visible = false;
+        }
+        // aau is set before the form closes and the network is torn down.
+        aau = true;
+        ResetTweeners();
+        ResetTweeners2();
+        RemoveMmmComponents();
+        if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
+        {
+            if (afk == GoldSubType.YDYJ)
+            {
+                UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
+            }
+            else if (afk == GoldSubType.HDCY || afk == GoldSubType.LYDB)
+            {
+                // In these sub-types a pending forced exit keeps the form open, which presumably
+                // leaves the settlement flow to close it.
+                if (!BattleSettlement.isMustExit)
+                {
+                    UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
+                }
+            }
+            else if (afk == GoldSubType.YMBZ)
+            {
+                if (!BattleSettlement.isMustExit)
+                {
+                    UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
+                }
+            }
+        }
+        else if (FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH)
+        {
+            UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
+        }
+        else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
+        {
+            if (afl == GateSubType.QCSF)
+            {
+                UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
+            }
+        }
+        for (int i = 0; i < abt.Length; i++)
+        {
+            FishCannon fishCannon = abt[i];
+            GameObject cannonGo = fishCannon.hulu.displayObject.cachedTransform.transform.gameObject;
+            if (cannonGo.GetComponent<FiredBullets>() != null)
+            {
+                cannonGo.GetComponent<FiredBullets>().enabled = false;
+            }
+        }
+
+        StopTimer();
+        // The connection is closed and then nulled, so later sends through Network.FishNetwork
+        // will fail until it is recreated.
+        Network.FishNetwork.Close();
+        Network.FishNetwork = null;
+        FishingUtility.ClearFishing();
+    }
+
+    void ResetTweeners()
+    {
+        foreach (var tween in acz)
+        {
+            tween.Value.Kill();
+        }
+        acz.Clear();
+    }
+    void ResetTweeners2()
+    {
+        foreach (var tween in ada)
+        {
+            tween.Value.Kill();
+        }
+        ada.Clear();
+    }
+    void RemoveMmmComponents()
+    {
+        foreach (var com in adb)
+        {
+            contentPane.RemoveChild(com, true);
+        }
+        adb.Clear();
+    }
+
+    #endregion
+
+    #region 2.3.7.1.鱼潮来袭
+
+    void FireFish_Trace(MDM_GF_GAME_SUB_S_FISH_TRACE_NTF data)
+    {
+        ShowIncomingFish((int)data.fish_kind_id);
+    }
+
+    void FireFish_CrowdTrace(MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF data)
+    {
+        CrowdInfoTable fcit = LoadTables.GetInstance().GetValue<CrowdInfoTable>((int)data.fishCrowdID);
+        for (int i = 0; i < fcit.fishKindIDs.Count; i++)
+        {
+            ShowIncomingFish((int)fcit.fishKindIDs[i]);
+        }
+    }
+
+    void ShowIncomingFish(int fishKindID)
+    {
+        // afd works as a gate, so only one incoming-fish banner shows at a time. It is cleared
+        // when a banner starts and set again when redbox's transition finishes.
+        if (!afd)
+            return;
+        FishTable fishTable = LoadTables.GetInstance().GetValue<FishTable>(fishKindID);
+        var pos = afb.position;
+        //鱼出现特效
+        if (fishTable.EnterEffect != null)
+        {
+            afd = false;
+            GComponent com = GComPoolingSystem.Spawn("GameuiPackage", fishTable.EnterEffect, acx);
+            com.position = pos;
+            GComponent fff = com.GetChild("content").asCom;
+            GObject qp = fff.GetChild("without");
+            GList lieb = fff.GetChild("drop_goods").asList;
+            // Match and stage modes, and fish without a type-1 reward or with rewardID 0, show the
+            // "without" placeholder and an empty drop list.
+            if (FishingUtility.GetGameGenre() == GameGenre.GATE || FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH || FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH || fishTable.rewardType != 1 || fishTable.rewardID == 0)
+            {
+                qp.visible = true;
+                lieb.numItems = 0;
+            }
+
+            else
+            {
+                qp.visible = false;
+                List<int> mom = new List<int>();
+                Dictionary<int, object> mam = LoadTables.GetInstance().GetDict<FishDropRewardTable>();
+                foreach (KeyValuePair<int, object> nan in mam)
+                {
+                    FishDropRewardTable nam = (FishDropRewardTable)nan.Value;
+                    // Each prop kind with a positive count is added once, even if several reward
+                    // rows give it.
+                    if (nam.fishDropRewardID == fishTable.rewardID && nam.count > 0 && !mom.Contains(nam.propKindID))
+                    {
+                        mom.Add(nam.propKindID);
+                    }
+                }
+                mom.Sort(delegate (int a, int b)
+                {
+                    return b.CompareTo(a);//从大到小排序
+                });
+                var listitemRender = new ListItemRenderer(delegate (int index, GObject obj)
+                {
+                    GComponent prize = obj.asCom.GetChild("prize").asCom;
+                    PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>(mom[index]);
+                    prize.GetChild("prize_icon").asLoader.url = "ui://HuluUi/" + propTable.Pic;
+                    if (propTable.Quality == 0)
+                    {
+                        prize.GetChild("box").asLoader.url = "ui://BagPackage/bb_gezi2";
+                    }
+                    else
+                    {
+                        prize.GetChild("box").asLoader.url = string.Format("ui://BagPackage/pz_box{0}", propTable.Quality);
+                    }
+                    // The count is looked up by the prop kind id used as a FishDropRewardTable
+                    // key, not by the row matched above.
+                    prize.GetChild("count").asTextField.text = "x" + LoadTables.GetInstance().GetValue<FishDropRewardTable>(mom[index]).count;
+                    prize.GetChild("name").asTextField.text = propTable.PropName;
+                });
+                lieb.itemRenderer = listitemRender;
+                lieb.numItems = mom.Count;
+            }
+
+            // Play(1, 0, ...) plays the transition once with no delay. The redbox transition below
+            // plays twice.
+            com.GetTransition("t0").Play(1, 0, new PlayCompleteCallback(delegate
+            {
+                AudioManager.Instance.PauseEffectAudio("fish_tip");
+                Debug.Log("VIP:等级贺礼哈哈哈" + fishTable.MusicIDList);
+                if (string.IsNullOrEmpty(fishTable.MusicIDList))
+                {
+                    AudioManager.Instance.PlayEffect(fishTable.EnterEffectMusic, false);
+                }
+                else
+                {
+                    // A non-empty MusicIDList must hold at least two comma-separated ids, or
+                    // indexing [1] throws.
+                    string[] musicIDs = fishTable.MusicIDList.Split(',');
+                    AudioManager.Instance.PlayEffect(musicIDs[0], false);
+                    AudioManager.Instance.PlayEffect(musicIDs[1], false);
+                }
+                com.Dispose();
+                redbox.visible = false;
+            }));
+            AudioManager.Instance.PlayEffect(fishTable.EnterEffectMusic, false);
+            redbox.visible = true;
+            redbox.GetTransition("t0").Play(2, 0, new PlayCompleteCallback(delegate
+            {
+                afd = true;
+                com.Dispose();
+            }));
+        }
+        //鱼播放音乐
+        if (fishTable.EnterBGM != null)
+        {
+            AudioManager.Instance.Play(fishTable.EnterBGM, false);
+        }
+    }
+
+    #endregion
+
+    #region 2.3.7.2.信件
+
+    /// <summary>
+    /// 接收到新的任务，界面显示任务描述
+    /// </summary>
+    /// <param name="a"></param>
+    void FireNewTask_ClassicalTask(CMD_S_GameTaskStart a)
+    {
+        Debug.Log("<color=#FFFF00>任务开始 fish_kind_id: </color>" + a.fish_kind_id);
+        rw.visible = true;
+        aca.SetData(a);
+        acd = a;
+        StartTaskTime(a.task_time);
+    }
+    /// <summary>
+    /// 开始倒计时
+    /// </summary>
+    /// <param name="time">秒为单位</param>
+    void StartTaskTime(int time)
+    {
+        ace = time;
+        // Timers.inst.Add(1, 0, ...) fires TimeUp_Task every second with repeat 0, so it runs
+        // until removed by TimeUp_Task itself or by StopTimer.
+        Timers.inst.Add(1, 0, TimeUp_Task);
+    }
+    /// <summary>
+    /// 减一秒， 界面刷新txt
+    /// </summary>
+    /// <param name="param"></param>
+    void TimeUp_Task(object param = null)
+    {
+        // ace reaches zero only after the tick that displayed 0 has decremented it. The timer then
+        // removes itself and hides the panel for the current genre.
+        if (ace <= 0)
+        {
+            Timers.inst.Remove(TimeUp_Task);
+            if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
+            {
+                rw.visible = false;
+            }
+            else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
+            {
+                rw_gk.visible = false;
+            }
+            else if (FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
+            {
+                aer.visible = false;
+            }
+        }
+        else
+        {
+            if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
+            {
+                if (afk == GoldSubType.YDYJ || afk == GoldSubType.HDCY || afk == GoldSubType.LYDB)
+                {
+                    TimeWarning(aca.timerText2);
+                    // ace-- passes the current value to the formatter and then decrements it, so
+                    // the display shows the value before this tick's decrement.
+                    aca.timerText.text = aca.timerText2.text = FishingUtility.FormatSeconds_m_s(ace--);
+                }
+            }
+            else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
+            {
+                if (afl == GateSubType.GATE)
+                {
+                    TimeWarning(acb.timerText2);
+                    acb.timerText.text = acb.timerText2.text = FishingUtility.FormatSeconds_m_s(ace--);
+                    GroupList_GateTable cdt = LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID);
+                    int starNum = acb.stars.Length;
+                    // delta_time is seconds elapsed since the countdown began, taking WinTime1 in
+                    // milliseconds as the full limit. With WinTime1 = 120000 and ace = 90,
+                    // delta_time = 120 - 90 = 30.
+                    int delta_time = cdt.WinTime1 / 1000 - ace;
+                    // Star thresholds are checked from the loosest limit down. Past WinTime1 no
+                    // star is left, past WinTime2 one, past WinTime3 two, otherwise every star in
+                    // acb.stars stays lit.
+                    if (delta_time > cdt.WinTime1 / 1000)
+                        starNum = 0;
+                    else if (delta_time > cdt.WinTime2 / 1000)
+                    {
+                        starNum = 1;
+                        acb.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime1 / 1000);
+                    }
+                    else if (delta_time > cdt.WinTime3 / 1000)
+                    {
+                        starNum = 2;
+                        acb.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime2 / 1000);
+                    }
+                    // Stars are only ever grayed here, never relit, so a star lost earlier stays
+                    // gray on later ticks.
+                    for (int i = starNum; i < acb.stars.Length; i++)
+                    {
+                        acb.stars[i].grayed = true;
+                    }
+                    if (!Main.pauseStatus)
+                    {
+                        GateTimerTick();
+                    }
+                }
+                else
+                {
+                    aeq.text = (ace--).ToString();
+                    if (!Main.pauseStatus)
+                    {
+                        GateTimerTick_guild();
+                    }
+                }
+
+            }
+            else if (FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
+            {
+                aet.text = (ace--).ToString();
+            }
+
+
+        }
+    }
+
+    void TimeWarning(GTextField timerText)
+    {
+        if (ace <= TIME_WARNING_START)
+        {
+            // Inside the warning window the text blinks, showing on even seconds and hiding on odd
+            // ones.
+            timerText.visible = ace % 2 == 0;
+            if (ace >= 0)
+            {
+                FishingUtility.PlayAudio("timeWarning");
+            }
+        }
+        else
+        {
+            timerText.visible = false;
+        }
+    }
+
+    void GateTimerTick()
+    {
+        if (agb)
+        {
+            return;
+        }
+        // The loop length comes from FishConfigTable first, with ClubConfigTable entry 1 as the
+        // fallback when that gives 0. A zero afy would make the modulo below throw.
+        if (afy == 0)
+        {
+            FishConfigTable fcfgTable = LoadTables.GetInstance().GetValue<FishConfigTable>(commonGateTableID);
+            afy = fcfgTable.gateBuildFishLoopTime;
+        }
+        if (afy == 0)
+            afy = LoadTables.GetInstance().GetValue<ClubConfigTable>(1).IntervalTime;
+        if (afx == 0)
+        {
+            GateTimerTick_OnStart();
+        }
+        // afx counts ticks and wraps at afy, so spawn points are matched in the range 0..afy-1.
+        // With afy = 30 the count goes 1..29, then 0. Reaching 0 rebuilds the spawn schedule on
+        // the next tick.
+        afx = afx + 1;
+        afx = afx % afy;
+        List<int> killList = new List<int>();
+        List<KeyValuePair<int, uint>> passedList = new List<KeyValuePair<int, uint>>();
+        // Keys are collected in killList and removed after the loop, because removing from afz
+        // while enumerating it would throw.
+        foreach (var pair in afz)
+        {
+            if (afx == pair.Value)
+            {
+                killList.Add(pair.Key);
+                GateTimerTick_CreateNormalTrace(pair.Key, passedList);
+            }
+
+        }
+        for (int i = 0; i < killList.Count; i++)
+        {
+            afz.Remove(killList[i]);
+        }
+
+    }
+
+    void GateTimerTick_OnStart()
+    {
+        afz.Clear();
+        //region 区分是否有鱼.
+        bool no_fish = (LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID).NormalFish == 0);
+        Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_GroupTable>();
+        foreach (var dict in axisDict)
+        {
+            TimerAxis_GroupTable dt = (TimerAxis_GroupTable)dict.Value;
+            //同组闯关的鱼，还有无鱼阵时的鱼.
+            if (dt.groupid == commonGateTableID || (dt.groupid == 0 && no_fish))
+            {
+                // Random.Range with int arguments excludes the upper bound, so +1 makes
+                // timePointEnd itself a possible spawn tick.
+                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+            }
+        }
+    }
+
+    void GateTimerTick_CreateNormalTrace(int timerAxisID, List<KeyValuePair<int, uint>> existPath)
+    {
+        Debug.Log("gateTimerCount: " + afx + " ,timerAxisID: " + timerAxisID);
+        TimerAxis_GroupTable traceTable = LoadTables.GetInstance().GetValue<TimerAxis_GroupTable>(timerAxisID);
+        if (traceTable.fishOrCrowd == 0)//0:鱼, 1: 鱼群
+        {
+            MDM_GF_GAME_SUB_S_FISH_TRACE_NTF data = new MDM_GF_GAME_SUB_S_FISH_TRACE_NTF();
+            // The int overload of Random.Range excludes traceIDEnd and fishKindEnd, so those ends
+            // are never picked.
+            data.trace_id = (uint)UnityEngine.Random.Range(traceTable.traceIDStart, traceTable.traceIDEnd);
+            data.elapsedMS = afw;
+            data.fish_kind_id = (uint)UnityEngine.Random.Range(traceTable.fishKindStart, traceTable.fishKindEnd);
+            // fish_uid is taken before the path check, so a rejected duplicate still uses up a
+            // uid, and elapsedMS reuses the counter value from before the increment.
+            data.fish_uid = ++afw;
+            // A trace id already used this tick causes the spawn to be dropped. passedList is
+            // fresh per tick, so duplicates are only detected within one tick.
+            if (IsPathExist(existPath, data.trace_id, timerAxisID)) return;
+            if (traceTable.CrowdArray != 0)
+            {
+                aga[data.fish_uid] = traceTable.CrowdArray;
+            }
+            data.Blood = LoadTables.GetInstance().GetValue<FishTable>((int)data.fish_kind_id).PVEBlood;
+            existPath.Add(new KeyValuePair<int, uint>(timerAxisID, data.trace_id));
+            Network.fishProtoQueue.Enqueue(data);
+        }
+        else if (traceTable.fishOrCrowd == 1)
+        {
+            MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF cdata = new MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF();
+            cdata.trace_id = (uint)UnityEngine.Random.Range(traceTable.traceIDStart, traceTable.traceIDEnd);
+            cdata.elapsedMS = afw;
+            cdata.fishCrowdID = (uint)UnityEngine.Random.Range(traceTable.fishKindStart, traceTable.fishKindEnd);
+            CrowdInfoTable cit = LoadTables.GetInstance().GetValue<CrowdInfoTable>((int)cdata.fishCrowdID);
+            cdata.fish_count = (uint)cit.fishKindIDs.Count;
+            // CrowdFishInfo elements are assigned in place through the array index, which works
+            // whether CrowdFishInfo is a struct or a class only if elements exist; a fresh struct
+            // array has default elements ready.
+            cdata.crowdFishInfos = new CrowdFishInfo[cdata.fish_count];
+            for (int i = 0; i < cdata.fish_count; i++)
+            {
+                cdata.crowdFishInfos[i].fish_uid = ++afw;
+                cdata.crowdFishInfos[i].Blood = LoadTables.GetInstance().GetValue<FishTable>((int)cit.fishKindIDs[i]).PVEBlood;
+            }
+            if (IsPathExist(existPath, cdata.trace_id, timerAxisID)) return;
+            existPath.Add(new KeyValuePair<int, uint>(timerAxisID, cdata.trace_id));
+            Network.fishProtoQueue.Enqueue(cdata);
+        }
+    }
+
+    void GateTimerTick_guild()
+    {
+        if (agb)
+        {
+            return;
+        }
+
+
+        if (afl == GateSubType.QCSF)
+        {
+            afj = TimerAxis_QcsfTable.GetCount(GetQcsfGroupID(), afh);
+        }
+        else if (afl == GateSubType.GUILD_COPY)
+        {
+            afj = TimerAxis_GuildCopyTable.GetCount(GuildCopySelect.canFightGroupIndex, afh);
+        }
+
+
+
+        if (afx == 0)
+        {
+            if (afl == GateSubType.QCSF)
+            {
+                GateTimerTick_OnStart_QCSF();
+            }
+            else if (afl == GateSubType.GUILD_COPY)
+            {
+                GateTimerTick_OnStart_GUILD_COPY();
+            }
+        }
+        // Unlike GateTimerTick, afx is not wrapped here. Each wave's schedule runs once, and it is
+        // rebuilt only while afx is 0.
+        afx = afx + 1;
+
+        List<int> killList = new List<int>();
+        List<KeyValuePair<int, uint>> passedList = new List<KeyValuePair<int, uint>>();
+        foreach (var pair in afz)
+        {
+            if (afx == pair.Value)
+            {
+                killList.Add(pair.Key);
+                if (afl == GateSubType.QCSF)
+                {
+                    GateTimerTick_CreateNormalTrace_QCSF(pair.Key, passedList);
+                }
+                else if (afl == GateSubType.GUILD_COPY)
+                {
+                    GateTimerTick_CreateNormalTrace_GUILD_COPY(pair.Key, passedList);
+                }
+            }
+        }
+        for (int i = 0; i < killList.Count; i++)
+        {
+            afz.Remove(killList[i]);
+        }
+    }
+
+    int GetQcsfGroupID()
+    {
+        int maxWave = LoadTables.GetInstance().GetDict<GroupList_QcsfTable>().Count;
+        // The group cycles through the QCSF groups by layer and maps a remainder of 0 to maxWave,
+        // so ids run 1..maxWave. With 5 groups, qcsfLayer 4 gives group 5 and qcsfLayer 5 gives
+        // group 1.
+        int waveResult = (qcsfLayer + 1) % maxWave;
+        return waveResult != 0 ? waveResult : maxWave;
+    }
+
+    void GateTimerTick_OnStart_QCSF()
+    {
+        afz.Clear();
+        Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_QcsfTable>();
+        foreach (var dict in axisDict)
+        {
+            TimerAxis_QcsfTable dt = (TimerAxis_QcsfTable)dict.Value;
+            if (dt.groupid == GetQcsfGroupID() && dt.wave == afh)
+            {
+                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+            }
+        }
+    }
+
+    void GateTimerTick_OnStart_GUILD_COPY()
+    {
+        afz.Clear();
+        Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_GuildCopyTable>();
+        foreach (var dict in axisDict)
+        {
+            TimerAxis_GuildCopyTable dt = (TimerAxis_GuildCopyTable)dict.Value;
+            if (dt.groupid == GuildCopySelect.canFightGroupIndex && dt.wave == afh)
+            {
+                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+            }
+        }
+    }
+
+    void GateTimerTick_CreateNormalTrace_QCSF(int timerAxisID, List<KeyValuePair<int, uint>> existPath)
+    {
+        TimerAxis_QcsfTable traceTable = LoadTables.GetInstance().GetValue<TimerAxis_QcsfTable>(timerAxisID);
+        GateTimerTick_CreateNormalTrace_COMMON(timerAxisID, existPath, traceTable.fishOrCrowd, traceTable.traceIDStart, traceTable.traceIDEnd, traceTable.fishKindStart, traceTable.fishKindEnd, traceTable.CrowdArray);
+    }
+    void GateTimerTick_CreateNormalTrace_GUILD_COPY(int timerAxisID, List<KeyValuePair<int, uint>> existPath)
+    {
+        TimerAxis_GuildCopyTable traceTable = LoadTables.GetInstance().GetValue<TimerAxis_GuildCopyTable>(timerAxisID);
+        GateTimerTick_CreateNormalTrace_COMMON(timerAxisID, existPath, traceTable.fishOrCrowd, traceTable.traceIDStart, traceTable.traceIDEnd, traceTable.fishKindStart, traceTable.fishKindEnd, traceTable.CrowdArray);
+    }
+
+    void GateTimerTick_CreateNormalTrace_COMMON(int timerAxisID, List<KeyValuePair<int, uint>> existPath, int fishOrCrowd, int traceIDStart, int traceIDEnd, int fishKindStart, int fishKindEnd, int CrowdArray)
+    {
+        if (fishOrCrowd == 0)//0:鱼, 1: 鱼群
+        {
+            MDM_GF_GAME_SUB_S_FISH_TRACE_NTF data = new MDM_GF_GAME_SUB_S_FISH_TRACE_NTF();
+            data.trace_id = (uint)UnityEngine.Random.Range(traceIDStart, traceIDEnd);
+            data.elapsedMS = afw;
+            data.fish_kind_id = (uint)UnityEngine.Random.Range(fishKindStart, fishKindEnd);
+            data.fish_uid = ++afw;
+            if (IsPathExist(existPath, data.trace_id, timerAxisID)) return;
+            if (CrowdArray != 0)
+            {
+                aga[data.fish_uid] = CrowdArray;
+            }
+            data.Blood = GetFishBlood((int)data.fish_kind_id);
+            // Each stage fish is reported to the server with its uid and blood before it is queued
+            // locally. For crowds, every member is reported, and only after the duplicate-path
+            // check passes.
+            Network.FishNetwork.SendNetWorkMessage(new CMD_C_GateFish() { FishTimes = DateTime.Now.Second, fishUid = (int)data.fish_uid, blood = GetFishBlood((int)data.fish_kind_id) });
+            existPath.Add(new KeyValuePair<int, uint>(timerAxisID, data.trace_id));
+            Network.fishProtoQueue.Enqueue(data);
+        }
+        else if (fishOrCrowd == 1)
+        {
+            MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF cdata = new MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF();
+            cdata.trace_id = (uint)UnityEngine.Random.Range(traceIDStart, traceIDEnd);
+            cdata.elapsedMS = afw;
+            cdata.fishCrowdID = (uint)UnityEngine.Random.Range(fishKindStart, fishKindEnd);
+            CrowdInfoTable cit = LoadTables.GetInstance().GetValue<CrowdInfoTable>((int)cdata.fishCrowdID);
+            cdata.fish_count = (uint)cit.fishKindIDs.Count;
+            cdata.crowdFishInfos = new CrowdFishInfo[cdata.fish_count];
+            for (int i = 0; i < cdata.fish_count; i++)
+            {
+                cdata.crowdFishInfos[i].fish_uid = ++afw;
+                cdata.crowdFishInfos[i].Blood = GetFishBlood((int)cit.fishKindIDs[i]);
+            }
+            if (IsPathExist(existPath, cdata.trace_id, timerAxisID)) return;
+            for (int i = 0; i < cdata.crowdFishInfos.Length; i++)
+            {
+                Network.FishNetwork.SendNetWorkMessage(new CMD_C_GateFish() { FishTimes = DateTime.Now.Second, fishUid = (int)cdata.crowdFishInfos[i].fish_uid, blood = GetFishBlood((int)cit.fishKindIDs[i]) });
+            }
+            existPath.Add(new KeyValuePair<int, uint>(timerAxisID, cdata.trace_id));
+            Network.fishProtoQueue.Enqueue(cdata);
+        }
+    }
+
+    int GetFishBlood(int fishKindID)
+    {
+        FishTable fishTable = LoadTables.GetInstance().GetValue<FishTable>(fishKindID);
+        if (afl == GateSubType.QCSF)
+        {
+            // A nonzero PVEBlood in FishTable takes priority, otherwise blood comes from the group
+            // table by layer and fish type. Modes other than QCSF and GUILD_COPY yield 0.
+            return fishTable.PVEBlood != 0 ? fishTable.PVEBlood : ((GroupList_QcsfTable)LoadTables.GetInstance().GetDict<GroupList_QcsfTable>()
+                [GetQcsfGroupID()]).GetInitBlood(qcsfLayer + 1, fishTable.fishtype);
+        }
+        else if (afl == GateSubType.GUILD_COPY)
+        {
+            return fishTable.PVEBlood != 0 ? fishTable.PVEBlood : ((GroupList_GuildCopyTable)LoadTables.GetInstance().GetDict<GroupList_GuildCopyTable>()
+              [GuildCopySelect.canFightGroupIndex]).GetInitBlood(fishTable.fishtype);
+        }
+        return 0;
+    }
+
+    void CheckLayerState()
+    {
+        if (afh == 1)
+        {
+            afe.visible = true;
+            afm.visible = false;
+            if (afl == GateSubType.QCSF)
+            {
+                afm.visible = true;
+                afn.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg,
+                    qcsfLayer + 1);
+                afo.Play(new PlayCompleteCallback(qr));
+            }
+            else if (afl == GateSubType.GUILD_COPY)
+            {
+                UpdateLayerState_GuildHd();
+            }
+            lo();
+        }
+        else
+        {
+            afm.visible = false;
+            afe.visible = true;
+            UpdateLayerState_GuildHd();
+        }
+    }
+
+    void UpdateLayerState_GuildHd()
+    {
+        afp.visible = true;
+        string baseText = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(398).msg, afh);
+        // Waves before the last one (afi) show a numbered wave text, while the last wave shows
+        // string 396 instead.
+        string targetText = afh < afi ? baseText : LoadTables.GetInstance().GetValue<Game_StringTable>(396).msg;
+        afq.text = targetText;
+        afr.Play(new PlayCompleteCallback(qs));
+    }
+
+    bool IsPathExist(List<KeyValuePair<int, uint>> existPath, uint traceID, int timerAxisID)
+    {
+        for (int i = 0; i < existPath.Count; i++)
+        {
+            if (existPath[i].Value == traceID)
+            {
+                Debug.Log("<color=#FF0000>闯关鱼/鱼群路径重复（找策划） " + existPath[i].Key + ", " + timerAxisID + "</color>");
+                return true;
+            }
+        }
+        return false;
+    }
+
+    #endregion
+
+    #endregion
+
+    #region 2.3.9.数据通信
+
+    void OnReceiveAbortFish(CMD_S_GameTaskCancel a)
+    {
+        StopTimer();
+    }
+
+    /// <summary>
+    /// 检测当前任务是否完成，并进行播放相应动画和进度条赋值
+    /// </summary>
+    /// <param name="a"></param>
+    void OnReceiveTaskFinish(CMD_S_GameTaskFinish a)
+    {
+        // Only a finish for the task currently shown grants rewards, but any finish message stops
+        // the countdown.
+        if (acd.task_id == a.task_id)
+        {
+            CongratulationsAnimation();
+            FinishTask();
+        }
+        StopTimer();
+    }
+
+    /// <summary>
+    /// 播放“完成任务”动画
+    /// </summary>
+    void CongratulationsAnimation()
+    {
+        acc.visible = true;
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_jn_renwu_text", acc, Vector3.zero, global::f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
+    }
+    void FinishTask()
+    {
+        List<taskInfos> taskInfoData = acd.ValidTaskInfos();
+        for (int i = 0; i < taskInfoData.Count; i++)
+        {
+            FireFish_Tempo((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount, FlyTargetPosition(taskInfoData.Count, i), acd.chair_id, FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0].cannonID);
+            AnimExitFishing((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount);
+        }
+    }
+    Vector2 FlyTargetPosition(int count, int i)
+    {
+        // Reward icons are spaced evenly across a 1136-wide layout at height 320. With 3 rewards
+        // the x positions are 284, 568 and 852.
+        return new Vector2(1136f / (count + 1) * (i + 1), 320f);
+    }
+
+    void OnReceiveTaskStatus(CMD_S_GameTaskStatus a)
+    {
+        aca.progressText.text = a.taskCount + "/" + acd.task_count;
+    }
+
+    void StopTimer()
+    {
+        Timers.inst.Remove(TimeUp_Task);
+        rw.visible = false;
+    }
+    /// <summary>
+    /// 服务器下发的道具奖励
+    /// </summary>
+    /// <param name="a"></param>
+    void OnReceiveGateProp(CMD_S_GateProp a)
+    {
+        adu.Clear();
+        // Every entry is listed with a count of 1, whatever the server sends. Props 20005 and
+        // 20006 also add the current cannon's energy value.
+        for (int i = 0; i < a.PropCounts; i++)
+        {
+            uint propID = (uint)a.PropId[i];
+            adu.Add(new tagPlayerPropInfo() { PropID = propID, PropCount = (uint)1 });
+            if (propID == 20005 || propID == 20006)
+            {
+                CannonProp cp = FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0];
+                if (cp != null)
+                {
+                    int add = LoadTables.GetInstance().GetValue<CannonTable>((int)cp.cannonID).energy;
+                    li(BulletCount.MyUniqueChairID, (uint)add, 0);
+                }
+            }
+        }
+        adt.numItems = a.PropCounts;
+    }
+    /// <summary>
+    /// 战斗结束，服务端返回战斗结算数据
+    /// </summary>
+    /// <param name="a"></param>
+    void OnReceiveGateLayerResult(CMD_S_UserGateInfos a)
+    {
+        aau = true;
+        // The abort request is sent before the result screen opens, and a star level of 0 means
+        // failure.
+        Network.FishNetwork.SendNetWorkMessage(new MDM_GP_MATCH_SUB_GP_MATCH_ABORT());
+        if (a.starlevel == 0)
+        {
+            UIManager.Instance.ShowUIForms("CheckoutFailed");
+        }
+        else
+        {
+            UIManager.Instance.ShowUIForms("CheckoutSuccess", commonGateTableID, a);
+        }
+        rw_gk.visible = false;
+    }
+
+    #endregion
+
+    #region 2.3.10.玩家行为追踪
+
+    /// <summary>
+    /// 发起好友申请
+    /// </summary>
+    void OnPublicAddFriendButtonClick()
+    {
+        aev.visible = false;
+        CannonProp cannonPropToAddFriend = FishingUtility.GetCannonPropOfLogicChairID(aew);
+        if (cannonPropToAddFriend != null)
+        {
+            // The request pairs the logged-in user with the player seated at the chair selected in
+            // aew, and nothing is sent when that seat is empty.
+            Singleton<HttpHelper>.Instance.requestSendFriendApplication<string>("InterfaceQpApi/Friend/SetFriendApplication.aspx", new Action<HttpConvert>(hm), MainUI.LoginMsg.dwUserID.ToString(), cannonPropToAddFriend.userID.ToString());
+        }
+    }
+    /// <summary>
+    /// 查看用户信息
+    /// </summary>
+    void OnPublicViewProfileButtonClick()
+    {
+        aev.visible = false;
+        CannonProp cannonPropToViewProfile = FishingUtility.GetCannonPropOfLogicChairID(aew);
+        if (cannonPropToViewProfile != null)
+            UIManager.Instance.ShowUIForms("OtherRoleMessag", (int)cannonPropToViewProfile.userID);
+    }
+    /// <summary>
+    /// 关闭等级红利界面
+    /// </summary>
+    void OnCutOutBounsButtonClick()
+    {
+        contentPane.GetChild("groupJihuo2wa").visible = false;
+    }
+
+    #endregion
+
+    #region 2.3.10.玩家交互
+
+    #region 2.3.10.1.炮座点击事件
+
+    void OnAutoShoot_Lose()
+    {
+        ade.visible = false;
+        adf.visible = true;
+        adm = false;
+    }
+
+    void OnAutoShoot_Win()
+    {
+        ade.visible = true;
+        adf.visible = false;
+        adm = false;
+    }
+
+    void OnClearAll_Lose()
+    {
+        adr.visible = false;
+        ads.visible = true;
+        adv = false;
+    }
+
+    void OnClearAll_Win()
+    {
+        adr.visible = true;
+        ads.visible = false;
+        adv = false;
+    }
+
+
+    #endregion
+
+    #region 2.3.10.2.操作板炮座- 移动炮座
+
+    void OnControlPannelMoveLeftTouOut()
+    {
+        acq = false;
+        acr = true;
+        acj.touchable = true;
+    }
+    void OnControlPannelMoveLeftRelease()
+    {
+        iu(false, 1);
+        acu = false;
+        acn.touchable = false;
+        il();
+    }
+    void OnControlPannelMoveRightTouOut()
+    {
+        acq = false;
+        acr = false;
+        acj.touchable = false;
+    }
+    void OnControlPannelMoveRightRelease()
+    {
+        iu(false, 2);
+        acu = true;
+        acn.touchable = true;
+        hj(iv());
+    }
+    void OnControlPannelCancel()
+    {
+        iu(false, 3);
+        acu = false;
+        acn.touchable = false;
+    }
+
+    void MarkAborting(object param)
+    {
+        aau = true;
+    }
+
+    void ResetBattlePowerScale()
+    {
+        aft.scale = Vector2.one;
+    }
+
+    void EnableAutoFire()
+    {
+        aeh = true;
+        aei = false;
+    }
+
+    void DisableAutoFire()
+    {
+        aeh = false;
+        aei = false;
+    }
+
+    void OnControlPannelOpen()
+    {
+        acq = false;
+        acr = true;
+        acj.touchable = true;
+        iu(true, 4);
+        acn.visible = true;
+        acn.touchable = true;
+        acn.GetTransition("t0").Play(new PlayCompleteCallback(qt));
+    }
+
+    void OnControlPannelResume()
+    {
+        iu(false, 5);
+        acu = true;
+        acn.touchable = true;
+        hj(true);
+    }
+
+    void ResetClearAllCheck()
+    {
+        adm = false;
+    }
+
+    #endregion
+
+    #endregion
+
+    #endregion
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Holds no members or methods.
+/// </summary>
+public class TestGC
+{
+
+
+
+
+
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using Newtonsoft.Json.Linq;
+
+public class ToutiaoChannel : ChannelAbstractFactory
+{
+    public ToutiaoChannel()
+        : base()
+    { }
+
+    public override void Login()
+    {
+        UIManager.Instance.ShowUIForms("Login");
+    }
+
+    public override void Pay(string ctype, PayType et, string price)
+    { }
+
+    public override void CallBackSdkLogin(string msg)
+    {
+    }
+
+    public override void AfterLoginOfHttpMsg(HttpMsg msg) { }
+
+    public override void AfterLoginOfHttpConvert(HttpConvert msg)
+    {
+    }
+
+    public override bool OpenSSCF()
+    {
+        return false;
+    }
+
+    public override bool OpenLuckyLottery()
+    {
+        return false;
+    }
+}
