@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
-using HLW.Tables;
 
 /// <summary>
 /// Popup panel that lists running events as tabs and shows the accumulated top-up, top-up sign-in

@@ -1,16 +1,6 @@
 using DG.Tweening;
-using MessageCenter;
-using taurus.plugins.utils;
-using pellanix.game;
 using UnityEngine;
 using UnityEngine.UI;
-using qygame.common;
-using qygame.fruits.managers;
-using pellanix.login;
-using qygame.ui.managers;
-using qygame.ui.uiframe;
-using qygame.common.network;
-using ScrollView = pellanix.ui.plugins.listview.ScrollView;
 
 /// <summary>
 /// Login request with fixed-size byte fields; wStationID, szDomain and cbReserve are never written

@@ -1,27 +1,7 @@
 using DG.Tweening;
-using qygame.fruits.managers;
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using MessageCenter;
-using qygame.common;
-using pellanix;
-using pellanix.game;
-using pellanix.game.panel;
-using pellanix.game.shop;
-using pellanix.login;
-using pellanix.ui.tween;
-using qygame.ui.uiframe;
-using qygame.common.network;
-using qygame.ui.managers;
-using ScrollView = pellanix.ui.plugins.listview.ScrollView;
-using Animation = pellanix.ui.tween.Animation;
-using taurus.plugins.quene;
-using pellanix.game.task;
-using pellanix.game.activity;
-using pellanix.login.task;
-using pellanix.logic;
-using pellanix.ui;
 
 [System.Serializable]
 	public class CMD_GP_LogonSuccess

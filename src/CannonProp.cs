@@ -1,4 +1,3 @@
-using Scripts.Define;
 using UnityEngine;
 
 public class CannonProp : BaseProp

@@ -3,7 +3,6 @@ using FairyGUI.Utils;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System;
-using allatec;
 using UnityEngine;
 using System.Text.RegularExpressions;
 

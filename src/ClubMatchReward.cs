@@ -3,7 +3,6 @@ using FairyGUI;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using System; using System.Collections.Generic; using UnityEngine;
-using SprotoType; using Sproto;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 

@@ -1,5 +1,4 @@
 using FairyGUI;
-using UIBase.UIForm;
 
 public class ConsignPanel :BaseUIForm
 {

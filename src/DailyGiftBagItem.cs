@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
-using HLW.Tables;
 using System.Linq;
 
 /// <summary>

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
-using BrinoBexHydra.DataSystem;
-using BrinoBexHydra.UiSystem;
 using FairyGUI;
-using RO;
-using BrinoBexHydra.LogicSystem;
 
 /// <summary>
 /// Weekly check-in popup. match is the index of today's entry and picks which day the button signs.

@@ -6,10 +6,8 @@ using DG.Tweening;
 using PvpFight35;
 
 using FairyGUI;
-using TableProto;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Game.Data;
 
 public class EntityManager : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using DG.Tweening;
-using Game.Message;
 using FairyGUI;
-using Game.Proto;
 using System;
 
 /// <summary>

@@ -2,7 +2,6 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using HLW.Tables;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Game.Data;
-using Net.FishNe.Scripts.Utility;
 using System;
 using UnityEngine;
 

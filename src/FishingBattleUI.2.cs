@@ -6,8 +6,6 @@ using System.Collections;
 using DG.Tweening;
 using FairyGUI;
 using UnityEngine;
-using Game.Event;
-using JalveVio.FishingLibrary;
 using Newtonsoft.Json;
 using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
-using MCP.MVC;
-using MCP.MVC.Net;
 using UnityEngine;
 
 /// <summary>

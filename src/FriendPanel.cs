@@ -1,10 +1,8 @@
 using DG.Tweening;
 using FairyGUI;
 using System.Collections.Generic;
-using Table;
 using UnityEngine;
 using UnityEngine.UI;
-using GameDalrenor;
 
 public class FriendPanel : BaseUIForm
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using FairyGUI;
-using aurora;
-using msg;
 
 /// <summary>
 /// 行会神手财富ui

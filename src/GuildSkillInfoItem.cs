@@ -1,5 +1,4 @@
 using FairyGUI;
-using aurora;
 
 public class GuildSkillInfoItem : GComponent
 {

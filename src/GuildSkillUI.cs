@@ -3,18 +3,7 @@ using System.Collections.Generic;
 
 using FairyGUI;
 
-using aurora;
-using msg;
 
-/// <summary>
-/// Selects which level each view works on: MANAGER shows and unlocks the guild-wide UnlockLevel
-/// with guild points, LEARNING shows and learns the member's MyLevel with personal points.
-/// </summary>
-public enum GuildSkillOpeType
-{
-    MANAGER,
-    LEARNING
-}
 // 行会技能
 public class GuildSkillUI : BaseUIForm
 {

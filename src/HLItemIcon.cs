@@ -1,6 +1,5 @@
 using FairyGUI;
 using UnityEngine;
-using ZyGames.Framework.Game.Runtime;
 
 public class HLItemIcon : GButton
 {

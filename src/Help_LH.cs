@@ -1,8 +1,6 @@
 using DG.Tweening;
 using FairyGUI;
-using RedBlackTree;
 using UnityEngine;
-using ZyGames.Framework.Game.Runtime;
 
 public class Help_LH : BaseUIForm
 {

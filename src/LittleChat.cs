@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using DG.Tweening;
 using UnityEngine.Events;
 using UnityEngine;
-using allatec;
 
 public class LittleChat : GComponent
 {

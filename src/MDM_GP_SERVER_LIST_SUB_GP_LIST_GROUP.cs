@@ -1,9 +1,6 @@
 using h5server.Command.Helper;
 using System.Collections.Generic;
 using System.Diagnostics;
-using allatec;
-using allatec.common;
-using allatec.common.network;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FairyGUI;
-using TableConfig;
 using UnityEngine;
 
 public class Mail : BaseUIForm

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using FairyGUI;
 using Newtonsoft.Json;
-using PT;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,9 +1,6 @@
-using AssemblyCSharp;
 using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
-using LanriRa.Utils;
-using Protocol;
 
 /// <summary>
 /// Popup shown after a lost stage; lists the rewards passed in through SetData and offers retry or

@@ -1,9 +1,6 @@
-using AssemblyCSharp;
 using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
-using LanriRa.Utils;
-using Protocol;
 
 /// <summary>
 /// Popup shown after a won stage, with the time taken, task rewards and bonus rewards.

@@ -1,8 +1,6 @@
-using AssemblyCSharp;
 using System.Collections.Generic;
 using FairyGUI;
 using Newtonsoft.Json;
-using Protocol;
 
 /// <summary>
 /// Leaderboard popup: fetches player rankings over HTTP and shows the player's own layer reward

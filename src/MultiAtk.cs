@@ -1,5 +1,4 @@
-using Net.FishNe.Scripts;
-using Network;
+using static Network;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Net.Sockets;
 using System.IO;
 using System.Timers;
-using allatec;
 
 /// <summary>
 /// One instance per server link (lobby or game). It owns the TCP client, the receive buffers and

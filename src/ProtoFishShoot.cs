@@ -1,4 +1,3 @@
-using allatec.common.network;
 using System;
 using System.Collections.Generic;
 

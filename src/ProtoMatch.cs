@@ -1,4 +1,3 @@
-using allatec.common.network;
 using System;
 
 public class CMD_GP_MatchJoinResult

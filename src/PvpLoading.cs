@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using PDCommonDefine;
 using UnityEngine;
 using PvpFight35;
 

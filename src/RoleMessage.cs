@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
-using HuluProtoPackage;
+using static Network;
 using UnityEngine.Events;
 using System;
 using cn.sharesdk.unity3d;

@@ -1,11 +1,8 @@
-using AssemblyCSharp;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
-using LanriRa.Utils;
-using Protocol;
 
 /// <summary>
 /// Stage picker: lists groups and preselects the first whose cannon-strength range overlaps the

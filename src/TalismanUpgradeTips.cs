@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FairyGUI;
-using Http;
-using Google.Protobuf.Protocol;
 
 /// <summary>
 /// Confirmation popup for upgrading a magic item or spirit: lists required materials and only calls

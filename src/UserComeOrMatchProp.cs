@@ -1,4 +1,3 @@
-using CMD_Game;
 
 /// <summary>
 /// Holds exactly one of the two user-come messages; userCome takes priority when both are set.

@@ -1,5 +1,3 @@
-using allatec.common.network;
-using allatec;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,3 @@
-using CSProtoAll;
-using Global;
-using Role;
-using Skill;
 
 namespace PvpFight35.QyEffect
 {

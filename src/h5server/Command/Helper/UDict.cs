@@ -1,4 +1,3 @@
-using allatec.common.network;
 
 namespace h5server.Command.Helper
 {

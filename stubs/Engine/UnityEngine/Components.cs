@@ -1,0 +1,190 @@
+// Stand-in for Unity's built-in components and assets (renderers, materials, animators,
+// particle systems, physics bodies, text meshes). Nothing is drawn or simulated: they keep the
+// values scripts set on them.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    [System.AttributeUsage(System.AttributeTargets.Field)]
+    public class SerializeField : System.Attribute { }
+
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+    public class Mesh : Object { }
+    public class RuntimeAnimatorController : Object { }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        public Color color = Color.white;
+        public void SetFloat(string property, float value) { floats[property] = value; }
+        public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0f; }
+    }
+
+    public class Renderer : Component
+    {
+        Material _material;
+        public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
+        public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Color color = Color.white;
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh = new Mesh();
+    }
+
+    public class TextMesh : Component
+    {
+        public string text;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal int hash;
+        internal float time;
+        public float normalizedTime { get { return time; } }
+        public bool IsName(string name) { return hash == name.GetHashCode(); }
+    }
+
+    public class Animator : Behaviour
+    {
+        string state = string.Empty;
+        float startedAt;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1f;
+
+        public void Play(string stateName) { state = stateName; startedAt = Time.time; }
+        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
+
+        /// <summary>The state last played; with no clips, a state's one play lasts one second.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { hash = state.GetHashCode(), time = (Time.time - startedAt) * speed };
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct CollisionModule
+        {
+            public void SetPlane(int index, Transform transform) { }
+        }
+
+        public CollisionModule collision { get { return new CollisionModule(); } }
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+        public Vector3 center;
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public void AddForce(Vector3 force) { velocity += force; }
+    }
+
+    public struct RaycastHit
+    {
+        public Transform transform { get; internal set; }
+    }
+
+    public static class Physics
+    {
+        /// <summary>No physics scene: a ray hits the first enabled BoxCollider whose box it crosses.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hit)
+        {
+            hit = new RaycastHit();
+            foreach (GameObject g in GameObject.All)
+            {
+                BoxCollider box = g.GetComponent<BoxCollider>();
+                if (box == null || !box.enabled || !g.activeInHierarchy) continue;
+                Vector3 c = g.transform.position + box.center, e = Vector3.Scale(box.size, g.transform.lossyScale) * 0.5f;
+                if (System.Math.Abs(ray.origin.x - c.x) <= e.x && System.Math.Abs(ray.origin.y - c.y) <= e.y)
+                {
+                    hit.transform = g.transform;
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawRay(Vector3 from, Vector3 direction) { }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Image : Behaviour
+    {
+        public Color color = Color.white;
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : Behaviour { }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public bool IsValid() { return name != null; }
+    }
+
+    /// <summary>Scenes are not written: loading one only records its name.</summary>
+    public static class SceneManager
+    {
+        static readonly System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string> { "Main" };
+        static string active = "Main";
+
+        public static Scene GetActiveScene() { return new Scene { name = active }; }
+        public static Scene GetSceneByName(string name) { return loaded.Contains(name) ? new Scene { name = name } : new Scene(); }
+        public static void SetActiveScene(Scene scene) { if (scene.name != null) active = scene.name; }
+
+        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
+        {
+            if (!loaded.Contains(name)) loaded.Add(name);
+            return new AsyncOperation { isDone = true };
+        }
+
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        {
+            loaded.Remove(scene.name);
+            if (active == scene.name) active = "Main";
+            return new AsyncOperation { isDone = true };
+        }
+    }
+}
