@@ -3,6 +3,23 @@ using System.Collections.Generic;
 [System.Serializable]
 public class AndroidBuildConfig
 {
+	private static AndroidBuildConfig current;
+
+	/// <summary>
+	/// The build's settings, read once from Resources/AndroidBuildConfig.json.
+	/// </summary>
+	public static AndroidBuildConfig Current
+	{
+		get
+		{
+			if (current == null)
+			{
+				current = Newtonsoft.Json.JsonConvert.DeserializeObject<AndroidBuildConfig>(UnityEngine.Resources.Load<UnityEngine.TextAsset>("AndroidBuildConfig").text);
+			}
+			return current;
+		}
+	}
+
 	public int ID;
 	public string shorterForm;
 	public string configFiles;

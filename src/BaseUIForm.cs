@@ -35,9 +35,9 @@ public class BaseUIForm: Window{
     /// Raises the init event.
     /// </summary>
     protected override void OnInit(){
-        // Page forms opened after MainLogin clear that history and pick music by tutorial
-        // progress; 999 or more counts as finished.
-        if(FormMode==UIFormMode.Page){
+        // Normal (page) forms opened after MainLogin clear that history and pick music by
+        // tutorial progress; 999 or more counts as finished.
+        if(FormMode==UIFormMode.Normal){
             if(LastForm.ContainsKey("MainLogin")){
                 LastForm.Clear();
                 string tempBgm = FishingUtility.guideProgress >= 999 ? "MainInterface" : "xinshouBMG";
@@ -198,4 +198,69 @@ public class BaseUIForm: Window{
     public virtual void ExeGuideDialogue(int triggerGuideID){
         Debug.Log("Exe triggerGuideID: "+triggerGuideID);
     }
+
+    /// <summary>
+    /// Runs the forms' own show steps, under each name the forms give them, then calls OnUpdate
+    /// once a frame while the form is shown.
+    /// </summary>
+    protected override void OnShown(){
+        OnShow(); FormOnShow(); OnOpen(); OnAddForm(); OnShowExec(); OnRefresh(); UpdatePanel();
+        InitData(); OnShowAfter(); OnDisplay(); ShowForm(); RefreshUI(); OnPanelShow(); OnFillData();
+        OnEnable(); LoadTween(); OnRefreshData(); dm();
+        Timers.inst.AddUpdate(UpdateExe);
+    }
+
+    /// <summary>
+    /// Runs the forms' own hide steps, under each name the forms give them.
+    /// </summary>
+    protected override void OnHide(){
+        Timers.inst.Remove(UpdateExe);
+        FormOnHide(); OnClose(); OnRemoveForm(); OnHided(); OnBackExec(); OnQuitAnim(); OnCloseForm();
+        Recycle(); OnRemove(); OnRelease(); OnRecycle(); OnPanelHide(); OnCloseDo(); HideForm();
+        DoCloseAnimation(); ClearForm(); OnDisable(); OnDestroy(); lq(); cec();
+    }
+
+    private void UpdateExe(object a){
+        OnUpdate();
+    }
+
+    protected virtual void OnUpdate(){}
+    protected virtual void OnShow(){}
+    protected virtual void FormOnShow(){}
+    protected virtual void OnOpen(){}
+    protected virtual void OnAddForm(){}
+    protected virtual void OnShowExec(){}
+    protected virtual void OnRefresh(){}
+    protected virtual void UpdatePanel(){}
+    protected virtual void InitData(){}
+    protected virtual void OnShowAfter(){}
+    protected virtual void OnDisplay(){}
+    protected virtual void ShowForm(){}
+    protected virtual void RefreshUI(){}
+    protected virtual void OnPanelShow(){}
+    protected virtual void OnFillData(){}
+    protected virtual void OnEnable(){}
+    protected virtual void LoadTween(){}
+    protected virtual void OnRefreshData(){}
+    protected virtual void dm(){}
+    protected virtual void FormOnHide(){}
+    protected virtual void OnClose(){}
+    protected virtual void OnRemoveForm(){}
+    protected virtual void OnHided(){}
+    protected virtual void OnBackExec(){}
+    protected virtual void OnQuitAnim(){}
+    protected virtual void OnCloseForm(){}
+    protected virtual void Recycle(){}
+    protected virtual void OnRemove(){}
+    protected virtual void OnRelease(){}
+    protected virtual void OnRecycle(){}
+    protected virtual void OnPanelHide(){}
+    protected virtual void OnCloseDo(){}
+    protected virtual void HideForm(){}
+    protected virtual void DoCloseAnimation(){}
+    protected virtual void ClearForm(){}
+    protected virtual void OnDisable(){}
+    protected virtual void OnDestroy(){}
+    protected virtual void lq(){}
+    protected virtual void cec(){}
 }

@@ -74,9 +74,9 @@ public class ChapterRaidPanel : BaseUIForm {
         bt2.GetChild("num").asTextField.text = (LoadTables.GetInstance().GetValue<GroupList_GateTable>(groupId).VigorUsage * 10).ToString();
 
         UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_shaodang_lan", effectHua1, new Vector3(0, 0, 1000),
-            GComponent.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
+            f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
         UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_shaodang_huang", effectHua2, new Vector3(0, 0, 1000),
-            GComponent.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
+            f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
 
     }
 

@@ -62,7 +62,7 @@ public class ChapterReward : GComponent
     public void PlayEffect()
     {
         UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_star_sanguang", GetChild("effect2").asGraph, new Vector3(0f, 0f, 1000f),
-            GComponent.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, false);
+            f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, false);
     }
 
     void OnClick()

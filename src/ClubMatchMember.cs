@@ -59,7 +59,7 @@ public class ClubMatchMember : BaseUIForm
         bt_save = Content.GetChild("bt_save").asButton;
         bt_save.onClick.Set(save);
 
-        Content.GetChild("frame").asCom.GetChild("closeButton").onClick.Set(delegate
+        Content.GetChild("frame").asCom.GetChild("closeButton").onClick.Set(delegate ()
         {
             UIManager.Instance.CloseOrReturnUIForms("gvg_member");
         });

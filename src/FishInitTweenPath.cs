@@ -74,6 +74,6 @@ public class FishInitTweenPath : MonoBehaviour
     {
         Vector3[] pathes = PathIsYMirror ? FishingUtility.GetYMirrorTargetVec3Array(srcPathes, true) : srcPathes;
         // Linear ease with infinite loops gives constant speed on a path that repeats forever.
-        var tween = childTa.DOPath(pathes, traceTable.duration, PathType.CatmullRom, PathMode.Full3D, 10).SetLookAt(0.001f, FishingConst.FISH_LOOK_AT).SetEase(Ease.Linear).SetLoops(-1);
+        var tween = childTa.DOPath(pathes, traceTable.duration, PathType.CatmullRom, PathMode.Full3D, 10).SetLookAt(0.001f, f.FISH_LOOK_AT).SetEase(Ease.Linear).SetLoops(-1);
     }
 }

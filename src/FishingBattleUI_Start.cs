@@ -386,7 +386,7 @@ public partial class FishingBattleUI : BaseUIForm
         // Attaches a GunValueTopLimitCom to the muzzle prop's game object and hands it the prop as
         // its root.
         btnMuzzle_prop.displayObject.cachedTransform.gameObject.AddComponent<GunValueTopLimitCom>().root = btnMuzzle_prop;
-        btnMuzzle_effect = UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_beilv", btnMuzzle_map, Vector3.zero, UIConst.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
+        btnMuzzle_effect = UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_beilv", btnMuzzle_map, Vector3.zero, f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
         // The hint and its effect start hidden; the effect is created only so it can be switched
         // on later.
         HideMuzzleUpgradeTips(false);
@@ -512,7 +512,7 @@ public partial class FishingBattleUI : BaseUIForm
         BATTLE_HUD_PROP_MOVE_DISTANCE = prop.GetChild("jn_bg").width;
 
         moveTo = prop.position.x;
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_zidonggongji", autoFireGGraph, Vector3.zero, UIConst.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_zidonggongji", autoFireGGraph, Vector3.zero, f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
 
         autoFireGGraph.visible = false;
         prop_gk = contentPane.GetChild("prop_gk").asCom;

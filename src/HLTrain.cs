@@ -385,8 +385,8 @@ public class HLTrain : BaseUIForm
         duanzaoBtn = contentPane.GetChild("bt_duanzao").asButton;
 
         //锻造按钮特效
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_shouye", duanzaoBtn.GetChild("effect").asGraph, new Vector3(0, 0, 1000), AppConst.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_shouye_tishi", duanzaoBtn.GetChild("effect2").asGraph, new Vector3(0, 0, 1000), AppConst.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_shouye", duanzaoBtn.GetChild("effect").asGraph, new Vector3(0, 0, 1000), f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_shouye_tishi", duanzaoBtn.GetChild("effect2").asGraph, new Vector3(0, 0, 1000), f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
 
         duanzaoBtn.onClick.Set(OnDuanzaoClick);
         contentPane.GetChild("help_linhu").onClick.Set(() =>
@@ -451,7 +451,7 @@ public class HLTrain : BaseUIForm
         ResolveButton.onClick.Set(ResloveLinhu);
         SuckButton.onClick.Set(UseEquip);
         feishengBtn.onClick.Set(ClickFeiSheng);
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_hulu_peiyang_jingtai", huluEffect, new Vector3(-308.1f, -168.5f, 1000), AppConst.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 180, 0), false, true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_hulu_peiyang_jingtai", huluEffect, new Vector3(-308.1f, -168.5f, 1000), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 180, 0), false, true);
         // 监听数值的改变
         Singleton<GameEventManager>.Instance.Register<CMD_GP_UserAttrUpdate>(onUserAttrUpdate);
         LinhuList.scrollPane.onScroll.Set(onScroll);

@@ -45,17 +45,17 @@ public class LoadingNobarUI : BaseUIForm
             dict_tips = LoadTables.GetInstance().GetDict<TipsTable>();
         }
 
-        UIUtility.Instance.PlayRes2DEffect("PrefabsRes2D/Huluwa", contentPane.GetChild("position_wa").asGraph, Vector3.zero, UIUtility.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true, true);
-        UIUtility.Instance.PlayRes2DEffect("PrefabsRes2D/xiezijing", contentPane.GetChild("position_xiezi").asGraph, Vector3.zero, UIUtility.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true, true);
+        UIUtility.Instance.PlayRes2DEffect("PrefabsRes2D/Huluwa", contentPane.GetChild("position_wa").asGraph, Vector3.zero, f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true, true);
+        UIUtility.Instance.PlayRes2DEffect("PrefabsRes2D/xiezijing", contentPane.GetChild("position_xiezi").asGraph, Vector3.zero, f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true, true);
     }
 
     protected override void OnShown()
     {
         base.OnShown();
 
-        if (data != null && data.Length > 0)
+        if (data is object[] args && args.Length > 0)
         {
-            setDesc(data[0].ToString());
+            setDesc(args[0].ToString());
         }
         else
         {

@@ -131,12 +131,12 @@ public class LuckyLotteryResult : BaseUIForm
         if (mGiftList[0].Animation == "2")
         {
             gGraph.alpha = 1f;
-            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_dajiang", gGraph, new Vector3(0f, 0f, 1000f), GConfig.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
+            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_dajiang", gGraph, new Vector3(0f, 0f, 1000f), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
         }
         else if (mGiftList[0].Animation == "3")
         {
             gGraph.alpha = 1f;
-            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_tejiang", gGraph, new Vector3(0f, 0f, 1000f), GConfig.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
+            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_tejiang", gGraph, new Vector3(0f, 0f, 1000f), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
         }
         else
         {
@@ -207,12 +207,12 @@ public class LuckyLotteryResult : BaseUIForm
         if (mGiftList[index].Animation == "2")
         {
             gGraph.visible = true;                
-            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_dajiang", gGraph, new Vector3(0f, 0f, 1000f), GConfig.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
+            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_dajiang", gGraph, new Vector3(0f, 0f, 1000f), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
         }
         else if (mGiftList[index].Animation == "3")
         {
             gGraph.visible = true;               
-            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_tejiang", gGraph, new Vector3(0f, 0f, 1000f), GConfig.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
+            UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_choujiang_tejiang", gGraph, new Vector3(0f, 0f, 1000f), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0f, 0f, 0f), false, true);
         }
         else {
             gGraph.visible = false;

@@ -59,8 +59,8 @@ public class MountainCheckoutSucess : BaseUIForm
         _Checkpoint = contentPane.GetChild("Checkpoint").asTextField;
         _Checkpoint.visible = true;
 
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_chuangguancg_sg", contentPane.GetChild("effect1").asGraph, new Vector3(0, 0, 1000), ConstNumber.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), false, true);
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_chuangguancg", contentPane.GetChild("effect2").asGraph, new Vector3(0, 0, 1000), ConstNumber.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), false, true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_chuangguancg_sg", contentPane.GetChild("effect1").asGraph, new Vector3(0, 0, 1000), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), false, true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_chuangguancg", contentPane.GetChild("effect2").asGraph, new Vector3(0, 0, 1000), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), false, true);
 
         // Leaving closes this popup first, then aborts the match, or closes the battle form
         // locally if there is no connection.

@@ -57,7 +57,7 @@ public class RemixGemItem : GComponent
         }
 
         // Set replaces any earlier handler, so a reused item only reports its current index.
-        onClick.Set(delegate
+        onClick.Set(delegate ()
         {
             if (endAction != null)
                 endAction(mIndex);

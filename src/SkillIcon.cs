@@ -69,11 +69,11 @@ public class SkillIcon : GComponent
 
     public void playUnlockEffect()
     {
-        UIUtility.Instance.PlayEffect(unlockEffect, effect, new Vector3(60, -60, 0), CONST_VALUE.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), true, false);
+        UIUtility.Instance.PlayEffect(unlockEffect, effect, new Vector3(60, -60, 0), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), true, false);
     }
 
     public void playUpgradeEffect()
     {
-        UIUtility.Instance.PlayEffect(upgradeEffect, effect, new Vector3(60, -60, 0), CONST_VALUE.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), true, false);
+        UIUtility.Instance.PlayEffect(upgradeEffect, effect, new Vector3(60, -60, 0), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), true, false);
     }
 }

@@ -44,7 +44,7 @@ public class SkillItem : GComponent
         GetChild("details").onClick.Set(OnClickDetails);
 
         // The background effect is placed once when the row is built, not on each SetData.
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_peiyang_jineng", effect, new Vector3(0, 0, 1000), CONST_VALUE.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), false, true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_peiyang_jineng", effect, new Vector3(0, 0, 1000), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 0, 0), false, true);
     }
 
     public void SetData(SkillReleaseType skillType, int index, BatterySkill skillData)

@@ -50,7 +50,7 @@ public class UnlockHLPanel : BaseUIForm
                             new Vector3(10, 180, 0),false,
                             play);
 
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_jscg_text", contentPane.GetChild("textEffect").asGraph, new Vector3(0, 0, 1000), UIUtility.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 180, 0),false,true);
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_jscg_text", contentPane.GetChild("textEffect").asGraph, new Vector3(0, 0, 1000), f.PREFAB_SCALE_IN_GGRAPH, new Vector3(0, 180, 0),false,true);
 
         // One-shot timer; close also removes it so an early close does not fire it again.
         Timers.inst.Add(3, 0, close);

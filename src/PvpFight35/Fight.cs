@@ -321,7 +321,7 @@
 
         srcRole.SkillPlayStart(skillInfo);
         srcRole.SetCastingSkill(skillInfo, mainTargetRole, mainTargetRole.Pos);
-        if (skillInfo.IsActiveSkill && srcRole.IsEnemyUser(mainTargetRole))
+        if (skillInfo.IsActiveSkill && srcRole.CanSetTarget(mainTargetRole))
         {
           srcRole.SetAttackTarget(mainTargetRole);
         }
@@ -340,11 +340,11 @@
           foreach (var role in targetRoles)
           {
             // enemy
-            if (skillInfo.TargetIsEnemy && srcRole.IsEnemyUser(role))
+            if (skillInfo.TargetIsEnemy && srcRole.CanSetTarget(role))
             {
               applySkill(role, srcRole, mainTargetRole, skillInfo, srcProp, skillAddAttackValue, skillInfoRet);
             }
-            if (skillInfo.TargetIsRoleOfSameUser && srcRole.IsSameUser(role))
+            if (skillInfo.TargetIsRoleOfSameUser && srcRole.IsTeammate(role))
             {
               applySkill(role, srcRole, mainTargetRole, skillInfo, srcProp, skillAddAttackValue, skillInfoRet);
             }
@@ -367,7 +367,7 @@
         var roles = new List<tagRoleInfo>();
         InputData.VisitAll((user, role) =>
         {
-          if (srcRole.IsTargetRole(mainTargetRole, role, skill, tickNum))
+          if (srcRole.CanScope(mainTargetRole, role, skill, tickNum))
           {
             roles.Add(role);
           }
@@ -429,12 +429,12 @@
       tagRoleInfo getAttackTarget(tagRoleInfo roleInfo, FightInput fightInfo, tagPvpSkillInfo skill, int tickNum)
       {
         tagRoleInfo target = null;
-        // For enemy skills aimed at the lowest HP, the current target is kept while it still
+        // For enemy skills aimed by current HP, the current target is kept while it still
         // qualifies, so the role does not flip targets every tick.
-        if (skill.TargetIsEnemy && skill.TargetCondition == TargetCondition.HpMin)
+        if (skill.TargetIsEnemy && skill.TargetCondition == PvPTargetCondition.TopCurHp)
         {
           target = roleInfo.targetRole;
-          if (target != null && !roleInfo.IsTargetRole(target, skill, tickNum))
+          if (target != null && !roleInfo.IsInRange(target, skill, tickNum))
           {
             target = null;
           }
@@ -488,6 +488,19 @@
           return true;
         }
         return false;
+      }
+
+      /// <summary>
+      /// Casts a skill for its trigger, which has already checked CD, play time and chance, so
+      /// unlike trySkill a passive (non-active) skill is cast too. Without a target nothing happens.
+      /// </summary>
+      internal void CastSkill(tagRoleInfo role, tagPvpSkillInfo skillInfo)
+      {
+        var target = getAttackTarget(role, InputData, skillInfo, TickNum);
+        if (target != null)
+        {
+          ApplySkill(role, target, skillInfo, TickNum);
+        }
       }
 
       tagPvpSkillInfo roleRunOnSkill(FightInput fightInfo, tagRoleInfo roleInfo, int skillIndex, int fromLastTimeInMillisecond)
@@ -555,7 +568,7 @@
         }
 
         tagPvpSkillInfo castedSkill = null;
-        if (inputData.FightOptions.SkillCastOrder == SkillCastOrder.Limit)
+        if (inputData.FightOptions.SkillCastOrder == (int)ESkillCastOrder.WithRandomOfNonNormalSkill)
         {
           castedSkill = roleRunOnSkillLimit(inputData, roleInfo, skillIndex, fromLastTimeInMillisecond);
         }
@@ -633,7 +646,7 @@
             }
             else
             {
-              if (!role.logDeadSkill())
+              if (!role.CheckNetDelay())
               {
                 var skillInfo = role.skillInfoGen(tickNum);
               }
@@ -659,7 +672,7 @@
         // The CD start worked out here is thrown away, but each randomSkillCd call still draws
         // from the seeded generator. Removing or reordering this pass shifts every later draw and
         // changes the outcome for a given seed.
-        roleInfo.ForEachUsedSkill(skill =>
+        roleInfo.ForEachSkillInfo(skill =>
         {
           var skillInfo = roleInfo.TotalProps(skill.AtkType, skill);
           var cdStart = randomSkillCd(roleInfo, skill, skillInfo);

@@ -513,9 +513,9 @@ namespace PvpFight35
             var list = new List<QyEffect.EffectData>();
             this.VisitAll(delegate(tagUserInfo user, tagRoleInfo role)
             {
-                role.VisitSkills(delegate(tagPvpSkillInfo skill)
+                role.ForEachSkillInfo(delegate(tagPvpSkillInfo skill)
                 {
-                    using (var enumerator2 = skill.EffectTemplates.GetEnumerator())
+                    using (var enumerator2 = skill.EffectTemplates.AsEnumerable().GetEnumerator())
                     {
                         while (enumerator2.MoveNext())
                         {
@@ -657,7 +657,7 @@ namespace PvpFight35
 
         public static void Test()
         {
-            QyUtlity.NameOf.DumpInfo();
+            QyUtlity.NameOf.PropertyTest();
         }
     }
 

@@ -303,9 +303,9 @@ namespace PvpFight35
                         break;
                     case PvpAddMode.Percent:
                         var x = damageProps.Attack;
-                        // Scales Attack and truncates toward zero. If PercentValue(DamageAddValue)
+                        // Scales Attack and truncates toward zero. If RatioToDouble(DamageAddValue)
                         // is 0.25, Attack 1000 becomes 1250.
-                        damageProps.Attack = (int)( x * ( 1 + Fight.Options.PercentValue( DamageAddValue ) ) );
+                        damageProps.Attack = (int)( x * ( 1 + Fight.Options.RatioToDouble( DamageAddValue ) ) );
                         break;
                     default:
                         QyUtlity.QyConsole.GotInvalid( MethodBase.GetCurrentMethod(), QyUtlity.NameOf.Property( () => DamageAddMode ), DamageAddMode );
@@ -328,7 +328,7 @@ namespace PvpFight35
             {
                 handler = ( value, totalProp ) =>
                     {
-                        var result = (int)( value * Fight.Options.PercentValue( TransAddValue ) );
+                        var result = (int)( value * Fight.Options.RatioToDouble( TransAddValue ) );
                         return CollectImpl_TransAdd( result, totalProp );
                     };
             }
@@ -420,7 +420,7 @@ namespace PvpFight35
                 if ( _roleInfo.IsDead || !roleInfo.IsEnemy( _roleInfo, this, me ) ) return;
                 // Enemy applies the distance check. RoleOfSameUser skips it but excludes the
                 // caster. Any other target type collects nobody, so the method returns null.
-                if ( ( TargetType == PvPTargetType.Enemy ) && roleInfo.DistanceMatched( _roleInfo, this ) )
+                if ( ( TargetType == PvPTargetType.Enemy ) && roleInfo.IsInRange( _roleInfo, this, me ) )
                 {
                     roleInfos.Add( _roleInfo );
                 }

@@ -142,7 +142,7 @@ namespace PvpFight35
         /// </summary>
         internal bool SkillCasting => LastCastSkill != null && LastCastSkill.Playing;
         internal bool IsDead => CurHp <= 0;
-        internal QyEffect.tagShieldEffect ShieldEffect { get; private set; }
+        internal QyEffect.ShieldEffect ShieldEffect { get; private set; }
         internal bool IsStun => DoesExist(EffectType.Stun);
         internal bool IsSilence => DoesExist(EffectType.Silence);
         internal bool IsImmobilized => DoesExist(EffectType.Immobilized);
@@ -461,16 +461,16 @@ namespace PvpFight35
             if (pvpSkillInfo.skillCdInfo.type == QySkill.SkillCdType.NonSteady)
             {
                 // Only NonSteady cooldowns are shortened by the CoolDown stat. The total ratio
-                // then scales every cooldown. For example, a base of 1000 with CalRatio giving 0.2
+                // then scales every cooldown. For example, a base of 1000 with RatioToDouble giving 0.2
                 // becomes 800. A totalRatio of 0.5 then makes it 1200. Each step truncates toward
                 // zero.
-                cdNum = (int)(cdNum * (1 - Fight.Options.CalRatio(totalProp.CoolDown)));
+                cdNum = (int)(cdNum * (1 - Fight.Options.RatioToDouble(totalProp.CoolDown)));
             }
             cdNum = (int)(cdNum * (1 + totalRatio));
 
-            pvpSkillInfo.skillCdInfo.SetSkillCdStart(cdNum);
+            pvpSkillInfo.skillCdInfo.Reset(cdNum);
 
-            pvpSkillInfo.SetRationedCD(totalRatio);
+            pvpSkillInfo.SetAlterRatio(totalRatio);
             return cdNum;
         }
 
@@ -498,7 +498,7 @@ namespace PvpFight35
         /// </summary>
         public void ReduceSkillCd(int cooldown = 0)
         {
-            ForEachSkillInfo(a => a.skillCdInfo.ReduceSkillCdBy(cooldown));
+            ForEachSkillInfo(a => a.skillCdInfo.ReduceCd(cooldown));
         }
 
         public void ReduceSkillPlayTime(int playTimeReduce = 0)
@@ -537,7 +537,7 @@ namespace PvpFight35
             return effects.FindAll(a => match(a));
         }
 
-        internal QyEffect.tagShieldEffect AddShield(QyEffect.tagShieldEffect effect)
+        internal QyEffect.ShieldEffect AddShield(QyEffect.ShieldEffect effect)
         {
             // Only one shield is held at a time. The replaced shield is returned so the caller can
             // deal with it.
@@ -632,7 +632,7 @@ namespace PvpFight35
         {
             // MaxHp is the base hit points scaled by the ratio, truncated. For example, 1000 with
             // a ratio of 0.3 gives 1300.
-            MaxHp = (int)(hitPoint * (1 + Fight.Options.CalRatio(hitPointUp)));
+            MaxHp = (int)(hitPoint * (1 + Fight.Options.RatioToDouble(hitPointUp)));
             if (CurHp > MaxHp)
             {
                 SetCurrentHp(MaxHp);
@@ -670,7 +670,7 @@ namespace PvpFight35
         #region PVE Roles
         SkillInfo LastSkillInfo { get; set; }
 
-        internal SkillInfo SkillInfoGen(int tickNum)
+        internal SkillInfo skillInfoGen(int tickNum)
         {
             // One SkillInfo is kept per tick. The role snapshot and LastSkillInfo are set only
             // when the tick's entry is first created, so repeat calls in the same tick return the
@@ -745,6 +745,12 @@ namespace PvpFight35
         {
             // Teammates share a UserId but exclude this fighter itself.
             return a.UserId == UserId && a != this;
+        }
+
+        // 是否是技能可选的一方: another user's role for an enemy skill, this user's for any other
+        internal bool IsEnemy(tagRoleInfo a, tagPvpSkillInfo skill, int tickNum)
+        {
+            return skill.TargetIsEnemy ? CanSetTarget(a) : !CanSetTarget(a);
         }
 
       /// <summary>

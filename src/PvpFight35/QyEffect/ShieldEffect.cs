@@ -16,7 +16,7 @@ namespace PvpFight35.QyEffect {
 		public override effectPoint OnAdded(tagRoleInfo controller, int times) {
 			// Any earlier shield is removed before base.OnAdded, so a new shield replaces the old
 			// one instead of stacking.
-			var oldEffect = controller.dnb(this);
+			var oldEffect = controller.AddShield(this);
 			if(oldEffect != null) {
 				controller.RemoveEffect(oldEffect);
 			}
@@ -35,10 +35,10 @@ namespace PvpFight35.QyEffect {
 		}
 
 		public override effectPoint OnRemoved(tagRoleInfo controller, int times) {
-			// The object casts force a reference comparison, so dnc runs only for the carrier's
+			// The object casts force a reference comparison, so RemoveShield runs only for the carrier's
 			// current shield.
 			if((object)this == (object)controller.ShieldEffect) {
-				controller.dnc();
+				controller.RemoveShield();
 			}
 
 			var eff = base.OnRemoved(controller, times);
@@ -48,7 +48,7 @@ namespace PvpFight35.QyEffect {
 
 		private int CalculateShieldValue(tagRoleInfo role, Fight fight) {
 			if(EffectType == EffectType.AddShieldPercent) {
-				return (int)(role.MaxHp * fight.Options.dlc(Value));
+				return (int)(role.MaxHp * fight.Options.RatioToDouble(Value));
 			}
 			else {
 				return Value;

@@ -24,14 +24,14 @@ namespace PvpFight35.QyEffect {
 					break;
 			}
 
-			role.dmx((sinfo) => {
+			role.ForEachSkillInfo((sinfo) => {
 				if(sinfo.skillID == targetSkillId) {
 					// A Count of 0 falls back to RatioLimit, and the scaled cooldown is truncated
 					// by the int cast.
 					int ratioCount = (Count == 0 ? fight.Options.RatioLimit : Count);
-					double ratio = fight.Options.dlc(ratioCount);
+					double ratio = fight.Options.RatioToDouble(ratioCount);
 					double newCdTimes = sinfo.skillCdInfo.skillCdNum * ratio;
-					sinfo.skillCdInfo.dlw((int)newCdTimes);
+					sinfo.skillCdInfo.Reset((int)newCdTimes);
 				}
 			});
 		}

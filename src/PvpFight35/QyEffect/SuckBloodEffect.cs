@@ -15,7 +15,7 @@ namespace PvpFight35.QyEffect {
 				return;
 			}
 
-			double value = suckValue * Fight.Options.dlc(Value);
+			double value = suckValue * Fight.Options.RatioToDouble(Value);
 
 			if(args.Skill.ScopeType != ScopeType.ScopePoint) {
 				value *= Fight.Options.SuckBloodNonPointRatio;

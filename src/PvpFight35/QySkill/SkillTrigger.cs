@@ -16,7 +16,7 @@ namespace PvpFight35.QySkill
         protected int[] Values { get; private set; }
 
         /// <summary>
-        /// Chance is passed as-is to fight.RollChance on every trigger attempt.
+        /// Chance is passed as-is to fight.isTriggered on every trigger attempt.
         /// </summary>
         public int Chance => Misc.GetValue(Values, 1);
 
@@ -44,7 +44,7 @@ namespace PvpFight35.QySkill
         {
             // All four checks must pass. A dead user, a skill on CD, a skill still playing or a
             // failed roll each skip the cast silently.
-            if (!skillUser.IsDead && skill.CdOk && !skill.Playing && fight.RollChance(Chance))
+            if (!skillUser.IsDead && skill.CdOk && !skill.Playing && fight.isTriggered(Chance))
             {
                 fight.CastSkill(skillUser, skill);
             }

@@ -5,7 +5,7 @@ namespace PvpFight35.QySkill
     public abstract class SkillTriggerHpJump : SkillTrigger
     {
         /// <summary>
-        /// Slot 2 is the HP percent threshold, converted through fight.Options.CalcHpPercent.
+        /// Slot 2 is the HP percent threshold, converted through fight.Options.RatioToDouble.
         /// </summary>
         public int MaxHpPercent => Misc.GetValue(Values, 2);
 
@@ -21,7 +21,7 @@ namespace PvpFight35.QySkill
             {
                 // Recomputed on every HP change so a changed MaxHp moves the threshold. For
                 // example, MaxHp 1000 at 0.3 gives TriggerHp 300.
-                TriggerHp = (int)(skillUser.MaxHp * fight.Options.CalcHpPercent(MaxHpPercent));
+                TriggerHp = (int)(skillUser.MaxHp * fight.Options.RatioToDouble(MaxHpPercent));
 
                 if (CanTrigger(e, skillUser, fight))
                 {

@@ -32,11 +32,11 @@ namespace PvpFight35.QySkill
         /// <summary>
         /// Parameter names are swapped in meaning: result is the skill user, target is the victim.
         /// </summary>
-        public override bool IsTargetRole(tagRoleInfo target, tagRoleInfo result) => result.IsFriend(target);
+        public override bool IsTargetRole(tagRoleInfo target, tagRoleInfo result) => result.IsTeammate(target);
     }
 
     public class SkillTriggerEnemyDie : SkillTriggerRoleDie
     {
-        public override bool IsTargetRole(tagRoleInfo target, tagRoleInfo result) => result.IsEnemy(target);
+        public override bool IsTargetRole(tagRoleInfo target, tagRoleInfo result) => result.CanSetTarget(target);
     }
 }

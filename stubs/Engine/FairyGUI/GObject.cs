@@ -2,6 +2,8 @@
 // The UI packages (editor output) are missing art: a component made from them is blank, and a
 // child that code looks up by name is made on first lookup, of the kind the caller then asks
 // for (asButton, asTextField, asList, ...), and kept, so the same name gives the same object.
+// Which class a child or a list's items are is the one thing code cannot tell without the art:
+// the plain view files src/Resources/UI/<package>.json give it (see UIPackage).
 // Nothing is drawn; stubs/Player prints the tree under GRoot and clicks objects in it.
 using System;
 using System.Collections.Generic;
@@ -19,6 +21,9 @@ namespace FairyGUI
         public GComponent parent { get; internal set; }
         /// <summary>Made by the stand-in for missing art; may still turn into the kind the caller asks for.</summary>
         internal bool blank;
+        /// <summary>The view of the package item this object belongs to, and its path in it.</summary>
+        internal Dictionary<string, ViewSpec> view;
+        internal string viewPath;
         float _x, _y, _width = 100, _height = 100;
         bool _visible = true;
         DisplayObject _displayObject;
@@ -109,6 +114,12 @@ namespace FairyGUI
 
         public Vector2 LocalToRoot(Vector2 pt, GRoot r) { return LocalToGlobal(pt); }
 
+        public Rect TransformRect(Rect rect, GObject targetSpace)
+        {
+            Vector2 p = targetSpace.GlobalToLocal(LocalToGlobal(rect.position));
+            return new Rect(p.x, p.y, rect.width * scaleX, rect.height * scaleY);
+        }
+
         public Tweener TweenMove(Vector2 endValue, float duration)
         {
             return DOTween.To(() => xy, v => xy = v, endValue, duration).SetTarget(this);
@@ -141,6 +152,7 @@ namespace FairyGUI
             if (!blank) return null;
             T made = new T { blank = true };
             made.CopyFrom(this);
+            if (made is GList list && view != null && viewPath != null && view.TryGetValue(viewPath, out ViewSpec spec)) list.defaultItem = spec.defaultItem;
             if (parent != null) parent.Replace(this, made);
             return made;
         }
@@ -153,6 +165,8 @@ namespace FairyGUI
             scaleX = o.scaleX; scaleY = o.scaleY; alpha = o.alpha; rotation = o.rotation; pivot = o.pivot;
             _visible = o._visible; touchable = o.touchable; grayed = o.grayed; enabled = o.enabled;
             resourceURL = o.resourceURL;
+            view = o.view;
+            viewPath = o.viewPath;
             if (o.text != null) text = o.text;
             if (o.icon != null) icon = o.icon;
             TakeListeners(o);
@@ -204,6 +218,13 @@ namespace FairyGUI
             foreach (GObject c in children.ToList()) RemoveChild(c);
         }
 
+        public void RemoveChildren(int beginIndex, int endIndex, bool dispose)
+        {
+            foreach (GObject c in children.Skip(beginIndex).Take(endIndex - beginIndex).ToList()) RemoveChild(c, dispose);
+        }
+
+        public GObject[] GetChildren() { return children.ToArray(); }
+
         public int GetChildIndex(GObject child) { return children.IndexOf(child); }
 
         internal void Replace(GObject old, GObject made)
@@ -215,19 +236,35 @@ namespace FairyGUI
             old.parent = null;
         }
 
-        /// <summary>The child of this name; missing art makes a blank one on first lookup.</summary>
+        /// <summary>The child of this name; missing art makes it on first lookup, blank or of the class its view names.</summary>
         public GObject GetChild(string childName)
         {
             GObject c = children.FirstOrDefault(o => o.name == childName);
-            if (c == null) c = AddChild(new GObject { name = childName, blank = true });
+            if (c == null) c = AddChild(MakeChild(childName));
             return c;
         }
 
         /// <summary>The child at this index; missing art makes blank ones up to it.</summary>
         public GObject GetChildAt(int index)
         {
-            while (children.Count <= index && blank) AddChild(new GObject { name = "n" + children.Count, blank = true });
+            while (children.Count <= index && blank) AddChild(MakeChild("n" + children.Count));
             return children[index];
+        }
+
+        GObject MakeChild(string childName)
+        {
+            string path = viewPath == null ? childName : viewPath + "/" + childName;
+            GObject c;
+            if (view != null && view.TryGetValue(path, out ViewSpec spec) && spec.url != null)
+            {
+                c = UIPackage.CreateObjectFromURL(spec.url);
+                c.name = childName;
+            }
+            else
+            {
+                c = new GObject { name = childName, blank = true, view = view, viewPath = path };
+            }
+            return c;
         }
 
         public Controller GetController(string controllerName)
@@ -313,6 +350,8 @@ namespace FairyGUI
         public int stroke;
         public Color strokeColor;
         public Color color { get { return textFormat.color; } set { textFormat.color = value; } }
+        /// <summary>No font here: each character counts as the font size wide.</summary>
+        public float textWidth { get { return (text ?? string.Empty).Length * textFormat.size; } }
     }
 
     public class GRichTextField : GTextField { }
@@ -373,7 +412,11 @@ namespace FairyGUI
         public string[] items = new string[0];
         public string[] values = new string[0];
         public int selectedIndex;
-        public string value { get { return selectedIndex >= 0 && selectedIndex < values.Length ? values[selectedIndex] : null; } }
+        public string value
+        {
+            get { return selectedIndex >= 0 && selectedIndex < values.Length ? values[selectedIndex] : null; }
+            set { selectedIndex = Array.IndexOf(values, value); }
+        }
         public EventListener onChanged { get { return Listener("onChanged"); } }
     }
 
@@ -390,6 +433,11 @@ namespace FairyGUI
         public EventListener onClickItem { get { return Listener("onClickItem"); } }
 
         public void SetVirtual() { isVirtual = true; }
+        public void SetVirtualAndLoop() { isVirtual = true; }
+        public float viewWidth { get { return width; } }
+
+        /// <summary>Nothing scrolls here: the first item in view is the one at the scroll position's index.</summary>
+        public int GetFirstChildInView() { return 0; }
 
         /// <summary>Setting it makes or removes items from defaultItem, then renders each through itemRenderer.</summary>
         public int numItems

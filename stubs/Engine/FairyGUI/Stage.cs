@@ -15,6 +15,12 @@ namespace FairyGUI
         bool inited;
         public bool modal;
 
+        /// <summary>A window starts with a blank pane of missing art until its form sets its own.</summary>
+        public Window()
+        {
+            contentPane = new GComponent { name = "contentPane", blank = true };
+        }
+
         public GComponent contentPane
         {
             get { return _contentPane; }
@@ -82,9 +88,34 @@ namespace FairyGUI
         public UIPackage owner;
     }
 
+    /// <summary>What the view file says of one child: the item it is made from, or a list's item.</summary>
+    public class ViewSpec
+    {
+        public string url;
+        public string defaultItem;
+    }
+
+    /// <summary>
+    /// The packages are missing art. The plain view file Resources/UI/&lt;package&gt;.json gives, per
+    /// item, the children whose class or list item matters:
+    /// { "item": { "Content/list": { "defaultItem": "ui://pkg/row" }, "Content/info": { "url": "ui://pkg/info" } } }
+    /// </summary>
     public class UIPackage
     {
         public string name;
+        static readonly Dictionary<string, Dictionary<string, Dictionary<string, ViewSpec>>> views = new Dictionary<string, Dictionary<string, Dictionary<string, ViewSpec>>>();
+
+        static Dictionary<string, ViewSpec> View(string pkgName, string resName)
+        {
+            if (!views.TryGetValue(pkgName, out var items))
+            {
+                TextAsset file = Resources.Load<TextAsset>("UI/" + pkgName);
+                items = file == null ? new Dictionary<string, Dictionary<string, ViewSpec>>()
+                    : Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, ViewSpec>>>(file.text);
+                views[pkgName] = items;
+            }
+            return items.TryGetValue(resName, out var view) ? view : null;
+        }
 
         public static GObject CreateObject(string pkgName, string resName)
         {
@@ -107,6 +138,10 @@ namespace FairyGUI
             }
             obj.name = url == null ? string.Empty : url.Substring(url.LastIndexOf('/') + 1);
             obj.resourceURL = url;
+            if (url != null && url.StartsWith("ui://") && url.IndexOf('/', 5) > 0)
+            {
+                obj.view = View(url.Substring(5, url.IndexOf('/', 5) - 5), obj.name);
+            }
             if (obj is GComponent c) c.ConstructFromXML(new Utils.XML(url));
             return obj;
         }
@@ -159,6 +194,7 @@ namespace FairyGUI
 
         public void CallLater(TimerCallback callback) { Add(0.001f, 1, callback); }
         public void AddUpdate(TimerCallback callback) { Add(0, 0, callback); }
+        public void AddUpdate(TimerCallback callback, object callbackParam) { Add(0, 0, callback, callbackParam); }
         public bool Exists(TimerCallback callback) { return items.Any(i => i.callback == callback && !i.removed); }
 
         public void Remove(TimerCallback callback)

@@ -8,8 +8,23 @@ namespace UnityEngine
     [System.AttributeUsage(System.AttributeTargets.Field)]
     public class SerializeField : System.Attribute { }
 
+    public enum TextureFormat { RGB24, ARGB32 }
+
     public class Texture : Object { }
-    public class Texture2D : Texture { }
+
+    /// <summary>An image in memory; nothing is drawn, so a screen read reads nothing.</summary>
+    public class Texture2D : Texture
+    {
+        public int width { get; private set; }
+        public int height { get; private set; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+
+        /// <summary>Nothing is rendered, so there is no image to encode.</summary>
+        public byte[] EncodeToPNG() { return new byte[0]; }
+    }
+
     public class Mesh : Object { }
     public class RuntimeAnimatorController : Object { }
 
@@ -81,6 +96,7 @@ namespace UnityEngine
 
         public CollisionModule collision { get { return new CollisionModule(); } }
         public bool isPlaying { get; private set; }
+        public bool isStopped { get { return !isPlaying; } }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
     }
@@ -99,7 +115,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public void AddForce(Vector3 force) { velocity += force; }
+        public void AddForce(float x, float y, float z) { velocity += new Vector3(x, y, z); }
     }
 
     public struct RaycastHit

@@ -1,5 +1,7 @@
 // Stand-in for Unity's scene objects (UnityEngine.Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform): a real GameObject/Transform hierarchy and component lifecycle.
+// Prefabs are missing art: an object made from one is blank, and a component or child that code
+// looks up on it is made on first lookup and kept, as the prefab would have carried it.
 // The frame loop that calls Start/Update, coroutines and Invoke is run by stubs/Player through
 // PlayerLoop; nothing is drawn.
 using System;
@@ -73,6 +75,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> All = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
         bool _active = true;
+        /// <summary>Made from a prefab of missing art.</summary>
+        internal bool blank;
         public int layer;
 
         public GameObject() : this("New Game Object") { }
@@ -118,10 +122,16 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T GetComponent<T>()
+        {
+            T c = components.OfType<T>().FirstOrDefault();
+            if (c == null && blank && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract) c = (T)(object)AddComponent(typeof(T));
+            return c;
+        }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public static GameObject Find(string name)
         {
@@ -141,6 +151,7 @@ namespace UnityEngine
         internal GameObject CloneTree(Transform parent)
         {
             GameObject copy = new GameObject(name.EndsWith("(Clone)") ? name : name + "(Clone)");
+            copy.blank = blank;
             copy.layer = layer;
             copy.transform.CopyFrom(transform);
             copy.transform.SetParent(parent, false);
@@ -266,12 +277,25 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
+        public bool IsChildOf(Transform parentTransform)
+        {
+            for (Transform t = this; t != null; t = t._parent) if (t == parentTransform) return true;
+            return false;
+        }
+
         public Transform Find(string path)
         {
             Transform t = this;
             foreach (string part in path.Split('/'))
             {
-                t = t.children.FirstOrDefault(c => c.name == part);
+                Transform next = t.children.FirstOrDefault(c => c.name == part);
+                if (next == null && t.gameObject.blank)
+                {
+                    GameObject made = new GameObject(part) { blank = true };
+                    made.transform.SetParent(t, false);
+                    next = made.transform;
+                }
+                t = next;
                 if (t == null) return null;
             }
             return t;

@@ -34,6 +34,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
     public enum RuntimePlatform
@@ -146,7 +147,7 @@ namespace UnityEngine
             }
             else if (type == typeof(GameObject) || type == typeof(Object))
             {
-                GameObject prefab = new GameObject(Path.GetFileName(path));
+                GameObject prefab = new GameObject(Path.GetFileName(path)) { blank = true };
                 GameObject.All.Remove(prefab);
                 asset = prefab;
             }

@@ -1,0 +1,3 @@
+public class CMD_C_GateFish_Num
+{
+}

@@ -1,0 +1,3 @@
+public class CMD_S_BulletCatchFish
+{
+}

@@ -1,0 +1,3 @@
+public class CMD_S_MATCH_DAILY_RANK_NTF
+{
+}

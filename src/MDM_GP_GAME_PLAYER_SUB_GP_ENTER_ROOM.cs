@@ -1,0 +1,3 @@
+public class MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM
+{
+}

@@ -1,0 +1,3 @@
+public class MDM_GP_GAME_PLAYER__SUB_GP_BROADCAST_MESSAGE
+{
+}

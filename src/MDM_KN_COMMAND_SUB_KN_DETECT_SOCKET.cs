@@ -1,0 +1,3 @@
+public class MDM_KN_COMMAND_SUB_KN_DETECT_SOCKET
+{
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Lazily made shared instance of T, for classes that have no Instance of their own.
+/// </summary>
+public class Singleton<T> where T : new()
+{
+    private static T _instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new T();
+            }
+            return _instance;
+        }
+    }
+}
