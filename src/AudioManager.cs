@@ -10,6 +10,11 @@ public class AudioManager
     private static AudioManager instance;
     private string music = string.Empty;
 
+    /// <summary>
+    /// The source of the interface's voices and effects (such as the guide's lines).
+    /// </summary>
+    public AudioSource uiEffect = new GameObject("uiEffect").AddComponent<AudioSource>();
+
     public static AudioManager Instance
     {
         get

@@ -18,7 +18,7 @@ public class BookContent : GComponent
         Value = GetChild("CoinValue").asTextField;
         add = GetChild("add").asButton;
         // Set replaces any existing listener, so the button keeps exactly one buy handler.
-        add.onClick.Set(delegate
+        add.onClick.Set(delegate ()
         {
             UIUtility.Instance.Go(25, 0);
         });

@@ -54,7 +54,7 @@ public class CheckPoint : GButton
 
         curStar = 0;
 
-        onClick.Set(delegate
+        onClick.Set(delegate ()
         {
             if (!isLock)
             {

@@ -126,7 +126,7 @@ public class CheckoutSuccess : BaseUIForm
     private void OpenBox(int i)
     {
         GComponent btn = boxes[i].asCom;
-        btn.onClick.Set(delegate
+        btn.onClick.Set(delegate ()
         {
             BoxStateClear();
 

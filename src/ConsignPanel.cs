@@ -140,7 +140,15 @@ public class ConsignPanel :BaseUIForm
         TipsBox.Instance.ShowTipsBox(convert.msg);
         if (convert.code == 0)
         {
-            Bag.Instance.RefreshBag();
+            // The trading house's sell tab opens this panel; the bag is refreshed only when shown.
+            if (UIManager.Instance.IsShowUIForm("Bag"))
+            {
+                Bag.Instance.RefreshBag();
+            }
+            else if (UIManager.Instance.IsShowUIForm("AuctionPanel"))
+            {
+                AuctionPanel.Instance.bagContent.Show();
+            }
         }
     }
 

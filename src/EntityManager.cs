@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 
 using PvpFight35;
+using QyEffect = PvpFight35.QyEffect;
 
 using FairyGUI;
 using UnityEngine;
@@ -1349,7 +1350,7 @@ public class EntityManager : MonoBehaviour
             // The first element of the effect array decides whether any soul effect is attached,
             // so the array must not be empty.
             if (_soulEfA[0] > 0)
-                tmpSakeEffect.Add(QyEffect.EffectData.dli(_soulEfA));
+                tmpSakeEffect.Add(QyEffect.EffectData.FromValues(_soulEfA));
 
             tmpImpactPointa.Add(new impactPoint
             {
@@ -1366,7 +1367,7 @@ public class EntityManager : MonoBehaviour
 
             // Each editor side deals a fixed 25 damage out of 100 blood, and the attacker is
             // recorded at 75.
-            SkillInfo tmpSkillInfoa = new SkillInfo(type: 1)
+            SkillInfo tmpSkillInfoa = new SkillInfo(tickNum: 1)
             {
                 aRoleInfo = new rolePoint
                 {
@@ -1392,7 +1393,7 @@ public class EntityManager : MonoBehaviour
             List<impactPoint> tmpImpactPointb = new List<impactPoint>();
             List<QyEffect.EffectData> tmpSakeEffect2 = new List<QyEffect.EffectData>();
             if (_soulEfB[0] > 0)
-                tmpSakeEffect2.Add(QyEffect.EffectData.dli(_soulEfB));
+                tmpSakeEffect2.Add(QyEffect.EffectData.FromValues(_soulEfB));
             tmpImpactPointb.Add(new impactPoint
             {
                 userId = 1,
@@ -1406,7 +1407,7 @@ public class EntityManager : MonoBehaviour
             });
             List<effectPoint> einfob = new List<effectPoint>();
 
-            SkillInfo tmpSkillInfob = new SkillInfo(type: 1)
+            SkillInfo tmpSkillInfob = new SkillInfo(tickNum: 1)
             {
                 aRoleInfo = new rolePoint
                 {

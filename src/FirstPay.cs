@@ -228,7 +228,7 @@ public class FirstPay : BaseUIForm
     {
         if (info.code == 0)
         {
-            string[] strArry = info.data.Split('#');
+            string[] strArry = info.data.ToString().Split('#');
             UIUtility.Instance.payListId = strArry[0];
             UIUtility.Instance.payType = PayType.LuckyGiftBag;
 

@@ -9,6 +9,7 @@ using System;
 using System.Linq;
 using DG.Tweening;
 using Image = UnityEngine.UI.Image;
+using Prop;
 
 public partial class FishingBattleUI : BaseUIForm
 {

@@ -601,6 +601,7 @@ public partial class FishingBattleUI : BaseUIForm
         // Registered on the global stage, so it fires for every touch, including ones meant for
         // other windows.
         Stage.inst.onTouchBegin.Add(OnBubbleTouch);
+        SubscribeEvent();
     }
 
     /// <summary> 显示/隐藏倍率升级提示 </summary>

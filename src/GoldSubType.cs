@@ -9,4 +9,6 @@ public enum GoldSubType
     /// shift that.
     /// </summary>
     YMBZ,    // 御马观赛（新）
+    YDYJ,    // 金币场
+    CMMTLBY,    // 金币场（第一次玩时显示帮助）
 }

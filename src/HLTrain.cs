@@ -565,7 +565,7 @@ public class HLTrain : BaseUIForm
     private void onFlyxaing(int index, GObject obj)
     {
         GComponent item = obj.asCom;
-        item.GetChild("pop_word").asTextField.text = UIUtility.Instance.GetProperty(curBatteryData.Attrs[index].EKey);
+        item.GetChild("pop_word").asTextField.text = UIUtility.Instance.GetPropertyName(curBatteryData.Attrs[index].EKey);
         item.GetChild("stars").asList.numItems = getSkillStars(index);
         item.GetChild("num").asTextField.text = curBatteryData.Attrs[index].ENumber.ToString();
     }
@@ -1043,7 +1043,7 @@ public class HLTrain : BaseUIForm
     void updateHLStatus()
     {
         _batteryQuality = curBatteryData.GetQuality();
-        _batteryStar = curBatteryData.GetStar();
+        _batteryStar = curBatteryData.GetStarLevel();
         HLLevel.text = _batteryQuality == 0 && _batteryStar == 0 ? LoadTables.GetInstance().GetValue<Game_StringTable>(315).msg :
             UIUtility.Instance.GetQualityCannonName(_batteryQuality, string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(219).msg, UIUtility.Instance.getChinaeseNum(_batteryStar)), false);
 
@@ -1142,7 +1142,7 @@ public class HLTrain : BaseUIForm
     /// </summary>
     void updateJinJieData()
     {
-        if (curBatteryData.IsComplete())
+        if (curBatteryData.IsUpgradeConsumeEmpty())
         {
             goUpdate.visible = false;
             GoShangHai.visible = false;
@@ -1642,7 +1642,7 @@ public class HLTrain : BaseUIForm
     {
         // A complete battery never shows the train red dot. Otherwise gold must be at least the
         // cost and the prop count must be strictly above it.
-        bool enough = curBatteryData.IsComplete() ? false : MainUI.LoginMsg.lGameGold >= curBatteryData.consume.costgold && MainUI.LoginMsg.lGameJH > curBatteryData.consume.costprop;
+        bool enough = curBatteryData.IsUpgradeConsumeEmpty() ? false : MainUI.LoginMsg.lGameGold >= curBatteryData.consume.costgold && MainUI.LoginMsg.lGameJH > curBatteryData.consume.costprop;
         CheckResource_breach(enough);
     }
 
@@ -1827,7 +1827,7 @@ public class HLTrain : BaseUIForm
                 hll = (EquipDetailsData)a.data;
                 goLHFight.text = hll.Hurt.ToString();
                 PropTable pt = LoadTables.GetInstance().GetValue<PropTable>(equipment[display_index].PropID);
-                hello.text = UIUtility.Instance.GetQualityItemName(hll.Quality, pt.PropName);
+                hello.text = UIUtility.Instance.SetEquipNameColor(hll.Quality, pt.PropName);
                 LinhuIcon.url = "ui://HuluUi/" + pt.Pic;
                 LHBox.url = "ui://BagPackage/pz_box" + hll.Quality;
                 ChosenStar.numItems = hll.StarLevel;

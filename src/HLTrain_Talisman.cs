@@ -138,7 +138,7 @@ public class HLTrain_Talisman : GComponent
             ruyiAttrs[1].text = string.Format("{0}%", LoadTables.GetInstance().GetValue<SkillEffectListTable>
                 (LoadTables.GetInstance().GetValue<SkillTable>(amuletTable.EffectID).PvPEffectDatas[0]).value / 100f);
             // The quality names are string ids 269 plus the quality, one after another.
-            ruyiAttrs[2].text = UIUtility.Instance.GetQualityItemName(talisman.Quality, LoadTables.GetInstance().GetValue<Game_StringTable>(269 + talisman.Quality).msg);
+            ruyiAttrs[2].text = UIUtility.Instance.SetEquipNameColor(talisman.Quality, LoadTables.GetInstance().GetValue<Game_StringTable>(269 + talisman.Quality).msg);
             #region 新属性区间
             if (talisman.Quality != 4 || talisman.StarLevel != 5)
             {
@@ -148,7 +148,7 @@ public class HLTrain_Talisman : GComponent
                 ruyiAttrs2[0].text = nextAmuletTable.PhysicalAttack == 0 ? nextAmuletTable.MagiclAttack.ToString() : nextAmuletTable.PhysicalAttack.ToString();
                 ruyiAttrs2[1].text = string.Format("{0}%", LoadTables.GetInstance().GetValue<SkillEffectListTable>
                     (LoadTables.GetInstance().GetValue<SkillTable>(nextAmuletTable.EffectID).PvPEffectDatas[0]).value / 100f);
-                ruyiAttrs2[2].text = UIUtility.Instance.GetQualityItemName(nextAmuletTable.Quality, LoadTables.GetInstance().GetValue<Game_StringTable>(269 + nextAmuletTable.Quality).msg);
+                ruyiAttrs2[2].text = UIUtility.Instance.SetEquipNameColor(nextAmuletTable.Quality, LoadTables.GetInstance().GetValue<Game_StringTable>(269 + nextAmuletTable.Quality).msg);
             }
             #endregion
             own.visible = talisman.YuanSoulId != 0;

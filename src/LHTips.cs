@@ -87,7 +87,7 @@ public class LHTips : BaseUIForm
 
         PropTable prop = LoadTables.GetInstance().GetValue<PropTable>(id);
 
-        nameText.text = UIUtility.Instance.GetQualityItemName(data.Quality, prop.PropName);
+        nameText.text = UIUtility.Instance.SetEquipNameColor(data.Quality, prop.PropName);
         icon.url = string.Format("ui://HuluUi/{0}", prop.Pic);
         box.url = string.Format("ui://BagPackage/pz_box{0}", data.Quality);
         starList.numItems = data.StarLevel;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using FairyGUI;
 using UnityEngine;
 
@@ -17,10 +18,22 @@ public class Main : MonoBehaviour
     /// When the application last came back from a pause.
     /// </summary>
     public static float PauseContinueTime;
+    /// <summary>
+    /// 每个座位（uniqueChairID，0-3）的每个炮台（cannonID - 1）的子弹和技能记录id，如 "2_5"
+    /// </summary>
+    public static string[][] uChairIdCannonIdConfig = Enumerable.Range(0, 4).Select(chair => Enumerable.Range(1, 32).Select(cannon => chair + "_" + cannon).ToArray()).ToArray();
+    /// <summary>
+    /// 体力恢复倒计时（秒），比武场设置，每帧减去经过的时间
+    /// </summary>
+    public static float fDownTimes;
 
     void Awake()
     {
         gameObject.AddComponent<Loom>();
+        gameObject.AddComponent<ProtoListener>();
+        gameObject.AddComponent<EntityManager>();
+        gameObject.AddComponent<MotionBlurEffect>().enabled = false;
+        gameObject.AddComponent<AndroidPhoto>();
     }
 
     void Start()
@@ -28,7 +41,18 @@ public class Main : MonoBehaviour
         Debug.Log("Main: " + AndroidBuildConfig.Current.productName + " " + AndroidBuildConfig.Current.GetUrl());
         LoadTables.GetInstance();
         RegisterItemClasses();
+        ChannelAbstractFactory.channel = ChannelAbstractFactory.Create(AndroidBuildConfig.Current.channelID);
+        ChannelAbstractFactory.channel.CheckComponent(false);
+        Camera.main.gameObject.AddComponent<WechatPay>();
         StartCoroutine(Loading());
+    }
+
+    void Update()
+    {
+        if (fDownTimes > 0)
+        {
+            fDownTimes -= Time.deltaTime;
+        }
     }
 
     void OnApplicationPause(bool pause)
@@ -47,6 +71,56 @@ public class Main : MonoBehaviour
     {
         UIObjectFactory.SetPackageItemExtension("ui://LoginPackage/serverItem", typeof(ServerSelItem));
         UIObjectFactory.SetPackageItemExtension("ui://LoginPackage/tabItem", typeof(ServerTabItem));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/roleContent", typeof(RoleContent));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/moneyContent", typeof(MoneyContent));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/goldContent", typeof(GoldContent));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/topNews", typeof(TopNews));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/itemIcon", typeof(ItemIcon));
+        UIObjectFactory.SetPackageItemExtension("ui://VipPackage/descItem", typeof(VIPDescItem));
+        UIObjectFactory.SetPackageItemExtension("ui://HLTrainPackage/propertyDetailItem", typeof(PropertyDetailItem));
+        UIObjectFactory.SetPackageItemExtension("ui://TipsPackage/getWayItem", typeof(GetWayItem));
+        UIObjectFactory.SetPackageItemExtension("ui://RolePackage/modelView", typeof(ModelView));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/littleChat", typeof(LittleChat));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/chatPanel", typeof(ChatPanel));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/checkPoint", typeof(CheckPoint));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/chapterReward", typeof(ChapterReward));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/chapterTarget", typeof(ChapterTarget));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/chapterMonster", typeof(ChapterMonster));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/rewardItem", typeof(ChapterRewardItem));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/rankItem", typeof(CheckPointRankItem));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/raidItem", typeof(ChapterRaidItem));
+        UIObjectFactory.SetPackageItemExtension("ui://ChapterPackage/strength", typeof(StrengthContent));
+        UIObjectFactory.SetPackageItemExtension("ui://RoomPackage/selectHillItem", typeof(SelectHillItem));
+        UIObjectFactory.SetPackageItemExtension("ui://RoomPackage/mountainRankItem", typeof(MountainRankItem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/create", typeof(EquipmentCreate));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/strengthen", typeof(EquipmentStrengthen));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/inlay", typeof(EquipmentGem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/remix", typeof(RemixGem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/createItem", typeof(EquipmentCreateItem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/materialItem", typeof(EquipmentMaterialItem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/equipmentIcon", typeof(EquipmentIcon));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/strengthenItem", typeof(EquipmentStrengthenItem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/gemItem", typeof(EquipmentGemItem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/gemSetItem", typeof(EquipmentGemSetItem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/remixGemItem", typeof(RemixGemItem));
+        UIObjectFactory.SetPackageItemExtension("ui://equipmentPackage/tipsGemItem", typeof(EquipmentTips_GemItem));
+        UIObjectFactory.SetPackageItemExtension("ui://HLTrainPackage/hlItemIcon", typeof(HLItemIcon));
+        UIObjectFactory.SetPackageItemExtension("ui://HLTrainPackage/skillItem", typeof(SkillItem));
+        UIObjectFactory.SetPackageItemExtension("ui://HLTrainPackage/skillIcon", typeof(SkillIcon));
+        UIObjectFactory.SetPackageItemExtension("ui://HLTrainPackage/equipItem", typeof(EquipItem));
+        UIObjectFactory.SetPackageItemExtension("ui://HLTrainPackage/magic", typeof(HLTrain_Talisman));
+        UIObjectFactory.SetPackageItemExtension("ui://HLTrainPackage/modelView", typeof(ModelView));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/huluContent", typeof(HuluContent));
+        UIObjectFactory.SetPackageItemExtension("ui://MainuiPackage/bookContent", typeof(BookContent));
+        UIObjectFactory.SetPackageItemExtension("ui://MagicPackage/spiritItem", typeof(SpiritItem));
+        UIObjectFactory.SetPackageItemExtension("ui://MagicPackage/spiritUpgradeItem", typeof(SpiritUpgradeItem));
+        UIObjectFactory.SetPackageItemExtension("ui://pvpPackage/waInfo1", typeof(WaInfo1));
+        UIObjectFactory.SetPackageItemExtension("ui://pvpPackage/waInfo2", typeof(WaInfo2));
+        UIObjectFactory.SetPackageItemExtension("ui://pvpPackage/fightItem", typeof(ContestFightItem));
+        UIObjectFactory.SetPackageItemExtension("ui://pvpPackage/rewardItem", typeof(PvpRewardItem));
+        UIObjectFactory.SetPackageItemExtension("ui://pvpPackage/rankItem", typeof(ContestRankItem));
+        UIObjectFactory.SetPackageItemExtension("ui://pvpPackage/resultItem", typeof(PvpResultItem));
+        UIObjectFactory.SetPackageItemExtension("ui://pvpPackage/titleItem", typeof(TitleItem));
     }
 
     private IEnumerator Loading()
@@ -58,6 +132,14 @@ public class Main : MonoBehaviour
             yield return null;
         }
         UIManager.Instance.ShowUIForms("MainLogin");
+    }
+
+    /// <summary>
+    /// The chosen server's name as zone and name: "1区-本地服务器" gives { "1区", "本地服务器" }.
+    /// </summary>
+    public static string[] serverNameSplit()
+    {
+        return MainLogin.selectedServices.Name.Split('-');
     }
 
     /// <summary>

@@ -62,6 +62,7 @@ public class MainLogin : BaseUIForm
         tabList.onClickItem.Set(OnClickTab);
         serverList.onClickItem.Set(OnClickServer);
         loginButton.onClick.Set(OnClickLogin);
+        Singleton<GameEventManager>.Instance.Register<CMD_GP_LogonError>(OnLogonError);
         serverButton.onClick.Set(() => serverPanel.visible = true);
         services = JsonConvert.DeserializeObject<List<Services>>(Resources.Load<TextAsset>("Services").text);
     }
@@ -138,6 +139,23 @@ public class MainLogin : BaseUIForm
             userName = account.text,
             md5Password = Md5(password.text) + "_" + DateTime.Now.ToString("yyyyMMdd")
         });
+    }
+
+    /// <summary>
+    /// The lobby refused the logon: its reason is shown.
+    /// </summary>
+    private void OnLogonError(CMD_GP_LogonError msg)
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (ushort c in msg.szErrorDescribe)
+        {
+            if (c == 0)
+            {
+                break;
+            }
+            sb.Append((char)c);
+        }
+        TipsBox.Instance.ShowTipsPanel(sb.ToString());
     }
 
     /// <summary>

@@ -102,6 +102,14 @@ public class Network
 
     private bool isClosed;
 
+    /// <summary>
+    /// Connected and not closed, so a message sent now goes out.
+    /// </summary>
+    public bool IsConnected
+    {
+        get { return !isClosed && tcpClient != null && tcpClient.Connected; }
+    }
+
     public Network(ProtoManager protoServer)
     {
         protoManager = protoServer;
@@ -169,7 +177,7 @@ public class Network
                     remainBuffer = new byte[BufferSize];//插入一个大的байта（8192）分配内存 
                     // Raw reads always land in remainBuffer. buffer is used only to assemble a
                     // packet that is split across reads.
-                    networkStream.BeginRead(remainBuffer, 0, tcpClient.ReceiveBufferSize,
+                    networkStream.BeginRead(remainBuffer, 0, remainBuffer.Length,
                         new AsyncCallback(ReadCallBack),
                         networkStream);//(缓存，asyncCallback)返回asynRead对象，作为useState被回调
                 }
@@ -299,7 +307,7 @@ public class Network
 
 			// The next read overwrites remainBuffer. Any partial packet must already be copied
 			// into buffer by this point.
-			networkStream.BeginRead(remainBuffer, 0, tcpClient.ReceiveBufferSize,
+			networkStream.BeginRead(remainBuffer, 0, remainBuffer.Length,
 				new AsyncCallback(ReadCallBack),
 				networkStream);
 		}
@@ -344,7 +352,7 @@ public class Network
                 int lenght = QYUtility.DecipherBuffer(dataBuffer, encodeLen, bAss, 0);
                 if (lenght >= 0)
                 {
-                    object protoObj = protoManager.GetProtoInstance(dataBuffer);
+                    object protoObj = protoManager.GetProtoInstance(bMain, bAss, dataBuffer);
                     if (protoObj != null)
                     {
                         // A server heartbeat clears the miss count and is echoed at once.

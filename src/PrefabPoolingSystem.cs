@@ -98,6 +98,12 @@ public static class PrefabPoolingSystem
         return Spawn(prefabName, is2DParticle, Vector3.zero, Quaternion.identity);
     }
 
+    public static GameObject Spawn(string prefabName, bool is2DParticle, Vector3 pos)
+    {
+        // Spawns at pos with no rotation.
+        return Spawn(prefabName, is2DParticle, pos, Quaternion.identity);
+    }
+
     /// <summary>
     /// Spawn a new instance of a prefab at the specified position and rotation.
     /// </summary>

@@ -742,6 +742,14 @@ public struct honourConfigData
     public List<matrixData> MatrixTemp;          // 矩阵联系赛台
     public List<compeConfig> CompetitionConfig;  // 竞赛配置
     public userBaseConfig ClubUserInfo;                 // 战盟信息
+
+    /// <summary>
+    /// 该星期几（ArenaWeekDay）的竞赛配置；没有则为空配置。
+    /// </summary>
+    public compeConfig GetCompetitionConfig(int weekDay)
+    {
+        return CompetitionConfig.Find(c => c.ArenaWeekDay == weekDay);
+    }
 }
 
 /// <summary>

@@ -91,7 +91,7 @@ public class SellPanel : BaseUIForm
         base.dm();
         // Consumables start at quantity 0, so the total stays 0 until a quantity is entered.
         // Equipment is fixed at one.
-        if (mType == SellType.Consumables)
+        if (mType == SellType.Prop)
         {
             number.text = string.Empty;
             num = 0;
@@ -154,7 +154,7 @@ public class SellPanel : BaseUIForm
         {
             return;
         }
-        if (mType == SellType.Consumables)
+        if (mType == SellType.Prop)
         {
             // The consumable sale sends the typed text as the quantity. The equipment request
             // carries no quantity.

@@ -16,4 +16,12 @@ public class Singleton<T> where T : new()
             return _instance;
         }
     }
+
+    /// <summary>
+    /// Keeps value as the shared instance, such as a message other screens read later.
+    /// </summary>
+    public static void SetValue(T value)
+    {
+        _instance = value;
+    }
 }

@@ -69,5 +69,9 @@ namespace PvpFight35
     /// </summary>
     public class tagEquipment : tagCommonProp
     {
+        /// <summary>
+        /// 装备编号，如 1000345：除以 1000000 为 1 的是外观装备，百位是外观序号
+        /// </summary>
+        public int ID { get; set; }
     }
 }

@@ -14,6 +14,14 @@ public static class Player
     public static GameObject Start()
     {
         new GameObject("Main Camera").AddComponent<Camera>();
+        // The scene's objects the battle finds by name: the bullet plane, effects, fish sounds and
+        // the fishing background.
+        new GameObject("BulletsParent").transform.position = new Vector3(0, 0, 100);
+        new GameObject("EffectsParent");
+        new GameObject("FishSoundsParent");
+        new GameObject("BgFishing");
+        // FairyGUI's camera for the UI, which the PvP scene switches off and on.
+        new GameObject("Stage Camera").AddComponent<Camera>();
         GameObject main = new GameObject("Main");
         main.AddComponent<Main>();
         return main;
@@ -82,7 +90,14 @@ public static class Player
         return o;
     }
 
-    public static void Click(string path) { GButton.Click(Get(path)); }
+    /// <summary>A tap on the object: its onTouchBegin and onTouchEnd, then the click.</summary>
+    public static void Click(string path)
+    {
+        GObject o = Get(path);
+        o.onTouchBegin.Call();
+        o.onTouchEnd.Call();
+        GButton.Click(o);
+    }
 
     /// <summary>Types into an input: its text is replaced and its onChanged fires.</summary>
     public static void Type(string path, string text)
@@ -90,6 +105,18 @@ public static class Player
         GObject o = Get(path);
         o.text = text;
         o.Listener("onChanged").Call();
+    }
+
+    /// <summary>
+    /// Touches the stage at a screen position (x right, y down, as FairyGUI counts) and holds the
+    /// touch for the given frames: the stage's onTouchBegin, then onTouchEnd.
+    /// </summary>
+    public static void Touch(float x, float y, int frames)
+    {
+        Stage.inst.touchPosition = new Vector2(x, y);
+        Stage.inst.onTouchBegin.Call();
+        Frames(frames);
+        Stage.inst.onTouchEnd.Call();
     }
 
     /// <summary>Chooses an entry of a combo box or a page of a list by index.</summary>

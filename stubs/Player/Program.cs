@@ -4,6 +4,7 @@
 //   click PATH            click the object at PATH (names from GRoot, e.g. MainLogin/contentPane/login)
 //   type PATH TEXT        type TEXT into the input at PATH
 //   choose PATH INDEX     choose entry INDEX of a combo box or list
+//   touch X Y [N]         touch the stage at screen point X,Y and hold for N frames (default 1)
 //   wait N                run N frames (a frame is 1/30 s of game time)
 //   quit                  stop
 // Lines starting with # are skipped. Every command is followed by one frame.
@@ -33,6 +34,10 @@ public static class Program
                     case "type": Player.Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty); break;
                     case "choose": Player.Choose(parts[1], int.Parse(parts[2])); break;
                     case "wait": Player.Frames(int.Parse(parts[1])); break;
+                    case "touch":
+                        string[] xy = (parts[1] + " " + (parts.Length > 2 ? parts[2] : string.Empty)).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        Player.Touch(float.Parse(xy[0]), float.Parse(xy[1]), xy.Length > 2 ? int.Parse(xy[2]) : 1);
+                        break;
                     case "quit": return 0;
                     default: Console.WriteLine("unknown command: " + parts[0]); break;
                 }

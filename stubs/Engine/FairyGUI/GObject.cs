@@ -202,8 +202,18 @@ namespace FairyGUI
 
         public GObject RemoveChild(GObject child)
         {
+            bool onStageBefore = child.onStage;
             if (children.Remove(child)) child.parent = null;
+            if (onStageBefore) StopTransitions(child);
             return child;
+        }
+
+        /// <summary>Taken off the stage, a component's transitions stop without their callbacks, as in FairyGUI.</summary>
+        static void StopTransitions(GObject obj)
+        {
+            if (!(obj is GComponent com)) return;
+            foreach (Transition t in com.transitions) t.Stop();
+            foreach (GObject child in com.children) StopTransitions(child);
         }
 
         public GObject RemoveChild(GObject child, bool dispose)
@@ -560,13 +570,16 @@ namespace FairyGUI
         public void Play() { Play(1, 0, null); }
         public void Play(PlayCompleteCallback onComplete) { Play(1, 0, onComplete); }
 
-        /// <summary>Nothing is animated: the transition ends on the next frame and calls onComplete.</summary>
+        readonly Dictionary<string, TransitionHook> hooks = new Dictionary<string, TransitionHook>();
+
+        /// <summary>Nothing is animated: the transition ends on the next frame, passing its labels' hooks, and calls onComplete.</summary>
         public void Play(int times, float delay, PlayCompleteCallback onComplete)
         {
             playing = true;
             Timers.inst.CallLater(o =>
             {
                 if (!playing) return;
+                foreach (TransitionHook hook in hooks.Values.ToList()) hook();
                 playing = false;
                 onComplete?.Invoke();
             });
@@ -575,7 +588,7 @@ namespace FairyGUI
         public void PlayReverse() { Play(); }
         public void Stop() { playing = false; }
         public void SetValue(string label, params object[] values) { }
-        public void SetHook(string label, TransitionHook callback) { }
+        public void SetHook(string label, TransitionHook callback) { if (callback != null) hooks[label] = callback; else hooks.Remove(label); }
     }
 
     public class ScrollPane
@@ -586,6 +599,8 @@ namespace FairyGUI
         public float viewWidth { get { return owner.width; } }
         public float viewHeight { get { return owner.height; } }
         public GComponent header { get; internal set; }
+        /// <summary>The owner's scroll event: nothing scrolls here, so it fires only when code calls it.</summary>
+        public EventListener onScroll { get { return owner.onScroll; } }
         public void ScrollTop() { posY = 0; percY = 0; }
         public void ScrollBottom() { percY = 1; }
         public void SetPercY(float value, bool ani) { percY = value; }

@@ -295,6 +295,28 @@ namespace FairyGUI
     {
         public static Camera main { get { return Camera.main; } }
     }
+
+    /// <summary>Drag and drop: keeps what is being dragged (nothing is drawn).</summary>
+    public class DragDropManager
+    {
+        static DragDropManager _inst;
+        public static DragDropManager inst { get { return _inst ?? (_inst = new DragDropManager()); } }
+        public GObject source { get; private set; }
+        public object sourceData { get; private set; }
+        public bool dragging { get { return source != null; } }
+
+        public void StartDrag(GObject source, string icon, object sourceData, int touchPointID = -1)
+        {
+            this.source = source;
+            this.sourceData = sourceData;
+        }
+
+        public void Cancel()
+        {
+            source = null;
+            sourceData = null;
+        }
+    }
 }
 
 namespace FairyGUI.Utils

@@ -1,6 +1,7 @@
 // Stand-in for Unity's built-in components and assets (renderers, materials, animators,
-// particle systems, physics bodies, text meshes). Nothing is drawn or simulated: they keep the
-// values scripts set on them.
+// particle systems, physics bodies, text meshes). Nothing is drawn: they keep the values scripts
+// set on them; the only simulation is that bodies move by their velocity and touch box triggers
+// (Physics.Simulate).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -25,7 +26,11 @@ namespace UnityEngine
         public byte[] EncodeToPNG() { return new byte[0]; }
     }
 
-    public class Mesh : Object { }
+    public class Mesh : Object
+    {
+        public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
+    }
+
     public class RuntimeAnimatorController : Object { }
 
     public class Material : Object
@@ -87,6 +92,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>No audio device: stopping is only logged.</summary>
+    public class AudioSource : Behaviour
+    {
+        public void Stop() { Debug.Log("AudioSource " + name + ": stopped"); }
+    }
+
     public class ParticleSystem : Component
     {
         public struct CollisionModule
@@ -104,6 +115,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
@@ -115,7 +127,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public void AddForce(float x, float y, float z) { velocity += new Vector3(x, y, z); }
+        public Vector3 angularVelocity;
+
+        /// <summary>Unity's ForceMode.Force on a body of mass 1: the force acts for one physics step of 0.02 s.</summary>
+        public void AddForce(float x, float y, float z) { velocity += new Vector3(x, y, z) * 0.02f; }
     }
 
     public struct RaycastHit
@@ -125,6 +140,41 @@ namespace UnityEngine
 
     public static class Physics
     {
+        static readonly HashSet<(Rigidbody, BoxCollider)> touching = new HashSet<(Rigidbody, BoxCollider)>();
+
+        /// <summary>
+        /// One physics step, run by PlayerLoop each frame: every active body moves by its velocity,
+        /// and a body whose position comes into another object's enabled trigger BoxCollider gets
+        /// OnTriggerEnter(that collider) on its scripts.
+        /// </summary>
+        internal static void Simulate(float dt)
+        {
+            List<BoxCollider> boxes = new List<BoxCollider>();
+            List<Rigidbody> bodies = new List<Rigidbody>();
+            foreach (GameObject g in GameObject.All)
+            {
+                if (g.destroyed || !g.activeInHierarchy) continue;
+                foreach (Component c in g.components)
+                {
+                    if (c is BoxCollider box && box.enabled && box.isTrigger) boxes.Add(box);
+                    else if (c is Rigidbody body) bodies.Add(body);
+                }
+            }
+            foreach (Rigidbody body in bodies)
+            {
+                body.transform.position += body.velocity * dt;
+                Vector3 p = body.transform.position;
+                foreach (BoxCollider box in boxes)
+                {
+                    if (box.gameObject == body.gameObject) continue;
+                    Vector3 c = box.transform.position + box.center, e = Vector3.Scale(box.size, box.transform.lossyScale) * 0.5f;
+                    bool inside = System.Math.Abs(p.x - c.x) <= e.x && System.Math.Abs(p.y - c.y) <= e.y;
+                    if (!inside) { touching.Remove((body, box)); continue; }
+                    if (touching.Add((body, box)) && body.gameObject.activeInHierarchy) body.SendMessage("OnTriggerEnter", box);
+                }
+            }
+        }
+
         /// <summary>No physics scene: a ray hits the first enabled BoxCollider whose box it crosses.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hit)
         {
@@ -180,10 +230,15 @@ namespace UnityEngine.SceneManagement
         public bool IsValid() { return name != null; }
     }
 
-    /// <summary>Scenes are not written: loading one only records its name.</summary>
+    /// <summary>
+    /// Scenes are missing art: loading one records its name and makes a blank root object for
+    /// each name its plain file Resources/Scenes/&lt;name&gt;.json lists (a JSON array); unloading
+    /// destroys them.
+    /// </summary>
     public static class SceneManager
     {
         static readonly System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string> { "Main" };
+        static readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<GameObject>> roots = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<GameObject>>();
         static string active = "Main";
 
         public static Scene GetActiveScene() { return new Scene { name = active }; }
@@ -193,12 +248,15 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
             if (!loaded.Contains(name)) loaded.Add(name);
+            TextAsset file = roots.ContainsKey(name) ? null : Resources.Load<TextAsset>("Scenes/" + name);
+            if (file != null) roots[name] = new System.Collections.Generic.List<GameObject>(System.Array.ConvertAll(Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(file.text), n => new GameObject(n)));
             return new AsyncOperation { isDone = true };
         }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             loaded.Remove(scene.name);
+            if (scene.name != null && roots.TryGetValue(scene.name, out var objects)) { objects.ForEach(o => Object.Destroy(o)); roots.Remove(scene.name); }
             if (active == scene.name) active = "Main";
             return new AsyncOperation { isDone = true };
         }

@@ -110,6 +110,13 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
             c.name = name;
+            // A RectTransform takes the place of the object's Transform, as in Unity.
+            if (c is Transform t && components.Count > 0 && components[0] is Transform old && !(old is RectTransform))
+            {
+                t.TakePlaceOf(old);
+                components[0] = c;
+                return c;
+            }
             components.Add(c);
             if (c is MonoBehaviour b) b.Awake0();
             return c;
@@ -142,8 +149,8 @@ namespace UnityEngine
         internal void DestroyNow()
         {
             foreach (Transform child in transform.children.ToList()) child.gameObject.DestroyNow();
-            foreach (Component c in components.ToList()) RemoveComponent(c);
             transform.SetParent(null);
+            foreach (Component c in components.ToList()) RemoveComponent(c);
             All.Remove(this);
             destroyed = true;
         }
@@ -251,6 +258,8 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutine(this, routine); }
 
         public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time, -1f); }
+
+        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -275,7 +284,12 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
         }
 
-        public Transform GetChild(int index) { return children[index]; }
+        /// <summary>Missing art: a blank object makes blank children up to index.</summary>
+        public Transform GetChild(int index)
+        {
+            while (children.Count <= index && gameObject.blank) new GameObject("child" + children.Count) { blank = true }.transform.SetParent(this, false);
+            return children[index];
+        }
 
         public bool IsChildOf(Transform parentTransform)
         {
@@ -333,6 +347,14 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp) { rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
+
+        internal void TakePlaceOf(Transform old)
+        {
+            CopyFrom(old);
+            _parent = old._parent;
+            if (_parent != null) _parent.children[_parent.children.IndexOf(old)] = this;
+            foreach (Transform child in old.children) { child._parent = this; children.Add(child); }
+        }
 
         internal void CopyFrom(Transform t)
         {

@@ -57,7 +57,7 @@ namespace UnityEngine
 
         internal static void After(float seconds, Action action) { timed.Add((Time.time + seconds, action)); }
 
-        /// <summary>One frame: Start for new behaviours, Update, coroutines, Invoke, LateUpdate.</summary>
+        /// <summary>One frame: Start for new behaviours, FixedUpdate, the physics step, Update, coroutines, Invoke, LateUpdate.</summary>
         public static void Frame()
         {
             frameCount++;
@@ -67,6 +67,8 @@ namespace UnityEngine
             {
                 if (!b.started && Runs(b)) { b.started = true; b.Call("Start"); }
             }
+            foreach (MonoBehaviour b in live) if (Runs(b)) b.Call("FixedUpdate");
+            Physics.Simulate(Time.deltaTime);
             foreach (MonoBehaviour b in live) if (Runs(b)) b.Call("Update");
             foreach (Coroutine c in coroutines.ToList()) if (!c.done) Resume(c, false);
             foreach (var inv in invokes.ToList())

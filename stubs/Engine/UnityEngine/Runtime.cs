@@ -165,6 +165,55 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+    }
+
+    public struct Plane
+    {
+        public Vector3 normal;
+        public float distance;
+        public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
+        public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(normal, point) + distance; }
+    }
+
+    public static class GeometryUtility
+    {
+        /// <summary>The camera's view box (the plain orthographic mapping of Camera), as six planes facing inwards.</summary>
+        public static Plane[] CalculateFrustumPlanes(Camera camera)
+        {
+            Vector3 min = camera.ScreenToWorldPoint(new Vector3(0, 0, camera.nearClipPlane));
+            Vector3 max = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, camera.farClipPlane));
+            return new[]
+            {
+                new Plane(Vector3.right, min), new Plane(-Vector3.right, max),
+                new Plane(Vector3.up, min), new Plane(-Vector3.up, max),
+                new Plane(Vector3.forward, min), new Plane(-Vector3.forward, max),
+            };
+        }
+
+        /// <summary>True when the box is not wholly behind any of the planes.</summary>
+        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
+        {
+            foreach (Plane p in planes)
+            {
+                Vector3 v = new Vector3(p.normal.x >= 0 ? bounds.max.x : bounds.min.x, p.normal.y >= 0 ? bounds.max.y : bounds.min.y, p.normal.z >= 0 ? bounds.max.z : bounds.min.z);
+                if (p.GetDistanceToPoint(v) < 0) return false;
+            }
+            return true;
+        }
+    }
+
+    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+
+    /// <summary>No device screen: a full-screen movie is logged and ends at once.</summary>
+    public static class Handheld
+    {
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            Debug.Log("PlayFullScreenMovie " + path);
+            return true;
+        }
     }
 
     public class Camera : Behaviour

@@ -1,0 +1,141 @@
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The fishing battle's rules: seats and cannons, the bullet count, catch scoring and prop
+/// cooldowns, through the battle screen and its messages as the game link hands them on.
+/// </summary>
+public class BattleTests
+{
+    const uint Me = 7;
+    const ushort MyChair = 1;
+
+    static void Clear()
+    {
+        FishingUtility.ClearFishing();
+        Singleton<SingletonDictMgr<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>>.Instance.Modify(1, new MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM { GroupID = 24113 });
+    }
+
+    static void Send(object message)
+    {
+        Singleton<GameEventManager>.Instance.Invoke(message);
+    }
+
+    /// <summary>
+    /// The battle screen open in a gold room, with me at chair 1 holding cannon 1 and 1000 gold.
+    /// </summary>
+    static void EnterRoom()
+    {
+        TestGame.Start();
+        Clear();
+        MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = Me };
+        UIManager.Instance.ShowUIForms("FishingBattleUI");
+        Send(new MDM_GR_USER_SUB_GR_USER_COME { UserInfoHead = new tagUserInfoHead { UserID = Me, ChairID = MyChair, UserScoreInfo = new tagUserScore { Score = 1000 } } });
+        CMD_S_GameStatus status = new CMD_S_GameStatus
+        {
+            gun_value = new int[4], body_money = new long[4], initialEnergy = new uint[4], maxEnergy = new uint[4],
+            gameStatusInfo = new CMD_S_GameStatus.GameStatusInfo[4],
+        };
+        status.body_money[MyChair] = 1000;
+        status.gun_value[MyChair] = 10;
+        status.gameStatusInfo[MyChair].CannonID = 1;
+        Send(status);
+    }
+
+    [Fact]
+    public void CannonsOfAChairTakeTheNextSeatsOnScreenAndKeepTheirOwnRecords()
+    {
+        Clear();
+        SingletonListMgr<CannonProp>.Instance.Add(new CannonProp { ID = "1_0", uniqueChairID = 1, cannonID = 3, selfIndex = 0 });
+        SingletonListMgr<CannonProp>.Instance.Add(new CannonProp { ID = "1_1", uniqueChairID = 1, cannonID = 5, selfIndex = 1 });
+        SingletonListMgr<CannonProp>.Instance.Add(new CannonProp { ID = "3_1", uniqueChairID = 3, cannonID = 2, selfIndex = 1 });
+
+        Assert.Equal(1, FishingUtility.GetLogicChairID(1, 3));
+        Assert.Equal(2, FishingUtility.GetLogicChairID(1, 5));
+        Assert.Equal(0, FishingUtility.GetLogicChairID(3, 2));
+        Assert.Equal(2, FishingUtility.GetLogicChairID(2, 9));
+        Assert.Equal(5u, FishingUtility.GetCannonPropOfLogicChairID(2).cannonID);
+        Assert.Equal(new uint[] { 3, 5 }, FishingUtility.GetCannonProps(1).ConvertAll(c => c.cannonID).ToArray());
+        // Angles of the top seats are turned upside down, and turning twice gives the angle back.
+        Assert.Equal(30f, FishingUtility.GetTargetAngle(1, 30f));
+        Assert.Equal(30f, FishingUtility.GetTargetAngle(2, FishingUtility.GetTargetAngle(2, 30f)));
+        Assert.Equal("1_5", Main.uChairIdCannonIdConfig[1][4]);
+        Assert.NotEqual(Main.uChairIdCannonIdConfig[1][4], Main.uChairIdCannonIdConfig[2][4]);
+        Clear();
+    }
+
+    [Fact]
+    public void MyShotIsCountedOnceAndTheEchoedMoneyIsShown()
+    {
+        EnterRoom();
+        string myCannon = Main.uChairIdCannonIdConfig[MyChair][0];
+        Assert.Equal(0, SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).count);
+
+        MDM_GF_GAME_CMD_S_UserFire fire = new MDM_GF_GAME_CMD_S_UserFire
+        {
+            chair_id = MyChair,
+            point = new SPoint { x = 600, y = 400 },
+            bulletInfo = new BulletInfo { cannonId = 1, bullet_idNum = 1, bullet_idArry = new[] { 1 } },
+            body_money = 990,
+        };
+        Send(fire);
+        Assert.Equal(1, SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).count);
+        Assert.Equal("990", Player.Find("FishingBattleUI/contentPane/pao_right/info/gold_num").text);
+
+        // The same bullet id again replaces the flying bullet and is not counted twice.
+        Send(fire);
+        Assert.Equal(1, SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).count);
+        Assert.Single(SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).bullets);
+        Clear();
+    }
+
+    [Fact]
+    public void ACatchAddsTheFishScoreAndTheDeadFishLeaves()
+    {
+        EnterRoom();
+        Send(new MDM_GF_GAME_SUB_S_FISH_TRACE_NTF { trace_id = 1, fish_kind_id = 1, fish_uid = 11, Blood = 100 });
+        Send(new MDM_GF_GAME_SUB_S_FISH_TRACE_NTF { trace_id = 2, fish_kind_id = 2, fish_uid = 12, Blood = 300 });
+        Assert.NotNull(SingletonListMgr<FishProp>.Instance.GetItem("11"));
+
+        CMD_S_BulletCatchFish catchFish = new CMD_S_BulletCatchFish
+        {
+            chair_id = MyChair,
+            bulletInfoCatch = new CMD_S_BulletCatchFish.BulletInfoCatch { cannonId = 1, bullet_id = 1 },
+            fishInfoCounts = 2,
+            fishInfo = new[]
+            {
+                new tagFishUidKind { fish_uid = 11, fish_kind_id = 1, fish_score = 20, Blood = 0, BloodAll = 100, fishDie = true },
+                new tagFishUidKind { fish_uid = 12, fish_kind_id = 2, fish_score = 0, Blood = 250, BloodAll = 300 },
+            },
+        };
+        Send(catchFish);
+        Assert.Equal(1020, FishingUtility.GetUserComeOrMatch(Me).userCome.UserInfoHead.UserScoreInfo.Score);
+        Assert.Equal("1020", Player.Find("FishingBattleUI/contentPane/pao_right/info/gold_num").text);
+        Assert.Equal(250, SingletonListMgr<FishProp>.Instance.GetItem("12").curBlood);
+
+        Player.Frames(120);
+        Assert.Null(SingletonListMgr<FishProp>.Instance.GetItem("11"));
+        Assert.NotNull(SingletonListMgr<FishProp>.Instance.GetItem("12"));
+        Clear();
+    }
+
+    [Fact]
+    public void APropCooldownEndsOnceItsTimeHasPassed()
+    {
+        TestGame.Start();
+        UIObjectFactory.SetPackageItemExtension("ui://GameuiPackage/propItem", typeof(BattlePropItem));
+        BattlePropItem item = (BattlePropItem)UIPackage.CreateObject("GameuiPackage", "propItem");
+        bool done = false;
+
+        item.RefreshGrid(0, 1f, 3, () => done = true);
+        Assert.Equal("3", item.propCountTextField.text);
+        Player.Frames(2);
+        Assert.False(done);
+        Assert.False(item.cooldownGrid.isCanClick);
+
+        Player.Frames(120);
+        Assert.True(done);
+        Assert.True(item.cooldownGrid.isCanClick);
+    }
+}

@@ -1,0 +1,375 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using FairyGUI;
+using Xunit;
+
+/// <summary>
+/// The server stand-in (stubs/GameServer) on ports of its own for the chapters, the mountain and
+/// the guide, with the requests it logs; the game's HTTP address points at it while the class runs.
+/// </summary>
+public class ChapterServer : IDisposable
+{
+    private readonly Process server;
+    private readonly List<string> log = new List<string>();
+    private readonly string savedUrl;
+
+    public ChapterServer() : this(null) { }
+
+    private ChapterServer(string unused, [CallerFilePath] string testFile = "")
+    {
+        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18187 18307 18407") { WorkingDirectory = folder, RedirectStandardOutput = true };
+        server = Process.Start(info);
+        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
+        server.BeginOutputReadLine();
+        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
+        {
+            Thread.Sleep(100);
+        }
+        TestGame.Start();
+        savedUrl = AndroidBuildConfig.Current.urlPrefix;
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18187";
+    }
+
+    private bool Logged(string line)
+    {
+        lock (log)
+        {
+            return log.Contains(line);
+        }
+    }
+
+    /// <summary>
+    /// The forms posted to path (such as "Gate/GateList"), oldest first.
+    /// </summary>
+    public List<string> Requests(string path)
+    {
+        Thread.Sleep(100);
+        lock (log)
+        {
+            return log.Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
+        }
+    }
+
+    public void Dispose()
+    {
+        AndroidBuildConfig.Current.urlPrefix = savedUrl;
+        server.Kill(true);
+    }
+}
+
+public class ChapterTests : IClassFixture<ChapterServer>
+{
+    private readonly ChapterServer server;
+
+    public ChapterTests(ChapterServer server)
+    {
+        this.server = server;
+        FishingUtility.guideProgress = 999;
+        MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, lGameHP = 100, szNickname = "测试玩家" };
+        GuideDialogueUI.ClearGuideLayer();
+        UIManager.Instance.CleanUIForms();
+    }
+
+    private static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Player.Frames(1);
+        }
+    }
+
+    private static string Text(string path)
+    {
+        GObject o = Player.Find(path);
+        return o == null ? null : o.text;
+    }
+
+    private static string Msg(int id)
+    {
+        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
+    }
+
+    /// <summary>
+    /// The log lines written while act runs.
+    /// </summary>
+    private static string Log(Action act)
+    {
+        StringWriter err = new StringWriter();
+        TextWriter saved = Console.Error;
+        Console.SetError(err);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Console.SetError(saved);
+        }
+        return err.ToString();
+    }
+
+    private static void OpenChapter()
+    {
+        UIManager.Instance.ShowUIForms("ChapterInfo", null, 0, 0, true);
+        Until(() => ((GList)Player.Find("ChapterInfo/ChapterInfo/rewardList")).numItems == 3);
+    }
+
+    /// <summary>
+    /// The chapter lists its checkpoints from the table with the stars and locks of the role's
+    /// gates; a cleared one opens its details, from which the battle is entered.
+    /// </summary>
+    [Fact]
+    public void AChapterListsItsCheckpointsAndEntersOne()
+    {
+        OpenChapter();
+
+        Assert.Equal(string.Format(Msg(2102), 1), Text("ChapterInfo/ChapterInfo/title"));
+        GList points = (GList)Player.Find("ChapterInfo/ChapterInfo/pointList");
+        Assert.Equal(5, points.numItems);
+        Assert.Equal("第1关", Text("ChapterInfo/ChapterInfo/pointList/0/name"));
+        Assert.True(Player.Find("ChapterInfo/ChapterInfo/pointList/0/star3").visible);
+        Assert.False(Player.Find("ChapterInfo/ChapterInfo/pointList/1/star3").visible);
+        Assert.Equal("ui://ChapterPackage/gate_lock", ((GLoader)Player.Find("ChapterInfo/ChapterInfo/pointList/3/icon")).url);
+        // 3 + 2 + 0 stars: the first box (3) is reached, the second (6) not yet.
+        Assert.Equal("3/3", Text("ChapterInfo/ChapterInfo/rewardList/0/state"));
+        Assert.Equal("5/6", Text("ChapterInfo/ChapterInfo/rewardList/1/state"));
+
+        Player.Click("ChapterInfo/ChapterInfo/pointList/0");
+        Until(() => ((GList)Player.Find("ChapterPanel/ChapterPanel/Content/rankList")).numItems == 3);
+        Assert.Equal("第1关", Text("ChapterPanel/ChapterPanel/Content/name"));
+        Assert.False(Player.Find("ChapterPanel/ChapterPanel/Content/raid").grayed);
+        Assert.Equal("海底小王", Text("ChapterPanel/ChapterPanel/Content/rankList/0/name"));
+
+        string log = Log(() => Player.Click("ChapterPanel/ChapterPanel/Content/start"));
+        Assert.Contains("UIManager: close ChapterPanel", log);
+        Assert.True(log.Contains("UIManager: show FishingBattleUI") || log.Contains("UIManager: no form named FishingBattleUI"));
+        Until(() => !UIManager.Instance.IsShowUIForm("ChapterPanel"));
+
+        // A locked checkpoint does nothing; one never played opens its opening scene first.
+        UIManager.Instance.CleanUIForms();
+        OpenChapter();
+        Player.Click("ChapterInfo/ChapterInfo/pointList/3");
+        Assert.False(UIManager.Instance.IsShowUIForm("ChapterDialogue"));
+        Player.Click("ChapterInfo/ChapterInfo/pointList/2");
+        Assert.True(UIManager.Instance.IsShowUIForm("ChapterDialogue"));
+        Player.Click("ChapterDialogue/ChapterDialogue");
+        Assert.True(UIManager.Instance.IsShowUIForm("ChapterPanel"));
+        Assert.True(Player.Find("ChapterPanel/ChapterPanel/Content/raid").grayed);
+    }
+
+    /// <summary>
+    /// Back from a won checkpoint the chapter flies the new stars to the next box and then lets
+    /// the player touch the map again.
+    /// </summary>
+    [Fact]
+    public void BackFromAWonCheckpointTheNewStarsFlyToTheBox()
+    {
+        OpenChapter();
+        GroupList_GateTable played = LoadTables.GetInstance().GetValue<GroupList_GateTable>(24203);
+
+        UIManager.Instance.ShowUIForms("ChapterInfo", played, 0, 2);
+        Until(() => ChapterInfo.Instance.Mask.visible);
+        Assert.True(ChapterInfo.Instance.Mask.visible);
+        Until(() => !ChapterInfo.Instance.Mask.visible);
+        Assert.False(ChapterInfo.Instance.Mask.visible);
+    }
+
+    /// <summary>
+    /// A three-star checkpoint is swept once: one row of the run's rewards, the same items summed.
+    /// </summary>
+    [Fact]
+    public void ASweepShowsOneRowOfSummedRewards()
+    {
+        OpenChapter();
+        Player.Click("ChapterInfo/ChapterInfo/pointList/0");
+        Player.Click("ChapterPanel/ChapterPanel/Content/raid");
+        Player.Click("ChapterRaidPanel/clean/Content/clean1");
+        Until(() => ((GList)Player.Find("ChapterRaidPanel/clean/Content/cleanlist")).numItems == 1);
+
+        Assert.Equal(string.Format(Msg(180), "1"), Text("ChapterRaidPanel/clean/Content/cleanlist/0/times"));
+        Assert.Equal(1, ((GList)Player.Find("ChapterRaidPanel/clean/Content/cleanlist/0/hasItemList")).numItems);
+        Assert.Equal("1000", Text("ChapterRaidPanel/clean/Content/cleanlist/0/hasItemList/0/num"));
+        Assert.Contains("uid=10001&groupId=24201&count=1", server.Requests("Gate/ThreeLevelMopUp").Last());
+        Until(() => Text("ChapterRaidPanel/clean/Content/clean1") == Msg(206));
+    }
+
+    /// <summary>
+    /// A chapter box is claimed once its stars are reached: the normal claim, then the triple
+    /// one; once both are taken it is done and asks nothing more. Below the stars nothing is sent.
+    /// </summary>
+    [Fact]
+    public void AChapterBoxIsClaimedOnceForEachWayAndOnlyWhenReached()
+    {
+        ChapterRewardInfo info = new ChapterRewardInfo { ChapterId = 1, ChapterType = 1, Condition = 6, Price = 30, Received = "N", ThreeReceived = "N", Gift = new List<Gift> { new Gift { GiftID = 1, GiftNOD = 100 } } };
+        ChapterReward box = (ChapterReward)UIPackage.CreateObjectFromURL("ui://ChapterPackage/chapterReward");
+        GRoot.inst.AddChild(box);
+        try
+        {
+            box.SetData(5, info);
+            Assert.Equal("ui://ChapterPackage/goldbox1", ((GLoader)box.GetChild("icon")).url);
+            int before = server.Requests("Gate/GateReceiveTreasureBox").Count;
+            GButton.Click(box);
+            Player.Click("ItemDetailsPanel/tips_goods/Content/get");
+            Assert.Equal(before, server.Requests("Gate/GateReceiveTreasureBox").Count);
+
+            box.SetData(7, info);
+            Assert.Equal("6/6", box.GetChild("state").text);
+            Assert.Equal("ui://ChapterPackage/goldbox2", ((GLoader)box.GetChild("icon")).url);
+            GButton.Click(box);
+            Player.Click("ItemDetailsPanel/tips_goods/Content/get");
+            Assert.Equal("uid=10001&chapterId=1&chapterType=1&condition=6", server.Requests("Gate/GateReceiveTreasureBox").Last());
+            Assert.Equal("Y", info.Received);
+            Assert.Equal("ui://ChapterPackage/goldbox2", ((GLoader)box.GetChild("icon")).url);
+
+            GButton.Click(box);
+            Player.Click("ItemDetailsPanel/tips_goods/Content/get3");
+            Assert.Single(server.Requests("Gate/TriplePickup"));
+            Assert.Equal("ui://ChapterPackage/goldbox3", ((GLoader)box.GetChild("icon")).url);
+
+            GButton.Click(box);
+            Player.Click("ItemDetailsPanel/tips_goods/Content/get3");
+            Assert.Single(server.Requests("Gate/TriplePickup"));
+        }
+        finally
+        {
+            box.RemoveFromParent();
+        }
+    }
+
+    /// <summary>
+    /// The mountain lists its hills, and its ranking shows the players with their times; the
+    /// layer reward is claimed once.
+    /// </summary>
+    [Fact]
+    public void TheMountainListsItsHillsAndRanks()
+    {
+        MainUI.Instance.hdcyGroupItems.Clear();
+        foreach (ushort id in new ushort[] { 24113, 24114 })
+        {
+            MainUI.Instance.hdcyGroupItems.Add(new MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem { GroupID = id, pk = new MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem.PK { lMinCe = 0, lMaxCe = 100000 } });
+        }
+        UIManager.Instance.ShowUIForms("MonsterMode");
+        Until(() => ((GList)Player.Find("SelectHill/select_huluhill/Content/guanqia_list")).numItems == 2);
+        Assert.Equal("20", Text("SelectHill/select_huluhill/Content/guanqia_list/1/paobei_num"));
+        Assert.Equal(2, ((GList)Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/gift_list")).numItems);
+
+        UIManager.Instance.ShowUIForms("ClassicMode");
+        Until(() => ClassicMode.Instance.mountainRewardData != null);
+        UIManager.Instance.ShowUIForms("MountainRank");
+        Until(() => ((GList)Player.Find("MountainRank/mountain_Rank/Content/ItemList")).numItems == 4);
+        Assert.Equal("海底小王", Text("MountainRank/mountain_Rank/Content/ItemList/0/playerName"));
+        Assert.True(Player.Find("MountainRank/mountain_Rank/Content/ItemList/0/top1").visible);
+        Assert.Equal("01:02:05", Text("MountainRank/mountain_Rank/Content/ItemList/0/time_num"));
+        Assert.Equal("4", Text("MountainRank/mountain_Rank/Content/ItemList/3/rankText"));
+
+        Player.Click("MountainRank/mountain_Rank/Content/get_gift");
+        Assert.True(Player.Find("MountainRank/mountain_Rank/Content/get_gift").grayed);
+        Assert.Equal(Msg(106), Text("MountainRank/mountain_Rank/Content/get_gift"));
+        int claims = server.Requests("CalabashFish/ReceiveAward").Count;
+        Player.Click("MountainRank/mountain_Rank/Content/get_gift");
+        Assert.Equal(claims, server.Requests("CalabashFish/ReceiveAward").Count);
+    }
+
+    /// <summary>
+    /// The mountain's result screens show the layer fought (one above the server's index) and the
+    /// rewards; leaving with no game link closes the battle here.
+    /// </summary>
+    [Fact]
+    public void TheMountainsResultScreensShowTheLayerAndRewards()
+    {
+        List<peakReward> rewards = new List<peakReward> { new peakReward { rewardPropId = 1, rewardPropNum = 300 } };
+        UIManager.Instance.ShowUIForms("MountainCheckoutSucess", 4, 95, rewards, new List<peakReward>());
+        Assert.Equal(string.Format(Msg(397), 5), Text("MountainCheckoutSucess/end_Success/Checkpoint"));
+        Assert.Equal("300", Text("MountainCheckoutSucess/end_Success/n38/0/num1"));
+
+        UIManager.Instance.ShowUIForms("MountainCheckoutFail", rewards);
+        Assert.Equal(1, ((GList)Player.Find("MountainCheckoutFail/End_Failed/gift")).numItems);
+        string log = Log(() => Player.Click("MountainCheckoutFail/End_Failed/return"));
+        Assert.Contains("UIManager: close MountainCheckoutFail", log);
+    }
+
+    /// <summary>
+    /// A new role is walked through the guide's first lines, each step's progress saved; the last
+    /// line hands over to the lobby, which points at the training button.
+    /// </summary>
+    [Fact]
+    public void ANewRoleIsWalkedThroughTheFirstGuideSteps()
+    {
+        FishingUtility.guideProgress = 0;
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Find("MainUI/MainUI/mode04").SetXY(300, 200);
+        UIManager.Instance.ShowUIForms("GuideDialogueUI", 1);
+        Until(() => Player.Find("GuideDialogueUI/Dialogue_guide/tips").visible);
+        Assert.Equal(LoadTables.GetInstance().GetValue<GuideDialogueTable>(1).content, Text("GuideDialogueUI/Dialogue_guide/Content_Left"));
+        Assert.Equal(1, FishingUtility.guideProgress);
+        Assert.Equal("uid=10001&progress=1", server.Requests("NewbieGuide/GuideSavePoint").Last());
+
+        Player.Frames(2);
+        Player.Click("GuideDialogueUI/Dialogue_guide");
+        Assert.Equal(LoadTables.GetInstance().GetValue<GuideDialogueTable>(2).content, Text("GuideDialogueUI/Dialogue_guide/Content_Left"));
+
+        Player.Frames(2);
+        Player.Click("GuideDialogueUI/Dialogue_guide");
+        Assert.Equal(5, FishingUtility.guideProgress);
+        Assert.Equal("uid=10001&progress=5", server.Requests("NewbieGuide/GuideSavePoint").Last());
+        Until(() => !UIManager.Instance.IsShowUIForm("GuideDialogueUI") && GRoot.inst.touchable);
+        Assert.False(UIManager.Instance.IsShowUIForm("GuideDialogueUI"));
+        Assert.Equal(new UnityEngine.Vector2(300, 200), GuideDialogueUI.guideLayer.GetChild("window").xy);
+    }
+
+    /// <summary>
+    /// Back in the guide's battle, the trigger guide goes on at the role's step; its last line
+    /// closes it and lets the guide cannons fire.
+    /// </summary>
+    [Fact]
+    public void TheGuideBattleGoesOnAtTheRolesStep()
+    {
+        FishingUtility.guideProgress = (int)f.NEWPLAYER_STATE.妖姬自由炮;
+        UIManager.Instance.ShowUIForms("GuideFishingBattleUI");
+        Assert.True(UIManager.Instance.IsShowUIForm("TriggerGuideUI"));
+        Assert.Equal("        " + LoadTables.GetInstance().GetValue<TriggerGuideTable>(40).content, Text("TriggerGuideUI/guide_block/Content"));
+        Assert.False(GuideFiredBullets.canFire);
+        Assert.Equal("version=1.1.10.5&schedule=40&point=1", server.Requests("NewbieGuide/GuideSaveNewPoint").Last());
+
+        Until(() => GRoot.inst.touchable);
+        Player.Click("TriggerGuideUI");
+        Assert.True(GuideFiredBullets.canFire);
+        Assert.Equal(GuideFishingBattleUI.GUIDE_FISH_BULLETS, TriggerGuideUI.maxBulletCount);
+    }
+
+    /// <summary>
+    /// Skipping the guide finishes it and saves that once; trigger guides wait for a finished
+    /// guide, and only then ask the server whether this one was seen.
+    /// </summary>
+    [Fact]
+    public void SkippingFinishesTheGuideOnceAndTriggerGuidesWaitForIt()
+    {
+        FishingUtility.guideProgress = 15;
+        int saves = server.Requests("NewbieGuide/GuideSavePoint").Count;
+        int asks = server.Requests("NewbieGuide/GuideGetSaveNewPoint").Count;
+        bool opened = false;
+        UIUtility.Instance.DetectTriggerGuide(TriggerGuideUI.COMPULSORY_CONFIG[0], () => opened = true);
+        TriggerGuideUI.ReqGuidePoint(TriggerGuideUI.HLTRAIN_CONFIG[0]);
+        Assert.True(opened);
+        Assert.Equal(asks, server.Requests("NewbieGuide/GuideGetSaveNewPoint").Count);
+
+        GuideDialogueUI.IgnoreGuide();
+        GuideDialogueUI.IgnoreGuide();
+        Assert.Equal(999, FishingUtility.guideProgress);
+        List<string> saved = server.Requests("NewbieGuide/GuideSavePoint");
+        Assert.Equal(saves + 1, saved.Count);
+        Assert.Equal("uid=10001&progress=999", saved.Last());
+
+        opened = false;
+        UIUtility.Instance.DetectTriggerGuide(TriggerGuideUI.COMPULSORY_CONFIG[0], () => opened = true);
+        Assert.True(opened);
+        Assert.Equal("schedule=70101", server.Requests("NewbieGuide/GuideGetSaveNewPoint").Last());
+        Assert.False(UIManager.Instance.IsShowUIForm("TriggerGuideUI"));
+    }
+}

@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The server stand-in (stubs/GameServer) on ports of its own for the lobby's screens, with the
+/// requests it logs; the game's HTTP address points at it while the class runs.
+/// </summary>
+public class HubServer : IDisposable
+{
+    private readonly Process server;
+    private readonly List<string> log = new List<string>();
+    private readonly string savedUrl;
+
+    public HubServer() : this(null) { }
+
+    private HubServer(string unused, [CallerFilePath] string testFile = "")
+    {
+        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18184 18304 18404") { WorkingDirectory = folder, RedirectStandardOutput = true };
+        server = Process.Start(info);
+        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
+        server.BeginOutputReadLine();
+        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
+        {
+            Thread.Sleep(100);
+        }
+        TestGame.Start();
+        savedUrl = AndroidBuildConfig.Current.urlPrefix;
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18184";
+    }
+
+    private bool Logged(string line)
+    {
+        lock (log)
+        {
+            return log.Contains(line);
+        }
+    }
+
+    /// <summary>
+    /// The forms posted to path (such as "Charge/PayCard2"), oldest first.
+    /// </summary>
+    public List<string> Requests(string path)
+    {
+        Thread.Sleep(100);
+        lock (log)
+        {
+            return log.Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
+        }
+    }
+
+    public void Dispose()
+    {
+        AndroidBuildConfig.Current.urlPrefix = savedUrl;
+        server.Kill(true);
+    }
+}
+
+public class HubTests : IClassFixture<HubServer>
+{
+    private readonly HubServer server;
+
+    public HubTests(HubServer server)
+    {
+        this.server = server;
+        FishingUtility.guideProgress = 999;
+        MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, szNickname = "测试玩家" };
+        UIManager.Instance.CleanUIForms();
+    }
+
+    private static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Player.Frames(1);
+        }
+    }
+
+    private static string Text(string path)
+    {
+        GObject o = Player.Find(path);
+        return o == null ? null : o.text;
+    }
+
+    private static string Msg(int id)
+    {
+        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
+    }
+
+    /// <summary>
+    /// Whether the log shows that UIManager was asked for the screen: shown, or logged as missing.
+    /// </summary>
+    private static bool Asked(string log, string name)
+    {
+        return log.Contains("UIManager: show " + name) || log.Contains("UIManager: no form named " + name);
+    }
+
+    private static void OpenMainUI()
+    {
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Until(() => Text("MainUI/MainUI/role/name") == "测试玩家");
+    }
+
+    /// <summary>
+    /// From the login the lobby shows the role's name (asked of the server) and the currencies of
+    /// the logon packet.
+    /// </summary>
+    [Fact]
+    public void MainUIShowsTheRoleAndTheLoginsCurrencies()
+    {
+        OpenMainUI();
+
+        Assert.Equal("测试玩家", Text("MainUI/MainUI/role/name"));
+        Assert.Equal("100000", Text("MainUI/MainUI/money/CoinValue"));
+        Assert.Equal("500", Text("MainUI/MainUI/gold/CoinValue"));
+        Assert.Equal("ui://HuluUi/head_vip1", ((GLoader)Player.Find("MainUI/MainUI/role/vip")).url);
+        Assert.Equal("8", Text("MainUI/MainUI/leaf/CoinValue"));
+    }
+
+    /// <summary>
+    /// An attribute update from the lobby link changes the one currency it carries; the other
+    /// keeps the login's value.
+    /// </summary>
+    [Fact]
+    public void AnAttributeUpdateShowsTheNewGold()
+    {
+        OpenMainUI();
+
+        Singleton<GameEventManager>.Instance.Invoke(new CMD_GP_UserAttrUpdate { attrType_Enum = (uint)LedgerAttrType.GAME_GOLD, llValue = 123456 });
+        Assert.Equal("123456", Text("MainUI/MainUI/money/CoinValue"));
+        Assert.Equal("500", Text("MainUI/MainUI/gold/CoinValue"));
+
+        Singleton<GameEventManager>.Instance.Invoke(new CMD_GP_UserAttrUpdate { attrType_Enum = (uint)LedgerAttrType.USER_VIP_GIFT_PACK_GOT_COUNT, llValue = 3 });
+        Assert.Equal("123456", Text("MainUI/MainUI/money/CoinValue"));
+        Assert.Equal("3", Text("MainUI/MainUI/leaf/CoinValue"));
+    }
+
+    /// <summary>
+    /// The lobby's buttons open their screens by name; a screen no class has yet is logged.
+    /// </summary>
+    [Fact]
+    public void LobbyButtonsOpenTheirScreensByName()
+    {
+        OpenMainUI();
+        StringWriter err = new StringWriter();
+        TextWriter saved = Console.Error;
+        Console.SetError(err);
+        try
+        {
+            Player.Click("MainUI/MainUI/news");
+            Player.Click("MainUI/MainUI/mode03");
+        }
+        finally
+        {
+            Console.SetError(saved);
+        }
+        Assert.True(Asked(err.ToString(), "Mail"));
+        Assert.True(Asked(err.ToString(), "MonsterMode"));
+
+        Player.Click("MainUI/MainUI/role/Icon");
+        Until(() => Text("RoleMessage/RoleMessage/Content/nickName") == "测试玩家");
+        Assert.True(UIManager.Instance.IsShowUIForm("RoleMessage"));
+    }
+
+    /// <summary>
+    /// The role's screen shows the role's data from the server, and from it the settings, VIP and
+    /// CD key screens open.
+    /// </summary>
+    [Fact]
+    public void RoleMessageShowsTheRolesData()
+    {
+        MainUI.LoginMsg.dwUserID = 10001;
+        UIManager.Instance.ShowUIForms("RoleMessage");
+        Until(() => Text("RoleMessage/RoleMessage/Content/nickName") == "测试玩家");
+
+        Assert.Equal("10001", Text("RoleMessage/RoleMessage/Content/uid_num"));
+        Assert.Equal(string.Format(Msg(244), 100), Text("RoleMessage/RoleMessage/Content/times_num"));
+        Assert.Equal("ui://HuluUi/head_vip1", ((GLoader)Player.Find("RoleMessage/RoleMessage/Content/vipProgressIcon")).url);
+
+        Player.Click("RoleMessage/RoleMessage/Content/rise");
+        Until(() => Text("VIPPanel/VIPPanel/Content/level") != null);
+        Assert.Equal("VIP2", Text("VIPPanel/VIPPanel/Content/level"));
+        Assert.Equal(string.Format(Msg(2005), 50, 2), Text("VIPPanel/VIPPanel/Content/next_tips"));
+        Assert.Equal(3, ((GList)Player.Find("VIPPanel/VIPPanel/Content/desc_list")).numItems);
+        Assert.Equal("解锁VIP2头像框", Text("VIPPanel/VIPPanel/Content/desc_list/1/info"));
+    }
+
+    /// <summary>
+    /// The VIP screen pages through the levels the table has, no further.
+    /// </summary>
+    [Fact]
+    public void VIPPanelPagesOnlyThroughTheTablesLevels()
+    {
+        UIManager.Instance.ShowUIForms("VIPPanel");
+        Player.Click("VIPPanel/VIPPanel/Content/next");
+
+        Assert.Equal("VIP3", Text("VIPPanel/VIPPanel/Content/level"));
+        Assert.False(Player.Find("VIPPanel/VIPPanel/Content/next").visible);
+        Player.Click("VIPPanel/VIPPanel/Content/prev");
+        Player.Click("VIPPanel/VIPPanel/Content/prev");
+        Player.Click("VIPPanel/VIPPanel/Content/prev");
+        Assert.Equal("VIP0", Text("VIPPanel/VIPPanel/Content/level"));
+        Assert.False(Player.Find("VIPPanel/VIPPanel/Content/prev").visible);
+    }
+
+    /// <summary>
+    /// A CD key is sent with the player's id and the server's answer is shown: its rewards.
+    /// </summary>
+    [Fact]
+    public void ExchangeCDKeySendsTheKeyAndShowsTheRewards()
+    {
+        UIManager.Instance.ShowUIForms("ExchangeCDKey");
+        Player.Type("ExchangeCDKey/gift_exchange/Content/number", "ABC123");
+        Player.Click("ExchangeCDKey/gift_exchange/Content/exchange");
+
+        Assert.StartsWith("uid=10001&cdkey=ABC123&ip=", server.Requests("Charge/PayCard2").Last());
+        Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+        Assert.Equal("10000", Text("ReceiveRewardPanel/prize/gift_list/0/prize/count"));
+        Assert.Equal("金币", Text("ReceiveRewardPanel/prize/gift_list/0/prize/name"));
+        Until(() => !UIManager.Instance.IsShowUIForm("ExchangeCDKey"));
+        Assert.False(UIManager.Instance.IsShowUIForm("ExchangeCDKey"));
+    }
+
+    /// <summary>
+    /// The settings' switches are kept (PlayerPrefs) and shown again on the next open; switching
+    /// account asks first, then goes back to the login form.
+    /// </summary>
+    [Fact]
+    public void GameSetKeepsItsSwitchesAndSwitchesAccount()
+    {
+        PlayerPrefs.SetInt("BGM", 1);
+        UIManager.Instance.ShowUIForms("GameSet");
+        GButton music = (GButton)Player.Find("GameSet/Setting/Content/musicVolume");
+        music.mode = ButtonMode.Check;
+        Player.Click("GameSet/Setting/Content/musicVolume");
+        Assert.Equal(0, PlayerPrefs.GetInt("BGM"));
+
+        Player.Click("GameSet/Setting/Content/frame/closeButton");
+        Player.Frames(30);
+        UIManager.Instance.ShowUIForms("GameSet");
+        Assert.True(((GButton)Player.Find("GameSet/Setting/Content/musicVolume")).selected);
+        Assert.False(((GButton)Player.Find("GameSet/Setting/Content/effectVoulume")).selected);
+
+        Player.Click("GameSet/Setting/Content/change");
+        Assert.Equal(Msg((int)Game_String_ID.ChangeAccount), Text("TipsBox/TipsBox/tips"));
+        Player.Click("TipsBox/TipsBox/ok");
+        Assert.True(UIManager.Instance.IsShowUIForm("MainLogin"));
+        Assert.False(UIManager.Instance.IsShowUIForm("GameSet"));
+    }
+
+    /// <summary>
+    /// Renaming asks for a name before sending anything; a name is sent and the server's answer
+    /// shown.
+    /// </summary>
+    [Fact]
+    public void ChangeNicknameAsksForANameThenSendsIt()
+    {
+        OpenMainUI();
+        int before = server.Requests("User/UserUpdateNickName").Count;
+        UIManager.Instance.ShowUIForms("ChangeNickname");
+        Player.Click("ChangeNickname/change_name/Content/ok");
+        Assert.Equal(Msg(2004), Text("TipsBox/TipsBox/tips"));
+        Assert.Equal(before, server.Requests("User/UserUpdateNickName").Count);
+
+        Player.Type("ChangeNickname/change_name/Content/name", "新名字");
+        Player.Click("ChangeNickname/change_name/Content/ok");
+        Assert.Equal("nickname=新名字&uid=10001", server.Requests("User/UserUpdateNickName").Last());
+        Assert.Equal("昵称修改成功", Text("TipsBox/TipsBox/tips"));
+        Assert.Equal("新名字", MainUI.LoginMsg.szNickname);
+    }
+}

@@ -1,0 +1,458 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using FairyGUI;
+using Xunit;
+
+/// <summary>
+/// Friends, chat, mail, guild and club match, logged in through the login form against the
+/// server stand-in (its own ports), as the player reaches them.
+/// </summary>
+public class SocialTests : IClassFixture<SocialTests.LoggedIn>
+{
+    /// <summary>
+    /// The server stand-in and a logged-in player (account "test", user 10001), once for the class.
+    /// </summary>
+    public class LoggedIn : IDisposable
+    {
+        private readonly Process server;
+        private readonly string savedUrl;
+        private readonly Services savedServices;
+
+        public LoggedIn()
+        {
+            TestGame.Start();
+            server = StartServer();
+            savedUrl = AndroidBuildConfig.Current.urlPrefix;
+            AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18182";
+            savedServices = MainLogin.selectedServices;
+            MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18302 };
+            UIManager.Instance.ShowUIForms("MainLogin");
+            Player.Type("MainLogin/contentPane/account", "test");
+            Player.Type("MainLogin/contentPane/password", "123456");
+            Player.Click("MainLogin/contentPane/login");
+            WaitFor(() => UIManager.Instance.IsShowUIForm("MainUI"));
+            Player.Frames(20);
+        }
+
+        public void Dispose()
+        {
+            AndroidBuildConfig.Current.urlPrefix = savedUrl;
+            MainLogin.selectedServices = savedServices;
+            if (Network.PlazaNetwork != null)
+            {
+                Network.PlazaNetwork.Close();
+            }
+            server.Kill(true);
+        }
+
+        private static Process StartServer([CallerFilePath] string testFile = "")
+        {
+            string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18182 18302 18402") { WorkingDirectory = folder, RedirectStandardOutput = true };
+            Process process = Process.Start(info);
+            process.OutputDataReceived += (o, e) => { };
+            process.BeginOutputReadLine();
+            for (int i = 0; i < 600; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", 18302))
+                    {
+                        return process;
+                    }
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            process.Kill(true);
+            throw new TimeoutException("the server stand-in did not start");
+        }
+    }
+
+    public SocialTests(LoggedIn loggedIn)
+    {
+        UIManager.Instance.CleanUIForms();
+        UIManager.Instance.ShowUIForms("MainUI");
+        Tip().text = string.Empty;
+    }
+
+    private static void WaitFor(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Player.Frames(1);
+        }
+        Assert.True(done());
+    }
+
+    private static GTextField Tip()
+    {
+        return TipsBox.Instance.contentPane.GetChild("tips").asTextField;
+    }
+
+    private static string Text(string path)
+    {
+        return Player.Find(path).text;
+    }
+
+    private static GList List(string path)
+    {
+        return (GList)Player.Find(path);
+    }
+
+    // ---------------------------------------------------------------- friends
+
+    [Fact]
+    public void TheFriendListShowsTheServersFriendsAndGoldIsSentOnlyOncePerFriend()
+    {
+        UIManager.Instance.ShowUIForms("FriendPanel");
+        string friends = "FriendPanel/contentPane/Content/myFriends/ItemList";
+
+        Assert.Equal(2, List(friends).numItems);
+        Assert.Equal("玩家二", Text(friends + "/0/playerName"));
+        Assert.Equal("30", Text(friends + "/0/score"));
+        Assert.True(Player.Find(friends + "/1/bt_give").grayed);
+
+        Player.Click(friends + "/0/bt_give");
+        Assert.StartsWith("向玩家二赠送成功，获得10个", Tip().text);
+        Assert.Equal("40", Text(friends + "/0/score"));
+        Assert.True(Player.Find(friends + "/0/bt_give").grayed);
+
+        // A greyed gift button sends nothing: no answer comes back to show.
+        Tip().text = string.Empty;
+        Player.Click(friends + "/1/bt_give");
+        Assert.Equal(string.Empty, Tip().text);
+    }
+
+    [Fact]
+    public void SearchAddAcceptAndDeleteEachSendTheirRequestAndShowTheAnswer()
+    {
+        UIManager.Instance.ShowUIForms("FriendPanel");
+        Player.Click("FriendPanel/contentPane/Content/myFriends/addBtn");
+        Assert.True(UIManager.Instance.IsShowUIForm("SearchFriendPanel"));
+        Player.Type("SearchFriendPanel/contentPane/Content/SearchInput", "海上");
+        Player.Click("SearchFriendPanel/contentPane/Content/SearchBtn");
+        Assert.Equal("海上霸主", Text("SearchFriendPanel/contentPane/Content/ItemList/0/playerName"));
+        Player.Click("SearchFriendPanel/contentPane/Content/ItemList/0/add");
+        Assert.Equal("好友申请已发送", Tip().text);
+        UIManager.Instance.CloseOrReturnUIForms("SearchFriendPanel");
+
+        Player.Click("FriendPanel/contentPane/Content/table_list/1");
+        Assert.Equal("新朋友", Text("FriendPanel/contentPane/Content/jishou_all/ItemList/0/playerName"));
+        Player.Click("FriendPanel/contentPane/Content/jishou_all/ItemList/0/agree");
+        Assert.Equal("处理成功", Tip().text);
+
+        // The delete button's title turns the items' delete buttons on (from its plain title, one
+        // click sets it to 151, the next to 152 and delete mode).
+        Player.Click("FriendPanel/contentPane/Content/table_list/0");
+        while (((GButton)Player.Find("FriendPanel/contentPane/Content/myFriends/deleteBtn")).title != LoadTables.GetInstance().GetValue<Game_StringTable>(152).msg)
+        {
+            Player.Click("FriendPanel/contentPane/Content/myFriends/deleteBtn");
+        }
+        Assert.True(Player.Find("FriendPanel/contentPane/Content/myFriends/ItemList/0/bt_delete").visible);
+        Assert.False(Player.Find("FriendPanel/contentPane/Content/myFriends/ItemList/0/bt_give").visible);
+        Player.Click("FriendPanel/contentPane/Content/myFriends/ItemList/0/bt_delete");
+        Assert.Equal("玩家二", Text("DeleteFriendPanel/contentPane/Content/playerName"));
+        Player.Click("DeleteFriendPanel/contentPane/Content/confirm");
+        Assert.Equal("删除好友成功", Tip().text);
+        Assert.False(UIManager.Instance.IsShowUIForm("DeleteFriendPanel"));
+    }
+
+    // ---------------------------------------------------------------- chat
+
+    [Fact]
+    public void AWorldMessageTypedAndSentComesBackIntoTheChatPanelAndLittleChat()
+    {
+        string chat = "MainUI/contentPane/chat";
+        Player.Click(chat + "/nav_worldb");
+        int before = MainUI.Instance.worldChatMsg.Count;
+
+        // Only spaces: refused with string 264, nothing is sent.
+        Player.Type(chat + "/input", "   ");
+        Player.Click(chat + "/send");
+        Assert.Equal(LoadTables.GetInstance().GetValue<Game_StringTable>(264).msg, Tip().text);
+
+        string text = "大家好" + DateTime.Now.Ticks;
+        Player.Type(chat + "/input", text);
+        Player.Click(chat + "/send");
+        WaitFor(() => MainUI.Instance.worldChatMsg.Count > before);
+
+        ChatMessage got = MainUI.Instance.worldChatMsg[MainUI.Instance.worldChatMsg.Count - 1];
+        Assert.Equal(text, got.content);
+        Assert.Equal("测试玩家", got.nickName);
+        Assert.Equal(ChatGroupID.WORLD, got.channelId);
+        Assert.Equal(before + 1, MainUI.Instance.worldChatMsg.Count);
+        GList list = List(chat + "/chat_content");
+        Assert.Equal(text, list.GetChildAt(list.numItems - 1).asCom.GetChild("talk").text);
+        Assert.Contains(text, Text("MainUI/contentPane/chat_listOne/chat_content/talk"));
+        Assert.Equal("世界", Text("MainUI/contentPane/chat_listOne/chat_content/class"));
+    }
+
+    /// <summary>
+    /// Lobby chat is filed by channel: guild chat only from the player's own guild, friend chat
+    /// under the other party (a message the player sent under its target), each partner with
+    /// unread messages counted once; the dots follow.
+    /// </summary>
+    [Fact]
+    public void ChatIsFiledByChannelAndFriendRedPointsCountEachPartnerOnce()
+    {
+        MainUI main = MainUI.Instance;
+        main.isJoinGuild = true;
+        main.guildId = 1;
+        main.friendChatRed.Clear();
+        main.friendChatMsg.Clear();
+        int guild = main.guildChatMsg.Count;
+        int all = main.allChatMsg.Count;
+
+        Broadcast(10002, ChatGroupID.GUILD, "本会消息", 0, 1);
+        Broadcast(10009, ChatGroupID.GUILD, "他会消息", 0, 2);
+        Broadcast(10002, ChatGroupID.FRIEND, "你好", 10001, 0);
+        Broadcast(10002, ChatGroupID.FRIEND, "在吗", 10001, 0);
+        Broadcast(10001, ChatGroupID.FRIEND, "我在", 10003, 0);
+        Player.Frames(2);
+
+        Assert.Equal(guild + 1, main.guildChatMsg.Count);
+        Assert.Equal("本会消息", main.guildChatMsg[main.guildChatMsg.Count - 1].content);
+        Assert.DoesNotContain(main.allChatMsg, m => m.content == "他会消息");
+        Assert.Equal(new[] { "你好", "在吗" }, main.friendChatMsg[10002].ConvertAll(m => m.content).ToArray());
+        Assert.Equal("我在", main.friendChatMsg[10003][0].content);
+        Assert.Equal(new List<int> { 10002, 10003 }, main.friendChatRed);
+        Assert.True(Player.Find("MainUI/contentPane/chat/nav_frendb/red").visible);
+        Assert.True(Player.Find("MainUI/contentPane/chat_listOne/red").visible);
+
+        // Opening the friend channel lists friends online first and marks the unread ones.
+        Player.Click("MainUI/contentPane/chat/nav_frendb");
+        GList friends = List("MainUI/contentPane/chat/list_friend");
+        Assert.True(((ChatFriendItem)friends.GetChildAt(0)).GetChild("online").visible);
+        Assert.False(((ChatFriendItem)friends.GetChildAt(1)).GetChild("online").visible);
+        Assert.True(((ChatFriendItem)friends.GetChildAt(0)).red.visible);
+    }
+
+    private static void Broadcast(int from, ChatGroupID channel, string text, uint target, int guildId)
+    {
+        Singleton<GameEventManager>.Instance.Invoke(new MDM_GP_GAME_PLAYER__SUB_GP_BROADCAST_MESSAGE
+        {
+            SourceUserID = from,
+            GameChat = new MDM_GP_GAME_PLAYER__SUB_GP_BROADCAST_MESSAGE.tagGameChat
+            {
+                MessageType = 1,
+                wGroupID = (ushort)channel,
+                dwTargetUserID = target,
+                dwGuildId = guildId,
+                SourceNick = "玩家" + from,
+                ChatContent = text,
+            },
+        });
+    }
+
+    [Fact]
+    public void TheRedPointManagerShowsWhileAnyChannelHasOne()
+    {
+        ChatMsgRedPointManager manager = new ChatMsgRedPointManager();
+        Assert.False(manager.GetTopLevelRedPointState());
+        manager.Modify(new ChatMsgRedPoint { chatGroupID = ChatGroupID.WORLD, show = true });
+        manager.Modify(new ChatMsgRedPoint { chatGroupID = ChatGroupID.GUILD, show = true });
+        manager.Modify(new ChatMsgRedPoint { chatGroupID = ChatGroupID.WORLD, show = false });
+        Assert.True(manager.GetTopLevelRedPointState());
+        manager.Modify(new ChatMsgRedPoint { chatGroupID = ChatGroupID.GUILD, show = false });
+        Assert.False(manager.GetTopLevelRedPointState());
+    }
+
+    // ---------------------------------------------------------------- mail
+
+    [Fact]
+    public void MailListsOpensAndClaimsItsAttachmentOnce()
+    {
+        UIManager.Instance.ShowUIForms("Mail");
+        string content = "Mail/contentPane/Content";
+
+        Assert.Equal(3, List(content + "/mailList").numItems);
+        Assert.Equal("新手礼包", Text(content + "/mailTitle"));
+        Assert.True(Player.Find(content + "/receive").visible);
+        Assert.False(Player.Find(content + "/delete").visible);
+        Assert.Equal(2, List(content + "/rewardItemList").numItems);
+
+        Player.Click(content + "/receive");
+        Assert.Equal("领取成功", Tip().text);
+        Assert.False(Player.Find(content + "/receive").visible);
+        Assert.True(Player.Find(content + "/delete").visible);
+        Assert.Equal(0, List(content + "/rewardItemList").numItems);
+        Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+    }
+
+    [Fact]
+    public void AnExpiredAttachmentOffersOnlyDeletionAndIsNotClaimed()
+    {
+        UIManager.Instance.ShowUIForms("Mail");
+        string content = "Mail/contentPane/Content";
+        Player.Choose(content + "/mailList", 2);
+
+        Assert.Equal("过期礼包", Text(content + "/mailTitle"));
+        Assert.False(Player.Find(content + "/receive").visible);
+        Assert.True(Player.Find(content + "/delete").visible);
+        Assert.Equal(1, List(content + "/rewardItemList").numItems);
+        Player.Click(content + "/receive");
+        Assert.Equal(LoadTables.GetInstance().GetValue<Game_StringTable>(160).msg, Tip().text);
+    }
+
+    // ---------------------------------------------------------------- guild
+
+    [Fact]
+    public void ARoleWithNoGuildSearchesAndJoinsThenSeesItsInfoMembersAndNotice()
+    {
+        MainUI.Instance.isJoinGuild = false;
+        MainUI.Instance.openGuild();
+        Assert.True(UIManager.Instance.IsShowUIForm("SearchGuild"));
+        Assert.Equal("逐浪公会", Text("SearchGuild/contentPane/Content/GuildList/0/name"));
+        Assert.Equal("12/30", Text("SearchGuild/contentPane/Content/GuildList/0/num"));
+        Player.Click("SearchGuild/contentPane/Content/GuildList/0/join");
+        Assert.Equal("加入公会成功", Tip().text);
+        Assert.True(MainUI.Instance.isJoinGuild);
+        Assert.True(UIManager.Instance.IsShowUIForm("GuildPanel"));
+
+        Player.Click("GuildPanel/contentPane/msg");
+        string content = "GuildMessage/contentPane/Content";
+        Assert.Equal("逐浪公会", Text(content + "/name"));
+        Assert.Equal("每晚八点公会争霸，准时上线", Text(content + "/notice"));
+        Assert.Equal(3, List(content + "/list").numItems);
+        Assert.Equal("副会长", ((GComboBox)Player.Find(content + "/list/1/role")).value);
+        Assert.True(Player.Find(content + "/bt_lock").visible);
+        Assert.True(Player.Find(content + "/noticeBtn").visible);
+
+        Player.Click(content + "/noticeBtn");
+        Player.Type(content + "/notice", "<b>今晚</b>集合");
+        Assert.Equal("b今晚/b集合", Text(content + "/notice"));
+        Player.Find(content + "/notice").Listener("onFocusOut").Call();
+        Assert.Equal("公告已修改", Tip().text);
+    }
+
+    /// <summary>
+    /// Learning goes up to the level the guild has unlocked; unlocking goes up to the skill's
+    /// maximum and costs the guild the table's contribution of the level unlocked.
+    /// </summary>
+    [Fact]
+    public void GuildSkillsAreLearnedUpToTheUnlockedLevelAndUnlockedUpToTheMaximum()
+    {
+        string content = "GuildSkillUI/contentPane/Content";
+        UIManager.Instance.ShowUIForms("GuildSkillUI", GuildSkillOpeType.LEARNING);
+        Assert.Equal(2, List(content + "/skill_list").numItems);
+        Assert.Equal("Lv.1/2", Text(content + "/skill_list/0/level"));
+        Assert.True(Player.Find(content + "/next").visible);
+        Assert.Equal("Lv.2", Text(content + "/next/level"));
+        Assert.Equal("100", Text(content + "/gx_num2"));
+
+        Player.Click(content + "/upgrade2");
+        Assert.Equal("Lv.2/2", Text(content + "/skill_list/0/level"));
+        Assert.False(Player.Find(content + "/next").visible);
+        Assert.True(Player.Find(content + "/upgrade2").grayed);
+        UIManager.Instance.CloseOrReturnUIForms("GuildSkillUI");
+
+        UIManager.Instance.ShowUIForms("GuildSkillUI", GuildSkillOpeType.MANAGER);
+        Assert.Equal("500", Text(content + "/Value1"));
+        Assert.Equal("400", Text(content + "/use_num"));
+        Assert.False(Player.Find(content + "/upgrade_Max").grayed);
+        Player.Click(content + "/upgrade_Max");
+        Assert.Equal("100", Text(content + "/Value1"));
+        Assert.Equal("Lv.3/3", Text(content + "/skill_list/0/level"));
+        Assert.False(Player.Find(content + "/next").visible);
+        Assert.True(Player.Find(content + "/upgrade_Max").grayed);
+
+        // The second skill's next level costs 200, more than the 100 left: it may not be unlocked.
+        Player.Click(content + "/skill_list/1");
+        Assert.Equal("200", Text(content + "/use_num"));
+        Assert.True(Player.Find(content + "/upgrade_Max").grayed);
+    }
+
+    [Fact]
+    public void ARedEnvelopeIsSentAndAnOpenOneIsClaimedWhileATakenOneIsOnlyShown()
+    {
+        GuildInfoData guild = new GuildInfoData { ID = 1 };
+        UIManager.Instance.ShowUIForms("GuildRedEnvelopes", guild);
+        string list = "GuildRedEnvelopes/contentPane/Content/list";
+        Assert.Equal(2, List(list).numItems);
+        Assert.False(Player.Find(list + "/0/receive").visible);
+        Assert.Equal("ui://ClubPackage/icon_lingwan", ((GLoader)Player.Find(list + "/1/receive")).url);
+
+        Player.Click(list + "/0");
+        Assert.Equal("抢到1200金币", Tip().text);
+        string open = "OpenGuildRedEnvelope/contentPane/Content";
+        Assert.Equal("1200", Text(open + "/coinNum"));
+        Assert.Equal("已领取3/10个，3700/10000金币", Text(open + "/state"));
+        Assert.Equal(3, List(open + "/list").numItems);
+        UIManager.Instance.CloseOrReturnUIForms("OpenGuildRedEnvelope");
+
+        Tip().text = string.Empty;
+        Player.Click(list + "/1");
+        Assert.Equal(string.Empty, Tip().text);
+        Assert.Equal("玩家二", Text(open + "/name"));
+        UIManager.Instance.CloseOrReturnUIForms("OpenGuildRedEnvelope");
+
+        Player.Click("GuildRedEnvelopes/contentPane/Content/sendBtn");
+        string send = "SendGuildRedEnvelope/contentPane/Content";
+        Assert.Equal("3/5", Text(send + "/num"));
+        Assert.Equal("金币红包", Text(send + "/list/0/name"));
+        Assert.Equal("元宝红包", Text(send + "/list/1/name"));
+        Player.Click(send + "/list/0/send");
+        Assert.Equal(string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(58).msg, "金币红包"), Tip().text);
+        Player.Click("TipsBox/contentPane/ok");
+        Assert.Equal("红包已发出", Tip().text);
+    }
+
+    [Fact]
+    public void TheGuildBossIsEnteredFromItsSelectionAndAPassedLevelsRewardIsClaimed()
+    {
+        UIManager.Instance.ShowUIForms("GuildCopySelect");
+        string list = "GuildCopySelect/contentPane/Content/list";
+        Assert.Equal(3, List(list).numItems);
+        Assert.False(Player.Find(list + "/0/fight").visible);
+        Assert.True(Player.Find(list + "/1/fight").visible);
+
+        Player.Click(list + "/0/reward");
+        Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+
+        Player.Click(list + "/1/fight");
+        Assert.Equal(2, GuildCopySelect.canFightGroupIndex);
+        Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+    }
+
+    // ---------------------------------------------------------------- club match
+
+    [Fact]
+    public void TheClubMatchScreensListHonoursMembersAndRewardsFromTheServer()
+    {
+        UIManager.Instance.ShowUIForms("gvg_honour");
+        WaitFor(() => Text("ClubMatchHonour/contentPane/title") == "公会争霸第2期荣誉榜");
+        Assert.True(Player.Find("ClubMatchHonour/contentPane/rank1").visible);
+        Assert.True(Player.Find("ClubMatchHonour/contentPane/rank2").visible);
+        Assert.False(Player.Find("ClubMatchHonour/contentPane/rank3").visible);
+        Assert.Equal("逐浪公会", Text("ClubMatchHonour/contentPane/rank1/club_name"));
+        Assert.Equal(2, List("ClubMatchHonour/contentPane/all_prizeList").numItems);
+
+        Player.Click("ClubMatchHonour/contentPane/bt_join");
+        string member = "ClubMatchMember/contentPane/Content";
+        Assert.Equal(3, List(member + "/list").numItems);
+        Assert.Equal("测试玩家", Text(member + "/list/0/name"));
+        Assert.Equal("巅峰组[1/3]", Text(member + "/member_dianfen/title"));
+        Player.Click(member + "/bt_peizhi");
+        Assert.Equal("巅峰组[3/3]", Text(member + "/member_dianfen/title"));
+        UIManager.Instance.CloseOrReturnUIForms("gvg_member");
+
+        Player.Click("ClubMatchHonour/contentPane/bt_gift");
+        string reward = "ClubMatchReward/contentPane/Content";
+        WaitFor(() => Text(reward + "/myrank") == "3");
+        Assert.Equal("领取奖励", ((GButton)Player.Find(reward + "/get2")).title);
+        Assert.Equal(2, List(reward + "/gift_list2").numItems);
+        Assert.Equal("已领奖励", ((GButton)Player.Find(reward + "/get_gift")).title);
+        Assert.Equal(1, List(reward + "/gift_list1").numItems);
+        Player.Click(reward + "/get2");
+        Assert.True(Player.Find(reward + "/get2").grayed);
+        Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+    }
+}

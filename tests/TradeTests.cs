@@ -1,0 +1,379 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The server stand-in (stubs/GameServer) on ports of its own for the trade screens, with the
+/// requests it logs; the game's HTTP address points at it while the class runs.
+/// </summary>
+public class TradeServer : IDisposable
+{
+    private readonly Process server;
+    private readonly List<string> log = new List<string>();
+    private readonly string savedUrl;
+
+    public TradeServer() : this(null) { }
+
+    private TradeServer(string unused, [CallerFilePath] string testFile = "")
+    {
+        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18182 18302 18402") { WorkingDirectory = folder, RedirectStandardOutput = true };
+        server = Process.Start(info);
+        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
+        server.BeginOutputReadLine();
+        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
+        {
+            Thread.Sleep(100);
+        }
+        TestGame.Start();
+        savedUrl = AndroidBuildConfig.Current.urlPrefix;
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18182";
+    }
+
+    private bool Logged(string line)
+    {
+        lock (log)
+        {
+            return log.Contains(line);
+        }
+    }
+
+    /// <summary>
+    /// The forms posted to path (such as "Knapsack/GetMyPropList"), oldest first.
+    /// </summary>
+    public List<string> Requests(string path)
+    {
+        Thread.Sleep(100);
+        lock (log)
+        {
+            return log.Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
+        }
+    }
+
+    public void Dispose()
+    {
+        AndroidBuildConfig.Current.urlPrefix = savedUrl;
+        server.Kill(true);
+    }
+}
+
+public class TradeTests : IClassFixture<TradeServer>
+{
+    private readonly TradeServer server;
+
+    public TradeTests(TradeServer server)
+    {
+        this.server = server;
+        MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, lGameVIPLV = 1 };
+        UIManager.Instance.CleanUIForms();
+    }
+
+    private static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Player.Frames(1);
+        }
+    }
+
+    /// <summary>
+    /// The path of an object of a shown form: the form, its pane, then the rest.
+    /// </summary>
+    private static string P(string form, string rest)
+    {
+        Window window = Player.Find(form) as Window;
+        return form + "/" + (window == null ? "contentPane" : window.contentPane.name) + "/" + rest;
+    }
+
+    private static string Text(string path)
+    {
+        GObject o = Player.Find(path);
+        return o == null ? null : o.text;
+    }
+
+    private static string Tips()
+    {
+        return Text(P("TipsBox", "tips"));
+    }
+
+    private static string Msg(int id)
+    {
+        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
+    }
+
+    private static string Bag { get { return P("Bag", "Content/mybag/"); } }
+
+    /// <summary>
+    /// The bag lists the first tab's items from the stand-in; using several opens the count popup,
+    /// and its use sends the count and reads the bag again.
+    /// </summary>
+    [Fact]
+    public void BagListsItemsAndUsingSendsTheCountAndReloads()
+    {
+        int before = server.Requests("Knapsack/GetMyPropList").Count;
+        UIManager.Instance.ShowUIForms("Bag");
+        Until(() => Text(Bag + "ItemList/0/Count") == "5");
+
+        Assert.Contains("小宝箱", Text(Bag + "ItemName"));
+        Assert.Equal(string.Empty, Text(Bag + "ItemList/1/Count"));
+        Assert.Equal("ui://BagPackage/bb_gezi1", ((GLoader)Player.Find(Bag + "ItemList/2/box")).url);
+        Assert.Equal(24, ((GList)Player.Find(Bag + "ItemList")).numItems);
+
+        Player.Click(Bag + "use");
+        Assert.True(UIManager.Instance.IsShowUIForm("UsePropPanel"));
+        Player.Click(P("UsePropPanel", "Content/add"));
+        Player.Click(P("UsePropPanel", "Content/add"));
+        Player.Click(P("UsePropPanel", "Content/use"));
+        Player.Frames(5);
+
+        Assert.Equal(new[] { "uid=10001&propId=3001&num=3" }, server.Requests("User/UserOpenTreasureBox").TakeLast(1));
+        Assert.True(server.Requests("Knapsack/GetMyPropList").Count >= before + 2);
+    }
+
+    /// <summary>
+    /// Each tab lists only the items whose BelongTab is its own; gift packs (UseStatus 3) are left
+    /// out of the second.
+    /// </summary>
+    [Fact]
+    public void BagTabsFilterItemsByTheirTab()
+    {
+        UIManager.Instance.ShowUIForms("Bag");
+        Until(() => Text(Bag + "ItemList/0/Count") == "5");
+
+        Player.Click(P("Bag", "Content/table_list/1"));
+        Assert.Equal("30", Text(Bag + "ItemList/0/Count"));
+        Assert.Equal("ui://BagPackage/bb_gezi1", ((GLoader)Player.Find(Bag + "ItemList/1/box")).url);
+
+        Player.Click(P("Bag", "Content/table_list/2"));
+        Assert.Contains("赤灵狐", Text(Bag + "ItemName"));
+    }
+
+    /// <summary>
+    /// The grid always has spare rows: 24 cells up to 12 items, else the rows of the items plus
+    /// three (four when the last row is partly filled).
+    /// </summary>
+    [Fact]
+    public void BagGridKeepsSpareRows()
+    {
+        UIManager.Instance.ShowUIForms("Bag");
+        Until(() => Text(Bag + "ItemList/0/Count") == "5");
+        GList list = (GList)Player.Find(Bag + "ItemList");
+
+        global::Bag.Instance.bagContent.SetData(Enumerable.Range(0, 13).Select(i => new UserPropEntity { PropID = 3001, Numbers = 1 }).ToList());
+        Assert.Equal(28, list.numItems);
+        global::Bag.Instance.bagContent.SetData(Enumerable.Range(0, 16).Select(i => new UserPropEntity { PropID = 3001, Numbers = 1 }).ToList());
+        Assert.Equal(28, list.numItems);
+        global::Bag.Instance.bagContent.SetData(Enumerable.Range(0, 17).Select(i => new UserPropEntity { PropID = 3001, Numbers = 1 }).ToList());
+        Assert.Equal(32, list.numItems);
+    }
+
+    /// <summary>
+    /// Selling to the system: nothing typed sends nothing; a count above what is held is cut to
+    /// it, the total is count × the item's price, and the sale is sent with the bag id.
+    /// </summary>
+    [Fact]
+    public void SellCutsTheCountToWhatIsHeldAndSendsIt()
+    {
+        UIManager.Instance.ShowUIForms("Bag");
+        Until(() => Text(Bag + "ItemList/0/Count") == "5");
+        int before = server.Requests("Knapsack/SetMySalePropToSys").Count;
+
+        Player.Click(Bag + "sell");
+        Player.Click(P("SellPanel", "Content/buy"));
+        Assert.Equal(before, server.Requests("Knapsack/SetMySalePropToSys").Count);
+
+        Player.Type(P("SellPanel", "Content/number"), "9");
+        Assert.Equal("5", Text(P("SellPanel", "Content/number")));
+        Assert.Equal(string.Format(Msg(114), 250), Text(P("SellPanel", "Content/TotalPrice")));
+        Player.Click(P("SellPanel", "Content/buy"));
+
+        Assert.Equal("uid=10001&id=501&num=5", server.Requests("Knapsack/SetMySalePropToSys").Last());
+        Assert.Equal(Msg(198), Tips());
+    }
+
+    /// <summary>
+    /// Break-down sends the saved tiers with the newly ticked one, in the order ticked.
+    /// </summary>
+    [Fact]
+    public void ResolveSendsTheTickedTiers()
+    {
+        PlayerPrefs.SetString("RESOLVEQUALITY", "1");
+        UIManager.Instance.ShowUIForms("Bag");
+        Until(() => Text(Bag + "ItemList/0/Count") == "5");
+
+        Player.Click(Bag + "yijianFJ");
+        // The tier boxes are check buttons in the art, which is missing.
+        ((GButton)Player.Find(P("ResolvePanel", "Content/checkBtn3"))).mode = ButtonMode.Check;
+        Player.Click(P("ResolvePanel", "Content/checkBtn3"));
+        Player.Click(P("ResolvePanel", "Content/confirm"));
+
+        Assert.Equal("uid=10001&quality=1,3", server.Requests("battery/FairyRelease").Last());
+        Assert.Equal("1,3", PlayerPrefs.GetString("RESOLVEQUALITY"));
+    }
+
+    /// <summary>
+    /// The shop's tabs are the switched-on MallTypeTable rows but Id 99; a tab's goods come in
+    /// OrderNo order, and a purchase with game money sends the count (at most the limit) and
+    /// shows the answer.
+    /// </summary>
+    [Fact]
+    public void ShopListsGoodsAndBuysThemWithGameMoney()
+    {
+        UIManager.Instance.ShowUIForms("Shop", 1);
+        Assert.Equal(7, ((GList)Player.Find(P("Shop", "Content/table_list"))).numItems);
+        Assert.Equal("小宝箱", Text(P("Shop", "Content/ItemList_jb/0/name")));
+        Assert.Equal("800", Text(P("Shop", "Content/ItemList_jb/0/price")));
+        Assert.Equal("ui://HuluUi/icon_yb", ((GLoader)Player.Find(P("Shop", "Content/ItemList_jb/1/moneyIcon"))).url);
+
+        Player.Click(P("Shop", "Content/ItemList_jb/0/buy"));
+        for (int i = 0; i < 8; i++)
+        {
+            Player.Click(P("BuyNumTipsUI", "Content/add"));
+        }
+        Assert.Equal("5", Text(P("BuyNumTipsUI", "Content/number")));
+        Assert.Equal("4000", Text(P("BuyNumTipsUI", "Content/price")));
+        Player.Click(P("BuyNumTipsUI", "Content/confirm"));
+
+        Assert.Equal("shopId=10001&num=5&uid=10001", server.Requests("sysshop/shopbuy").Last());
+        Assert.Equal("购买成功", Tips());
+    }
+
+    /// <summary>
+    /// Ingots cost real money: an offer still unpaid gives double, and paying goes through the
+    /// channel, whose stand-in answers unpaid.
+    /// </summary>
+    [Fact]
+    public void IngotsArePaidThroughTheChannelAndComeBackUnpaid()
+    {
+        UIManager.Instance.ShowUIForms("Shop", 5);
+        Until(() => Text(P("Shop", "Content/ItemList_jb/1/Count")) == "300");
+        Assert.Equal("120", Text(P("Shop", "Content/ItemList_jb/0/Count")));
+        Assert.True(Player.Find(P("Shop", "Content/ItemList_jb/0/double")).visible);
+        Assert.False(Player.Find(P("Shop", "Content/ItemList_jb/1/double")).visible);
+
+        Player.Click(P("Shop", "Content/ItemList_jb/0/buy"));
+        Assert.Equal(string.Format(Msg(224), 6), Text(P("ShopBuyGold", "Content/price")));
+        Player.Click(P("ShopBuyGold", "Content/buy"));
+        Player.Frames(5);
+
+        Assert.Equal(Msg(1005), Tips());
+        Assert.False(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+    }
+
+    /// <summary>
+    /// First top-up shows the first tier not yet claimed: unpaid, its price goes to the channel
+    /// and comes back unpaid; the next tier, paid, is claimed by its ActID.
+    /// </summary>
+    [Fact]
+    public void FirstPayBuysUnpaidTiersAndClaimsPaidOnes()
+    {
+        UIManager.Instance.ShowUIForms("FirstPay");
+        Assert.Equal(string.Format(Msg(224), 6), Text(P("FirstPay", "Content/button")));
+        Player.Click(P("FirstPay", "Content/button"));
+        Player.Frames(5);
+        Assert.Equal(Msg(1005), Tips());
+
+        Player.Click(P("FirstPay", "right"));
+        Assert.Equal(Msg(101), Text(P("FirstPay", "Content/button")));
+        Player.Click(P("FirstPay", "Content/button"));
+        Assert.Equal("uid=10001&actId=702", server.Requests("Activity/ActivityFirstChargeNextGearReceiveReward").Last());
+    }
+
+    /// <summary>
+    /// Monthly cards come shortest first; a bought card's daily reward is claimed by its ActID
+    /// and its button then shows claimed.
+    /// </summary>
+    [Fact]
+    public void MonthlyCardsSortByLengthAndClaimTheDailyReward()
+    {
+        UIManager.Instance.ShowUIForms("Shop", 12);
+        string card = P("Shop", "Content/CardList/0/");
+        Assert.Equal("周卡", Text(card + "name"));
+        Assert.False(Player.Find(card + "Recharge").visible);
+
+        Player.Click(card + "get");
+        Assert.Equal("uid=10001&actId=801", server.Requests("Activity/ActivityMonthlyCardReceiveReward").Last());
+        Assert.Equal(Msg(106), Text(card + "get"));
+        Assert.True(Player.Find(card + "get").grayed);
+    }
+
+    private static string Biz { get { return P("AuctionPanel", string.Empty); } }
+
+    /// <summary>
+    /// The trading house lists the switched-on categories and their goods; a good is bought by
+    /// its listing id after a confirm.
+    /// </summary>
+    [Fact]
+    public void AuctionListsGoodsAndBuysOne()
+    {
+        UIManager.Instance.ShowUIForms("AuctionPanel");
+        Assert.Equal(2, ((GList)Player.Find(Biz + "biz_buy/type_list")).numItems);
+        Assert.Equal("鱼雷", Text(Biz + "biz_buy/goods_list/0/iconName"));
+        Assert.Equal("800", Text(Biz + "biz_buy/goods_list/0/price"));
+
+        Player.Click(Biz + "biz_buy/goods_list/0");
+        Player.Click(P("TipsBox", "ok"));
+
+        Assert.StartsWith("uid=10001&rid=9001&num=2&password=", server.Requests("Knapsack/SetMyBuySaleProp").Last());
+    }
+
+    /// <summary>
+    /// The sell tab lists the items that may be consigned and the role's listings, soonest to
+    /// expire first; selling nothing shows the consign panel's hint, a sale sends count and price,
+    /// and a listing is taken down by its id.
+    /// </summary>
+    [Fact]
+    public void AuctionSellsAndCancelsListings()
+    {
+        UIManager.Instance.ShowUIForms("AuctionPanel");
+        Player.Click(Biz + "qh1");
+        Assert.Equal(3, ((GList)Player.Find(Biz + "sell/bag_list")).numItems);
+        Assert.Equal("灵石", Text(Biz + "sell/saled/saled_list/0/iconName"));
+        Assert.Contains("灵石", Text(Biz + "sell/saled/saled_info/ItemName"));
+
+        Player.Click(Biz + "sell/bag_list/0");
+        Player.Click(P("ConsignPanel", "sell"));
+        Assert.Equal(Msg(140), Tips());
+        Player.Type(P("ConsignPanel", "number"), "8");
+        Player.Type(P("ConsignPanel", "price_num"), "150");
+        Assert.Equal("5", Text(P("ConsignPanel", "number")));
+        Assert.Equal(string.Format(Msg(114), 750), Text(P("ConsignPanel", "TotalPrice")));
+        Assert.Equal(string.Format(Msg(115), 7), Text(P("ConsignPanel", "Commission")));
+        Player.Click(P("ConsignPanel", "sell"));
+        Assert.Equal("uid=10001&propId=3001&num=5&price=150&remark=&password=", server.Requests("Knapsack/SetMySalePropToGamer").Last());
+
+        Player.Click(Biz + "sell/saled/saled_info/cancel");
+        Player.Click(P("TipsBox", "ok"));
+        Assert.Equal("uid=10001&rid=9102", server.Requests("Knapsack/SetMySalePropToGamerRevoke").Last());
+    }
+
+    /// <summary>
+    /// Each header sorts the listings, up on the first click and down on the next; the other
+    /// headers' arrows are cleared.
+    /// </summary>
+    [Fact]
+    public void AuctionListingsSortByTheClickedHeader()
+    {
+        UIManager.Instance.ShowUIForms("AuctionPanel");
+        Player.Click(Biz + "qh1");
+        string saled = Biz + "sell/saled/";
+
+        Player.Click(saled + "Price");
+        Assert.Equal("60", Text(saled + "saled_list/0/price"));
+        Player.Click(saled + "Price");
+        Assert.Equal("120", Text(saled + "saled_list/0/price"));
+        Assert.Equal("ui://BizPackage/Arrow_down", ((GLoader)Player.Find(saled + "Price/Arrow")).url);
+
+        Player.Click(saled + "quality");
+        Assert.Equal("灵石", Text(saled + "saled_list/0/iconName"));
+        Assert.Equal(string.Empty, ((GLoader)Player.Find(saled + "Price/Arrow")).url);
+    }
+}
