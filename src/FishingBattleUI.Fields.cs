@@ -54,10 +54,10 @@ public partial class FishingBattleUI : BaseUIForm
     #endregion
 
     #region 金币飘数（按逻辑座位）
-    private Transform[] abu = new Transform[4];
-    private TextMesh[] abv = new TextMesh[4];
-    private bool[] abw = new bool[4];
-    private Queue<long>[] abx = { new Queue<long>(), new Queue<long>(), new Queue<long>(), new Queue<long>() };
+    private Transform[] abu { get { MakeChairMarkers(); return logicChairIDMarkerContainers; } }
+    private TextMesh[] abv { get { MakeChairMarkers(); return serverChairIDTextMeshes; } }
+    private bool[] abw { get { return cannonTransitionQueueReadyUpdate; } }
+    private Dictionary<ushort, Queue<long>> abx { get { return uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue; } }
     private GameObject[] lastReceiveDatas = new GameObject[4];
     private List<GameObject> lastRDList = new List<GameObject>();
     private Dictionary<ushort, Queue<long>> sumReceiveDataDict { get { return uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue; } }
@@ -110,7 +110,8 @@ public partial class FishingBattleUI : BaseUIForm
     private int ace;
     /// <summary>同一时间只显示一个鱼来袭提示</summary>
     private bool afd = true;
-    private GObject afb;
+    /// <summary>鱼来袭提示出现的位置</summary>
+    private GObject afb { get { return boss_coming; } }
     /// <summary>当前波次（从1起）和最后一波</summary>
     private int afh = 1;
     private int afi { get { return waveCount; } }
@@ -149,8 +150,9 @@ public partial class FishingBattleUI : BaseUIForm
     private GLoader aay { get { return bullet_capacity_icon; } }
     private GLoader abe { get { return skill_capacity_gray_icon; } }
     private GLoader abf { get { return skill_capacity_icon; } }
-    private GObject aav;
-    private GObject abb;
+    /// <summary>子弹能量、技能能量的组件，退出房间时隐藏</summary>
+    private GObject aav { get { return m_bulletCapacity; } }
+    private GObject abb { get { return m_skillCapacity; } }
     private GObject ade;
     private GObject adf;
     private bool adm;
@@ -166,44 +168,45 @@ public partial class FishingBattleUI : BaseUIForm
     private bool acu;
     private GObject aft;
     private GList propList { get { return skillList_prop; } }
-    private GObject btnShow;
-    private GObject btnHide;
-    private GObject btnMove;
+    // 子弹栏、能量条和闯关各层的部件，按名字从界面取
+    private GObject btnShow { get { return prop.GetChild("btnShow"); } }
+    private GObject btnHide { get { return prop.GetChild("btnHide"); } }
+    private GObject btnMove { get { return prop.GetChild("btnMove"); } }
     private GComponent bulletPosList { get { return prop; } }
     private float bulletPosListYinXian { get { return moveTo; } }
-    private GList bulletCountList;
-    private GList bulletCountList1;
-    private GObject jineng2;
-    private GObject jineng3;
-    private GObject rushFrenzyBg;
-    private GObject rushFrenzyBgForAllRoom;
-    private GGraph rushFrenzyFillBg;
-    private GGraph rushFrenzyFillBgForAllRoom;
-    private GGraph awardNumLayer;
-    private GGraph awardNumLayer1;
-    private GProgressBar progressBar;
-    private GProgressBar progressBarForAllRoom;
+    private GList bulletCountList { get { return contentPane.GetChild("bulletCountList").asList; } }
+    private GList bulletCountList1 { get { return contentPane.GetChild("bulletCountList1").asList; } }
+    private GObject jineng2 { get { return contentPane.GetChild("jineng2"); } }
+    private GObject jineng3 { get { return contentPane.GetChild("jineng3"); } }
+    private GObject rushFrenzyBg { get { return contentPane.GetChild("rushFrenzyBg"); } }
+    private GObject rushFrenzyBgForAllRoom { get { return contentPane.GetChild("rushFrenzyBgForAllRoom"); } }
+    private GGraph rushFrenzyFillBg { get { return contentPane.GetChild("rushFrenzyFillBg").asGraph; } }
+    private GGraph rushFrenzyFillBgForAllRoom { get { return contentPane.GetChild("rushFrenzyFillBgForAllRoom").asGraph; } }
+    private GGraph awardNumLayer { get { return contentPane.GetChild("awardNumLayer").asGraph; } }
+    private GGraph awardNumLayer1 { get { return contentPane.GetChild("awardNumLayer1").asGraph; } }
+    private GProgressBar progressBar { get { return contentPane.GetChild("progressBar").asProgress; } }
+    private GProgressBar progressBarForAllRoom { get { return contentPane.GetChild("progressBarForAllRoom").asProgress; } }
     private GTextField awardLeafNumText { get { return jfNum_leaf; } }
-    private GTextField summonBossMoneyText;
+    private GTextField summonBossMoneyText { get { return contentPane.GetChild("summonBossMoneyText").asTextField; } }
     private ClassicalTask challengeCountDown1 { get { return ct; } }
     private GateTarget challengeCountDown2 { get { return gt; } }
     private GameObject mirrorImgGroup;
     private GameObject animSetNextState;
-    private GObject gatePageAwardPanel;
-    private GObject gateRewardLayer;
-    private GObject bossProcessBar;
-    private GObject checkDataLayer;
-    private GObject GateRewardNumLayer;
-    private GObject GateRewardNumLayer1;
-    private GObject GatePlayerNumLayer;
-    private GObject gatePropTimer;
-    private GObject gatePropTimerImg;
-    private GObject gatePropIcon;
-    private GObject userListLayer;
-    private GObject actLayer;
-    private GObject gateWHlayer;
-    private GObject gateKindLayer;
-    private GObject gateWHlayerGroup;
+    private GObject gatePageAwardPanel { get { return contentPane.GetChild("gatePageAwardPanel"); } }
+    private GObject gateRewardLayer { get { return contentPane.GetChild("gateRewardLayer"); } }
+    private GObject bossProcessBar { get { return contentPane.GetChild("bossProcessBar"); } }
+    private GObject checkDataLayer { get { return contentPane.GetChild("checkDataLayer"); } }
+    private GObject GateRewardNumLayer { get { return contentPane.GetChild("GateRewardNumLayer"); } }
+    private GObject GateRewardNumLayer1 { get { return contentPane.GetChild("GateRewardNumLayer1"); } }
+    private GObject GatePlayerNumLayer { get { return contentPane.GetChild("GatePlayerNumLayer"); } }
+    private GObject gatePropTimer { get { return contentPane.GetChild("gatePropTimer"); } }
+    private GObject gatePropTimerImg { get { return contentPane.GetChild("gatePropTimerImg"); } }
+    private GObject gatePropIcon { get { return contentPane.GetChild("gatePropIcon"); } }
+    private GObject userListLayer { get { return contentPane.GetChild("userListLayer"); } }
+    private GObject actLayer { get { return contentPane.GetChild("actLayer"); } }
+    private GObject gateWHlayer { get { return contentPane.GetChild("gateWHlayer"); } }
+    private GObject gateKindLayer { get { return contentPane.GetChild("gateKindLayer"); } }
+    private GObject gateWHlayerGroup { get { return contentPane.GetChild("gateWHlayerGroup"); } }
     #endregion
 
     #region 消息
@@ -239,6 +242,22 @@ public partial class FishingBattleUI : BaseUIForm
         em.Register<CMD_S_GateProp>(OnReceiveGateProp);
         em.Register<CMD_S_UserGateInfos>(OnReceiveGateLayerResult);
         em.Register<MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT>(AbortFishHandler);
+        em.Register<MDM_GF_GAME_SUB_S_SWITCH_SCENE>(ReceiveSwitchScene);
+    }
+
+    /// <summary>
+    /// 切换场景：场上的鱼全部离场，切换的一秒内不开火
+    /// </summary>
+    private void ReceiveSwitchScene(MDM_GF_GAME_SUB_S_SWITCH_SCENE resData)
+    {
+        Debug.Log("switch scene, bk_index: " + resData.bk_index);
+        FiredBullets.isSwitchingScene = true;
+        foreach (FishProp fishProp in SingletonListMgr<FishProp>.Instance.GetList().ToArray())
+        {
+            PreHandleFishDieOrMoveEnd(fishProp.fishGo.transform.parent.gameObject, Convert.ToUInt32(fishProp.ID));
+            fishDieOrMoveTweenComplete(fishProp);
+        }
+        Timers.inst.Add(1f, 1, delegate (object param) { FiredBullets.isSwitchingScene = false; });
     }
 
     /// <summary>
@@ -327,6 +346,23 @@ public partial class FishingBattleUI : BaseUIForm
     #endregion
 
     #region 炮台
+    /// <summary>
+    /// 每个逻辑座位一个飘金币数的文字，第一次用到时建，不用时放在屏幕外
+    /// </summary>
+    private void MakeChairMarkers()
+    {
+        for (int i = 0; i < logicChairIDMarkerContainers.Length; i++)
+        {
+            if (logicChairIDMarkerContainers[i] == null)
+            {
+                GameObject marker = new GameObject("chair_marker_" + i);
+                marker.transform.position = HIDE_POS;
+                serverChairIDTextMeshes[i] = marker.AddComponent<TextMesh>();
+                logicChairIDMarkerContainers[i] = marker.transform;
+            }
+        }
+    }
+
     private void Destroy(Object obj)
     {
         Object.Destroy(obj);
@@ -459,6 +495,8 @@ public partial class FishingBattleUI : BaseUIForm
         FishCannon cannon = modelGos[FishingUtility.GetLogicChairID(uniqueChairID, cannonID)];
         if (cannon.modelView != null && !string.IsNullOrEmpty(aniName))
         {
+            // 炮台的模型按炮台id加载（同一个炮台不重复加载），再播动画
+            cannon.modelView.LoadModel((int)cannonID, null, null, default(Vector3), default(Vector3), false, null, true);
             cannon.modelView.playAnim(aniName);
         }
         SwitchCannonAniState(uniqueChairID, aniName, isLoop, cannonID, nextAniName);

@@ -86,6 +86,7 @@ public class GuideFishingBattleUI : BaseUIForm
         TriggerGuideUI.bulletCount = 0;
         if (table.fishKindID != 0 && table.nextID != 0)
         {
+            FishingUtility.guideProgress = table.nextID;
             UIManager.Instance.ShowUIForms("TriggerGuideUI", table.nextID);
         }
     }
@@ -116,6 +117,9 @@ public class GuideFishingBattleUI : BaseUIForm
         hulu.AddComponent<GuideFiredBullets>().GuideCannonID = (ushort)(index + 1);
     }
 
+    /// <summary>
+    /// 引导中得到的金币
+    /// </summary>
     public void AddGold(int count)
     {
         gold += count;

@@ -14,7 +14,7 @@ public class MDM_GP_GAME_PLAYER__SUB_GP_BROADCAST_MESSAGE
         public int dwGuildId;               //公会频道的公会编号
         public uint dwVipLevel;
         public uint dwFaceVersion;
-        public string SourceNick;
-        public string ChatContent;
+        public string SourceNick = new string((char)0, 32);
+        public string ChatContent = new string((char)0, 256);
     }
 }

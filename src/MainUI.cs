@@ -314,7 +314,7 @@ public class MainUI : BaseUIForm
     {
         base.SetData(arvgs);
         if (arvgs.Length > 0)
-            IsFromLogin = (bool)arvgs[0];
+            IsFromLogin = arvgs[0] is bool && (bool)arvgs[0];
         else
         {
             IsFromLogin = false;

@@ -204,6 +204,7 @@ public class MatchPanel : BaseUIForm
 
 	private void UpdateQuickTime(object param)
 	{
+		updateTime(quickStartTime, quickEndTime, quickTimeText, StartQuickCountdown);
 	}
 
 	/// <summary>

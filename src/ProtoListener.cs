@@ -7,7 +7,7 @@ using UnityEngine;
 /// lost-link hint here, every other message to GameEventManager. It also takes the lobby's logon
 /// replies.
 /// </summary>
-public partial class ProtoListener : MonoBehaviour
+public class ProtoListener : MonoBehaviour
 {
     /// <summary>
     /// The last login request; the lobby link sends it again when it is redialled.
@@ -46,6 +46,7 @@ public partial class ProtoListener : MonoBehaviour
     {
         Singleton<GameEventManager>.Instance.Register<CMD_GP_LogonSuccess>(OnLogonSuccess);
         Singleton<GameEventManager>.Instance.Register<MDM_GP_LOGON_SUB_GR_LOGON_FINISH>(OnLogonFinish);
+        Singleton<GameEventManager>.Instance.Register<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>(OnEnterRoom);
     }
 
     void Update()
@@ -125,17 +126,43 @@ public partial class ProtoListener : MonoBehaviour
     private void OnLogonSuccess(CMD_GP_LogonSuccess msg)
     {
         Debug.Log("ProtoListener: logon success, user " + msg.dwUserID + " " + msg.szNickname);
-        SetLoginMsg(msg);
+        MainUI.LoginMsg = msg;
+        ChannelAbstractFactory.channel.ReportRoleMsg(msg);
         UIManager.Instance.ShowUIForms("MainUI", true);
     }
-
-    /// <summary>
-    /// MainUI.LoginMsg = msg (ProtoListener.2.cs, built with MainUI).
-    /// </summary>
-    partial void SetLoginMsg(CMD_GP_LogonSuccess msg);
 
     private void OnLogonFinish(MDM_GP_LOGON_SUB_GR_LOGON_FINISH msg)
     {
         isLogonFinish = true;
+    }
+
+    /// <summary>
+    /// 进入房间：记下房间（战斗和聊天按 key 1 读），连上房间的游戏连接，连上后用用户 ID 和带入的炮台登录房间
+    /// </summary>
+    private void OnEnterRoom(MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM msg)
+    {
+        Singleton<SingletonDictMgr<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>>.Instance.Modify(1, msg);
+        if (Network.FishNetwork != null)
+        {
+            Network.FishNetwork.Close();
+        }
+        CMD_GR_LogonByUserID logon = new CMD_GR_LogonByUserID
+        {
+            dwPlazaVersion = ProtoManager.VerPlazaFrame,
+            dwUserID = MainUI.LoginMsg.dwUserID,
+            lTakeGold = MainUI.LoginMsg.lGameGold,
+            lpGroupId = msg.GroupID,
+        };
+        logon.SetFightCannos(SelectBattery.Instance.FightCannons());
+        Network network = new Network(new FishProtoManager());
+        Network.FishNetwork = network;
+        network.Connect(msg.szServerIP, msg.wServerPort, result =>
+        {
+            if ((bool)result)
+            {
+                Debug.Log("ProtoListener: room logon sent, group " + msg.GroupID);
+                network.SendNetWorkMessage(logon);
+            }
+        });
     }
 }

@@ -355,7 +355,7 @@ public class PvpLoading : BaseUIForm
         contentPane.GetChild("name1").text = userNameL;
         contentPane.GetChild("name2").text = userNameR;
         contentPane.GetChild("icon_hulu1").asLoader.url = UIPackage.GetItemURL("HLTrainPackage", "wa_0" + (battleWaL + 1));
-        contentPane.GetChild("icon_hulu1").asLoader.url = UIPackage.GetItemURL("HLTrainPackage", "wa_0" + (battleWaR + 1));
+        contentPane.GetChild("icon_hulu2").asLoader.url = UIPackage.GetItemURL("HLTrainPackage", "wa_0" + (battleWaR + 1));
         contentPane.GetChild("bar1").asProgress.max = maxBloodL;
         contentPane.GetChild("bar1").asProgress.value = valBloodL;
         contentPane.GetChild("bar2").asProgress.max = maxBloodR;

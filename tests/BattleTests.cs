@@ -1,3 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
@@ -17,6 +23,15 @@ public class BattleTests
         Singleton<SingletonDictMgr<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>>.Instance.Modify(1, new MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM { GroupID = 24113 });
     }
 
+    /// <summary>
+    /// The game link's answer to leaving: the battle stops firing and forgets the room.
+    /// </summary>
+    static void Leave()
+    {
+        Send(new MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT());
+        Clear();
+    }
+
     static void Send(object message)
     {
         Singleton<GameEventManager>.Instance.Invoke(message);
@@ -30,6 +45,8 @@ public class BattleTests
         TestGame.Start();
         Clear();
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = Me };
+        // The room's game link, not connected: what the battle sends goes nowhere.
+        Network.FishNetwork = new Network(new FishProtoManager());
         UIManager.Instance.ShowUIForms("FishingBattleUI");
         Send(new MDM_GR_USER_SUB_GR_USER_COME { UserInfoHead = new tagUserInfoHead { UserID = Me, ChairID = MyChair, UserScoreInfo = new tagUserScore { Score = 1000 } } });
         CMD_S_GameStatus status = new CMD_S_GameStatus
@@ -41,6 +58,89 @@ public class BattleTests
         status.gun_value[MyChair] = 10;
         status.gameStatusInfo[MyChair].CannonID = 1;
         Send(status);
+    }
+
+    static string ServerFolder([CallerFilePath] string testFile = "")
+    {
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
+    }
+
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            Player.Frames(1);
+        }
+    }
+
+    /// <summary>
+    /// The whole job against the server stand-in (its own ports): log in, pick a hill of the
+    /// monster mode and a cannon, the room's fish come, a shot at the first fish costs the gun
+    /// value and its catch pays the fish's score and takes it away, and leaving goes back to MainUI.
+    /// </summary>
+    [Fact]
+    public void ABattleEntersFiresCatchesAFishAndLeaves()
+    {
+        TestGame.Start();
+        Clear();
+        Process server = Process.Start(new ProcessStartInfo("dotnet", "run -- 18197 18317 18417") { WorkingDirectory = ServerFolder(), RedirectStandardOutput = true });
+        List<string> log = new List<string>();
+        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
+        server.BeginOutputReadLine();
+        Func<string, bool> logged = text => { lock (log) { return log.Exists(l => l.Contains(text)); } };
+        string savedUrl = AndroidBuildConfig.Current.urlPrefix;
+        Services savedServices = MainLogin.selectedServices;
+        try
+        {
+            for (int i = 0; i < 600 && !logged("GameServer: ready"); i++)
+            {
+                Thread.Sleep(100);
+            }
+            AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18197";
+            MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18317 };
+            FishingUtility.guideProgress = 999;
+            UIManager.Instance.CleanUIForms();
+            UIManager.Instance.ShowUIForms("MainLogin");
+            Player.Type("MainLogin/MainLogin/account", "test");
+            Player.Type("MainLogin/MainLogin/password", "123456");
+            Player.Click("MainLogin/MainLogin/login");
+            Until(() => UIManager.Instance.IsShowUIForm("MainUI"));
+            Player.Click("MainUI/MainUI/mode03");
+            Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/go") != null);
+            Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/go");
+            Until(() => Player.Find("SelectBattery/select_wa/Content/role_list/0") != null);
+            Player.Click("SelectBattery/select_wa/Content/yijian");
+            Player.Click("SelectBattery/select_wa/Content/ok");
+
+            Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") != null);
+            Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+            Assert.Equal("100000", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);
+            FishProp fish = SingletonListMgr<FishProp>.Instance.GetItem("1");
+            Until(() => fish.checkRendering.isInView);
+            Vector3 at = Camera.main.WorldToScreenPoint(fish.fishGo.transform.position);
+            Player.Touch(at.x, Screen.height - at.y, 1);
+            Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") == null);
+
+            Assert.True(logged("game catch fish 1 kind 1 blood 0 dies, score 20"));
+            Assert.Equal("100010", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);
+            Assert.NotNull(SingletonListMgr<FishProp>.Instance.GetItem("2"));
+
+            Player.Click("FishingBattleUI/game_ui/return");
+            Until(() => UIManager.Instance.IsShowUIForm("MainUI"));
+            Assert.False(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+            Assert.Null(Network.FishNetwork);
+        }
+        finally
+        {
+            AndroidBuildConfig.Current.urlPrefix = savedUrl;
+            MainLogin.selectedServices = savedServices;
+            if (Network.PlazaNetwork != null)
+            {
+                Network.PlazaNetwork.Close();
+            }
+            server.Kill(true);
+            Clear();
+        }
     }
 
     [Fact]
@@ -81,13 +181,13 @@ public class BattleTests
         };
         Send(fire);
         Assert.Equal(1, SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).count);
-        Assert.Equal("990", Player.Find("FishingBattleUI/contentPane/pao_right/info/gold_num").text);
+        Assert.Equal("990", Player.Find("FishingBattleUI/game_ui/pao_right/info/gold_num").text);
 
         // The same bullet id again replaces the flying bullet and is not counted twice.
         Send(fire);
         Assert.Equal(1, SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).count);
         Assert.Single(SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).bullets);
-        Clear();
+        Leave();
     }
 
     [Fact]
@@ -111,13 +211,13 @@ public class BattleTests
         };
         Send(catchFish);
         Assert.Equal(1020, FishingUtility.GetUserComeOrMatch(Me).userCome.UserInfoHead.UserScoreInfo.Score);
-        Assert.Equal("1020", Player.Find("FishingBattleUI/contentPane/pao_right/info/gold_num").text);
+        Assert.Equal("1020", Player.Find("FishingBattleUI/game_ui/pao_right/info/gold_num").text);
         Assert.Equal(250, SingletonListMgr<FishProp>.Instance.GetItem("12").curBlood);
 
         Player.Frames(120);
         Assert.Null(SingletonListMgr<FishProp>.Instance.GetItem("11"));
         Assert.NotNull(SingletonListMgr<FishProp>.Instance.GetItem("12"));
-        Clear();
+        Leave();
     }
 
     [Fact]

@@ -63,7 +63,7 @@ public class ChapterServer : IDisposable
     }
 }
 
-public class ChapterTests : IClassFixture<ChapterServer>
+public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
 {
     private readonly ChapterServer server;
 
@@ -73,6 +73,20 @@ public class ChapterTests : IClassFixture<ChapterServer>
         FishingUtility.guideProgress = 999;
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, lGameHP = 100, szNickname = "测试玩家" };
         GuideDialogueUI.ClearGuideLayer();
+        UIManager.Instance.CleanUIForms();
+    }
+
+    /// <summary>
+    /// The guide's shared state back as a fresh start has it.
+    /// </summary>
+    public void Dispose()
+    {
+        GuideDialogueUI.ClearGuideLayer();
+        GRoot.inst.touchable = true;
+        FishingUtility.guideProgress = 0;
+        TriggerGuideUI.maxBulletCount = 0;
+        TriggerGuideUI.bulletCount = 0;
+        GuideFiredBullets.canFire = false;
         UIManager.Instance.CleanUIForms();
     }
 

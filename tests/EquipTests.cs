@@ -27,7 +27,7 @@ public class EquipServer : IDisposable
         server = Process.Start(info);
         server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
         server.BeginOutputReadLine();
-        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
+        for (int i = 0; i < 1800 && !Logged("GameServer: ready") && !server.HasExited; i++)
         {
             Thread.Sleep(100);
         }
@@ -90,6 +90,11 @@ public class EquipTests : IClassFixture<EquipServer>
         return Player.Find(form.GetType().Name + "/" + form.contentPane.name + "/" + path);
     }
 
+    private static void Click(BaseUIForm form, string path)
+    {
+        Player.Click(form.GetType().Name + "/" + form.contentPane.name + "/" + path);
+    }
+
     private static string Text(BaseUIForm form, string path)
     {
         GObject o = Get(form, path);
@@ -130,13 +135,13 @@ public class EquipTests : IClassFixture<EquipServer>
 
         int before = server.Requests("Equipment/EquipmentProduction").Count;
         MainUI.LoginMsg.lGameGold = 1999;
-        Player.Click(panel.GetType().Name + "/" + panel.contentPane.name + "/create/bt_duanzao");
+        Click(panel, "create/bt_duanzao");
         Assert.Equal(Msg(234), GetWayTip());
         Assert.Equal(before, server.Requests("Equipment/EquipmentProduction").Count);
 
         UIManager.Instance.CloseOrReturnUIForms("GetWayPanel");
         MainUI.LoginMsg.lGameGold = 2000;
-        Player.Click(panel.GetType().Name + "/" + panel.contentPane.name + "/create/bt_duanzao");
+        Click(panel, "create/bt_duanzao");
         Assert.Equal("uid=10001&usereid=11&equipmentid=1001&nextequipmentid=0&type=1", server.Requests("Equipment/EquipmentProduction").Last());
         Assert.True(panel.createSucess.visible);
         Assert.Contains("青锋衣", panel.createSucess.GetChild("name").text);
@@ -155,11 +160,11 @@ public class EquipTests : IClassFixture<EquipServer>
         Assert.Equal(0, panel.strengthenContent.GetController("jibie").selectedIndex);
         Assert.Equal("0.5%", Text(panel, "strengthen/gong2_changeNum2"));
         Assert.Equal("6/4", Text(panel, "strengthen/material_list2/0/num"));
-        Player.Click(panel.GetType().Name + "/" + panel.contentPane.name + "/strengthen/bt_qianghua");
+        Click(panel, "strengthen/bt_qianghua");
         Assert.Equal("uid=10001&usereid=11&equipmentid=1001&nextequipmentid=1001&type=2", server.Requests("Equipment/EquipmentProduction").Last());
 
         int asked = server.Requests("Equipment/EquipmentstrengthenList").Count;
-        Player.Click(panel.GetType().Name + "/" + panel.contentPane.name + "/strengthen/equipment_list/1");
+        Click(panel, "strengthen/equipment_list/1");
         Assert.Equal(1, panel.strengthenContent.GetController("jibie").selectedIndex);
         Assert.True(Get(panel, "strengthen/equipment1/manji").visible);
         Assert.Equal(asked, server.Requests("Equipment/EquipmentstrengthenList").Count);
@@ -183,10 +188,10 @@ public class EquipTests : IClassFixture<EquipServer>
         Assert.Equal(2, sockets[2].GetController("qian").selectedIndex);
         Assert.Equal("史诗一星开启", sockets[2].GetChild("lock_text").text);
 
-        Player.Click(panel.GetType().Name + "/" + panel.contentPane.name + "/inlay/gem_list/1");
+        Click(panel, "inlay/gem_list/1");
         Until(() => Text(EquipmentGemTips.Instance, "Content/name") == "赤炎石");
         Assert.True(Get(EquipmentGemTips.Instance, "Content/into").visible);
-        Player.Click("EquipmentGemTips/" + EquipmentGemTips.Instance.contentPane.name + "/Content/into");
+        Click(EquipmentGemTips.Instance, "Content/into");
         Assert.Equal("id=21&changeid=22&usereid=11&spirittype=1&groovetype=1", server.Requests("Equipment/SpiritIntoOut").Last());
         Assert.True(panel.setSucess.visible);
         Until(() => !UIManager.Instance.IsShowUIForm("EquipmentGemTips"));
@@ -201,18 +206,17 @@ public class EquipTests : IClassFixture<EquipServer>
     public void RemixTakesThreeGemsOfOneGradeAndFusesThem()
     {
         EquipmentPanel panel = Equipment(4);
-        string remix = panel.GetType().Name + "/" + panel.contentPane.name + "/remix/";
         Until(() => ((GList)Get(panel, "remix/material_list")).numItems == 96);
 
-        Player.Click(remix + "material_list/0");
-        Player.Click(remix + "material_list/3");
+        Click(panel, "remix/material_list/0");
+        Click(panel, "remix/material_list/3");
         Assert.Equal(Msg(411), Text(TipsBox.Instance, "tips"));
-        Player.Click(remix + "material_list/1");
-        Player.Click(remix + "material_list/2");
+        Click(panel, "remix/material_list/1");
+        Click(panel, "remix/material_list/2");
         Assert.Equal("spirits=7001,7001,7001", server.Requests("Equipment/EquipmentSpiritReward").Last());
         Assert.Equal("100%", Text(panel, "remix/pinjie"));
 
-        Player.Click(remix + "bt_compound");
+        Click(panel, "remix/bt_compound");
         Assert.Equal("id=21,22,23&spirits=7001,7001,7001", server.Requests("Equipment/EquipmentSpiritCompose").Last());
         Assert.Equal("赤炎晶", Text(panel, "remix/name"));
         Assert.True(panel.upgradeSuccess.visible);
@@ -223,11 +227,6 @@ public class EquipTests : IClassFixture<EquipServer>
         UIManager.Instance.ShowUIForms("HLTrain");
         Until(() => Text(HLTrain.Instance, "zhanli_num1") == "5300");
         return HLTrain.Instance;
-    }
-
-    private static void Click(BaseUIForm form, string path)
-    {
-        Player.Click(form.GetType().Name + "/" + form.contentPane.name + "/" + path);
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class PvpServer : IDisposable
     private PvpServer(string unused, [CallerFilePath] string testFile = "")
     {
         string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18189 18309 18409") { WorkingDirectory = folder, RedirectStandardOutput = true };
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18195 18315 18415") { WorkingDirectory = folder, RedirectStandardOutput = true };
         server = Process.Start(info);
         server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
         server.BeginOutputReadLine();
@@ -33,7 +33,7 @@ public class PvpServer : IDisposable
         }
         TestGame.Start();
         savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18189";
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18195";
     }
 
     private bool Logged(string line)
@@ -132,6 +132,11 @@ public class PvpScreenTests : IClassFixture<PvpServer>
         Until(() => UIManager.Instance.IsShowUIForm("End_seccess_biwu"));
         Assert.Equal("95", Text("PvpMatchSuccess/End_seccess_biwu/paimin_num"));
         Assert.Equal("25", Text("PvpMatchSuccess/End_seccess_biwu/rise_num"));
+
+        // Closing the result leaves the PvP scene back to the arena.
+        Player.Click("PvpMatchSuccess/End_seccess_biwu/close");
+        Until(() => UIManager.Instance.IsShowUIForm("ContestMainUI"));
+        Assert.False(UIManager.Instance.IsShowUIForm("gameui_pvp"));
     }
 
     [Fact]

@@ -128,13 +128,13 @@ public class SceneTests
     {
         NewScene();
         Vector3 left = SurroundingWalls.leftWall.transform.position;
-        GameObject bullet = Fire(2, 8, left + new Vector3(2, 0, 0), new Vector3(-30, 10, 0));
+        GameObject bullet = Fire(2, 8, left + new Vector3(2, 0, 0), new Vector3(-30, 3, 0));
 
         Player.Frames(4);
         Rigidbody body = bullet.GetComponent<Rigidbody>();
-        Assert.Equal(new Vector3(30, 10, 0), body.velocity);
+        Assert.Equal(new Vector3(30, 3, 0), body.velocity);
         Player.Frames(10);
-        Assert.Equal(new Vector3(30, 10, 0), body.velocity);
+        Assert.Equal(new Vector3(30, 3, 0), body.velocity);
         Assert.True(bullet.transform.position.x > left.x + 2);
     }
 

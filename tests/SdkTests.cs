@@ -91,6 +91,14 @@ public class SdkTests : IClassFixture<SdkServer>, IDisposable
         return o == null ? null : o.text;
     }
 
+    private static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Player.Frames(1);
+        }
+    }
+
     private static string Msg(int id)
     {
         return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
@@ -109,8 +117,8 @@ public class SdkTests : IClassFixture<SdkServer>, IDisposable
 
         ChannelAbstractFactory.channel.Login();
         Assert.True(MainLogin.Instance.isShowing);
-        Player.Type("MainLogin/contentPane/account", "test");
-        Player.Click("MainLogin/contentPane/login");
+        Player.Type("MainLogin/MainLogin/account", "test");
+        Player.Click("MainLogin/MainLogin/login");
 
         RequestLogin request = (RequestLogin)Network.plazaProtoQueue.Single();
         Assert.Equal(LoginType.Common, request.loginType);
@@ -132,7 +140,7 @@ public class SdkTests : IClassFixture<SdkServer>, IDisposable
         Assert.Equal("uid=10001&price=6&channel=0&ctype=12", server.Requests("charge/CreateOrderID2").Last());
         Assert.Equal("202601010001", UIUtility.Instance.payListId);
         Assert.Equal(PayType.Shop, UIUtility.Instance.payType);
-        Assert.Equal(Msg(1005), Text("TipsBox/contentPane/tips"));
+        Assert.Equal(Msg(1005), Text("TipsBox/TipsBox/tips"));
         Assert.Empty(paid);
     }
 
@@ -194,20 +202,22 @@ public class SdkTests : IClassFixture<SdkServer>, IDisposable
         Assert.Equal("test", request.userName);
     }
 
-    private const string Bind = "BindingPhonePanel/contentPane/Content/";
+    private const string Bind = "BindingPhonePanel/bangding/Content/";
 
     /// <summary>
-    /// Binding a phone: a missing or short number gets the code's hint and sends nothing; a whole
-    /// one is checked, the code is texted and the button counts down; then the code is sent with
-    /// the number and the server's answer is shown.
+    /// Binding a phone from the role's screen: a missing or short number gets the code's hint and
+    /// sends nothing; a whole one is checked, the code is texted and the button counts down; then
+    /// the code is sent with the number, the server's answer is shown and the panel closes.
     /// </summary>
     [Fact]
     public void BindingPhoneSendsTheNumberAndTheCodeAndShowsTheAnswers()
     {
-        UIManager.Instance.ShowUIForms("BindingPhonePanel");
+        UIManager.Instance.ShowUIForms("RoleMessage");
+        Until(() => Text("RoleMessage/RoleMessage/Content/nickName") == "测试玩家");
+        Player.Click("RoleMessage/RoleMessage/Content/binding");
         int checks = server.Requests("InterfaceQpApi/User/UserCheckBoundTelPhone").Count;
         Player.Click(Bind + "getCodeBtn");
-        Assert.Equal(Msg(134), Text("TipsBox/contentPane/tips"));
+        Assert.Equal(Msg(134), Text("TipsBox/TipsBox/tips"));
         Player.Type(Bind + "phoneInput", "1380013800");
         Player.Click(Bind + "getCodeBtn");
         Assert.Equal(checks, server.Requests("InterfaceQpApi/User/UserCheckBoundTelPhone").Count);
@@ -216,16 +226,17 @@ public class SdkTests : IClassFixture<SdkServer>, IDisposable
         Player.Click(Bind + "getCodeBtn");
         Assert.Equal("uid=10001&phone=13800138000", server.Requests("InterfaceQpApi/User/UserCheckBoundTelPhone").Last());
         Assert.Equal("phone=13800138000&type=2", server.Requests("InterfaceQpApi/sendsms2").Last());
-        Assert.Equal("验证码已发送", Text("TipsBox/contentPane/tips"));
-        Player.Frames(1);
+        Assert.Equal("验证码已发送", Text("TipsBox/TipsBox/tips"));
+        Player.Frames(31);
         Assert.Equal(string.Format(Msg(131), 60), Text(Bind + "getCodeBtn"));
 
         Player.Click(Bind + "confirmBtn");
-        Assert.Equal(Msg(135), Text("TipsBox/contentPane/tips"));
+        Assert.Equal(Msg(135), Text("TipsBox/TipsBox/tips"));
         Player.Type(Bind + "codeInput", "123456");
         Player.Click(Bind + "confirmBtn");
         Assert.Equal("uid=10001&phone=13800138000&type=2&code=123456", server.Requests("InterfaceQpApi/User/UserBindTelePhone").Last());
-        Assert.Equal("绑定成功", Text("TipsBox/contentPane/tips"));
-        Assert.False(BindingPhonePanel.Instance.isShowing);
+        Assert.Equal("绑定成功", Text("TipsBox/TipsBox/tips"));
+        Until(() => !UIManager.Instance.IsShowUIForm("BindingPhonePanel"));
+        Assert.False(UIManager.Instance.IsShowUIForm("BindingPhonePanel"));
     }
 }

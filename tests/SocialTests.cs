@@ -28,13 +28,13 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
             TestGame.Start();
             server = StartServer();
             savedUrl = AndroidBuildConfig.Current.urlPrefix;
-            AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18182";
+            AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18192";
             savedServices = MainLogin.selectedServices;
-            MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18302 };
+            MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18312 };
             UIManager.Instance.ShowUIForms("MainLogin");
-            Player.Type("MainLogin/contentPane/account", "test");
-            Player.Type("MainLogin/contentPane/password", "123456");
-            Player.Click("MainLogin/contentPane/login");
+            Player.Type("MainLogin/MainLogin/account", "test");
+            Player.Type("MainLogin/MainLogin/password", "123456");
+            Player.Click("MainLogin/MainLogin/login");
             WaitFor(() => UIManager.Instance.IsShowUIForm("MainUI"));
             Player.Frames(20);
         }
@@ -53,7 +53,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         private static Process StartServer([CallerFilePath] string testFile = "")
         {
             string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18182 18302 18402") { WorkingDirectory = folder, RedirectStandardOutput = true };
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18192 18312 18412") { WorkingDirectory = folder, RedirectStandardOutput = true };
             Process process = Process.Start(info);
             process.OutputDataReceived += (o, e) => { };
             process.BeginOutputReadLine();
@@ -61,7 +61,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
             {
                 try
                 {
-                    using (new TcpClient("127.0.0.1", 18302))
+                    using (new TcpClient("127.0.0.1", 18312))
                     {
                         return process;
                     }
@@ -92,6 +92,14 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.True(done());
     }
 
+    /// <summary>
+    /// The path of a shown form's pane: the form by its class, then its pane by the component's name.
+    /// </summary>
+    private static string Pane(string form)
+    {
+        return form + "/" + ((Window)Player.Find(form)).contentPane.name + "/";
+    }
+
     private static GTextField Tip()
     {
         return TipsBox.Instance.contentPane.GetChild("tips").asTextField;
@@ -113,7 +121,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     public void TheFriendListShowsTheServersFriendsAndGoldIsSentOnlyOncePerFriend()
     {
         UIManager.Instance.ShowUIForms("FriendPanel");
-        string friends = "FriendPanel/contentPane/Content/myFriends/ItemList";
+        string friends = Pane("FriendPanel") + "Content/myFriends/ItemList";
 
         Assert.Equal(2, List(friends).numItems);
         Assert.Equal("玩家二", Text(friends + "/0/playerName"));
@@ -135,45 +143,59 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     public void SearchAddAcceptAndDeleteEachSendTheirRequestAndShowTheAnswer()
     {
         UIManager.Instance.ShowUIForms("FriendPanel");
-        Player.Click("FriendPanel/contentPane/Content/myFriends/addBtn");
+        Player.Click(Pane("FriendPanel") + "Content/myFriends/addBtn");
         Assert.True(UIManager.Instance.IsShowUIForm("SearchFriendPanel"));
-        Player.Type("SearchFriendPanel/contentPane/Content/SearchInput", "海上");
-        Player.Click("SearchFriendPanel/contentPane/Content/SearchBtn");
-        Assert.Equal("海上霸主", Text("SearchFriendPanel/contentPane/Content/ItemList/0/playerName"));
-        Player.Click("SearchFriendPanel/contentPane/Content/ItemList/0/add");
+        Player.Type(Pane("SearchFriendPanel") + "Content/SearchInput", "海上");
+        Player.Click(Pane("SearchFriendPanel") + "Content/SearchBtn");
+        Assert.Equal("海上霸主", Text(Pane("SearchFriendPanel") + "Content/ItemList/0/playerName"));
+        Player.Click(Pane("SearchFriendPanel") + "Content/ItemList/0/add");
         Assert.Equal("好友申请已发送", Tip().text);
         UIManager.Instance.CloseOrReturnUIForms("SearchFriendPanel");
 
-        Player.Click("FriendPanel/contentPane/Content/table_list/1");
-        Assert.Equal("新朋友", Text("FriendPanel/contentPane/Content/jishou_all/ItemList/0/playerName"));
-        Player.Click("FriendPanel/contentPane/Content/jishou_all/ItemList/0/agree");
+        Player.Click(Pane("FriendPanel") + "Content/table_list/1");
+        Assert.Equal("新朋友", Text(Pane("FriendPanel") + "Content/jishou_all/ItemList/0/playerName"));
+        Player.Click(Pane("FriendPanel") + "Content/jishou_all/ItemList/0/agree");
         Assert.Equal("处理成功", Tip().text);
 
         // The delete button's title turns the items' delete buttons on (from its plain title, one
         // click sets it to 151, the next to 152 and delete mode).
-        Player.Click("FriendPanel/contentPane/Content/table_list/0");
-        while (((GButton)Player.Find("FriendPanel/contentPane/Content/myFriends/deleteBtn")).title != LoadTables.GetInstance().GetValue<Game_StringTable>(152).msg)
+        Player.Click(Pane("FriendPanel") + "Content/table_list/0");
+        while (((GButton)Player.Find(Pane("FriendPanel") + "Content/myFriends/deleteBtn")).title != LoadTables.GetInstance().GetValue<Game_StringTable>(152).msg)
         {
-            Player.Click("FriendPanel/contentPane/Content/myFriends/deleteBtn");
+            Player.Click(Pane("FriendPanel") + "Content/myFriends/deleteBtn");
         }
-        Assert.True(Player.Find("FriendPanel/contentPane/Content/myFriends/ItemList/0/bt_delete").visible);
-        Assert.False(Player.Find("FriendPanel/contentPane/Content/myFriends/ItemList/0/bt_give").visible);
-        Player.Click("FriendPanel/contentPane/Content/myFriends/ItemList/0/bt_delete");
-        Assert.Equal("玩家二", Text("DeleteFriendPanel/contentPane/Content/playerName"));
-        Player.Click("DeleteFriendPanel/contentPane/Content/confirm");
+        Assert.True(Player.Find(Pane("FriendPanel") + "Content/myFriends/ItemList/0/bt_delete").visible);
+        Assert.False(Player.Find(Pane("FriendPanel") + "Content/myFriends/ItemList/0/bt_give").visible);
+        Player.Click(Pane("FriendPanel") + "Content/myFriends/ItemList/0/bt_delete");
+        Assert.Equal("玩家二", Text(Pane("DeleteFriendPanel") + "Content/playerName"));
+        Player.Click(Pane("DeleteFriendPanel") + "Content/confirm");
         Assert.Equal("删除好友成功", Tip().text);
-        Assert.False(UIManager.Instance.IsShowUIForm("DeleteFriendPanel"));
+        WaitFor(() => !UIManager.Instance.IsShowUIForm("DeleteFriendPanel"));
     }
 
     // ---------------------------------------------------------------- chat
 
+    /// <summary>
+    /// Typed and sent, a message goes through the lobby stand-in and comes back on its channel: a
+    /// private one into the chat with that friend, a world one into the world list and LittleChat.
+    /// </summary>
     [Fact]
-    public void AWorldMessageTypedAndSentComesBackIntoTheChatPanelAndLittleChat()
+    public void MessagesTypedAndSentComeBackIntoTheirChannelInTheChatPanelAndLittleChat()
     {
-        string chat = "MainUI/contentPane/chat";
+        string chat = Pane("MainUI") + "chat";
+        Player.Click(chat + "/nav_frendb");
+        Assert.Equal("玩家二", Text(chat + "/list_friend/0/name"));
+        Player.Click(chat + "/list_friend/0");
+        string secret = "私聊" + DateTime.Now.Ticks;
+        Player.Type(chat + "/input", secret);
+        Player.Click(chat + "/send");
+        WaitFor(() => MainUI.Instance.friendChatMsg.ContainsKey(10002) && MainUI.Instance.friendChatMsg[10002].Exists(m => m.content == secret));
+        GList friendChat = List(chat + "/chat_friend");
+        Assert.Equal(secret, friendChat.GetChildAt(friendChat.numItems - 1).asCom.GetChild("talk").text);
+        Assert.DoesNotContain(MainUI.Instance.worldChatMsg, m => m.content == secret);
+
         Player.Click(chat + "/nav_worldb");
         int before = MainUI.Instance.worldChatMsg.Count;
-
         // Only spaces: refused with string 264, nothing is sent.
         Player.Type(chat + "/input", "   ");
         Player.Click(chat + "/send");
@@ -191,8 +213,8 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.Equal(before + 1, MainUI.Instance.worldChatMsg.Count);
         GList list = List(chat + "/chat_content");
         Assert.Equal(text, list.GetChildAt(list.numItems - 1).asCom.GetChild("talk").text);
-        Assert.Contains(text, Text("MainUI/contentPane/chat_listOne/chat_content/talk"));
-        Assert.Equal("世界", Text("MainUI/contentPane/chat_listOne/chat_content/class"));
+        Assert.Contains(text, Text(Pane("MainUI") + "chat_listOne/chat_content/talk"));
+        Assert.Equal("世界", Text(Pane("MainUI") + "chat_listOne/chat_content/class"));
     }
 
     /// <summary>
@@ -224,12 +246,12 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.Equal(new[] { "你好", "在吗" }, main.friendChatMsg[10002].ConvertAll(m => m.content).ToArray());
         Assert.Equal("我在", main.friendChatMsg[10003][0].content);
         Assert.Equal(new List<int> { 10002, 10003 }, main.friendChatRed);
-        Assert.True(Player.Find("MainUI/contentPane/chat/nav_frendb/red").visible);
-        Assert.True(Player.Find("MainUI/contentPane/chat_listOne/red").visible);
+        Assert.True(Player.Find(Pane("MainUI") + "chat/nav_frendb/red").visible);
+        Assert.True(Player.Find(Pane("MainUI") + "chat_listOne/red").visible);
 
         // Opening the friend channel lists friends online first and marks the unread ones.
-        Player.Click("MainUI/contentPane/chat/nav_frendb");
-        GList friends = List("MainUI/contentPane/chat/list_friend");
+        Player.Click(Pane("MainUI") + "chat/nav_frendb");
+        GList friends = List(Pane("MainUI") + "chat/list_friend");
         Assert.True(((ChatFriendItem)friends.GetChildAt(0)).GetChild("online").visible);
         Assert.False(((ChatFriendItem)friends.GetChildAt(1)).GetChild("online").visible);
         Assert.True(((ChatFriendItem)friends.GetChildAt(0)).red.visible);
@@ -271,7 +293,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     public void MailListsOpensAndClaimsItsAttachmentOnce()
     {
         UIManager.Instance.ShowUIForms("Mail");
-        string content = "Mail/contentPane/Content";
+        string content = Pane("Mail") + "Content";
 
         Assert.Equal(3, List(content + "/mailList").numItems);
         Assert.Equal("新手礼包", Text(content + "/mailTitle"));
@@ -291,7 +313,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     public void AnExpiredAttachmentOffersOnlyDeletionAndIsNotClaimed()
     {
         UIManager.Instance.ShowUIForms("Mail");
-        string content = "Mail/contentPane/Content";
+        string content = Pane("Mail") + "Content";
         Player.Choose(content + "/mailList", 2);
 
         Assert.Equal("过期礼包", Text(content + "/mailTitle"));
@@ -310,15 +332,15 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         MainUI.Instance.isJoinGuild = false;
         MainUI.Instance.openGuild();
         Assert.True(UIManager.Instance.IsShowUIForm("SearchGuild"));
-        Assert.Equal("逐浪公会", Text("SearchGuild/contentPane/Content/GuildList/0/name"));
-        Assert.Equal("12/30", Text("SearchGuild/contentPane/Content/GuildList/0/num"));
-        Player.Click("SearchGuild/contentPane/Content/GuildList/0/join");
+        Assert.Equal("逐浪公会", Text(Pane("SearchGuild") + "Content/GuildList/0/name"));
+        Assert.Equal("12/30", Text(Pane("SearchGuild") + "Content/GuildList/0/num"));
+        Player.Click(Pane("SearchGuild") + "Content/GuildList/0/join");
         Assert.Equal("加入公会成功", Tip().text);
         Assert.True(MainUI.Instance.isJoinGuild);
         Assert.True(UIManager.Instance.IsShowUIForm("GuildPanel"));
 
-        Player.Click("GuildPanel/contentPane/msg");
-        string content = "GuildMessage/contentPane/Content";
+        Player.Click(Pane("GuildPanel") + "msg");
+        string content = Pane("GuildMessage") + "Content";
         Assert.Equal("逐浪公会", Text(content + "/name"));
         Assert.Equal("每晚八点公会争霸，准时上线", Text(content + "/notice"));
         Assert.Equal(3, List(content + "/list").numItems);
@@ -340,8 +362,8 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     [Fact]
     public void GuildSkillsAreLearnedUpToTheUnlockedLevelAndUnlockedUpToTheMaximum()
     {
-        string content = "GuildSkillUI/contentPane/Content";
         UIManager.Instance.ShowUIForms("GuildSkillUI", GuildSkillOpeType.LEARNING);
+        string content = Pane("GuildSkillUI") + "Content";
         Assert.Equal(2, List(content + "/skill_list").numItems);
         Assert.Equal("Lv.1/2", Text(content + "/skill_list/0/level"));
         Assert.True(Player.Find(content + "/next").visible);
@@ -364,9 +386,9 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.False(Player.Find(content + "/next").visible);
         Assert.True(Player.Find(content + "/upgrade_Max").grayed);
 
-        // The second skill's next level costs 200, more than the 100 left: it may not be unlocked.
+        // The second skill's next level costs 300, more than the 100 left: it may not be unlocked.
         Player.Click(content + "/skill_list/1");
-        Assert.Equal("200", Text(content + "/use_num"));
+        Assert.Equal("300", Text(content + "/use_num"));
         Assert.True(Player.Find(content + "/upgrade_Max").grayed);
     }
 
@@ -375,14 +397,14 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     {
         GuildInfoData guild = new GuildInfoData { ID = 1 };
         UIManager.Instance.ShowUIForms("GuildRedEnvelopes", guild);
-        string list = "GuildRedEnvelopes/contentPane/Content/list";
+        string list = Pane("GuildRedEnvelopes") + "Content/list";
         Assert.Equal(2, List(list).numItems);
         Assert.False(Player.Find(list + "/0/receive").visible);
         Assert.Equal("ui://ClubPackage/icon_lingwan", ((GLoader)Player.Find(list + "/1/receive")).url);
 
         Player.Click(list + "/0");
         Assert.Equal("抢到1200金币", Tip().text);
-        string open = "OpenGuildRedEnvelope/contentPane/Content";
+        string open = Pane("OpenGuildRedEnvelope") + "Content";
         Assert.Equal("1200", Text(open + "/coinNum"));
         Assert.Equal("已领取3/10个，3700/10000金币", Text(open + "/state"));
         Assert.Equal(3, List(open + "/list").numItems);
@@ -394,14 +416,14 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.Equal("玩家二", Text(open + "/name"));
         UIManager.Instance.CloseOrReturnUIForms("OpenGuildRedEnvelope");
 
-        Player.Click("GuildRedEnvelopes/contentPane/Content/sendBtn");
-        string send = "SendGuildRedEnvelope/contentPane/Content";
+        Player.Click(Pane("GuildRedEnvelopes") + "Content/sendBtn");
+        string send = Pane("SendGuildRedEnvelope") + "Content";
         Assert.Equal("3/5", Text(send + "/num"));
         Assert.Equal("金币红包", Text(send + "/list/0/name"));
         Assert.Equal("元宝红包", Text(send + "/list/1/name"));
         Player.Click(send + "/list/0/send");
         Assert.Equal(string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(58).msg, "金币红包"), Tip().text);
-        Player.Click("TipsBox/contentPane/ok");
+        Player.Click(Pane("TipsBox") + "ok");
         Assert.Equal("红包已发出", Tip().text);
     }
 
@@ -409,7 +431,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     public void TheGuildBossIsEnteredFromItsSelectionAndAPassedLevelsRewardIsClaimed()
     {
         UIManager.Instance.ShowUIForms("GuildCopySelect");
-        string list = "GuildCopySelect/contentPane/Content/list";
+        string list = Pane("GuildCopySelect") + "Content/list";
         Assert.Equal(3, List(list).numItems);
         Assert.False(Player.Find(list + "/0/fight").visible);
         Assert.True(Player.Find(list + "/1/fight").visible);
@@ -417,6 +439,9 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Player.Click(list + "/0/reward");
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
 
+        // The lobby's once-per-logon ready messages go to a room's game link; the guild boss is a
+        // gate played here, with no game link.
+        ProtoListener.isLogonFinish = false;
         Player.Click(list + "/1/fight");
         Assert.Equal(2, GuildCopySelect.canFightGroupIndex);
         Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
@@ -428,15 +453,15 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     public void TheClubMatchScreensListHonoursMembersAndRewardsFromTheServer()
     {
         UIManager.Instance.ShowUIForms("gvg_honour");
-        WaitFor(() => Text("ClubMatchHonour/contentPane/title") == "公会争霸第2期荣誉榜");
-        Assert.True(Player.Find("ClubMatchHonour/contentPane/rank1").visible);
-        Assert.True(Player.Find("ClubMatchHonour/contentPane/rank2").visible);
-        Assert.False(Player.Find("ClubMatchHonour/contentPane/rank3").visible);
-        Assert.Equal("逐浪公会", Text("ClubMatchHonour/contentPane/rank1/club_name"));
-        Assert.Equal(2, List("ClubMatchHonour/contentPane/all_prizeList").numItems);
+        WaitFor(() => Text(Pane("ClubMatchHonour") + "title") == "公会争霸第2期荣誉榜");
+        Assert.True(Player.Find(Pane("ClubMatchHonour") + "rank1").visible);
+        Assert.True(Player.Find(Pane("ClubMatchHonour") + "rank2").visible);
+        Assert.False(Player.Find(Pane("ClubMatchHonour") + "rank3").visible);
+        Assert.Equal("逐浪公会", Text(Pane("ClubMatchHonour") + "rank1/club_name"));
+        Assert.Equal(2, List(Pane("ClubMatchHonour") + "all_prizeList").numItems);
 
-        Player.Click("ClubMatchHonour/contentPane/bt_join");
-        string member = "ClubMatchMember/contentPane/Content";
+        Player.Click(Pane("ClubMatchHonour") + "bt_join");
+        string member = Pane("ClubMatchMember") + "Content";
         Assert.Equal(3, List(member + "/list").numItems);
         Assert.Equal("测试玩家", Text(member + "/list/0/name"));
         Assert.Equal("巅峰组[1/3]", Text(member + "/member_dianfen/title"));
@@ -444,8 +469,8 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.Equal("巅峰组[3/3]", Text(member + "/member_dianfen/title"));
         UIManager.Instance.CloseOrReturnUIForms("gvg_member");
 
-        Player.Click("ClubMatchHonour/contentPane/bt_gift");
-        string reward = "ClubMatchReward/contentPane/Content";
+        Player.Click(Pane("ClubMatchHonour") + "bt_gift");
+        string reward = Pane("ClubMatchReward") + "Content";
         WaitFor(() => Text(reward + "/myrank") == "3");
         Assert.Equal("领取奖励", ((GButton)Player.Find(reward + "/get2")).title);
         Assert.Equal(2, List(reward + "/gift_list2").numItems);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -19,13 +20,12 @@ public class TradeServer : IDisposable
     private readonly Process server;
     private readonly List<string> log = new List<string>();
     private readonly string savedUrl;
+    private readonly CMD_GP_LogonSuccess savedLogin;
 
-    public TradeServer() : this(null) { }
-
-    private TradeServer(string unused, [CallerFilePath] string testFile = "")
+    public TradeServer()
     {
-        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18182 18302 18402") { WorkingDirectory = folder, RedirectStandardOutput = true };
+        int http = FreePort();
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- " + http + " " + FreePort() + " " + FreePort()) { WorkingDirectory = ServerFolder(), RedirectStandardOutput = true };
         server = Process.Start(info);
         server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
         server.BeginOutputReadLine();
@@ -35,7 +35,25 @@ public class TradeServer : IDisposable
         }
         TestGame.Start();
         savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18182";
+        savedLogin = MainUI.LoginMsg;
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:" + http;
+    }
+
+    /// <summary>
+    /// A port nothing listens on now, so that other runs of the stand-in do not clash with this one.
+    /// </summary>
+    private static int FreePort()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    private static string ServerFolder([CallerFilePath] string testFile = "")
+    {
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
     }
 
     private bool Logged(string line)
@@ -61,6 +79,8 @@ public class TradeServer : IDisposable
     public void Dispose()
     {
         AndroidBuildConfig.Current.urlPrefix = savedUrl;
+        MainUI.LoginMsg = savedLogin;
+        UIManager.Instance.CleanUIForms();
         server.Kill(true);
     }
 }

@@ -1,17 +1,69 @@
 // Stand-in for the game's game (room) server (the client's Network.FishNetwork,
 // src/FishProtoManager.cs has the same commands): the packet loop and the dispatch of each
-// command to its answer. The heartbeat is answered here; the battle's answers are added to Handle.
+// command to its answer. One room per link, the player alone at table 0, chair 0. The room logon
+// (with the user's gold and cannons), the game scene, the fish of the room group on the traces of
+// the game's tables (src/Resources/Tables: FishTable, TraceTable, CannonLimitTable,
+// MallSecBuyBulletTable), the fire echo (gold, or bullets where the group sells them, and cannon
+// energy), catches (a hit takes ten times the gun value of blood; a dead fish scores its multiple
+// times the gun value), the skill (when the energy is full), buying bullets, the scene switch
+// (every SCENE_TRACES fish) and leaving the room.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Threading;
 
 public static class GameLink
 {
     const int MDM_KN_COMMAND = 0, SUB_KN_DETECT_SOCKET_REQ = 3, SUB_KN_DETECT_SOCKET_RESP = 4;
+    const int MDM_GR_LOGON = 1, SUB_GR_LOGON_USERID = 2, SUB_GR_LOGON_SUCCESS = 100, SUB_GR_LOGON_FINISH = 102;
+    const int MDM_GR_USER = 3, SUB_GR_USER_COME = 100, SUB_GR_USER_STATUS = 101;
+    const int MDM_GF_GAME = 200, SUB_S_USER_FIRE = 1, SUB_S_FISH_TRACE_NTF = 2, SUB_S_SWITCH_SCENE = 4, SUB_S_GAME_STATUS = 5, SUB_S_GAME_CONFIG = 6;
+    const int SUB_S_BULLET_CATCH_FISH = 7, SUB_S_USE_SKILL = 8, SUB_S_BUY_BULLET = 11;
+    const int SUB_C_USER_FIRE = 101, SUB_C_BULLET_CATCH_FISH = 102, SUB_C_USE_SKILL = 103, SUB_C_BUY_BULLET = 104;
+    const int MDM_GF_FRAME = 100, SUB_GF_INFO = 1, SUB_GF_MATCH_ABORT = 3, SUB_GF_MATCH_ABORT_RESULT = 4;
+    const int CHAIRS = 4, US_PLAYING = 5, MAX_ENERGY = 20, SCENE_TRACES = 20;
+    const int FISH_INTERVAL_MS = 2000;
 
     static string dataFolder;
+
+    /// <summary>The port of the game link; the lobby sends it with the entry to a room.</summary>
+    public static int Port;
+
+    static readonly Dictionary<Link, Room> rooms = new Dictionary<Link, Room>();
+
+    /// <summary>One player's room: gold, bullets, cannons, energy, the flying bullets and the live fish.</summary>
+    class Room
+    {
+        public uint userId;
+        public int group;
+        public long money;
+        /// <summary>-1 where the group sells no bullets (shots are paid in gold).</summary>
+        public int bullets = -1;
+        public int buyTimes;
+        public int gunValue;
+        public List<int> cannons = new List<int>();
+        public int energy;
+        public readonly HashSet<int> flying = new HashSet<int>();
+        public readonly Dictionary<uint, Fish> fish = new Dictionary<uint, Fish>();
+        public uint nextFishUid;
+        public int traces;
+        public int scene;
+        public Timer fishTimer;
+    }
+
+    class Fish
+    {
+        public int kind;
+        public int blood;
+        public int bloodAll;
+        public DateTime leaves;
+    }
 
     public static void Start(int port, string data)
     {
         dataFolder = data;
+        Port = port;
         Link.Serve("game", port, Handle);
     }
 
@@ -20,6 +72,370 @@ public static class GameLink
         if (main == MDM_KN_COMMAND && sub == SUB_KN_DETECT_SOCKET_REQ)
         {
             link.Send(MDM_KN_COMMAND, SUB_KN_DETECT_SOCKET_RESP, new byte[0]);
+            return;
         }
+        if (main == MDM_GR_LOGON && sub == SUB_GR_LOGON_USERID)
+        {
+            Logon(link, new PacketReader(body));
+            return;
+        }
+        Room room;
+        lock (rooms)
+        {
+            rooms.TryGetValue(link, out room);
+        }
+        if (room == null)
+        {
+            return;
+        }
+        lock (room)
+        {
+            if (main == MDM_GF_FRAME && sub == SUB_GF_INFO)
+            {
+                GameStatus(link, room);
+            }
+            else if (main == MDM_GF_GAME && sub == SUB_C_USER_FIRE)
+            {
+                Fire(link, room, new PacketReader(body));
+            }
+            else if (main == MDM_GF_GAME && sub == SUB_C_BULLET_CATCH_FISH)
+            {
+                Catch(link, room, new PacketReader(body));
+            }
+            else if (main == MDM_GF_GAME && sub == SUB_C_USE_SKILL)
+            {
+                UseSkill(link, room, new PacketReader(body));
+            }
+            else if (main == MDM_GF_GAME && sub == SUB_C_BUY_BULLET)
+            {
+                BuyBullet(link, room, new PacketReader(body));
+            }
+            else if (main == MDM_GF_FRAME && sub == SUB_GF_MATCH_ABORT)
+            {
+                Leave(link, room);
+                link.Send(MDM_GF_FRAME, SUB_GF_MATCH_ABORT_RESULT, new byte[0]);
+            }
+        }
+    }
+
+    /// <summary>
+    /// CMD_GR_LogonByUserID: versions, user, gold brought in, anonymous, station, net type, cannon
+    /// count, group, free type, password (33), cannons (4), reserve (4), token (16). Answered with
+    /// the logon success, the logon finish, the user's status (playing: the client opens the battle)
+    /// and the user at table 0, chair 0 with the gold.
+    /// </summary>
+    static void Logon(Link link, PacketReader r)
+    {
+        r.U32();
+        r.U32();
+        Room room = new Room { userId = r.U32(), money = r.I64() };
+        r.U8();
+        r.U16();
+        r.U8();
+        int cannonNum = r.I32();
+        room.group = r.I32();
+        r.U8();
+        r.Text(33);
+        for (int i = 0; i < 4; i++)
+        {
+            int cannon = r.I32();
+            if (i < cannonNum && cannon != 0) room.cannons.Add(cannon);
+        }
+        if (room.cannons.Count == 0) room.cannons.Add(1);
+        JsonElement? limit = Row("CannonLimitTable", "GroupID", room.group);
+        room.gunValue = limit != null ? (int)N(limit.Value, "Max") : 1;
+        JsonElement? bulletRow = Row("MallSecBuyBulletTable", "GroupID", room.group);
+        if (bulletRow != null)
+        {
+            // The room gives one batch of bullets on entry; later batches are bought.
+            room.bullets = (int)N(bulletRow.Value, "BulletNum");
+        }
+        Console.WriteLine("game logon " + room.userId + " group " + room.group + " cannons " + string.Join(",", room.cannons) + " gold " + room.money);
+        lock (rooms)
+        {
+            Room old;
+            if (rooms.TryGetValue(link, out old)) Leave(link, old);
+            rooms[link] = room;
+        }
+        link.Send(MDM_GR_LOGON, SUB_GR_LOGON_SUCCESS, new PacketWriter().U32(room.userId).ToArray());
+        link.Send(MDM_GR_LOGON, SUB_GR_LOGON_FINISH, new byte[0]);
+        link.Send(MDM_GR_USER, SUB_GR_USER_STATUS, new PacketWriter().U32(room.userId).U16(0).U16(0).U8(US_PLAYING).ToArray());
+        // tagUserInfoHead, then the props: the nickname (DTP_USER_ACCOUNTS, describe 1).
+        JsonElement? account = null;
+        foreach (JsonElement a in Load(Path.Combine(dataFolder, "accounts.json")).EnumerateArray())
+        {
+            if (N(a, "userId") == room.userId) account = a;
+        }
+        PacketWriter come = new PacketWriter();
+        come.U16(account != null ? N(account.Value, "faceId") : 0).U32(room.userId).U32(account != null ? N(account.Value, "gameId") : 0);
+        come.U8(account != null ? N(account.Value, "gender") : 0).U16(0).U16(0).U8(US_PLAYING).I64(room.money);
+        byte[] name = System.Text.Encoding.UTF8.GetBytes(account != null ? Str(account.Value, "nickname") : "");
+        come.U16(name.Length).U16(1).Raw(name);
+        link.Send(MDM_GR_USER, SUB_GR_USER_COME, come.ToArray());
+    }
+
+    /// <summary>
+    /// CMD_S_GameStatus for the game info request: chairs and cannons a chair, each chair's gun
+    /// value, gold, energy and top energy, then each chair's cannons (id, active skill, fairy,
+    /// amulet), and the game config. Then the room's fish start.
+    /// </summary>
+    static void GameStatus(Link link, Room room)
+    {
+        int cannonCount = room.cannons.Count;
+        PacketWriter w = new PacketWriter().I32(CHAIRS).I32(cannonCount);
+        for (int chair = 0; chair < CHAIRS; chair++)
+        {
+            w.I32(chair == 0 ? room.gunValue : 0).I64(chair == 0 ? room.money : 0).U32(chair == 0 ? room.energy : 0).U32(chair == 0 ? MAX_ENERGY : 0);
+        }
+        for (int chair = 0; chair < CHAIRS; chair++)
+        {
+            for (int i = 0; i < cannonCount; i++)
+            {
+                int cannon = chair == 0 ? room.cannons[i] : 0;
+                w.U32(cannon).I32(cannon != 0 ? ActiveSkill(cannon) : 0).Zero(16).I32(0).I32(0);
+            }
+        }
+        link.Send(MDM_GF_GAME, SUB_S_GAME_STATUS, w.ToArray());
+        // CMD_S_GameConfig: no fields; the client sets the room up when it comes.
+        link.Send(MDM_GF_GAME, SUB_S_GAME_CONFIG, new byte[0]);
+        if (room.fishTimer == null)
+        {
+            foreach (JsonElement fish in RoomFish(room.group))
+            {
+                SendFish(link, room, fish);
+            }
+            room.fishTimer = new Timer(state => NextFish(link, room), null, FISH_INTERVAL_MS, FISH_INTERVAL_MS);
+        }
+    }
+
+    /// <summary>The cannon's unlocked active skill in the player's battery list (data/), or 0.</summary>
+    static int ActiveSkill(int cannon)
+    {
+        JsonElement list = Load(Path.Combine(dataFolder, "InterfaceQpApi", "battery", "batterylist.json")).GetProperty("data");
+        foreach (JsonElement battery in list.EnumerateArray())
+        {
+            if (N(battery, "id") != cannon) continue;
+            foreach (JsonElement skill in battery.GetProperty("askill").EnumerateArray())
+            {
+                if (N(skill, "lockflag") == 1) return (int)N(skill, "id");
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>The fish kinds that come out in the group (FishTable.ComeOutSence).</summary>
+    static List<JsonElement> RoomFish(int group)
+    {
+        List<JsonElement> kinds = new List<JsonElement>();
+        foreach (JsonElement fish in Table("FishTable").EnumerateArray())
+        {
+            JsonElement scenes;
+            if (!fish.TryGetProperty("ComeOutSence", out scenes)) continue;
+            foreach (JsonElement scene in scenes.EnumerateArray())
+            {
+                if (scene.GetInt64() == group) kinds.Add(fish);
+            }
+        }
+        return kinds;
+    }
+
+    /// <summary>Every FISH_INTERVAL_MS the next kind of the room comes out; the timer ends with the link.</summary>
+    static void NextFish(Link link, Room room)
+    {
+        lock (room)
+        {
+            if (room.fishTimer == null) return;
+            List<JsonElement> kinds = RoomFish(room.group);
+            if (kinds.Count == 0) return;
+            try
+            {
+                if (room.traces > 0 && room.traces % SCENE_TRACES == 0)
+                {
+                    // A new scene: the fish of the last one are gone.
+                    room.scene = (room.scene + 1) % 3;
+                    room.fish.Clear();
+                    link.Send(MDM_GF_GAME, SUB_S_SWITCH_SCENE, new PacketWriter().U8(room.scene).ToArray());
+                }
+                SendFish(link, room, kinds[room.traces % kinds.Count]);
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                Leave(link, room);
+            }
+        }
+    }
+
+    /// <summary>
+    /// MDM_GF_GAME_SUB_S_FISH_TRACE_NTF: trace, elapsed ms, kind, blood, uid. The traces of
+    /// TraceTable are taken in turn; the fish leaves when its trace's time is up.
+    /// </summary>
+    static void SendFish(Link link, Room room, JsonElement fishRow)
+    {
+        JsonElement traces = Table("TraceTable");
+        JsonElement trace = traces[room.traces % traces.GetArrayLength()];
+        Fish fish = new Fish { kind = (int)N(fishRow, "fish_kind_id"), blood = (int)N(fishRow, "PVEBlood"), leaves = DateTime.Now.AddSeconds(N(trace, "duration")) };
+        fish.bloodAll = fish.blood;
+        uint uid = ++room.nextFishUid;
+        room.fish[uid] = fish;
+        room.traces++;
+        link.Send(MDM_GF_GAME, SUB_S_FISH_TRACE_NTF, new PacketWriter().U32(N(trace, "traceID")).U32(0).U32(fish.kind).I32(fish.blood).U32(uid).ToArray());
+    }
+
+    /// <summary>
+    /// MDM_GF_GAME_CMD_C_UserFire: point (x, y), cannon, bullet count, bullet ids. Each bullet costs
+    /// one bullet where the group sells them, else the gun value in gold; a shot that can't be paid
+    /// is not echoed. The echo (CMD_S_UserFire) carries the gold, the bullets and the energy.
+    /// </summary>
+    static void Fire(Link link, Room room, PacketReader r)
+    {
+        int x = r.U16(), y = r.U16();
+        int cannon = r.I32();
+        int count = r.I32();
+        int[] ids = new int[Math.Max(0, count)];
+        for (int i = 0; i < ids.Length; i++) ids[i] = r.I32();
+        if (room.bullets >= 0)
+        {
+            if (room.bullets < count) return;
+            room.bullets -= count;
+        }
+        else
+        {
+            if (room.money < (long)room.gunValue * count) return;
+            room.money -= (long)room.gunValue * count;
+        }
+        room.energy = Math.Min(MAX_ENERGY, room.energy + count);
+        foreach (int id in ids) room.flying.Add(cannon * 100000 + id);
+        PacketWriter w = new PacketWriter().U16(0).U16(x).U16(y).I32(cannon).I32(count);
+        foreach (int id in ids) w.I32(id);
+        w.I64(room.money).I32(Math.Max(0, room.bullets)).U32(room.energy);
+        link.Send(MDM_GF_GAME, SUB_S_USER_FIRE, w.ToArray());
+    }
+
+    /// <summary>
+    /// CMD_C_BulletCatchFish: cannon, bullet, fish count, fish uids. A bullet that was fired and has
+    /// not hit yet takes ten times the gun value of blood from each live fish it names; a fish at 0
+    /// dies and its score (FishTable multiple times the gun value) goes to the player's gold. The
+    /// answer (CMD_S_BulletCatchFish) lists each fish with its score, blood and death.
+    /// </summary>
+    static void Catch(Link link, Room room, PacketReader r)
+    {
+        int cannon = r.I32();
+        int bullet = r.I32();
+        int count = r.I32();
+        List<uint> uids = new List<uint>();
+        for (int i = 0; i < count; i++) uids.Add(r.U32());
+        if (!room.flying.Remove(cannon * 100000 + bullet)) return;
+        PacketWriter fishInfo = new PacketWriter();
+        int hit = 0;
+        foreach (uint uid in uids)
+        {
+            Fish fish;
+            if (!room.fish.TryGetValue(uid, out fish)) continue;
+            if (fish.leaves < DateTime.Now)
+            {
+                room.fish.Remove(uid);
+                continue;
+            }
+            fish.blood = Math.Max(0, fish.blood - room.gunValue * 10);
+            long score = 0;
+            bool die = fish.blood == 0;
+            if (die)
+            {
+                JsonElement? row = Row("FishTable", "fish_kind_id", fish.kind);
+                score = (row != null ? N(row.Value, "multiple") : 0) * room.gunValue;
+                room.money += score;
+                room.fish.Remove(uid);
+            }
+            fishInfo.U32(uid).U32(fish.kind).I64(score).I32(fish.blood).I32(fish.bloodAll).U8(die ? 1 : 0).I32(0);
+            hit++;
+            Console.WriteLine("game catch fish " + uid + " kind " + fish.kind + " blood " + fish.blood + (die ? " dies, score " + score + ", gold " + room.money : ""));
+        }
+        link.Send(MDM_GF_GAME, SUB_S_BULLET_CATCH_FISH, new PacketWriter().U16(0).I32(cannon).I32(bullet).I32(hit).Raw(fishInfo.ToArray()).ToArray());
+    }
+
+    /// <summary>CMD_C_UseSkill: cannon, skill. With full energy the skill is used and the energy spent (CMD_S_UseSkill).</summary>
+    static void UseSkill(Link link, Room room, PacketReader r)
+    {
+        int cannon = r.I32();
+        int skill = r.I32();
+        if (room.energy < MAX_ENERGY || !room.cannons.Contains(cannon)) return;
+        room.energy = 0;
+        link.Send(MDM_GF_GAME, SUB_S_USE_SKILL, new PacketWriter().U16(0).I32(cannon).I32(skill).U32(room.energy).ToArray());
+    }
+
+    /// <summary>
+    /// CMD_C_BUY_BULLET: group, which purchase. The group's MallSecBuyBulletTable row gives the
+    /// price of that purchase (paid in gold) and the bullets; CMD_S_BUY_BULLET says whether it went
+    /// through, the purchases made, the bullets and the coin.
+    /// </summary>
+    static void BuyBullet(Link link, Room room, PacketReader r)
+    {
+        int group = r.I32();
+        int buyTimes = r.I32();
+        JsonElement? row = Row("MallSecBuyBulletTable", "GroupID", group);
+        bool ok = false;
+        if (row != null && room.bullets >= 0)
+        {
+            JsonElement prices = row.Value.GetProperty("Prices");
+            long price = prices[Math.Max(1, Math.Min(buyTimes, prices.GetArrayLength())) - 1].GetInt64();
+            if (room.money >= price)
+            {
+                ok = true;
+                room.money -= price;
+                room.bullets += (int)N(row.Value, "BulletNum");
+                room.buyTimes = buyTimes;
+            }
+        }
+        link.Send(MDM_GF_GAME, SUB_S_BUY_BULLET, new PacketWriter().U16(0).U8(ok ? 1 : 0).I32(room.buyTimes).I32(Math.Max(0, room.bullets)).I32(row != null ? (int)N(row.Value, "CoinId") : 0).ToArray());
+    }
+
+    /// <summary>The player leaves the room: its fish stop.</summary>
+    static void Leave(Link link, Room room)
+    {
+        if (room.fishTimer != null)
+        {
+            room.fishTimer.Dispose();
+            room.fishTimer = null;
+        }
+        lock (rooms)
+        {
+            Room current;
+            if (rooms.TryGetValue(link, out current) && current == room) rooms.Remove(link);
+        }
+        Console.WriteLine("game leave " + room.userId);
+    }
+
+    /// <summary>A table of the game (src/Resources/Tables/NAME.json, a JSON array of rows).</summary>
+    static JsonElement Table(string name)
+    {
+        return Load(Path.Combine(dataFolder, "..", "..", "..", "src", "Resources", "Tables", name + ".json"));
+    }
+
+    static JsonElement? Row(string table, string key, long value)
+    {
+        string file = Path.Combine(dataFolder, "..", "..", "..", "src", "Resources", "Tables", table + ".json");
+        if (!File.Exists(file)) return null;
+        foreach (JsonElement row in Table(table).EnumerateArray())
+        {
+            if (N(row, key) == value) return row;
+        }
+        return null;
+    }
+
+    static JsonElement Load(string file)
+    {
+        return JsonDocument.Parse(File.ReadAllText(file)).RootElement;
+    }
+
+    static long N(JsonElement e, string name)
+    {
+        JsonElement v;
+        return e.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt64() : 0;
+    }
+
+    static string Str(JsonElement e, string name)
+    {
+        JsonElement v;
+        return e.TryGetProperty(name, out v) ? v.GetString() : "";
     }
 }

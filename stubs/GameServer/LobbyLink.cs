@@ -1,7 +1,8 @@
 // Stand-in for the game's lobby server (the client's Network.PlazaNetwork, src/PlazaProtoManager.cs
 // has the same commands): the heartbeat, and logon by account against data/accounts.json, answered
 // with the account's logon success, the server groups of data/groups.json and the logon finish,
-// or with a logon error. Both files are read at each logon.
+// or with a logon error. Both files are read at each logon. A sign-up to a group of
+// data/groups.json is answered with the entry to that group's room (its game link's address).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,7 @@ public static class LobbyLink
     const int MDM_KN_COMMAND = 0, SUB_KN_DETECT_SOCKET_REQ = 3, SUB_KN_DETECT_SOCKET_RESP = 4;
     const int MDM_GP_LOGON = 1, SUB_GP_LOGON_ACCOUNTS = 1, SUB_GP_LOGON_SUCCESS = 100, SUB_GP_LOGON_ERROR = 101, SUB_GP_LOGON_FINISH = 102;
     const int MDM_GP_SERVER_LIST = 2, SUB_GP_LIST_GROUP = 100;
+    const int MDM_GP_GAME = 3, SUB_GP_SIGNUP_REQUEST = 1, MDM_GP_GAME_PLAYER = 4, SUB_GP_ENTER_ROOM = 1;
 
     static string dataFolder;
 
@@ -32,6 +34,35 @@ public static class LobbyLink
         else if (main == MDM_GP_LOGON && sub == SUB_GP_LOGON_ACCOUNTS)
         {
             Logon(link, new PacketReader(body));
+        }
+        else if (main == LobbyChat.MDM_GP_GAME_PLAYER && sub == LobbyChat.SUB_GP_SEND_CHAT_MSG)
+        {
+            LobbyChat.Relay(link, body);
+        }
+        else if (main == MDM_GP_GAME && sub == SUB_GP_SIGNUP_REQUEST)
+        {
+            Signup(link, new PacketReader(body));
+        }
+    }
+
+    /// <summary>
+    /// MDM_GP_GAME_SUB_GP_SIGNUP_REQUEST: group (u16), entry item (u8), sign up or cancel (u8), four
+    /// cannons (i32). Signing up to a known group enters its room; a cancel or an unknown group gets
+    /// no answer.
+    /// </summary>
+    static void Signup(Link link, PacketReader r)
+    {
+        int group = r.U16();
+        r.U8();
+        bool signup = r.U8() != 0;
+        Console.WriteLine("lobby signup " + group + (signup ? "" : " cancel"));
+        foreach (JsonElement g in Load("groups.json").EnumerateArray())
+        {
+            if (signup && N(g, "GroupID") == group)
+            {
+                // The room's game server: this stand-in's game link.
+                link.Send(MDM_GP_GAME_PLAYER, SUB_GP_ENTER_ROOM, new PacketWriter().U16(group).Text("127.0.0.1", 32).U16(GameLink.Port).ToArray());
+            }
         }
     }
 
@@ -64,6 +95,7 @@ public static class LobbyLink
             return;
         }
         link.Send(MDM_GP_LOGON, SUB_GP_LOGON_SUCCESS, LogonSuccess(user.Value));
+        LobbyChat.Enter(link, user.Value);
         PacketWriter groups = new PacketWriter();
         foreach (JsonElement g in Load("groups.json").EnumerateArray()) Group(groups, g);
         link.Send(MDM_GP_SERVER_LIST, SUB_GP_LIST_GROUP, groups.ToArray());

@@ -21,6 +21,7 @@ namespace FairyGUI
         public GComponent parent { get; internal set; }
         /// <summary>Made by the stand-in for missing art; may still turn into the kind the caller asks for.</summary>
         internal bool blank;
+        GObject became;
         /// <summary>The view of the package item this object belongs to, and its path in it.</summary>
         internal Dictionary<string, ViewSpec> view;
         internal string viewPath;
@@ -149,8 +150,11 @@ namespace FairyGUI
         internal T As<T>() where T : GObject, new()
         {
             if (this is T t) return t;
+            // A blank already made into another kind: the code that kept the blank reaches the made one.
+            if (became != null) return became.As<T>();
             if (!blank) return null;
             T made = new T { blank = true };
+            became = made;
             made.CopyFrom(this);
             if (made is GList list && view != null && viewPath != null && view.TryGetValue(viewPath, out ViewSpec spec)) list.defaultItem = spec.defaultItem;
             if (parent != null) parent.Replace(this, made);
@@ -375,6 +379,8 @@ namespace FairyGUI
         public bool editable = true;
         public EventListener onChanged { get { return Listener("onChanged"); } }
         public EventListener onFocusOut { get { return Listener("onFocusOut"); } }
+        /// <summary>As in FairyGUI, an input nothing was typed into holds the empty text.</summary>
+        public override string text { get { return base.text ?? string.Empty; } set { base.text = value; } }
     }
 
     public class GLoader : GObject

@@ -160,6 +160,8 @@ namespace UnityEngine
                     else if (c is Rigidbody body) bodies.Add(body);
                 }
             }
+            // An inactive body (a despawned bullet) touches nothing: it enters again when it comes back.
+            touching.RemoveWhere(pair => !bodies.Contains(pair.Item1));
             foreach (Rigidbody body in bodies)
             {
                 body.transform.position += body.velocity * dt;

@@ -379,6 +379,12 @@ namespace UnityEngine
         {
             List<T> all = gameObject.components.OfType<T>().ToList();
             foreach (Transform child in children) all.AddRange(child.GetComponentsInChildren<T>());
+            // Missing art: a blank object (not inside another) that has none makes one, as GetComponent does.
+            if (all.Count == 0 && gameObject.blank && (_parent == null || !_parent.gameObject.blank))
+            {
+                T made = gameObject.GetComponent<T>();
+                if (made != null) all.Add(made);
+            }
             return all.ToArray();
         }
 

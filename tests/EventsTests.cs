@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using FairyGUI;
+using Xunit;
+
+/// <summary>
+/// The server stand-in (stubs/GameServer) on ports of its own, with the account test logged in
+/// through its lobby, for the activity, task, lottery, rank and match screens; it keeps the lines
+/// the server logs.
+/// </summary>
+public class EventsServer : IDisposable
+{
+    private readonly Process server;
+    private readonly List<string> log = new List<string>();
+    private readonly string savedUrl;
+    private readonly Services savedServices;
+
+    public EventsServer() : this(null) { }
+
+    private EventsServer(string unused, [CallerFilePath] string testFile = "")
+    {
+        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18189 18309 18409") { WorkingDirectory = folder, RedirectStandardOutput = true };
+        server = Process.Start(info);
+        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
+        server.BeginOutputReadLine();
+        for (int i = 0; i < 600 && !Logged().Contains("GameServer: ready"); i++)
+        {
+            Thread.Sleep(100);
+        }
+        TestGame.Start();
+        savedUrl = AndroidBuildConfig.Current.urlPrefix;
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18189";
+        savedServices = MainLogin.selectedServices;
+        MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18309 };
+        ProtoListener.isLogonFinish = false;
+        UIManager.Instance.ShowUIForms("MainLogin");
+        string form = "MainLogin/" + MainLogin.Instance.contentPane.name + "/";
+        Player.Type(form + "account", "test");
+        Player.Type(form + "password", "123456");
+        Player.Click(form + "login");
+        for (int i = 0; i < 600 && !(ProtoListener.isLogonFinish && UIManager.Instance.IsShowUIForm("MainUI")); i++)
+        {
+            Player.Frames(1);
+        }
+        Player.Frames(30);
+    }
+
+    public List<string> Logged()
+    {
+        lock (log)
+        {
+            return new List<string>(log);
+        }
+    }
+
+    /// <summary>
+    /// The forms posted to path (such as "Task/TaskReceiveAward"), oldest first.
+    /// </summary>
+    public List<string> Requests(string path)
+    {
+        Thread.Sleep(100);
+        return Logged().Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
+    }
+
+    public void Dispose()
+    {
+        AndroidBuildConfig.Current.urlPrefix = savedUrl;
+        MainLogin.selectedServices = savedServices;
+        if (Network.PlazaNetwork != null)
+        {
+            Network.PlazaNetwork.Close();
+        }
+        server.Kill(true);
+    }
+}
+
+public class EventsTests : IClassFixture<EventsServer>
+{
+    private readonly EventsServer server;
+
+    public EventsTests(EventsServer server)
+    {
+        this.server = server;
+        MainUI.LoginMsg.lGameDN = 5000;
+        UIManager.Instance.CleanUIForms();
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Frames(5);
+    }
+
+    private static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Player.Frames(1);
+        }
+    }
+
+    private static string Text(string path)
+    {
+        GObject o = Player.Find(path);
+        return o == null ? null : o.text;
+    }
+
+    private static bool Shown(string path)
+    {
+        GObject o = Player.Find(path);
+        return o != null && o.visible;
+    }
+
+    private static string Msg(int id)
+    {
+        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
+    }
+
+    /// <summary>
+    /// The task list puts the claimable task first, its progress held at the target; claiming it
+    /// posts the task and its kind, shows the reward and marks the row done.
+    /// </summary>
+    [Fact]
+    public void ATasksRewardIsClaimed()
+    {
+        Player.Click("MainUI/MainUI/rw");
+        Until(() => Text("TaskPanel/task/Content/ItemList/0/playerName") != null);
+        string row = "TaskPanel/task/Content/ItemList/0/";
+        Assert.Equal("参加1次每日赛", Text(row + "playerName"));
+        GProgressBar bar = (GProgressBar)Player.Find(row + "progressBar");
+        Assert.Equal(1, bar.value);
+        Assert.Equal(1, bar.max);
+        Assert.True(Shown(row + "take_prize"));
+        Assert.False(Shown(row + "go"));
+        Assert.Equal("35/100", ((GProgressBar)Player.Find("TaskPanel/task/Content/ItemList/1/progressBar")).value + "/" + ((GProgressBar)Player.Find("TaskPanel/task/Content/ItemList/1/progressBar")).max);
+        Assert.True(Shown("TaskPanel/task/Content/ItemList/1/go"));
+        Assert.True(Shown("TaskPanel/task/Content/ItemList/2/finish"));
+
+        Player.Click(row + "take_prize");
+
+        Assert.Equal("uid=10001&taskid=103&type=1", server.Requests("Task/TaskReceiveAward").Last());
+        Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+    }
+
+    /// <summary>
+    /// The seven-day sign-in claims the first unclaimed day by its day number and marks it; a
+    /// second press in the same opening sends nothing and closes the popup.
+    /// </summary>
+    [Fact]
+    public void SevenDaySignClaimsOnceThenRefuses()
+    {
+        Player.Click("MainUI/MainUI/qiri");
+        Until(() => Text("SevenDaySign/SevenDaySign/Content/rewardList/1/day") != null);
+        Assert.False(Shown("SevenDaySign/SevenDaySign/Content/rewardList/1/get"));
+        int before = server.Requests("Activity/ActivityOpenServiceSignIn").Count;
+
+        Player.Click("SevenDaySign/SevenDaySign/Content/button");
+
+        Assert.Equal("uid=10001&day=2", server.Requests("Activity/ActivityOpenServiceSignIn").Last());
+        Assert.True(Shown("SevenDaySign/SevenDaySign/Content/rewardList/1/get"));
+        Assert.Equal(Msg(404), Text("SevenDaySign/SevenDaySign/Content/button"));
+        Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+
+        Player.Click("SevenDaySign/SevenDaySign/Content/button");
+        Until(() => !UIManager.Instance.IsShowUIForm("SevenDaySign"));
+        Assert.Equal(before + 1, server.Requests("Activity/ActivityOpenServiceSignIn").Count);
+        Assert.False(UIManager.Instance.IsShowUIForm("SevenDaySign"));
+    }
+
+    /// <summary>
+    /// The weekly sign-in marks each day from its state (signed, missed, to come) and claims
+    /// today's reward, then shows it and closes.
+    /// </summary>
+    [Fact]
+    public void DailySignShowsTheDaysAndClaimsToday()
+    {
+        MainUI.Instance.openSign();
+        string list = "DailySign/DailySign/Content/dailySignList/";
+        Until(() => Text(list + "2/title") != null);
+        Assert.Equal("星期一", Text(list + "0/title"));
+        Assert.Equal("星期日", Text(list + "6/title"));
+        Assert.True(Shown(list + "0/Get"));
+        Assert.False(Shown(list + "0/mask"));
+        Assert.True(Shown(list + "1/mask"));
+        Assert.True(Shown(list + "1/no"));
+        Assert.False(Shown(list + "2/mask"));
+        Assert.False(Shown(list + "3/mask"));
+        Assert.Equal(Msg(103), Text("DailySign/DailySign/Content/sign"));
+
+        Player.Click("DailySign/DailySign/Content/sign");
+
+        Assert.Equal("uid=10001", server.Requests("UserSignInReceiveRewards").Last());
+        Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+        Assert.Equal("2000", Text("ReceiveRewardPanel/prize/gift_list/0/prize/count"));
+        Until(() => !UIManager.Instance.IsShowUIForm("DailySign"));
+        Assert.False(UIManager.Instance.IsShowUIForm("DailySign"));
+    }
+
+    /// <summary>
+    /// A single draw posts type 1 and shows the gift the server drew; without 400 ingots no draw
+    /// is sent.
+    /// </summary>
+    [Fact]
+    public void TheLotteryDrawsAndShowsTheResult()
+    {
+        Player.Click("MainUI/MainUI/gift");
+        Until(() => Text("LuckyLottery/LuckDraw/bt_LuckDraw1/quan") == "400元宝");
+        Player.Click("LuckyLottery/LuckDraw/bt_LuckDraw1");
+
+        Assert.Equal("uid=10001&type=1", server.Requests("Activity/ActivityPrizeDraw").Last());
+        Until(() => Text("LuckyLotteryResult/gift_get/gift_one/name") != null);
+        Assert.Equal("元宝", Text("LuckyLotteryResult/gift_get/gift_one/name"));
+        Assert.Equal("100", Text("LuckyLotteryResult/gift_get/gift_one/num"));
+
+        int draws = server.Requests("Activity/ActivityPrizeDraw").Count;
+        MainUI.LoginMsg.lGameDN = 399;
+        Player.Click("LuckyLottery/LuckDraw/bt_LuckDraw1");
+        Assert.Equal(draws, server.Requests("Activity/ActivityPrizeDraw").Count);
+    }
+
+    /// <summary>
+    /// The rank lists the first cannon's ranking with the player's own place and the rewards of
+    /// its bands.
+    /// </summary>
+    [Fact]
+    public void TheRankLists()
+    {
+        Player.Click("MainUI/MainUI/rank");
+        Until(() => Text("RankList/RankList/Content/ItemList/2/name") != null);
+
+        Assert.StartsWith("uid=10001&cannonid=1&type=1&pi=1&ps=50", server.Requests("rank/Battery").Last());
+        Assert.Equal("渔王", Text("RankList/RankList/Content/ItemList/0/name"));
+        Assert.Equal("雷霆 Lv.30", Text("RankList/RankList/Content/ItemList/0/battery"));
+        Assert.True(Shown("RankList/RankList/Content/ItemList/0/dz"));
+        Assert.Equal("3", Text("RankList/RankList/Content/myRank"));
+        Assert.Equal(string.Format(Msg(96), "2-10"), Text("RankList/RankList/Content/rewardList/1/rankText"));
+    }
+
+    /// <summary>
+    /// The activity tabs leave out the kinds that get none and the events not yet started; the
+    /// top-up sign-in tab moves its bar to the first day still to do.
+    /// </summary>
+    [Fact]
+    public void ActivityTabsFollowTheServersDates()
+    {
+        Player.Click("MainUI/MainUI/ad");
+        Until(() => Text("ActivityPanel/ActivityPanel/Content/payList/1/point") != null);
+        GList tabs = (GList)Player.Find("ActivityPanel/ActivityPanel/Content/tabList");
+        Assert.Equal(new[] { "累计充值", "充值签到", "首充" }, tabs.GetChildren().Select(t => ((GComponent)t).GetChild("title1").text));
+        Assert.Equal(150, ((GProgressBar)Player.Find("ActivityPanel/ActivityPanel/Content/payList/1/progress")).value);
+
+        Player.Click("ActivityPanel/ActivityPanel/Content/tabList/1");
+        Assert.True(Shown("ActivityPanel/ActivityPanel/Content/paySign"));
+        Assert.Equal(25, ((GProgressBar)Player.Find("ActivityPanel/ActivityPanel/Content/bar")).value);
+    }
+
+    /// <summary>
+    /// The quick room opens from the match hall only while its window runs, with the schedule's
+    /// quick rooms.
+    /// </summary>
+    [Fact]
+    public void MatchHallOpensTheRunningQuickMatch()
+    {
+        UIManager.Instance.ShowUIForms("MatchPanel");
+        Player.Frames(3);
+        Assert.Equal(Msg(124), Text("MatchPanel/Match_hall/room_quick/time"));
+
+        Player.Click("MatchPanel/Match_hall/room_quick");
+
+        Assert.True(UIManager.Instance.IsShowUIForm("QuickMatchPanel"));
+        Assert.Equal("快速赛", Text("QuickMatchPanel/Room_quick/table_quick/0/Scene"));
+        Assert.Equal("2000金币", Text("QuickMatchPanel/Room_quick/table_quick/0/Num_ticket"));
+    }
+
+    /// <summary>
+    /// A daily room shows its group's ranking rewards and signs up on the lobby link once a cannon
+    /// is picked; the lobby enters its room. (MainUI keeps the daily match locked for this account: the stand-in unlocks cannon 1
+    /// only.)
+    /// </summary>
+    [Fact]
+    public void ADailyMatchSignsUp()
+    {
+        List<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM> entered = new List<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>();
+        Singleton<GameEventManager>.Instance.Register<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>(entered.Add);
+        UIManager.Instance.ShowUIForms(UIName.DailyMatchPanel);
+        Player.Frames(3);
+        string room = "DailyMatchPanel/Room_DayRace/table_day/0/";
+        Assert.Equal("每日赛", Text(room + "Scene"));
+        Assert.Equal("500元宝", Text(room + "Num"));
+        Assert.Equal(Msg(193), Text(room + "play"));
+        Player.Click(room + "rankings");
+        Assert.Equal("第2-10名", Text("MatchRankPanel/rank_reward/Content/ItemList/1/rank"));
+        Assert.Equal("元宝x100 金币x20000", Text("MatchRankPanel/rank_reward/Content/ItemList/1/prize"));
+
+        Player.Click(room + "play");
+        Until(() => Player.Find("SelectBattery/select_wa/Content/role_list/0") != null);
+        Player.Click("SelectBattery/select_wa/Content/yijian");
+        Player.Click("SelectBattery/select_wa/Content/ok");
+        Until(() => entered.Count > 0);
+
+        Assert.Contains("lobby signup 24401", server.Logged());
+        Assert.Equal(24401, entered.Single().GroupID);
+    }
+
+    /// <summary>
+    /// The end screen lists the standings by rank, leaving out the unranked, with the player's own
+    /// row in its own fields and the top three as icons.
+    /// </summary>
+    [Fact]
+    public void TheEndScreenShowsTheStandings()
+    {
+        ByteBuffer packet = new ByteBuffer();
+        packet.writeBytes(BitConverter.GetBytes(3));
+        foreach (var (chair, score, rank, name) in new[] { (2, 500u, 2, "玩家二"), (1, 900u, 1, "测试玩家"), (3, 0u, -1, "离开") })
+        {
+            packet.writeUInt16((ushort)chair);
+            packet.writeBytes(BitConverter.GetBytes(score));
+            packet.writeBytes(BitConverter.GetBytes(rank));
+            byte[] text = new byte[32];
+            Encoding.UTF8.GetBytes(name).CopyTo(text, 0);
+            packet.writeBytes(text);
+        }
+        CMD_S_MATCH_QUICK_END_NTF end = new CMD_S_MATCH_QUICK_END_NTF();
+        end.FromByteBuffer(new ByteBuffer(packet.ToArray()));
+        BulletCount.MyUniqueChairID = 1;
+
+        UIManager.Instance.ShowUIForms(UIName.EndMatchResultPanel, end);
+
+        GList list = (GList)Player.Find("EndMatchResultPanel/End_matchResult/rankList");
+        Assert.Equal(2, list.numItems);
+        string first = "EndMatchResultPanel/End_matchResult/rankList/0/";
+        Assert.True(Shown(first + "self"));
+        Assert.False(Shown(first + "name"));
+        Assert.Equal("900", Text(first + "self_num"));
+        Assert.Equal("ui://HuluUi/no1", ((GLoader)Player.Find(first + "rank1_3")).url);
+        Assert.Equal("玩家二", Text("EndMatchResultPanel/End_matchResult/rankList/1/name"));
+    }
+
+    /// <summary>
+    /// The result popup during a match shows its score and rank and offers exit or continue; at
+    /// the match's end only close.
+    /// </summary>
+    [Fact]
+    public void TheMatchResultPopupShowsTheScoring()
+    {
+        UIManager.Instance.ShowUIForms(UIName.ExitMatchResultPanel, new MatchCalculate { score = 120, historyMaxScore = 300, upgradeRank = 8, rank = 5, isEnd = false });
+        Assert.Equal("120", Text("ExitMatchResultPanel/End_Result/This integral"));
+        Assert.Equal("300", Text("ExitMatchResultPanel/End_Result/Total integral"));
+        Assert.Equal("5", Text("ExitMatchResultPanel/End_Result/time"));
+        Assert.True(Shown("ExitMatchResultPanel/End_Result/bt_ontinue"));
+        Assert.False(Shown("ExitMatchResultPanel/End_Result/bt_close"));
+
+        Player.Click("ExitMatchResultPanel/End_Result/bt_ontinue");
+        Until(() => !UIManager.Instance.IsShowUIForm(UIName.ExitMatchResultPanel));
+        UIManager.Instance.ShowUIForms(UIName.ExitMatchResultPanel, new MatchCalculate { isEnd = true });
+        Assert.True(Shown("ExitMatchResultPanel/End_Result/bt_close"));
+        Assert.False(Shown("ExitMatchResultPanel/End_Result/bt_out"));
+    }
+}
