@@ -155,7 +155,7 @@ public class ChapterPanel : BaseUIForm
     }
 
     /// <summary>
-    /// 体力够时进入这关的闯关战斗
+    /// 体力够时选出战的娃，报名这关的房间（房间组为关卡id）；进入房间后开始闯关战斗
     /// </summary>
     void OnStart()
     {
@@ -165,7 +165,14 @@ public class ChapterPanel : BaseUIForm
             return;
         }
         close();
-        UIManager.Instance.ShowUIForms("FishingBattleUI", GameGenre.GATE, new List<int>(), group.groupid);
+        GroupList_GateTable gateGroup = group;
+        UIManager.Instance.ShowUIForms(UIName.SelectBattery, 1, 0);
+        SelectBattery.Instance.SetCallBack(() =>
+        {
+            FishingBattleUI.Instance.gateRoomType = GateSubType.GATE;
+            FishingBattleUI.Instance.SetData(GameGenre.GATE, new List<int>(), gateGroup.groupid);
+            MDM_GP_GAME_SUB_GP_SIGNUP_REQUEST.SignupRequest((ushort)gateGroup.groupid, 1, true, SelectBattery.Instance.SelectCannons());
+        });
     }
 
     protected override void lq()

@@ -71,7 +71,8 @@ public partial class FishingBattleUI : BaseUIForm
     private GoldSubType afk { get { return goldSubType; } set { goldSubType = value; } }
     private GoldSubType GoldRoomType { get { return goldSubType; } }
     private GateSubType afl { get { return gateSubType; } set { gateSubType = value; } }
-    private GateSubType gateRoomType { get { return gateSubType; } }
+    /// <summary>闯关的玩法：进入房间前由选关的界面设置（常规关卡、王城副本）</summary>
+    public GateSubType gateRoomType { get { return gateSubType; } set { gateSubType = value; } }
     private CMD_S_GameStatus afu { get { return gameStatus; } set { gameStatus = value; } }
     /// <summary>正在退出房间</summary>
     private bool aau;
@@ -127,7 +128,8 @@ public partial class FishingBattleUI : BaseUIForm
     private bool agb;
     /// <summary>客户端生成的鱼uid</summary>
     private static uint afw;
-    private GObject afe;
+    /// <summary>闯关开场（第一波）时显示的层</summary>
+    private GObject afe { get { return contentPane.GetChild("layerMsg"); } }
     private GComponent afm { get { return checkpoint; } }
     private GTextField afn { get { return txt_checkpointNum; } }
     private Transition afo { get { return tran_checkpoint; } }
@@ -243,6 +245,15 @@ public partial class FishingBattleUI : BaseUIForm
         em.Register<CMD_S_UserGateInfos>(OnReceiveGateLayerResult);
         em.Register<MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT>(AbortFishHandler);
         em.Register<MDM_GF_GAME_SUB_S_SWITCH_SCENE>(ReceiveSwitchScene);
+        em.Register<CMD_S_MATCH_QUICK_END_NTF>(ReceiveMatchEnd);
+    }
+
+    /// <summary>
+    /// 比赛结束：显示排名
+    /// </summary>
+    private void ReceiveMatchEnd(CMD_S_MATCH_QUICK_END_NTF resData)
+    {
+        UIManager.Instance.ShowUIForms(UIName.EndMatchResultPanel, resData);
     }
 
     /// <summary>

@@ -11,6 +11,11 @@ public class GuildCopySelect : BaseUIForm
     /// </summary>
     public static int canFightGroupIndex;
 
+    /// <summary>
+    /// 王城副本的房间组（大厅房间组列表里的闯关房间）
+    /// </summary>
+    private const ushort copyRoomGroupId = 24501;
+
     private GList list;
     private GuildCopyStatuses statuses;
 
@@ -83,10 +88,19 @@ public class GuildCopySelect : BaseUIForm
         });
     }
 
+    /// <summary>
+    /// 选出战的娃，报名副本的房间；进入房间后开始副本战斗
+    /// </summary>
     private void Fight(int groupId)
     {
         canFightGroupIndex = groupId;
-        UIManager.Instance.ShowUIForms("FishingBattleUI", GameGenre.GATE, new List<int>(), groupId);
+        UIManager.Instance.ShowUIForms(UIName.SelectBattery, 1, 0);
+        SelectBattery.Instance.SetCallBack(() =>
+        {
+            FishingBattleUI.Instance.gateRoomType = GateSubType.GUILD_COPY;
+            FishingBattleUI.Instance.SetData(GameGenre.GATE, new List<int>(), groupId);
+            MDM_GP_GAME_SUB_GP_SIGNUP_REQUEST.SignupRequest(copyRoomGroupId, 1, true, SelectBattery.Instance.SelectCannons());
+        });
     }
 
     private void Receive(int groupId)

@@ -373,9 +373,18 @@ public class HttpHelper
     /// Posts uid and quality (the tiers, comma separated): breaks down the equipment of those
     /// tiers.
     /// </summary>
+    public void requestOneKeyResolveEquip<T>(string url, Action<HttpConvert> callback, string uid, string quality)
+    {
+        Send<T>(url, callback, null, new List<string> { "uid", "quality" }, new List<object> { uid, quality }, false);
+    }
+
+    /// <summary>
+    /// Posts uid, quality (the tiers ResolvePanel ticked, comma separated) and batteryId: breaks down
+    /// the fairies of those tiers from that battery's screen.
+    /// </summary>
     public void requestOneKeyResolveEquip<T>(string url, Action<HttpConvert> callback, params string[] values)
     {
-        Send<T>(url, callback, null, new List<string> { "uid", "quality" }, new List<object>(values), false);
+        Send<T>(url, callback, null, new List<string> { "uid", "quality", "batteryId" }, new List<object>(values), false);
     }
 
     /// <summary>

@@ -128,7 +128,20 @@ public class ProtoListener : MonoBehaviour
         Debug.Log("ProtoListener: logon success, user " + msg.dwUserID + " " + msg.szNickname);
         MainUI.LoginMsg = msg;
         ChannelAbstractFactory.channel.ReportRoleMsg(msg);
+        // The new player guide's progress is kept by the server; a role that has not begun the
+        // guide starts it at its first dialogue.
+        Singleton<HttpHelper>.Instance.requestUID<GuideSaveData>("InterfaceQpApi/NewbieGuide/GuideGetPoint.aspx", result =>
+        {
+            if (result.code == 0)
+            {
+                FishingUtility.guideProgress = ((GuideSaveData)result.data).GuideSavePoint;
+            }
+        }, msg.dwUserID.ToString());
         UIManager.Instance.ShowUIForms("MainUI", true);
+        if (FishingUtility.guideProgress == 0)
+        {
+            UIManager.Instance.ShowUIForms("GuideDialogueUI", 1);
+        }
     }
 
     private void OnLogonFinish(MDM_GP_LOGON_SUB_GR_LOGON_FINISH msg)

@@ -300,6 +300,12 @@ public partial class UIUtility
             Debug.Log("UIUtility: no module for channel " + channelId);
             return;
         }
+        if (form == "HLTrain")
+        {
+            // HLTrain reads the start index (null keeps it), the tab and the battery to unlock.
+            UIManager.Instance.ShowUIForms(form, null, (HLTrainModule)row.ModularSon, param);
+            return;
+        }
         UIManager.Instance.ShowUIForms(form, row.ModularSon, param);
     }
 

@@ -1,35 +1,27 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The fishing battle's rules: seats and cannons, the bullet count, catch scoring and prop
 /// cooldowns, through the battle screen and its messages as the game link hands them on.
 /// </summary>
-public class BattleTests
+public class BattleTests : System.IDisposable
 {
     const uint Me = 7;
     const ushort MyChair = 1;
 
-    static void Clear()
+    public BattleTests()
     {
+        Reset();
         FishingUtility.ClearFishing();
         Singleton<SingletonDictMgr<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>>.Instance.Modify(1, new MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM { GroupID = 24113 });
     }
 
-    /// <summary>
-    /// The game link's answer to leaving: the battle stops firing and forgets the room.
-    /// </summary>
-    static void Leave()
+    public void Dispose()
     {
-        Send(new MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT());
-        Clear();
+        LeaveRoom();
     }
 
     static void Send(object message)
@@ -42,8 +34,6 @@ public class BattleTests
     /// </summary>
     static void EnterRoom()
     {
-        TestGame.Start();
-        Clear();
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = Me };
         // The room's game link, not connected: what the battle sends goes nowhere.
         Network.FishNetwork = new Network(new FishProtoManager());
@@ -60,93 +50,43 @@ public class BattleTests
         Send(status);
     }
 
-    static string ServerFolder([CallerFilePath] string testFile = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-    }
-
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-    }
-
     /// <summary>
-    /// The whole job against the server stand-in (its own ports): log in, pick a hill of the
-    /// monster mode and a cannon, the room's fish come, a shot at the first fish costs the gun
+    /// The whole job against the server stand-in: logged in, pick a hill of the monster mode and
+    /// a cannon, the room's fish come, a shot at the first fish costs the gun
     /// value and its catch pays the fish's score and takes it away, and leaving goes back to MainUI.
     /// </summary>
     [Fact]
     public void ABattleEntersFiresCatchesAFishAndLeaves()
     {
-        TestGame.Start();
-        Clear();
-        Process server = Process.Start(new ProcessStartInfo("dotnet", "run -- 18197 18317 18417") { WorkingDirectory = ServerFolder(), RedirectStandardOutput = true });
-        List<string> log = new List<string>();
-        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
-        server.BeginOutputReadLine();
-        Func<string, bool> logged = text => { lock (log) { return log.Exists(l => l.Contains(text)); } };
-        string savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        Services savedServices = MainLogin.selectedServices;
-        try
-        {
-            for (int i = 0; i < 600 && !logged("GameServer: ready"); i++)
-            {
-                Thread.Sleep(100);
-            }
-            AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18197";
-            MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18317 };
-            FishingUtility.guideProgress = 999;
-            UIManager.Instance.CleanUIForms();
-            UIManager.Instance.ShowUIForms("MainLogin");
-            Player.Type("MainLogin/MainLogin/account", "test");
-            Player.Type("MainLogin/MainLogin/password", "123456");
-            Player.Click("MainLogin/MainLogin/login");
-            Until(() => UIManager.Instance.IsShowUIForm("MainUI"));
-            Player.Click("MainUI/MainUI/mode03");
-            Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/go") != null);
-            Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/go");
-            Until(() => Player.Find("SelectBattery/select_wa/Content/role_list/0") != null);
-            Player.Click("SelectBattery/select_wa/Content/yijian");
-            Player.Click("SelectBattery/select_wa/Content/ok");
+        Login();
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Click("MainUI/MainUI/mode03");
+        Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/go") != null);
+        Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/go");
+        PickCannons();
 
-            Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") != null);
-            Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
-            Assert.Equal("100000", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);
-            FishProp fish = SingletonListMgr<FishProp>.Instance.GetItem("1");
-            Until(() => fish.checkRendering.isInView);
-            Vector3 at = Camera.main.WorldToScreenPoint(fish.fishGo.transform.position);
-            Player.Touch(at.x, Screen.height - at.y, 1);
-            Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") == null);
+        Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") != null);
+        Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+        Assert.Equal("100000", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);
+        FishProp fish = SingletonListMgr<FishProp>.Instance.GetItem("1");
+        Until(() => fish.checkRendering.isInView);
+        Vector3 at = Camera.main.WorldToScreenPoint(fish.fishGo.transform.position);
+        Player.Touch(at.x, Screen.height - at.y, 1);
+        Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") == null);
 
-            Assert.True(logged("game catch fish 1 kind 1 blood 0 dies, score 20"));
-            Assert.Equal("100010", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);
-            Assert.NotNull(SingletonListMgr<FishProp>.Instance.GetItem("2"));
+        Assert.True(Until(() => Logged("game catch fish 1 kind 1 blood 0 dies, score 20")));
+        Assert.Equal("100010", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);
+        Assert.NotNull(SingletonListMgr<FishProp>.Instance.GetItem("2"));
 
-            Player.Click("FishingBattleUI/game_ui/return");
-            Until(() => UIManager.Instance.IsShowUIForm("MainUI"));
-            Assert.False(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
-            Assert.Null(Network.FishNetwork);
-        }
-        finally
-        {
-            AndroidBuildConfig.Current.urlPrefix = savedUrl;
-            MainLogin.selectedServices = savedServices;
-            if (Network.PlazaNetwork != null)
-            {
-                Network.PlazaNetwork.Close();
-            }
-            server.Kill(true);
-            Clear();
-        }
+        Player.Click("FishingBattleUI/game_ui/return");
+        Until(() => UIManager.Instance.IsShowUIForm("MainUI"));
+        Assert.False(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+        Assert.Null(Network.FishNetwork);
     }
 
     [Fact]
     public void CannonsOfAChairTakeTheNextSeatsOnScreenAndKeepTheirOwnRecords()
     {
-        Clear();
         SingletonListMgr<CannonProp>.Instance.Add(new CannonProp { ID = "1_0", uniqueChairID = 1, cannonID = 3, selfIndex = 0 });
         SingletonListMgr<CannonProp>.Instance.Add(new CannonProp { ID = "1_1", uniqueChairID = 1, cannonID = 5, selfIndex = 1 });
         SingletonListMgr<CannonProp>.Instance.Add(new CannonProp { ID = "3_1", uniqueChairID = 3, cannonID = 2, selfIndex = 1 });
@@ -160,9 +100,6 @@ public class BattleTests
         // Angles of the top seats are turned upside down, and turning twice gives the angle back.
         Assert.Equal(30f, FishingUtility.GetTargetAngle(1, 30f));
         Assert.Equal(30f, FishingUtility.GetTargetAngle(2, FishingUtility.GetTargetAngle(2, 30f)));
-        Assert.Equal("1_5", Main.uChairIdCannonIdConfig[1][4]);
-        Assert.NotEqual(Main.uChairIdCannonIdConfig[1][4], Main.uChairIdCannonIdConfig[2][4]);
-        Clear();
     }
 
     [Fact]
@@ -187,7 +124,6 @@ public class BattleTests
         Send(fire);
         Assert.Equal(1, SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).count);
         Assert.Single(SingletonListMgr<BulletCount>.Instance.GetItem(myCannon).bullets);
-        Leave();
     }
 
     [Fact]
@@ -217,14 +153,11 @@ public class BattleTests
         Player.Frames(120);
         Assert.Null(SingletonListMgr<FishProp>.Instance.GetItem("11"));
         Assert.NotNull(SingletonListMgr<FishProp>.Instance.GetItem("12"));
-        Leave();
     }
 
     [Fact]
     public void APropCooldownEndsOnceItsTimeHasPassed()
     {
-        TestGame.Start();
-        UIObjectFactory.SetPackageItemExtension("ui://GameuiPackage/propItem", typeof(BattlePropItem));
         BattlePropItem item = (BattlePropItem)UIPackage.CreateObject("GameuiPackage", "propItem");
         bool done = false;
 

@@ -1,131 +1,31 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FairyGUI;
 using Xunit;
+using static TestGame;
 
-/// <summary>
-/// The server stand-in (stubs/GameServer) on ports of its own for the chapters, the mountain and
-/// the guide, with the requests it logs; the game's HTTP address points at it while the class runs.
-/// </summary>
-public class ChapterServer : IDisposable
+public class ChapterTests : IDisposable
 {
-    private readonly Process server;
-    private readonly List<string> log = new List<string>();
-    private readonly string savedUrl;
-
-    public ChapterServer() : this(null) { }
-
-    private ChapterServer(string unused, [CallerFilePath] string testFile = "")
+    public ChapterTests()
     {
-        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18187 18307 18407") { WorkingDirectory = folder, RedirectStandardOutput = true };
-        server = Process.Start(info);
-        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
-        server.BeginOutputReadLine();
-        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
-        {
-            Thread.Sleep(100);
-        }
-        TestGame.Start();
-        savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18187";
-    }
-
-    private bool Logged(string line)
-    {
-        lock (log)
-        {
-            return log.Contains(line);
-        }
-    }
-
-    /// <summary>
-    /// The forms posted to path (such as "Gate/GateList"), oldest first.
-    /// </summary>
-    public List<string> Requests(string path)
-    {
-        Thread.Sleep(100);
-        lock (log)
-        {
-            return log.Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
-        }
-    }
-
-    public void Dispose()
-    {
-        AndroidBuildConfig.Current.urlPrefix = savedUrl;
-        server.Kill(true);
-    }
-}
-
-public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
-{
-    private readonly ChapterServer server;
-
-    public ChapterTests(ChapterServer server)
-    {
-        this.server = server;
-        FishingUtility.guideProgress = 999;
+        Reset();
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, lGameHP = 100, szNickname = "测试玩家" };
         GuideDialogueUI.ClearGuideLayer();
-        UIManager.Instance.CleanUIForms();
     }
 
     /// <summary>
-    /// The guide's shared state back as a fresh start has it.
+    /// The guide's shared state back as a finished guide has it.
     /// </summary>
     public void Dispose()
     {
         GuideDialogueUI.ClearGuideLayer();
         GRoot.inst.touchable = true;
-        FishingUtility.guideProgress = 0;
+        FishingUtility.guideProgress = 999;
         TriggerGuideUI.maxBulletCount = 0;
         TriggerGuideUI.bulletCount = 0;
         GuideFiredBullets.canFire = false;
-        UIManager.Instance.CleanUIForms();
-    }
-
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-    }
-
-    private static string Text(string path)
-    {
-        GObject o = Player.Find(path);
-        return o == null ? null : o.text;
-    }
-
-    private static string Msg(int id)
-    {
-        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
-    }
-
-    /// <summary>
-    /// The log lines written while act runs.
-    /// </summary>
-    private static string Log(Action act)
-    {
-        StringWriter err = new StringWriter();
-        TextWriter saved = Console.Error;
-        Console.SetError(err);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetError(saved);
-        }
-        return err.ToString();
+        LeaveRoom();
     }
 
     private static void OpenChapter()
@@ -136,11 +36,14 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
 
     /// <summary>
     /// The chapter lists its checkpoints from the table with the stars and locks of the role's
-    /// gates; a cleared one opens its details, from which the battle is entered.
+    /// gates; a locked one does nothing, one never played opens its opening scene first, and a
+    /// cleared one opens its details, from which the battle's room is entered with the cannons
+    /// picked.
     /// </summary>
     [Fact]
     public void AChapterListsItsCheckpointsAndEntersOne()
     {
+        Login();
         OpenChapter();
 
         Assert.Equal(string.Format(Msg(2102), 1), Text("ChapterInfo/ChapterInfo/title"));
@@ -154,20 +57,6 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         Assert.Equal("3/3", Text("ChapterInfo/ChapterInfo/rewardList/0/state"));
         Assert.Equal("5/6", Text("ChapterInfo/ChapterInfo/rewardList/1/state"));
 
-        Player.Click("ChapterInfo/ChapterInfo/pointList/0");
-        Until(() => ((GList)Player.Find("ChapterPanel/ChapterPanel/Content/rankList")).numItems == 3);
-        Assert.Equal("第1关", Text("ChapterPanel/ChapterPanel/Content/name"));
-        Assert.False(Player.Find("ChapterPanel/ChapterPanel/Content/raid").grayed);
-        Assert.Equal("海底小王", Text("ChapterPanel/ChapterPanel/Content/rankList/0/name"));
-
-        string log = Log(() => Player.Click("ChapterPanel/ChapterPanel/Content/start"));
-        Assert.Contains("UIManager: close ChapterPanel", log);
-        Assert.True(log.Contains("UIManager: show FishingBattleUI") || log.Contains("UIManager: no form named FishingBattleUI"));
-        Until(() => !UIManager.Instance.IsShowUIForm("ChapterPanel"));
-
-        // A locked checkpoint does nothing; one never played opens its opening scene first.
-        UIManager.Instance.CleanUIForms();
-        OpenChapter();
         Player.Click("ChapterInfo/ChapterInfo/pointList/3");
         Assert.False(UIManager.Instance.IsShowUIForm("ChapterDialogue"));
         Player.Click("ChapterInfo/ChapterInfo/pointList/2");
@@ -175,6 +64,20 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         Player.Click("ChapterDialogue/ChapterDialogue");
         Assert.True(UIManager.Instance.IsShowUIForm("ChapterPanel"));
         Assert.True(Player.Find("ChapterPanel/ChapterPanel/Content/raid").grayed);
+
+        UIManager.Instance.CleanUIForms();
+        OpenChapter();
+        Player.Click("ChapterInfo/ChapterInfo/pointList/0");
+        Until(() => ((GList)Player.Find("ChapterPanel/ChapterPanel/Content/rankList")).numItems == 3);
+        Assert.Equal("第1关", Text("ChapterPanel/ChapterPanel/Content/name"));
+        Assert.False(Player.Find("ChapterPanel/ChapterPanel/Content/raid").grayed);
+        Assert.Equal("海底小王", Text("ChapterPanel/ChapterPanel/Content/rankList/0/name"));
+
+        Player.Click("ChapterPanel/ChapterPanel/Content/start");
+        PickCannons();
+        Until(() => SingletonListMgr<FishProp>.Instance.GetList().Count > 0);
+        Assert.True(Logged("lobby signup 24201"));
+        Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
     }
 
     /// <summary>
@@ -209,7 +112,7 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         Assert.Equal(string.Format(Msg(180), "1"), Text("ChapterRaidPanel/clean/Content/cleanlist/0/times"));
         Assert.Equal(1, ((GList)Player.Find("ChapterRaidPanel/clean/Content/cleanlist/0/hasItemList")).numItems);
         Assert.Equal("1000", Text("ChapterRaidPanel/clean/Content/cleanlist/0/hasItemList/0/num"));
-        Assert.Contains("uid=10001&groupId=24201&count=1", server.Requests("Gate/ThreeLevelMopUp").Last());
+        Assert.Contains("uid=10001&groupId=24201&count=1", Requests("Gate/ThreeLevelMopUp").Last());
         Until(() => Text("ChapterRaidPanel/clean/Content/clean1") == Msg(206));
     }
 
@@ -227,28 +130,27 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         {
             box.SetData(5, info);
             Assert.Equal("ui://ChapterPackage/goldbox1", ((GLoader)box.GetChild("icon")).url);
-            int before = server.Requests("Gate/GateReceiveTreasureBox").Count;
             GButton.Click(box);
             Player.Click("ItemDetailsPanel/tips_goods/Content/get");
-            Assert.Equal(before, server.Requests("Gate/GateReceiveTreasureBox").Count);
+            Assert.Empty(Requests("Gate/GateReceiveTreasureBox"));
 
             box.SetData(7, info);
             Assert.Equal("6/6", box.GetChild("state").text);
             Assert.Equal("ui://ChapterPackage/goldbox2", ((GLoader)box.GetChild("icon")).url);
             GButton.Click(box);
             Player.Click("ItemDetailsPanel/tips_goods/Content/get");
-            Assert.Equal("uid=10001&chapterId=1&chapterType=1&condition=6", server.Requests("Gate/GateReceiveTreasureBox").Last());
+            Assert.Equal("uid=10001&chapterId=1&chapterType=1&condition=6", Requests("Gate/GateReceiveTreasureBox").Single());
             Assert.Equal("Y", info.Received);
             Assert.Equal("ui://ChapterPackage/goldbox2", ((GLoader)box.GetChild("icon")).url);
 
             GButton.Click(box);
             Player.Click("ItemDetailsPanel/tips_goods/Content/get3");
-            Assert.Single(server.Requests("Gate/TriplePickup"));
+            Assert.Single(Requests("Gate/TriplePickup"));
             Assert.Equal("ui://ChapterPackage/goldbox3", ((GLoader)box.GetChild("icon")).url);
 
             GButton.Click(box);
             Player.Click("ItemDetailsPanel/tips_goods/Content/get3");
-            Assert.Single(server.Requests("Gate/TriplePickup"));
+            Assert.Single(Requests("Gate/TriplePickup"));
         }
         finally
         {
@@ -285,9 +187,9 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         Player.Click("MountainRank/mountain_Rank/Content/get_gift");
         Assert.True(Player.Find("MountainRank/mountain_Rank/Content/get_gift").grayed);
         Assert.Equal(Msg(106), Text("MountainRank/mountain_Rank/Content/get_gift"));
-        int claims = server.Requests("CalabashFish/ReceiveAward").Count;
+        int claims = Requests("CalabashFish/ReceiveAward").Count;
         Player.Click("MountainRank/mountain_Rank/Content/get_gift");
-        Assert.Equal(claims, server.Requests("CalabashFish/ReceiveAward").Count);
+        Assert.Equal(claims, Requests("CalabashFish/ReceiveAward").Count);
     }
 
     /// <summary>
@@ -322,7 +224,7 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         Until(() => Player.Find("GuideDialogueUI/Dialogue_guide/tips").visible);
         Assert.Equal(LoadTables.GetInstance().GetValue<GuideDialogueTable>(1).content, Text("GuideDialogueUI/Dialogue_guide/Content_Left"));
         Assert.Equal(1, FishingUtility.guideProgress);
-        Assert.Equal("uid=10001&progress=1", server.Requests("NewbieGuide/GuideSavePoint").Last());
+        Assert.Equal("uid=10001&progress=1", Requests("NewbieGuide/GuideSavePoint").Last());
 
         Player.Frames(2);
         Player.Click("GuideDialogueUI/Dialogue_guide");
@@ -331,7 +233,7 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         Player.Frames(2);
         Player.Click("GuideDialogueUI/Dialogue_guide");
         Assert.Equal(5, FishingUtility.guideProgress);
-        Assert.Equal("uid=10001&progress=5", server.Requests("NewbieGuide/GuideSavePoint").Last());
+        Assert.Equal("uid=10001&progress=5", Requests("NewbieGuide/GuideSavePoint").Last());
         Until(() => !UIManager.Instance.IsShowUIForm("GuideDialogueUI") && GRoot.inst.touchable);
         Assert.False(UIManager.Instance.IsShowUIForm("GuideDialogueUI"));
         Assert.Equal(new UnityEngine.Vector2(300, 200), GuideDialogueUI.guideLayer.GetChild("window").xy);
@@ -349,7 +251,7 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
         Assert.True(UIManager.Instance.IsShowUIForm("TriggerGuideUI"));
         Assert.Equal("        " + LoadTables.GetInstance().GetValue<TriggerGuideTable>(40).content, Text("TriggerGuideUI/guide_block/Content"));
         Assert.False(GuideFiredBullets.canFire);
-        Assert.Equal("version=1.1.10.5&schedule=40&point=1", server.Requests("NewbieGuide/GuideSaveNewPoint").Last());
+        Assert.Equal("version=1.1.10.5&schedule=40&point=1", Requests("NewbieGuide/GuideSaveNewPoint").Last());
 
         Until(() => GRoot.inst.touchable);
         Player.Click("TriggerGuideUI");
@@ -365,25 +267,21 @@ public class ChapterTests : IClassFixture<ChapterServer>, IDisposable
     public void SkippingFinishesTheGuideOnceAndTriggerGuidesWaitForIt()
     {
         FishingUtility.guideProgress = 15;
-        int saves = server.Requests("NewbieGuide/GuideSavePoint").Count;
-        int asks = server.Requests("NewbieGuide/GuideGetSaveNewPoint").Count;
         bool opened = false;
         UIUtility.Instance.DetectTriggerGuide(TriggerGuideUI.COMPULSORY_CONFIG[0], () => opened = true);
         TriggerGuideUI.ReqGuidePoint(TriggerGuideUI.HLTRAIN_CONFIG[0]);
         Assert.True(opened);
-        Assert.Equal(asks, server.Requests("NewbieGuide/GuideGetSaveNewPoint").Count);
+        Assert.Empty(Requests("NewbieGuide/GuideGetSaveNewPoint"));
 
         GuideDialogueUI.IgnoreGuide();
         GuideDialogueUI.IgnoreGuide();
         Assert.Equal(999, FishingUtility.guideProgress);
-        List<string> saved = server.Requests("NewbieGuide/GuideSavePoint");
-        Assert.Equal(saves + 1, saved.Count);
-        Assert.Equal("uid=10001&progress=999", saved.Last());
+        Assert.Equal("uid=10001&progress=999", Requests("NewbieGuide/GuideSavePoint").Single());
 
         opened = false;
         UIUtility.Instance.DetectTriggerGuide(TriggerGuideUI.COMPULSORY_CONFIG[0], () => opened = true);
         Assert.True(opened);
-        Assert.Equal("schedule=70101", server.Requests("NewbieGuide/GuideGetSaveNewPoint").Last());
+        Assert.Equal("schedule=70101", Requests("NewbieGuide/GuideGetSaveNewPoint").Single());
         Assert.False(UIManager.Instance.IsShowUIForm("TriggerGuideUI"));
     }
 }

@@ -1,120 +1,28 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FairyGUI;
 using Xunit;
+using static TestGame;
 
-/// <summary>
-/// The server stand-in (stubs/GameServer) on ports of its own for the equipment and cultivation
-/// screens, with the requests it logs; the game's HTTP address points at it while the class runs.
-/// </summary>
-public class EquipServer : IDisposable
+public class EquipTests
 {
-    private readonly Process server;
-    private readonly List<string> log = new List<string>();
-    private readonly string savedUrl;
-
-    public EquipServer() : this(null) { }
-
-    private EquipServer(string unused, [CallerFilePath] string testFile = "")
+    public EquipTests()
     {
-        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18183 18303 18403") { WorkingDirectory = folder, RedirectStandardOutput = true };
-        server = Process.Start(info);
-        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
-        server.BeginOutputReadLine();
-        for (int i = 0; i < 1800 && !Logged("GameServer: ready") && !server.HasExited; i++)
-        {
-            Thread.Sleep(100);
-        }
-        TestGame.Start();
-        savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18183";
-    }
-
-    private bool Logged(string line)
-    {
-        lock (log)
-        {
-            return log.Contains(line);
-        }
-    }
-
-    /// <summary>
-    /// The forms posted to path (such as "Equipment/EquipmentList"), oldest first.
-    /// </summary>
-    public List<string> Requests(string path)
-    {
-        Thread.Sleep(100);
-        lock (log)
-        {
-            return log.Where(l => l.StartsWith("HTTP ") && l.Contains("/" + path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
-        }
-    }
-
-    public void Dispose()
-    {
-        AndroidBuildConfig.Current.urlPrefix = savedUrl;
-        server.Kill(true);
-    }
-}
-
-public class EquipTests : IClassFixture<EquipServer>
-{
-    private readonly EquipServer server;
-
-    public EquipTests(EquipServer server)
-    {
-        this.server = server;
+        Reset();
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, lGameJH = 100, lGameTS = 100 };
-        UIManager.Instance.CleanUIForms();
-    }
-
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-    }
-
-    /// <summary>
-    /// The object at path under the form's pane ("create/bt_duanzao").
-    /// </summary>
-    private static GObject Get(BaseUIForm form, string path)
-    {
-        return Player.Find(form.GetType().Name + "/" + form.contentPane.name + "/" + path);
-    }
-
-    private static void Click(BaseUIForm form, string path)
-    {
-        Player.Click(form.GetType().Name + "/" + form.contentPane.name + "/" + path);
-    }
-
-    private static string Text(BaseUIForm form, string path)
-    {
-        GObject o = Get(form, path);
-        return o == null ? null : o.text;
-    }
-
-    private static string Msg(int id)
-    {
-        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
     }
 
     private static string GetWayTip()
     {
-        return UIManager.Instance.IsShowUIForm("GetWayPanel") ? Text(GetWayPanel.Instance, "Content/tip") : null;
+        return UIManager.Instance.IsShowUIForm("GetWayPanel") ? Text(Pane("GetWayPanel") + "Content/tip") : null;
     }
 
-    private static EquipmentPanel Equipment(int page)
+    /// <summary>
+    /// The equipment screen at the page; its pane's path.
+    /// </summary>
+    private static string Equipment(int page)
     {
         UIManager.Instance.ShowUIForms("EquipmentPanel", page, 1);
-        return EquipmentPanel.Instance;
+        return Pane("EquipmentPanel");
     }
 
     /// <summary>
@@ -124,27 +32,26 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void ForgeNeedsTheGoldItShowsAndSendsTheForge()
     {
-        EquipmentPanel panel = Equipment(1);
-        Get(panel, "create/consume_Num1").text = string.Empty;
-        Until(() => Text(panel, "create/consume_Num1") == "2000");
+        string e = Equipment(1);
+        Player.Find(e + "create/consume_Num1").text = string.Empty;
+        Until(() => Text(e + "create/consume_Num1") == "2000");
 
-        Assert.Equal(3, ((GList)Get(panel, "create/equipment_list1")).numItems);
-        Assert.Contains("青锋衣", Text(panel, "create/equipment/name"));
-        Assert.Equal(1, ((GList)Get(panel, "create/material_list1")).numItems);
-        Assert.Equal("8/5", Text(panel, "create/material_list1/0/num"));
+        Assert.Equal(3, ((GList)Player.Find(e + "create/equipment_list1")).numItems);
+        Assert.Contains("青锋衣", Text(e + "create/equipment/name"));
+        Assert.Equal(1, ((GList)Player.Find(e + "create/material_list1")).numItems);
+        Assert.Equal("8/5", Text(e + "create/material_list1/0/num"));
 
-        int before = server.Requests("Equipment/EquipmentProduction").Count;
         MainUI.LoginMsg.lGameGold = 1999;
-        Click(panel, "create/bt_duanzao");
+        Player.Click(e + "create/bt_duanzao");
         Assert.Equal(Msg(234), GetWayTip());
-        Assert.Equal(before, server.Requests("Equipment/EquipmentProduction").Count);
+        Assert.Empty(Requests("Equipment/EquipmentProduction"));
 
         UIManager.Instance.CloseOrReturnUIForms("GetWayPanel");
         MainUI.LoginMsg.lGameGold = 2000;
-        Click(panel, "create/bt_duanzao");
-        Assert.Equal("uid=10001&usereid=11&equipmentid=1001&nextequipmentid=0&type=1", server.Requests("Equipment/EquipmentProduction").Last());
-        Assert.True(panel.createSucess.visible);
-        Assert.Contains("青锋衣", panel.createSucess.GetChild("name").text);
+        Player.Click(e + "create/bt_duanzao");
+        Assert.Equal("uid=10001&usereid=11&equipmentid=1001&nextequipmentid=0&type=1", Requests("Equipment/EquipmentProduction").Single());
+        Assert.True(EquipmentPanel.Instance.createSucess.visible);
+        Assert.Contains("青锋衣", EquipmentPanel.Instance.createSucess.GetChild("name").text);
     }
 
     /// <summary>
@@ -154,20 +61,20 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void StrengthenShowsTheNextLevelAndStopsAtTheCap()
     {
-        EquipmentPanel panel = Equipment(2);
-        Until(() => ((GList)Get(panel, "strengthen/material_list2")).numItems == 1 && Text(panel, "strengthen/consume_Num2") == "3000");
+        string e = Equipment(2);
+        Until(() => ((GList)Player.Find(e + "strengthen/material_list2")).numItems == 1 && Text(e + "strengthen/consume_Num2") == "3000");
 
-        Assert.Equal(0, panel.strengthenContent.GetController("jibie").selectedIndex);
-        Assert.Equal("0.5%", Text(panel, "strengthen/gong2_changeNum2"));
-        Assert.Equal("6/4", Text(panel, "strengthen/material_list2/0/num"));
-        Click(panel, "strengthen/bt_qianghua");
-        Assert.Equal("uid=10001&usereid=11&equipmentid=1001&nextequipmentid=1001&type=2", server.Requests("Equipment/EquipmentProduction").Last());
+        Assert.Equal(0, EquipmentPanel.Instance.strengthenContent.GetController("jibie").selectedIndex);
+        Assert.Equal("0.5%", Text(e + "strengthen/gong2_changeNum2"));
+        Assert.Equal("6/4", Text(e + "strengthen/material_list2/0/num"));
+        Player.Click(e + "strengthen/bt_qianghua");
+        Assert.Equal("uid=10001&usereid=11&equipmentid=1001&nextequipmentid=1001&type=2", Requests("Equipment/EquipmentProduction").Last());
 
-        int asked = server.Requests("Equipment/EquipmentstrengthenList").Count;
-        Click(panel, "strengthen/equipment_list/1");
-        Assert.Equal(1, panel.strengthenContent.GetController("jibie").selectedIndex);
-        Assert.True(Get(panel, "strengthen/equipment1/manji").visible);
-        Assert.Equal(asked, server.Requests("Equipment/EquipmentstrengthenList").Count);
+        int asked = Requests("Equipment/EquipmentstrengthenList").Count;
+        Player.Click(e + "strengthen/equipment_list/1");
+        Assert.Equal(1, EquipmentPanel.Instance.strengthenContent.GetController("jibie").selectedIndex);
+        Assert.True(Player.Find(e + "strengthen/equipment1/manji").visible);
+        Assert.Equal(asked, Requests("Equipment/EquipmentstrengthenList").Count);
     }
 
     /// <summary>
@@ -177,10 +84,10 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void InlayLocksSocketsBelowTheirGradeAndSetsAGem()
     {
-        EquipmentPanel panel = Equipment(3);
-        Until(() => ((GList)Get(panel, "inlay/gem_list")).numItems == 4);
+        string e = Equipment(3);
+        Until(() => ((GList)Player.Find(e + "inlay/gem_list")).numItems == 4);
 
-        EquipmentGemItem[] sockets = Enumerable.Range(0, 3).Select(i => (EquipmentGemItem)Get(panel, "inlay/zhulin_list/" + i)).ToArray();
+        EquipmentGemItem[] sockets = Enumerable.Range(0, 3).Select(i => (EquipmentGemItem)Player.Find(e + "inlay/zhulin_list/" + i)).ToArray();
         Assert.Equal(0, sockets[0].GetController("qian").selectedIndex);
         Assert.Equal("赤炎石", sockets[0].GetChild("name").text);
         Assert.Equal(2, sockets[1].GetController("qian").selectedIndex);
@@ -188,12 +95,12 @@ public class EquipTests : IClassFixture<EquipServer>
         Assert.Equal(2, sockets[2].GetController("qian").selectedIndex);
         Assert.Equal("史诗一星开启", sockets[2].GetChild("lock_text").text);
 
-        Click(panel, "inlay/gem_list/1");
-        Until(() => Text(EquipmentGemTips.Instance, "Content/name") == "赤炎石");
-        Assert.True(Get(EquipmentGemTips.Instance, "Content/into").visible);
-        Click(EquipmentGemTips.Instance, "Content/into");
-        Assert.Equal("id=21&changeid=22&usereid=11&spirittype=1&groovetype=1", server.Requests("Equipment/SpiritIntoOut").Last());
-        Assert.True(panel.setSucess.visible);
+        Player.Click(e + "inlay/gem_list/1");
+        Until(() => Text(Pane("EquipmentGemTips") + "Content/name") == "赤炎石");
+        Assert.True(Player.Find(Pane("EquipmentGemTips") + "Content/into").visible);
+        Player.Click(Pane("EquipmentGemTips") + "Content/into");
+        Assert.Equal("id=21&changeid=22&usereid=11&spirittype=1&groovetype=1", Requests("Equipment/SpiritIntoOut").Last());
+        Assert.True(EquipmentPanel.Instance.setSucess.visible);
         Until(() => !UIManager.Instance.IsShowUIForm("EquipmentGemTips"));
         Assert.False(UIManager.Instance.IsShowUIForm("EquipmentGemTips"));
     }
@@ -205,28 +112,42 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void RemixTakesThreeGemsOfOneGradeAndFusesThem()
     {
-        EquipmentPanel panel = Equipment(4);
-        Until(() => ((GList)Get(panel, "remix/material_list")).numItems == 96);
+        string e = Equipment(4);
+        Until(() => ((GList)Player.Find(e + "remix/material_list")).numItems == 96);
 
-        Click(panel, "remix/material_list/0");
-        Click(panel, "remix/material_list/3");
-        Assert.Equal(Msg(411), Text(TipsBox.Instance, "tips"));
-        Click(panel, "remix/material_list/1");
-        Click(panel, "remix/material_list/2");
-        Assert.Equal("spirits=7001,7001,7001", server.Requests("Equipment/EquipmentSpiritReward").Last());
-        Assert.Equal("100%", Text(panel, "remix/pinjie"));
+        Player.Click(e + "remix/material_list/0");
+        Player.Click(e + "remix/material_list/3");
+        Assert.Equal(Msg(411), Text("TipsBox/TipsBox/tips"));
+        Player.Click(e + "remix/material_list/1");
+        Player.Click(e + "remix/material_list/2");
+        Assert.Equal("spirits=7001,7001,7001", Requests("Equipment/EquipmentSpiritReward").Last());
+        Assert.Equal("100%", Text(e + "remix/pinjie"));
 
-        Click(panel, "remix/bt_compound");
-        Assert.Equal("id=21,22,23&spirits=7001,7001,7001", server.Requests("Equipment/EquipmentSpiritCompose").Last());
-        Assert.Equal("赤炎晶", Text(panel, "remix/name"));
-        Assert.True(panel.upgradeSuccess.visible);
+        Player.Click(e + "remix/bt_compound");
+        Assert.Equal("id=21,22,23&spirits=7001,7001,7001", Requests("Equipment/EquipmentSpiritCompose").Last());
+        Assert.Equal("赤炎晶", Text(e + "remix/name"));
+        Assert.True(EquipmentPanel.Instance.upgradeSuccess.visible);
     }
 
-    private static HLTrain Train()
+    /// <summary>
+    /// The cannon training screen once the cannon's data is shown; its pane's path.
+    /// </summary>
+    private static string Train()
     {
         UIManager.Instance.ShowUIForms("HLTrain");
-        Until(() => Text(HLTrain.Instance, "zhanli_num1") == "5300");
-        return HLTrain.Instance;
+        Until(() => Text(Pane("HLTrain") + "zhanli_num1") == "5300");
+        return Pane("HLTrain");
+    }
+
+    /// <summary>
+    /// The cannon's talisman page; the training screen's pane's path.
+    /// </summary>
+    private static string Magic()
+    {
+        string t = Train();
+        Player.Click(t + "magic1");
+        Until(() => Text(t + "magic/zhanli_num") == "800");
+        return t;
     }
 
     /// <summary>
@@ -236,15 +157,15 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void DescriptionSumsTheCannonsAttributeSources()
     {
-        HLTrain train = Train();
-        Click(train, "sz1");
+        string t = Train();
+        Player.Click(t + "sz1");
 
-        Assert.Equal(Msg(341), Text(train, "wuligj_title"));
-        Assert.Equal("1500", Text(train, "shengmin"));
-        Assert.Equal("500", Text(train, "wuligj"));
-        Assert.Equal("100", Text(train, "fashufy"));
-        Assert.Equal("4%", Text(train, "ts_zhongji"));
-        Assert.Equal("3%", Text(train, "shengminjc"));
+        Assert.Equal(Msg(341), Text(t + "wuligj_title"));
+        Assert.Equal("1500", Text(t + "shengmin"));
+        Assert.Equal("500", Text(t + "wuligj"));
+        Assert.Equal("100", Text(t + "fashufy"));
+        Assert.Equal("4%", Text(t + "ts_zhongji"));
+        Assert.Equal("3%", Text(t + "shengminjc"));
     }
 
     /// <summary>
@@ -254,18 +175,17 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void TrainingNeedsItsPillsAndShowsTheNewExperience()
     {
-        HLTrain train = Train();
-        int before = server.Requests("battery/upgradebattery").Count;
+        string t = Train();
         MainUI.LoginMsg.lGameJH = 9;
-        Click(train, "train");
+        Player.Click(t + "train");
         Assert.Equal(Msg(237), GetWayTip());
-        Assert.Equal(before, server.Requests("battery/upgradebattery").Count);
+        Assert.Empty(Requests("battery/upgradebattery"));
 
         UIManager.Instance.CloseOrReturnUIForms("GetWayPanel");
         MainUI.LoginMsg.lGameJH = 10;
-        Click(train, "train");
-        Until(() => ((GProgressBar)Get(train, "prograssBar")).value == 4);
-        Assert.Equal("uid=10001&upropid=101&isten=False", server.Requests("battery/upgradebattery").Last());
+        Player.Click(t + "train");
+        Until(() => ((GProgressBar)Player.Find(t + "prograssBar")).value == 4);
+        Assert.Equal("uid=10001&upropid=101&isten=False", Requests("battery/upgradebattery").Single());
     }
 
     /// <summary>
@@ -275,23 +195,21 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void TalismanUpgradeNeedsItsGoldAndIsSentForTheCannon()
     {
-        HLTrain train = Train();
-        Click(train, "magic1");
-        Until(() => Text(train, "magic/zhanli_num") == "800");
-        Assert.Contains("如意", Text(train, "magic/ruyi_name"));
+        string t = Magic();
+        Assert.Contains("如意", Text(t + "magic/ruyi_name"));
 
         MainUI.LoginMsg.lGameGold = 4999;
-        Click(train, "magic/bt_fenjie");
-        Assert.Equal("[color=#ff0000]4999/5000[/color]", Text(TalismanUpgradeTips.Instance, "Content1/consume_list/0/consume_num"));
-        Click(TalismanUpgradeTips.Instance, "Content1/confirm");
+        Player.Click(t + "magic/bt_fenjie");
+        Assert.Equal("[color=#ff0000]4999/5000[/color]", Text(Pane("TalismanUpgradeTips") + "Content1/consume_list/0/consume_num"));
+        Player.Click(Pane("TalismanUpgradeTips") + "Content1/confirm");
         Assert.Equal(string.Format(Msg(340), "金币"), GetWayTip());
 
         UIManager.Instance.CloseOrReturnUIForms("GetWayPanel");
         MainUI.LoginMsg.lGameGold = 5000;
         Until(() => !UIManager.Instance.IsShowUIForm("TalismanUpgradeTips"));
-        Click(train, "magic/bt_fenjie");
-        Click(TalismanUpgradeTips.Instance, "Content1/confirm");
-        Assert.Equal("magicId=5001&userBatteryId=1", server.Requests("Magic/MagicUpgrade").Last());
+        Player.Click(t + "magic/bt_fenjie");
+        Player.Click(Pane("TalismanUpgradeTips") + "Content1/confirm");
+        Assert.Equal("magicId=5001&userBatteryId=1", Requests("Magic/MagicUpgrade").Last());
     }
 
     /// <summary>
@@ -301,20 +219,18 @@ public class EquipTests : IClassFixture<EquipServer>
     [Fact]
     public void SpiritUpgradeNeedsAllItsMaterials()
     {
-        HLTrain train = Train();
-        Click(train, "magic1");
-        Until(() => Text(train, "magic/zhanli_num") == "800");
-        Click(train, "magic/yuanhun");
-        Until(() => ((GList)Get(SpiritPanel.Instance, "yh_list")).numItems == 2);
+        string t = Magic();
+        Player.Click(t + "magic/yuanhun");
+        Until(() => ((GList)Player.Find(Pane("SpiritPanel") + "yh_list")).numItems == 2);
 
-        Click(SpiritPanel.Instance, "yh_list/1/bt_updage");
-        Click(SpiritUpgradePanel.Instance, "Content/bt_lock");
+        Player.Click(Pane("SpiritPanel") + "yh_list/1/bt_updage");
+        Player.Click(Pane("SpiritUpgradePanel") + "Content/bt_lock");
         Assert.Equal(string.Format(Msg(340), "元魂石"), GetWayTip());
 
         UIManager.Instance.CloseOrReturnUIForms("GetWayPanel");
-        Click(SpiritPanel.Instance, "yh_list/0/bt_updage");
-        Click(SpiritUpgradePanel.Instance, "Content/bt_lock");
-        Assert.Equal("userMagicSoulId=51&spiritId=6001", server.Requests("Magic/MagicSoulUpgrade").Last());
+        Player.Click(Pane("SpiritPanel") + "yh_list/0/bt_updage");
+        Player.Click(Pane("SpiritUpgradePanel") + "Content/bt_lock");
+        Assert.Equal("userMagicSoulId=51&spiritId=6001", Requests("Magic/MagicSoulUpgrade").Last());
         Until(() => !UIManager.Instance.IsShowUIForm("SpiritUpgradePanel"));
     }
 }

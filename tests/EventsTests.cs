@@ -1,122 +1,33 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
-using System.Threading;
 using FairyGUI;
 using Xunit;
+using static TestGame;
 
 /// <summary>
-/// The server stand-in (stubs/GameServer) on ports of its own, with the account test logged in
-/// through its lobby, for the activity, task, lottery, rank and match screens; it keeps the lines
-/// the server logs.
+/// The activity, task, lottery, rank and match screens, logged in as the account test.
 /// </summary>
-public class EventsServer : IDisposable
+public class EventsTests : IDisposable
 {
-    private readonly Process server;
-    private readonly List<string> log = new List<string>();
-    private readonly string savedUrl;
-    private readonly Services savedServices;
-
-    public EventsServer() : this(null) { }
-
-    private EventsServer(string unused, [CallerFilePath] string testFile = "")
+    public EventsTests()
     {
-        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18189 18309 18409") { WorkingDirectory = folder, RedirectStandardOutput = true };
-        server = Process.Start(info);
-        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
-        server.BeginOutputReadLine();
-        for (int i = 0; i < 600 && !Logged().Contains("GameServer: ready"); i++)
-        {
-            Thread.Sleep(100);
-        }
-        TestGame.Start();
-        savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18189";
-        savedServices = MainLogin.selectedServices;
-        MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18309 };
-        ProtoListener.isLogonFinish = false;
-        UIManager.Instance.ShowUIForms("MainLogin");
-        string form = "MainLogin/" + MainLogin.Instance.contentPane.name + "/";
-        Player.Type(form + "account", "test");
-        Player.Type(form + "password", "123456");
-        Player.Click(form + "login");
-        for (int i = 0; i < 600 && !(ProtoListener.isLogonFinish && UIManager.Instance.IsShowUIForm("MainUI")); i++)
-        {
-            Player.Frames(1);
-        }
-        Player.Frames(30);
-    }
-
-    public List<string> Logged()
-    {
-        lock (log)
-        {
-            return new List<string>(log);
-        }
-    }
-
-    /// <summary>
-    /// The forms posted to path (such as "Task/TaskReceiveAward"), oldest first.
-    /// </summary>
-    public List<string> Requests(string path)
-    {
-        Thread.Sleep(100);
-        return Logged().Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
-    }
-
-    public void Dispose()
-    {
-        AndroidBuildConfig.Current.urlPrefix = savedUrl;
-        MainLogin.selectedServices = savedServices;
-        if (Network.PlazaNetwork != null)
-        {
-            Network.PlazaNetwork.Close();
-        }
-        server.Kill(true);
-    }
-}
-
-public class EventsTests : IClassFixture<EventsServer>
-{
-    private readonly EventsServer server;
-
-    public EventsTests(EventsServer server)
-    {
-        this.server = server;
-        MainUI.LoginMsg.lGameDN = 5000;
-        UIManager.Instance.CleanUIForms();
+        Reset();
+        Login();
         UIManager.Instance.ShowUIForms("MainUI", true);
         Player.Frames(5);
     }
 
-    private static void Until(Func<bool> done)
+    public void Dispose()
     {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-    }
-
-    private static string Text(string path)
-    {
-        GObject o = Player.Find(path);
-        return o == null ? null : o.text;
+        LeaveRoom();
     }
 
     private static bool Shown(string path)
     {
         GObject o = Player.Find(path);
         return o != null && o.visible;
-    }
-
-    private static string Msg(int id)
-    {
-        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
     }
 
     /// <summary>
@@ -141,7 +52,7 @@ public class EventsTests : IClassFixture<EventsServer>
 
         Player.Click(row + "take_prize");
 
-        Assert.Equal("uid=10001&taskid=103&type=1", server.Requests("Task/TaskReceiveAward").Last());
+        Assert.Equal("uid=10001&taskid=103&type=1", Requests("Task/TaskReceiveAward").Last());
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
     }
 
@@ -155,18 +66,17 @@ public class EventsTests : IClassFixture<EventsServer>
         Player.Click("MainUI/MainUI/qiri");
         Until(() => Text("SevenDaySign/SevenDaySign/Content/rewardList/1/day") != null);
         Assert.False(Shown("SevenDaySign/SevenDaySign/Content/rewardList/1/get"));
-        int before = server.Requests("Activity/ActivityOpenServiceSignIn").Count;
 
         Player.Click("SevenDaySign/SevenDaySign/Content/button");
 
-        Assert.Equal("uid=10001&day=2", server.Requests("Activity/ActivityOpenServiceSignIn").Last());
+        Assert.Equal("uid=10001&day=2", Requests("Activity/ActivityOpenServiceSignIn").Single());
         Assert.True(Shown("SevenDaySign/SevenDaySign/Content/rewardList/1/get"));
         Assert.Equal(Msg(404), Text("SevenDaySign/SevenDaySign/Content/button"));
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
 
         Player.Click("SevenDaySign/SevenDaySign/Content/button");
         Until(() => !UIManager.Instance.IsShowUIForm("SevenDaySign"));
-        Assert.Equal(before + 1, server.Requests("Activity/ActivityOpenServiceSignIn").Count);
+        Assert.Single(Requests("Activity/ActivityOpenServiceSignIn"));
         Assert.False(UIManager.Instance.IsShowUIForm("SevenDaySign"));
     }
 
@@ -192,7 +102,7 @@ public class EventsTests : IClassFixture<EventsServer>
 
         Player.Click("DailySign/DailySign/Content/sign");
 
-        Assert.Equal("uid=10001", server.Requests("UserSignInReceiveRewards").Last());
+        Assert.Equal("uid=10001", Requests("UserSignInReceiveRewards").Last());
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
         Assert.Equal("2000", Text("ReceiveRewardPanel/prize/gift_list/0/prize/count"));
         Until(() => !UIManager.Instance.IsShowUIForm("DailySign"));
@@ -210,15 +120,14 @@ public class EventsTests : IClassFixture<EventsServer>
         Until(() => Text("LuckyLottery/LuckDraw/bt_LuckDraw1/quan") == "400元宝");
         Player.Click("LuckyLottery/LuckDraw/bt_LuckDraw1");
 
-        Assert.Equal("uid=10001&type=1", server.Requests("Activity/ActivityPrizeDraw").Last());
+        Assert.Equal("uid=10001&type=1", Requests("Activity/ActivityPrizeDraw").Single());
         Until(() => Text("LuckyLotteryResult/gift_get/gift_one/name") != null);
         Assert.Equal("元宝", Text("LuckyLotteryResult/gift_get/gift_one/name"));
         Assert.Equal("100", Text("LuckyLotteryResult/gift_get/gift_one/num"));
 
-        int draws = server.Requests("Activity/ActivityPrizeDraw").Count;
         MainUI.LoginMsg.lGameDN = 399;
         Player.Click("LuckyLottery/LuckDraw/bt_LuckDraw1");
-        Assert.Equal(draws, server.Requests("Activity/ActivityPrizeDraw").Count);
+        Assert.Single(Requests("Activity/ActivityPrizeDraw"));
     }
 
     /// <summary>
@@ -231,7 +140,7 @@ public class EventsTests : IClassFixture<EventsServer>
         Player.Click("MainUI/MainUI/rank");
         Until(() => Text("RankList/RankList/Content/ItemList/2/name") != null);
 
-        Assert.StartsWith("uid=10001&cannonid=1&type=1&pi=1&ps=50", server.Requests("rank/Battery").Last());
+        Assert.StartsWith("uid=10001&cannonid=1&type=1&pi=1&ps=50", Requests("rank/Battery").Last());
         Assert.Equal("渔王", Text("RankList/RankList/Content/ItemList/0/name"));
         Assert.Equal("雷霆 Lv.30", Text("RankList/RankList/Content/ItemList/0/battery"));
         Assert.True(Shown("RankList/RankList/Content/ItemList/0/dz"));
@@ -296,12 +205,10 @@ public class EventsTests : IClassFixture<EventsServer>
         Assert.Equal("元宝x100 金币x20000", Text("MatchRankPanel/rank_reward/Content/ItemList/1/prize"));
 
         Player.Click(room + "play");
-        Until(() => Player.Find("SelectBattery/select_wa/Content/role_list/0") != null);
-        Player.Click("SelectBattery/select_wa/Content/yijian");
-        Player.Click("SelectBattery/select_wa/Content/ok");
+        PickCannons();
         Until(() => entered.Count > 0);
 
-        Assert.Contains("lobby signup 24401", server.Logged());
+        Assert.True(Logged("lobby signup 24401"));
         Assert.Equal(24401, entered.Single().GroupID);
     }
 

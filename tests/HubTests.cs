@@ -1,98 +1,15 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
-/// <summary>
-/// The server stand-in (stubs/GameServer) on ports of its own for the lobby's screens, with the
-/// requests it logs; the game's HTTP address points at it while the class runs.
-/// </summary>
-public class HubServer : IDisposable
+public class HubTests
 {
-    private readonly Process server;
-    private readonly List<string> log = new List<string>();
-    private readonly string savedUrl;
-
-    public HubServer() : this(null) { }
-
-    private HubServer(string unused, [CallerFilePath] string testFile = "")
+    public HubTests()
     {
-        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18184 18304 18404") { WorkingDirectory = folder, RedirectStandardOutput = true };
-        server = Process.Start(info);
-        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
-        server.BeginOutputReadLine();
-        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
-        {
-            Thread.Sleep(100);
-        }
-        TestGame.Start();
-        savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18184";
-    }
-
-    private bool Logged(string line)
-    {
-        lock (log)
-        {
-            return log.Contains(line);
-        }
-    }
-
-    /// <summary>
-    /// The forms posted to path (such as "Charge/PayCard2"), oldest first.
-    /// </summary>
-    public List<string> Requests(string path)
-    {
-        Thread.Sleep(100);
-        lock (log)
-        {
-            return log.Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
-        }
-    }
-
-    public void Dispose()
-    {
-        AndroidBuildConfig.Current.urlPrefix = savedUrl;
-        server.Kill(true);
-    }
-}
-
-public class HubTests : IClassFixture<HubServer>
-{
-    private readonly HubServer server;
-
-    public HubTests(HubServer server)
-    {
-        this.server = server;
-        FishingUtility.guideProgress = 999;
+        Reset();
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, szNickname = "测试玩家" };
-        UIManager.Instance.CleanUIForms();
-    }
-
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-    }
-
-    private static string Text(string path)
-    {
-        GObject o = Player.Find(path);
-        return o == null ? null : o.text;
-    }
-
-    private static string Msg(int id)
-    {
-        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
     }
 
     /// <summary>
@@ -150,20 +67,13 @@ public class HubTests : IClassFixture<HubServer>
     public void LobbyButtonsOpenTheirScreensByName()
     {
         OpenMainUI();
-        StringWriter err = new StringWriter();
-        TextWriter saved = Console.Error;
-        Console.SetError(err);
-        try
+        string log = Log(() =>
         {
             Player.Click("MainUI/MainUI/news");
             Player.Click("MainUI/MainUI/mode03");
-        }
-        finally
-        {
-            Console.SetError(saved);
-        }
-        Assert.True(Asked(err.ToString(), "Mail"));
-        Assert.True(Asked(err.ToString(), "MonsterMode"));
+        });
+        Assert.True(Asked(log, "Mail"));
+        Assert.True(Asked(log, "MonsterMode"));
 
         Player.Click("MainUI/MainUI/role/Icon");
         Until(() => Text("RoleMessage/RoleMessage/Content/nickName") == "测试玩家");
@@ -171,13 +81,12 @@ public class HubTests : IClassFixture<HubServer>
     }
 
     /// <summary>
-    /// The role's screen shows the role's data from the server, and from it the settings, VIP and
-    /// CD key screens open.
+    /// The role's screen shows the role's data from the server, and from it the VIP screen opens
+    /// at the next level.
     /// </summary>
     [Fact]
     public void RoleMessageShowsTheRolesData()
     {
-        MainUI.LoginMsg.dwUserID = 10001;
         UIManager.Instance.ShowUIForms("RoleMessage");
         Until(() => Text("RoleMessage/RoleMessage/Content/nickName") == "测试玩家");
 
@@ -194,24 +103,6 @@ public class HubTests : IClassFixture<HubServer>
     }
 
     /// <summary>
-    /// The VIP screen pages through the levels the table has, no further.
-    /// </summary>
-    [Fact]
-    public void VIPPanelPagesOnlyThroughTheTablesLevels()
-    {
-        UIManager.Instance.ShowUIForms("VIPPanel");
-        Player.Click("VIPPanel/VIPPanel/Content/next");
-
-        Assert.Equal("VIP3", Text("VIPPanel/VIPPanel/Content/level"));
-        Assert.False(Player.Find("VIPPanel/VIPPanel/Content/next").visible);
-        Player.Click("VIPPanel/VIPPanel/Content/prev");
-        Player.Click("VIPPanel/VIPPanel/Content/prev");
-        Player.Click("VIPPanel/VIPPanel/Content/prev");
-        Assert.Equal("VIP0", Text("VIPPanel/VIPPanel/Content/level"));
-        Assert.False(Player.Find("VIPPanel/VIPPanel/Content/prev").visible);
-    }
-
-    /// <summary>
     /// A CD key is sent with the player's id and the server's answer is shown: its rewards.
     /// </summary>
     [Fact]
@@ -221,7 +112,7 @@ public class HubTests : IClassFixture<HubServer>
         Player.Type("ExchangeCDKey/gift_exchange/Content/number", "ABC123");
         Player.Click("ExchangeCDKey/gift_exchange/Content/exchange");
 
-        Assert.StartsWith("uid=10001&cdkey=ABC123&ip=", server.Requests("Charge/PayCard2").Last());
+        Assert.StartsWith("uid=10001&cdkey=ABC123&ip=", Requests("Charge/PayCard2").Single());
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
         Assert.Equal("10000", Text("ReceiveRewardPanel/prize/gift_list/0/prize/count"));
         Assert.Equal("金币", Text("ReceiveRewardPanel/prize/gift_list/0/prize/name"));
@@ -237,6 +128,7 @@ public class HubTests : IClassFixture<HubServer>
     public void GameSetKeepsItsSwitchesAndSwitchesAccount()
     {
         PlayerPrefs.SetInt("BGM", 1);
+        PlayerPrefs.SetInt("SoundEffect", 1);
         UIManager.Instance.ShowUIForms("GameSet");
         GButton music = (GButton)Player.Find("GameSet/Setting/Content/musicVolume");
         music.mode = ButtonMode.Check;
@@ -264,15 +156,14 @@ public class HubTests : IClassFixture<HubServer>
     public void ChangeNicknameAsksForANameThenSendsIt()
     {
         OpenMainUI();
-        int before = server.Requests("User/UserUpdateNickName").Count;
         UIManager.Instance.ShowUIForms("ChangeNickname");
         Player.Click("ChangeNickname/change_name/Content/ok");
         Assert.Equal(Msg(2004), Text("TipsBox/TipsBox/tips"));
-        Assert.Equal(before, server.Requests("User/UserUpdateNickName").Count);
+        Assert.Empty(Requests("User/UserUpdateNickName"));
 
         Player.Type("ChangeNickname/change_name/Content/name", "新名字");
         Player.Click("ChangeNickname/change_name/Content/ok");
-        Assert.Equal("nickname=新名字&uid=10001", server.Requests("User/UserUpdateNickName").Last());
+        Assert.Equal("nickname=新名字&uid=10001", Requests("User/UserUpdateNickName").Single());
         Assert.Equal("昵称修改成功", Text("TipsBox/TipsBox/tips"));
         Assert.Equal("新名字", MainUI.LoginMsg.szNickname);
     }

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using Xunit;
+using static TestGame;
 
 public class NetTests
 {
@@ -16,7 +16,7 @@ public class NetTests
     [Fact]
     public void APacketSplitAcrossTwoReadsIsParsedOnce()
     {
-        TestGame.Start();
+        Reset();
         List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP> got = new List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP>();
         Singleton<GameEventManager>.Instance.Register<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP>(got.Add);
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -36,10 +36,7 @@ public class NetTests
                 server.GetStream().Write(all, 0, cut);
                 Thread.Sleep(200);
                 server.GetStream().Write(all, cut, all.Length - cut);
-                for (int i = 0; i < 200 && got.Count < 2; i++)
-                {
-                    Player.Frames(1);
-                }
+                Until(() => got.Count >= 2);
                 Player.Frames(5);
             }
         }
@@ -64,53 +61,30 @@ public class NetTests
     [Fact]
     public void LoginRoundTripAgainstTheServerStandIn()
     {
-        TestGame.Start();
-        UIManager.Instance.ShowUIForms("MainLogin");
+        Reset();
         List<CMD_GP_LogonSuccess> logons = new List<CMD_GP_LogonSuccess>();
         List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP> groups = new List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP>();
         Singleton<GameEventManager>.Instance.Register<CMD_GP_LogonSuccess>(logons.Add);
         Singleton<GameEventManager>.Instance.Register<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP>(groups.Add);
+        UIManager.Instance.ShowUIForms("MainLogin");
+        Player.Type("MainLogin/MainLogin/account", "test");
+        Player.Type("MainLogin/MainLogin/password", "wrong");
+        Player.Click("MainLogin/MainLogin/login");
+        Until(() => Text("TipsBox/TipsBox/tips") == "密码错误");
+        Assert.Equal("密码错误", Text("TipsBox/TipsBox/tips"));
+        Assert.Empty(logons);
+
         ProtoListener.isLogonFinish = false;
-        Services saved = MainLogin.selectedServices;
-        MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18300 };
-        Process server = StartServer();
-        try
-        {
-            string form = "MainLogin/" + MainLogin.Instance.contentPane.name + "/";
-            Player.Type(form + "account", "test");
-            Player.Type(form + "password", "wrong");
-            Player.Click(form + "login");
-            for (int i = 0; i < 300 && TipsBox.Instance.contentPane.GetChild("tips").text != "密码错误"; i++)
-            {
-                Player.Frames(1);
-            }
-            Assert.Equal("密码错误", TipsBox.Instance.contentPane.GetChild("tips").text);
-            Assert.Empty(logons);
+        Player.Type("MainLogin/MainLogin/password", "123456");
+        Player.Click("MainLogin/MainLogin/login");
+        Until(() => ProtoListener.isLogonFinish);
 
-            Player.Type(form + "password", "123456");
-            Player.Click(form + "login");
-            for (int i = 0; i < 300 && !ProtoListener.isLogonFinish; i++)
-            {
-                Player.Frames(1);
-            }
-        }
-        finally
-        {
-            MainLogin.selectedServices = saved;
-            if (Network.PlazaNetwork != null)
-            {
-                Network.PlazaNetwork.Close();
-            }
-            server.Kill(true);
-        }
-
-        Assert.Single(logons);
-        Assert.Equal(10001u, logons[0].dwUserID);
+        Assert.Equal(10001u, logons.Single().dwUserID);
         Assert.Equal("测试玩家", logons[0].szNickname);
         Assert.Equal(100000, logons[0].lGameGold);
-        Assert.Contains(groups[0].items, g => g.GroupID == 24123 && g.GameGenre == 2);
-        Assert.Contains(groups[0].items, g => g.GameGenre == 5 && g.pk.IsOpen == 1);
-        Assert.True(ProtoListener.isLogonFinish);
+        Assert.Contains(groups.Last().items, g => g.GroupID == 24123 && g.GameGenre == 2);
+        Assert.Contains(groups.Last().items, g => g.GameGenre == 5 && g.pk.IsOpen == 1);
+        Assert.True(UIManager.Instance.IsShowUIForm("MainUI"));
     }
 
     /// <summary>
@@ -139,33 +113,5 @@ public class NetTests
         byte[] packet = s.ToArray();
         BitConverter.GetBytes((ushort)packet.Length).CopyTo(packet, 2);
         return packet;
-    }
-
-    /// <summary>
-    /// The server stand-in (stubs/GameServer) on ports of its own, once its lobby answers.
-    /// </summary>
-    private static Process StartServer([CallerFilePath] string testFile = "")
-    {
-        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18180 18300 18400") { WorkingDirectory = folder, RedirectStandardOutput = true };
-        Process server = Process.Start(info);
-        server.OutputDataReceived += (o, e) => { };
-        server.BeginOutputReadLine();
-        for (int i = 0; i < 600; i++)
-        {
-            try
-            {
-                using (new TcpClient("127.0.0.1", 18300))
-                {
-                    return server;
-                }
-            }
-            catch (SocketException)
-            {
-                Thread.Sleep(100);
-            }
-        }
-        server.Kill(true);
-        throw new TimeoutException("the server stand-in did not start");
     }
 }

@@ -37,15 +37,10 @@ public class PoolTests
         Assert.Same(bullet, next);
         Assert.Equal(new Vector3(1, 2, 3), next.transform.position);
         Assert.NotSame(next, PrefabPoolingSystem.Spawn(prefab));
-    }
 
-    [Fact]
-    public void PrefabsOfOneNameShareAPoolButA2DAndA3DPrefabDoNot()
-    {
-        PrefabPoolingSystem.Reset();
+        // Prefabs loaded by name share the pool of that name, a 2D and a 3D one apart.
         GameObject net = PrefabPoolingSystem.Spawn("net01", true);
         PrefabPoolingSystem.Despawn(net);
-
         Assert.NotSame(net, PrefabPoolingSystem.Spawn("net01", false));
         Assert.Same(net, PrefabPoolingSystem.Spawn("net01", true));
     }

@@ -1,102 +1,20 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FairyGUI;
 using Xunit;
-
-/// <summary>
-/// The server stand-in (stubs/GameServer) on ports of its own for the PvP screens, with the
-/// requests it logs; the game's HTTP address points at it while the class runs.
-/// </summary>
-public class PvpServer : IDisposable
-{
-    private readonly Process server;
-    private readonly List<string> log = new List<string>();
-    private readonly string savedUrl;
-
-    public PvpServer() : this(null) { }
-
-    private PvpServer(string unused, [CallerFilePath] string testFile = "")
-    {
-        string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18195 18315 18415") { WorkingDirectory = folder, RedirectStandardOutput = true };
-        server = Process.Start(info);
-        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
-        server.BeginOutputReadLine();
-        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
-        {
-            Thread.Sleep(100);
-        }
-        TestGame.Start();
-        savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18195";
-    }
-
-    private bool Logged(string line)
-    {
-        lock (log)
-        {
-            return log.Contains(line);
-        }
-    }
-
-    /// <summary>
-    /// The forms posted to path (such as "ArenaCompetition/StartChallenges"), oldest first.
-    /// </summary>
-    public List<string> Requests(string path)
-    {
-        Thread.Sleep(100);
-        lock (log)
-        {
-            return log.Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
-        }
-    }
-
-    public void Dispose()
-    {
-        AndroidBuildConfig.Current.urlPrefix = savedUrl;
-        server.Kill(true);
-    }
-}
+using static TestGame;
 
 /// <summary>
 /// The arena (比武场) from the lobby's PvP entrance, on the stand-in's data: 测试玩家 (10001, rank
 /// 120) against three opponents; the challenge's fight input pits 10001 (attack 300) against
 /// 20001 (attack 200).
 /// </summary>
-public class PvpScreenTests : IClassFixture<PvpServer>
+public class PvpScreenTests
 {
-    private readonly PvpServer server;
-
-    public PvpScreenTests(PvpServer server)
+    public PvpScreenTests()
     {
-        this.server = server;
-        FishingUtility.guideProgress = 999;
+        Reset();
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 10, szNickname = "测试玩家" };
-        UIManager.Instance.CleanUIForms();
-    }
-
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-    }
-
-    private static string Text(string path)
-    {
-        GObject o = Player.Find(path);
-        return o == null ? null : o.text;
-    }
-
-    private static string Msg(int id)
-    {
-        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
     }
 
     /// <summary>
@@ -120,7 +38,7 @@ public class PvpScreenTests : IClassFixture<PvpServer>
         Player.Click("ContestMainUI/biwu_select/select_list/0");
         Player.Click("ContestMainUI/biwu_select/bt_fight");
 
-        Assert.Equal("acuid=20001&pt=0&at=2&ap=1&sid=1&ur=120&cr=95", server.Requests("ArenaCompetition/StartChallenges").Single());
+        Assert.Equal("acuid=20001&pt=0&at=2&ap=1&sid=1&ur=120&cr=95", Requests("ArenaCompetition/StartChallenges").Single());
         Assert.True(UIManager.Instance.IsShowUIForm("leitai_loading"));
         Assert.Equal("测试玩家", Text("PvpLoading/leitai_loading/name1"));
         Assert.Equal("守擂人", Text("PvpLoading/leitai_loading/name2"));
@@ -146,7 +64,7 @@ public class PvpScreenTests : IClassFixture<PvpServer>
 
         Player.Click("ContestMainUI/biwu_select/fight/add");
 
-        Assert.Equal("type=1&count=1", server.Requests("ProvingGrounds/CheckBuyCECount").Last());
+        Assert.Equal("type=1&count=1", Requests("ProvingGrounds/CheckBuyCECount").Last());
         Assert.Equal(Msg(338), Text("TipsBox/TipsBox/tips"));
         Assert.False(UIManager.Instance.IsShowUIForm("BuyNumTipsUI"));
     }

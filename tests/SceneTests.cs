@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using PvpFight35;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class SceneTests
 {
@@ -10,33 +11,29 @@ public class SceneTests
         return new TraceTable { duration = duration, pathes = new List<Vector3>(points) };
     }
 
+    /// <summary>
+    /// A fish swims its path frame by frame and starts it again at the end; a mirrored path is
+    /// swum upside down.
+    /// </summary>
     [Fact]
     public void FishSwimsItsPathFrameByFrameAndStartsItAgainAtTheEnd()
     {
         GameObject fish = new GameObject("fish");
         FishInitTweenPath path = fish.AddComponent<FishInitTweenPath>();
-        path.traceTable = Trace(2f, new Vector3(10, 0, 0));
+        path.traceTable = Trace(2f, new Vector3(10, 6, 0));
+        GameObject mirrored = new GameObject("mirrored");
+        FishInitTweenPath other = mirrored.AddComponent<FishInitTweenPath>();
+        other.traceTable = Trace(2f, new Vector3(10, 6, 0));
+        other.PathIsYMirror = true;
 
         Player.Frames(1);
-        float start = fish.transform.position.x;
+        Vector3 start = fish.transform.position, otherStart = mirrored.transform.position;
         Player.Frames(30);
-        Assert.Equal(5f, fish.transform.position.x - start, 3);
+        Assert.Equal(5f, fish.transform.position.x - start.x, 3);
+        Assert.Equal(3f, fish.transform.position.y - start.y, 3);
+        Assert.Equal(-3f, mirrored.transform.position.y - otherStart.y, 3);
         Player.Frames(45);
         Assert.InRange(fish.transform.position.x, 2f, 3f);
-    }
-
-    [Fact]
-    public void MirroredPathIsSwumUpsideDown()
-    {
-        GameObject fish = new GameObject("fish");
-        FishInitTweenPath path = fish.AddComponent<FishInitTweenPath>();
-        path.traceTable = Trace(1f, new Vector3(0, 6, 0));
-        path.PathIsYMirror = true;
-
-        Player.Frames(1);
-        float start = fish.transform.position.y;
-        Player.Frames(15);
-        Assert.Equal(-3f, fish.transform.position.y - start, 3);
     }
 
     [Fact]
@@ -99,8 +96,7 @@ public class SceneTests
 
     static void NewScene()
     {
-        TestGame.Start();
-        FishingUtility.guideProgress = 999;
+        Reset();
         PrefabPoolingSystem.Reset();
         FishingUtility.allScreenFishProps.Clear();
         SurroundingWalls.Build(100f);
@@ -141,7 +137,7 @@ public class SceneTests
     [Fact]
     public void FrameBattlePlaysEachHitAtItsTickAndEndsWhenEveryRoleIsDone()
     {
-        TestGame.Start();
+        Reset();
         UIManager.Instance.ShowUIForms("gameui_pvp");
         roleInfo roles = new roleInfo { rolePointInfo = new List<rolePoint>
         {

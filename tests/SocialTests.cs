@@ -1,113 +1,31 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FairyGUI;
 using Xunit;
+using static TestGame;
 
 /// <summary>
-/// Friends, chat, mail, guild and club match, logged in through the login form against the
-/// server stand-in (its own ports), as the player reaches them.
+/// Friends, chat, mail, guild and club match, logged in as the account test (user 10001), as the
+/// player reaches them.
 /// </summary>
-public class SocialTests : IClassFixture<SocialTests.LoggedIn>
+public class SocialTests : IDisposable
 {
-    /// <summary>
-    /// The server stand-in and a logged-in player (account "test", user 10001), once for the class.
-    /// </summary>
-    public class LoggedIn : IDisposable
+    public SocialTests()
     {
-        private readonly Process server;
-        private readonly string savedUrl;
-        private readonly Services savedServices;
-
-        public LoggedIn()
-        {
-            TestGame.Start();
-            server = StartServer();
-            savedUrl = AndroidBuildConfig.Current.urlPrefix;
-            AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:18192";
-            savedServices = MainLogin.selectedServices;
-            MainLogin.selectedServices = new Services { Name = "test", IP = "127.0.0.1", Port = 18312 };
-            UIManager.Instance.ShowUIForms("MainLogin");
-            Player.Type("MainLogin/MainLogin/account", "test");
-            Player.Type("MainLogin/MainLogin/password", "123456");
-            Player.Click("MainLogin/MainLogin/login");
-            WaitFor(() => UIManager.Instance.IsShowUIForm("MainUI"));
-            Player.Frames(20);
-        }
-
-        public void Dispose()
-        {
-            AndroidBuildConfig.Current.urlPrefix = savedUrl;
-            MainLogin.selectedServices = savedServices;
-            if (Network.PlazaNetwork != null)
-            {
-                Network.PlazaNetwork.Close();
-            }
-            server.Kill(true);
-        }
-
-        private static Process StartServer([CallerFilePath] string testFile = "")
-        {
-            string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- 18192 18312 18412") { WorkingDirectory = folder, RedirectStandardOutput = true };
-            Process process = Process.Start(info);
-            process.OutputDataReceived += (o, e) => { };
-            process.BeginOutputReadLine();
-            for (int i = 0; i < 600; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", 18312))
-                    {
-                        return process;
-                    }
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            process.Kill(true);
-            throw new TimeoutException("the server stand-in did not start");
-        }
-    }
-
-    public SocialTests(LoggedIn loggedIn)
-    {
-        UIManager.Instance.CleanUIForms();
+        Reset();
+        Login();
         UIManager.Instance.ShowUIForms("MainUI");
         Tip().text = string.Empty;
     }
 
-    private static void WaitFor(Func<bool> done)
+    public void Dispose()
     {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-        Assert.True(done());
-    }
-
-    /// <summary>
-    /// The path of a shown form's pane: the form by its class, then its pane by the component's name.
-    /// </summary>
-    private static string Pane(string form)
-    {
-        return form + "/" + ((Window)Player.Find(form)).contentPane.name + "/";
+        LeaveRoom();
     }
 
     private static GTextField Tip()
     {
         return TipsBox.Instance.contentPane.GetChild("tips").asTextField;
-    }
-
-    private static string Text(string path)
-    {
-        return Player.Find(path).text;
     }
 
     private static GList List(string path)
@@ -160,7 +78,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         // The delete button's title turns the items' delete buttons on (from its plain title, one
         // click sets it to 151, the next to 152 and delete mode).
         Player.Click(Pane("FriendPanel") + "Content/table_list/0");
-        while (((GButton)Player.Find(Pane("FriendPanel") + "Content/myFriends/deleteBtn")).title != LoadTables.GetInstance().GetValue<Game_StringTable>(152).msg)
+        while (((GButton)Player.Find(Pane("FriendPanel") + "Content/myFriends/deleteBtn")).title != Msg(152))
         {
             Player.Click(Pane("FriendPanel") + "Content/myFriends/deleteBtn");
         }
@@ -170,7 +88,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.Equal("玩家二", Text(Pane("DeleteFriendPanel") + "Content/playerName"));
         Player.Click(Pane("DeleteFriendPanel") + "Content/confirm");
         Assert.Equal("删除好友成功", Tip().text);
-        WaitFor(() => !UIManager.Instance.IsShowUIForm("DeleteFriendPanel"));
+        Assert.True(Until(() => !UIManager.Instance.IsShowUIForm("DeleteFriendPanel")));
     }
 
     // ---------------------------------------------------------------- chat
@@ -189,7 +107,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         string secret = "私聊" + DateTime.Now.Ticks;
         Player.Type(chat + "/input", secret);
         Player.Click(chat + "/send");
-        WaitFor(() => MainUI.Instance.friendChatMsg.ContainsKey(10002) && MainUI.Instance.friendChatMsg[10002].Exists(m => m.content == secret));
+        Assert.True(Until(() => MainUI.Instance.friendChatMsg.ContainsKey(10002) && MainUI.Instance.friendChatMsg[10002].Exists(m => m.content == secret)));
         GList friendChat = List(chat + "/chat_friend");
         Assert.Equal(secret, friendChat.GetChildAt(friendChat.numItems - 1).asCom.GetChild("talk").text);
         Assert.DoesNotContain(MainUI.Instance.worldChatMsg, m => m.content == secret);
@@ -199,12 +117,12 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         // Only spaces: refused with string 264, nothing is sent.
         Player.Type(chat + "/input", "   ");
         Player.Click(chat + "/send");
-        Assert.Equal(LoadTables.GetInstance().GetValue<Game_StringTable>(264).msg, Tip().text);
+        Assert.Equal(Msg(264), Tip().text);
 
         string text = "大家好" + DateTime.Now.Ticks;
         Player.Type(chat + "/input", text);
         Player.Click(chat + "/send");
-        WaitFor(() => MainUI.Instance.worldChatMsg.Count > before);
+        Assert.True(Until(() => MainUI.Instance.worldChatMsg.Count > before));
 
         ChatMessage got = MainUI.Instance.worldChatMsg[MainUI.Instance.worldChatMsg.Count - 1];
         Assert.Equal(text, got.content);
@@ -249,12 +167,13 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.True(Player.Find(Pane("MainUI") + "chat/nav_frendb/red").visible);
         Assert.True(Player.Find(Pane("MainUI") + "chat_listOne/red").visible);
 
-        // Opening the friend channel lists friends online first and marks the unread ones.
+        // Opening the friend channel lists friends online first and marks the unread ones (10003's
+        // chat is not open).
         Player.Click(Pane("MainUI") + "chat/nav_frendb");
         GList friends = List(Pane("MainUI") + "chat/list_friend");
         Assert.True(((ChatFriendItem)friends.GetChildAt(0)).GetChild("online").visible);
         Assert.False(((ChatFriendItem)friends.GetChildAt(1)).GetChild("online").visible);
-        Assert.True(((ChatFriendItem)friends.GetChildAt(0)).red.visible);
+        Assert.True(((ChatFriendItem)friends.GetChildAt(1)).red.visible);
     }
 
     private static void Broadcast(int from, ChatGroupID channel, string text, uint target, int guildId)
@@ -289,8 +208,12 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
 
     // ---------------------------------------------------------------- mail
 
+    /// <summary>
+    /// The mail lists, opens its first mail and claims its attachment once; an expired attachment
+    /// offers only deletion and is not claimed.
+    /// </summary>
     [Fact]
-    public void MailListsOpensAndClaimsItsAttachmentOnce()
+    public void MailListsOpensAndClaimsItsAttachmentOnceButNotAnExpiredOne()
     {
         UIManager.Instance.ShowUIForms("Mail");
         string content = Pane("Mail") + "Content";
@@ -307,21 +230,14 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.True(Player.Find(content + "/delete").visible);
         Assert.Equal(0, List(content + "/rewardItemList").numItems);
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
-    }
 
-    [Fact]
-    public void AnExpiredAttachmentOffersOnlyDeletionAndIsNotClaimed()
-    {
-        UIManager.Instance.ShowUIForms("Mail");
-        string content = Pane("Mail") + "Content";
         Player.Choose(content + "/mailList", 2);
-
         Assert.Equal("过期礼包", Text(content + "/mailTitle"));
         Assert.False(Player.Find(content + "/receive").visible);
         Assert.True(Player.Find(content + "/delete").visible);
         Assert.Equal(1, List(content + "/rewardItemList").numItems);
         Player.Click(content + "/receive");
-        Assert.Equal(LoadTables.GetInstance().GetValue<Game_StringTable>(160).msg, Tip().text);
+        Assert.Equal(Msg(160), Tip().text);
     }
 
     // ---------------------------------------------------------------- guild
@@ -422,7 +338,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Assert.Equal("金币红包", Text(send + "/list/0/name"));
         Assert.Equal("元宝红包", Text(send + "/list/1/name"));
         Player.Click(send + "/list/0/send");
-        Assert.Equal(string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(58).msg, "金币红包"), Tip().text);
+        Assert.Equal(string.Format(Msg(58), "金币红包"), Tip().text);
         Player.Click(Pane("TipsBox") + "ok");
         Assert.Equal("红包已发出", Tip().text);
     }
@@ -439,11 +355,12 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
         Player.Click(list + "/0/reward");
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
 
-        // The lobby's once-per-logon ready messages go to a room's game link; the guild boss is a
-        // gate played here, with no game link.
-        ProtoListener.isLogonFinish = false;
+        // The boss's room is entered with the cannons picked.
         Player.Click(list + "/1/fight");
+        PickCannons();
+        Until(() => SingletonListMgr<FishProp>.Instance.GetList().Count > 0);
         Assert.Equal(2, GuildCopySelect.canFightGroupIndex);
+        Assert.True(Logged("lobby signup 24501"));
         Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
     }
 
@@ -453,7 +370,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
     public void TheClubMatchScreensListHonoursMembersAndRewardsFromTheServer()
     {
         UIManager.Instance.ShowUIForms("gvg_honour");
-        WaitFor(() => Text(Pane("ClubMatchHonour") + "title") == "公会争霸第2期荣誉榜");
+        Assert.True(Until(() => Text(Pane("ClubMatchHonour") + "title") == "公会争霸第2期荣誉榜"));
         Assert.True(Player.Find(Pane("ClubMatchHonour") + "rank1").visible);
         Assert.True(Player.Find(Pane("ClubMatchHonour") + "rank2").visible);
         Assert.False(Player.Find(Pane("ClubMatchHonour") + "rank3").visible);
@@ -471,7 +388,7 @@ public class SocialTests : IClassFixture<SocialTests.LoggedIn>
 
         Player.Click(Pane("ClubMatchHonour") + "bt_gift");
         string reward = Pane("ClubMatchReward") + "Content";
-        WaitFor(() => Text(reward + "/myrank") == "3");
+        Assert.True(Until(() => Text(reward + "/myrank") == "3"));
         Assert.Equal("领取奖励", ((GButton)Player.Find(reward + "/get2")).title);
         Assert.Equal(2, List(reward + "/gift_list2").numItems);
         Assert.Equal("已领奖励", ((GButton)Player.Find(reward + "/get_gift")).title);

@@ -1,16 +1,20 @@
 using FairyGUI;
 using Xunit;
+using static TestGame;
 
 public class StartTests
 {
+    public StartTests()
+    {
+        Reset();
+    }
+
     [Fact]
     public void MainShowsLoadingThenTheLoginFormThatTakesInput()
     {
-        TestGame.Start();
-        Player.Frames(10);
+        Assert.Equal(new[] { "LoadingUI", "MainLogin" }, StartForms);
 
-        Assert.True(UIManager.Instance.IsShowUIForm("MainLogin"));
-        Assert.False(UIManager.Instance.IsShowUIForm("LoadingUI"));
+        UIManager.Instance.ShowUIForms("MainLogin");
         Player.Type("MainLogin/MainLogin/account", "tester");
         Assert.Contains("\"tester\"", Player.Screen());
     }
@@ -18,12 +22,12 @@ public class StartTests
     [Fact]
     public void AnEmptyAccountIsRefusedWithTheLoginFormsHint()
     {
-        TestGame.Start();
+        Network.plazaProtoQueue.Clear();
         UIManager.Instance.ShowUIForms("MainLogin");
         Player.Type("MainLogin/MainLogin/account", string.Empty);
         Player.Click("MainLogin/MainLogin/login");
 
         Assert.Empty(Network.plazaProtoQueue);
-        Assert.Equal(LoadTables.GetInstance().GetValue<Game_StringTable>(1001).msg, ((GTextField)Player.Find("TipsBox/TipsBox/tips")).text);
+        Assert.Equal(Msg(1001), Text("TipsBox/TipsBox/tips"));
     }
 }

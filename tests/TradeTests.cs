@@ -1,135 +1,18 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
-/// <summary>
-/// The server stand-in (stubs/GameServer) on ports of its own for the trade screens, with the
-/// requests it logs; the game's HTTP address points at it while the class runs.
-/// </summary>
-public class TradeServer : IDisposable
+public class TradeTests
 {
-    private readonly Process server;
-    private readonly List<string> log = new List<string>();
-    private readonly string savedUrl;
-    private readonly CMD_GP_LogonSuccess savedLogin;
-
-    public TradeServer()
+    public TradeTests()
     {
-        int http = FreePort();
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "run -- " + http + " " + FreePort() + " " + FreePort()) { WorkingDirectory = ServerFolder(), RedirectStandardOutput = true };
-        server = Process.Start(info);
-        server.OutputDataReceived += (o, e) => { if (e.Data != null) { lock (log) { log.Add(e.Data); } } };
-        server.BeginOutputReadLine();
-        for (int i = 0; i < 600 && !Logged("GameServer: ready"); i++)
-        {
-            Thread.Sleep(100);
-        }
-        TestGame.Start();
-        savedUrl = AndroidBuildConfig.Current.urlPrefix;
-        savedLogin = MainUI.LoginMsg;
-        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:" + http;
-    }
-
-    /// <summary>
-    /// A port nothing listens on now, so that other runs of the stand-in do not clash with this one.
-    /// </summary>
-    private static int FreePort()
-    {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    private static string ServerFolder([CallerFilePath] string testFile = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "stubs", "GameServer"));
-    }
-
-    private bool Logged(string line)
-    {
-        lock (log)
-        {
-            return log.Contains(line);
-        }
-    }
-
-    /// <summary>
-    /// The forms posted to path (such as "Knapsack/GetMyPropList"), oldest first.
-    /// </summary>
-    public List<string> Requests(string path)
-    {
-        Thread.Sleep(100);
-        lock (log)
-        {
-            return log.Where(l => l.StartsWith("HTTP ") && l.Contains(path + ".aspx")).Select(l => l.Substring(l.IndexOf(".aspx", StringComparison.Ordinal) + 6)).ToList();
-        }
-    }
-
-    public void Dispose()
-    {
-        AndroidBuildConfig.Current.urlPrefix = savedUrl;
-        MainUI.LoginMsg = savedLogin;
-        UIManager.Instance.CleanUIForms();
-        server.Kill(true);
-    }
-}
-
-public class TradeTests : IClassFixture<TradeServer>
-{
-    private readonly TradeServer server;
-
-    public TradeTests(TradeServer server)
-    {
-        this.server = server;
+        Reset();
         MainUI.LoginMsg = new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, lGameVIPLV = 1 };
-        UIManager.Instance.CleanUIForms();
     }
 
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Player.Frames(1);
-        }
-    }
-
-    /// <summary>
-    /// The path of an object of a shown form: the form, its pane, then the rest.
-    /// </summary>
-    private static string P(string form, string rest)
-    {
-        Window window = Player.Find(form) as Window;
-        return form + "/" + (window == null ? "contentPane" : window.contentPane.name) + "/" + rest;
-    }
-
-    private static string Text(string path)
-    {
-        GObject o = Player.Find(path);
-        return o == null ? null : o.text;
-    }
-
-    private static string Tips()
-    {
-        return Text(P("TipsBox", "tips"));
-    }
-
-    private static string Msg(int id)
-    {
-        return LoadTables.GetInstance().GetValue<Game_StringTable>(id).msg;
-    }
-
-    private static string Bag { get { return P("Bag", "Content/mybag/"); } }
+    private static string Bag { get { return Pane("Bag") + "Content/mybag/"; } }
 
     /// <summary>
     /// The bag lists the first tab's items from the stand-in; using several opens the count popup,
@@ -138,7 +21,6 @@ public class TradeTests : IClassFixture<TradeServer>
     [Fact]
     public void BagListsItemsAndUsingSendsTheCountAndReloads()
     {
-        int before = server.Requests("Knapsack/GetMyPropList").Count;
         UIManager.Instance.ShowUIForms("Bag");
         Until(() => Text(Bag + "ItemList/0/Count") == "5");
 
@@ -149,13 +31,13 @@ public class TradeTests : IClassFixture<TradeServer>
 
         Player.Click(Bag + "use");
         Assert.True(UIManager.Instance.IsShowUIForm("UsePropPanel"));
-        Player.Click(P("UsePropPanel", "Content/add"));
-        Player.Click(P("UsePropPanel", "Content/add"));
-        Player.Click(P("UsePropPanel", "Content/use"));
+        Player.Click(Pane("UsePropPanel") + "Content/add");
+        Player.Click(Pane("UsePropPanel") + "Content/add");
+        Player.Click(Pane("UsePropPanel") + "Content/use");
         Player.Frames(5);
 
-        Assert.Equal(new[] { "uid=10001&propId=3001&num=3" }, server.Requests("User/UserOpenTreasureBox").TakeLast(1));
-        Assert.True(server.Requests("Knapsack/GetMyPropList").Count >= before + 2);
+        Assert.Equal("uid=10001&propId=3001&num=3", Requests("User/UserOpenTreasureBox").Single());
+        Assert.True(Requests("Knapsack/GetMyPropList").Count >= 2);
     }
 
     /// <summary>
@@ -168,11 +50,11 @@ public class TradeTests : IClassFixture<TradeServer>
         UIManager.Instance.ShowUIForms("Bag");
         Until(() => Text(Bag + "ItemList/0/Count") == "5");
 
-        Player.Click(P("Bag", "Content/table_list/1"));
+        Player.Click(Pane("Bag") + "Content/table_list/1");
         Assert.Equal("30", Text(Bag + "ItemList/0/Count"));
         Assert.Equal("ui://BagPackage/bb_gezi1", ((GLoader)Player.Find(Bag + "ItemList/1/box")).url);
 
-        Player.Click(P("Bag", "Content/table_list/2"));
+        Player.Click(Pane("Bag") + "Content/table_list/2");
         Assert.Contains("赤灵狐", Text(Bag + "ItemName"));
     }
 
@@ -204,19 +86,18 @@ public class TradeTests : IClassFixture<TradeServer>
     {
         UIManager.Instance.ShowUIForms("Bag");
         Until(() => Text(Bag + "ItemList/0/Count") == "5");
-        int before = server.Requests("Knapsack/SetMySalePropToSys").Count;
 
         Player.Click(Bag + "sell");
-        Player.Click(P("SellPanel", "Content/buy"));
-        Assert.Equal(before, server.Requests("Knapsack/SetMySalePropToSys").Count);
+        Player.Click(Pane("SellPanel") + "Content/buy");
+        Assert.Empty(Requests("Knapsack/SetMySalePropToSys"));
 
-        Player.Type(P("SellPanel", "Content/number"), "9");
-        Assert.Equal("5", Text(P("SellPanel", "Content/number")));
-        Assert.Equal(string.Format(Msg(114), 250), Text(P("SellPanel", "Content/TotalPrice")));
-        Player.Click(P("SellPanel", "Content/buy"));
+        Player.Type(Pane("SellPanel") + "Content/number", "9");
+        Assert.Equal("5", Text(Pane("SellPanel") + "Content/number"));
+        Assert.Equal(string.Format(Msg(114), 250), Text(Pane("SellPanel") + "Content/TotalPrice"));
+        Player.Click(Pane("SellPanel") + "Content/buy");
 
-        Assert.Equal("uid=10001&id=501&num=5", server.Requests("Knapsack/SetMySalePropToSys").Last());
-        Assert.Equal(Msg(198), Tips());
+        Assert.Equal("uid=10001&id=501&num=5", Requests("Knapsack/SetMySalePropToSys").Single());
+        Assert.Equal(Msg(198), Text("TipsBox/TipsBox/tips"));
     }
 
     /// <summary>
@@ -231,11 +112,11 @@ public class TradeTests : IClassFixture<TradeServer>
 
         Player.Click(Bag + "yijianFJ");
         // The tier boxes are check buttons in the art, which is missing.
-        ((GButton)Player.Find(P("ResolvePanel", "Content/checkBtn3"))).mode = ButtonMode.Check;
-        Player.Click(P("ResolvePanel", "Content/checkBtn3"));
-        Player.Click(P("ResolvePanel", "Content/confirm"));
+        ((GButton)Player.Find(Pane("ResolvePanel") + "Content/checkBtn3")).mode = ButtonMode.Check;
+        Player.Click(Pane("ResolvePanel") + "Content/checkBtn3");
+        Player.Click(Pane("ResolvePanel") + "Content/confirm");
 
-        Assert.Equal("uid=10001&quality=1,3", server.Requests("battery/FairyRelease").Last());
+        Assert.Equal("uid=10001&quality=1,3", Requests("battery/FairyRelease").Last());
         Assert.Equal("1,3", PlayerPrefs.GetString("RESOLVEQUALITY"));
     }
 
@@ -248,22 +129,22 @@ public class TradeTests : IClassFixture<TradeServer>
     public void ShopListsGoodsAndBuysThemWithGameMoney()
     {
         UIManager.Instance.ShowUIForms("Shop", 1);
-        Assert.Equal(7, ((GList)Player.Find(P("Shop", "Content/table_list"))).numItems);
-        Assert.Equal("小宝箱", Text(P("Shop", "Content/ItemList_jb/0/name")));
-        Assert.Equal("800", Text(P("Shop", "Content/ItemList_jb/0/price")));
-        Assert.Equal("ui://HuluUi/icon_yb", ((GLoader)Player.Find(P("Shop", "Content/ItemList_jb/1/moneyIcon"))).url);
+        Assert.Equal(7, ((GList)Player.Find(Pane("Shop") + "Content/table_list")).numItems);
+        Assert.Equal("小宝箱", Text(Pane("Shop") + "Content/ItemList_jb/0/name"));
+        Assert.Equal("800", Text(Pane("Shop") + "Content/ItemList_jb/0/price"));
+        Assert.Equal("ui://HuluUi/icon_yb", ((GLoader)Player.Find(Pane("Shop") + "Content/ItemList_jb/1/moneyIcon")).url);
 
-        Player.Click(P("Shop", "Content/ItemList_jb/0/buy"));
+        Player.Click(Pane("Shop") + "Content/ItemList_jb/0/buy");
         for (int i = 0; i < 8; i++)
         {
-            Player.Click(P("BuyNumTipsUI", "Content/add"));
+            Player.Click(Pane("BuyNumTipsUI") + "Content/add");
         }
-        Assert.Equal("5", Text(P("BuyNumTipsUI", "Content/number")));
-        Assert.Equal("4000", Text(P("BuyNumTipsUI", "Content/price")));
-        Player.Click(P("BuyNumTipsUI", "Content/confirm"));
+        Assert.Equal("5", Text(Pane("BuyNumTipsUI") + "Content/number"));
+        Assert.Equal("4000", Text(Pane("BuyNumTipsUI") + "Content/price"));
+        Player.Click(Pane("BuyNumTipsUI") + "Content/confirm");
 
-        Assert.Equal("shopId=10001&num=5&uid=10001", server.Requests("sysshop/shopbuy").Last());
-        Assert.Equal("购买成功", Tips());
+        Assert.Equal("shopId=10001&num=5&uid=10001", Requests("sysshop/shopbuy").Last());
+        Assert.Equal("购买成功", Text("TipsBox/TipsBox/tips"));
     }
 
     /// <summary>
@@ -274,17 +155,17 @@ public class TradeTests : IClassFixture<TradeServer>
     public void IngotsArePaidThroughTheChannelAndComeBackUnpaid()
     {
         UIManager.Instance.ShowUIForms("Shop", 5);
-        Until(() => Text(P("Shop", "Content/ItemList_jb/1/Count")) == "300");
-        Assert.Equal("120", Text(P("Shop", "Content/ItemList_jb/0/Count")));
-        Assert.True(Player.Find(P("Shop", "Content/ItemList_jb/0/double")).visible);
-        Assert.False(Player.Find(P("Shop", "Content/ItemList_jb/1/double")).visible);
+        Until(() => Text(Pane("Shop") + "Content/ItemList_jb/1/Count") == "300");
+        Assert.Equal("120", Text(Pane("Shop") + "Content/ItemList_jb/0/Count"));
+        Assert.True(Player.Find(Pane("Shop") + "Content/ItemList_jb/0/double").visible);
+        Assert.False(Player.Find(Pane("Shop") + "Content/ItemList_jb/1/double").visible);
 
-        Player.Click(P("Shop", "Content/ItemList_jb/0/buy"));
-        Assert.Equal(string.Format(Msg(224), 6), Text(P("ShopBuyGold", "Content/price")));
-        Player.Click(P("ShopBuyGold", "Content/buy"));
+        Player.Click(Pane("Shop") + "Content/ItemList_jb/0/buy");
+        Assert.Equal(string.Format(Msg(224), 6), Text(Pane("ShopBuyGold") + "Content/price"));
+        Player.Click(Pane("ShopBuyGold") + "Content/buy");
         Player.Frames(5);
 
-        Assert.Equal(Msg(1005), Tips());
+        Assert.Equal(Msg(1005), Text("TipsBox/TipsBox/tips"));
         Assert.False(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
     }
 
@@ -296,15 +177,15 @@ public class TradeTests : IClassFixture<TradeServer>
     public void FirstPayBuysUnpaidTiersAndClaimsPaidOnes()
     {
         UIManager.Instance.ShowUIForms("FirstPay");
-        Assert.Equal(string.Format(Msg(224), 6), Text(P("FirstPay", "Content/button")));
-        Player.Click(P("FirstPay", "Content/button"));
+        Assert.Equal(string.Format(Msg(224), 6), Text(Pane("FirstPay") + "Content/button"));
+        Player.Click(Pane("FirstPay") + "Content/button");
         Player.Frames(5);
-        Assert.Equal(Msg(1005), Tips());
+        Assert.Equal(Msg(1005), Text("TipsBox/TipsBox/tips"));
 
-        Player.Click(P("FirstPay", "right"));
-        Assert.Equal(Msg(101), Text(P("FirstPay", "Content/button")));
-        Player.Click(P("FirstPay", "Content/button"));
-        Assert.Equal("uid=10001&actId=702", server.Requests("Activity/ActivityFirstChargeNextGearReceiveReward").Last());
+        Player.Click(Pane("FirstPay") + "right");
+        Assert.Equal(Msg(101), Text(Pane("FirstPay") + "Content/button"));
+        Player.Click(Pane("FirstPay") + "Content/button");
+        Assert.Equal("uid=10001&actId=702", Requests("Activity/ActivityFirstChargeNextGearReceiveReward").Last());
     }
 
     /// <summary>
@@ -315,17 +196,17 @@ public class TradeTests : IClassFixture<TradeServer>
     public void MonthlyCardsSortByLengthAndClaimTheDailyReward()
     {
         UIManager.Instance.ShowUIForms("Shop", 12);
-        string card = P("Shop", "Content/CardList/0/");
+        string card = Pane("Shop") + "Content/CardList/0/";
         Assert.Equal("周卡", Text(card + "name"));
         Assert.False(Player.Find(card + "Recharge").visible);
 
         Player.Click(card + "get");
-        Assert.Equal("uid=10001&actId=801", server.Requests("Activity/ActivityMonthlyCardReceiveReward").Last());
+        Assert.Equal("uid=10001&actId=801", Requests("Activity/ActivityMonthlyCardReceiveReward").Last());
         Assert.Equal(Msg(106), Text(card + "get"));
         Assert.True(Player.Find(card + "get").grayed);
     }
 
-    private static string Biz { get { return P("AuctionPanel", string.Empty); } }
+    private static string Biz { get { return Pane("AuctionPanel"); } }
 
     /// <summary>
     /// The trading house lists the switched-on categories and their goods; a good is bought by
@@ -340,9 +221,9 @@ public class TradeTests : IClassFixture<TradeServer>
         Assert.Equal("800", Text(Biz + "biz_buy/goods_list/0/price"));
 
         Player.Click(Biz + "biz_buy/goods_list/0");
-        Player.Click(P("TipsBox", "ok"));
+        Player.Click(Pane("TipsBox") + "ok");
 
-        Assert.StartsWith("uid=10001&rid=9001&num=2&password=", server.Requests("Knapsack/SetMyBuySaleProp").Last());
+        Assert.StartsWith("uid=10001&rid=9001&num=2&password=", Requests("Knapsack/SetMyBuySaleProp").Last());
     }
 
     /// <summary>
@@ -360,19 +241,19 @@ public class TradeTests : IClassFixture<TradeServer>
         Assert.Contains("灵石", Text(Biz + "sell/saled/saled_info/ItemName"));
 
         Player.Click(Biz + "sell/bag_list/0");
-        Player.Click(P("ConsignPanel", "sell"));
-        Assert.Equal(Msg(140), Tips());
-        Player.Type(P("ConsignPanel", "number"), "8");
-        Player.Type(P("ConsignPanel", "price_num"), "150");
-        Assert.Equal("5", Text(P("ConsignPanel", "number")));
-        Assert.Equal(string.Format(Msg(114), 750), Text(P("ConsignPanel", "TotalPrice")));
-        Assert.Equal(string.Format(Msg(115), 7), Text(P("ConsignPanel", "Commission")));
-        Player.Click(P("ConsignPanel", "sell"));
-        Assert.Equal("uid=10001&propId=3001&num=5&price=150&remark=&password=", server.Requests("Knapsack/SetMySalePropToGamer").Last());
+        Player.Click(Pane("ConsignPanel") + "sell");
+        Assert.Equal(Msg(140), Text("TipsBox/TipsBox/tips"));
+        Player.Type(Pane("ConsignPanel") + "number", "8");
+        Player.Type(Pane("ConsignPanel") + "price_num", "150");
+        Assert.Equal("5", Text(Pane("ConsignPanel") + "number"));
+        Assert.Equal(string.Format(Msg(114), 750), Text(Pane("ConsignPanel") + "TotalPrice"));
+        Assert.Equal(string.Format(Msg(115), 7), Text(Pane("ConsignPanel") + "Commission"));
+        Player.Click(Pane("ConsignPanel") + "sell");
+        Assert.Equal("uid=10001&propId=3001&num=5&price=150&remark=&password=", Requests("Knapsack/SetMySalePropToGamer").Last());
 
         Player.Click(Biz + "sell/saled/saled_info/cancel");
-        Player.Click(P("TipsBox", "ok"));
-        Assert.Equal("uid=10001&rid=9102", server.Requests("Knapsack/SetMySalePropToGamerRevoke").Last());
+        Player.Click(Pane("TipsBox") + "ok");
+        Assert.Equal("uid=10001&rid=9102", Requests("Knapsack/SetMySalePropToGamerRevoke").Last());
     }
 
     /// <summary>

@@ -6,7 +6,11 @@
 // MallSecBuyBulletTable), the fire echo (gold, or bullets where the group sells them, and cannon
 // energy), catches (a hit takes ten times the gun value of blood; a dead fish scores its multiple
 // times the gun value), the skill (when the energy is full), buying bullets, the scene switch
-// (every SCENE_TRACES fish) and leaving the room.
+// (every SCENE_TRACES fish) and leaving the room. A gate room (a group with a GroupList_GateTable
+// row) sends the fish of its targets and ends (CMD_S_UserGateInfos) when its targets are killed,
+// with stars by the time taken, or without stars when WinTime1 runs out. A match room (a group
+// with a MatchConfigTable row, Time in seconds) ends when its time runs out with the standings of
+// the players in rooms of its group (CMD_S_MATCH_QUICK_END_NTF).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,7 +23,7 @@ public static class GameLink
     const int MDM_GR_LOGON = 1, SUB_GR_LOGON_USERID = 2, SUB_GR_LOGON_SUCCESS = 100, SUB_GR_LOGON_FINISH = 102;
     const int MDM_GR_USER = 3, SUB_GR_USER_COME = 100, SUB_GR_USER_STATUS = 101;
     const int MDM_GF_GAME = 200, SUB_S_USER_FIRE = 1, SUB_S_FISH_TRACE_NTF = 2, SUB_S_SWITCH_SCENE = 4, SUB_S_GAME_STATUS = 5, SUB_S_GAME_CONFIG = 6;
-    const int SUB_S_BULLET_CATCH_FISH = 7, SUB_S_USE_SKILL = 8, SUB_S_BUY_BULLET = 11;
+    const int SUB_S_BULLET_CATCH_FISH = 7, SUB_S_USE_SKILL = 8, SUB_S_BUY_BULLET = 11, SUB_S_USER_GATE_INFOS = 13, SUB_S_MATCH_QUICK_END_NTF = 14;
     const int SUB_C_USER_FIRE = 101, SUB_C_BULLET_CATCH_FISH = 102, SUB_C_USE_SKILL = 103, SUB_C_BUY_BULLET = 104;
     const int MDM_GF_FRAME = 100, SUB_GF_INFO = 1, SUB_GF_MATCH_ABORT = 3, SUB_GF_MATCH_ABORT_RESULT = 4;
     const int CHAIRS = 4, US_PLAYING = 5, MAX_ENERGY = 20, SCENE_TRACES = 20;
@@ -50,6 +54,16 @@ public static class GameLink
         public int traces;
         public int scene;
         public Timer fishTimer;
+        public string nickname = "";
+        /// <summary>When the fish started; gates and matches count their time from it.</summary>
+        public DateTime started;
+        public bool ended;
+        /// <summary>The GroupList_GateTable row of a gate room (else null) and the kills of each of its targets.</summary>
+        public JsonElement? gate;
+        public int[] gateKilled;
+        /// <summary>The seconds a match room lasts (else 0) and the score won in it.</summary>
+        public long matchTime;
+        public long matchScore;
     }
 
     class Fish
@@ -150,6 +164,10 @@ public static class GameLink
             // The room gives one batch of bullets on entry; later batches are bought.
             room.bullets = (int)N(bulletRow.Value, "BulletNum");
         }
+        room.gate = Row("GroupList_GateTable", "groupid", room.group);
+        if (room.gate != null) room.gateKilled = new int[room.gate.Value.GetProperty("Num").GetArrayLength()];
+        JsonElement? match = Row("MatchConfigTable", "GroupId", room.group);
+        room.matchTime = match != null ? N(match.Value, "Time") : 0;
         Console.WriteLine("game logon " + room.userId + " group " + room.group + " cannons " + string.Join(",", room.cannons) + " gold " + room.money);
         lock (rooms)
         {
@@ -166,6 +184,7 @@ public static class GameLink
         {
             if (N(a, "userId") == room.userId) account = a;
         }
+        if (account != null) room.nickname = Str(account.Value, "nickname");
         PacketWriter come = new PacketWriter();
         come.U16(account != null ? N(account.Value, "faceId") : 0).U32(room.userId).U32(account != null ? N(account.Value, "gameId") : 0);
         come.U8(account != null ? N(account.Value, "gender") : 0).U16(0).U16(0).U8(US_PLAYING).I64(room.money);
@@ -198,9 +217,10 @@ public static class GameLink
         link.Send(MDM_GF_GAME, SUB_S_GAME_STATUS, w.ToArray());
         // CMD_S_GameConfig: no fields; the client sets the room up when it comes.
         link.Send(MDM_GF_GAME, SUB_S_GAME_CONFIG, new byte[0]);
-        if (room.fishTimer == null)
+        if (room.fishTimer == null && !room.ended)
         {
-            foreach (JsonElement fish in RoomFish(room.group))
+            room.started = DateTime.Now;
+            foreach (JsonElement fish in RoomFish(room))
             {
                 SendFish(link, room, fish);
             }
@@ -223,10 +243,30 @@ public static class GameLink
         return 0;
     }
 
-    /// <summary>The fish kinds that come out in the group (FishTable.ComeOutSence).</summary>
-    static List<JsonElement> RoomFish(int group)
+    /// <summary>
+    /// The fish that come out in the room: in a gate room as many of each target's kind
+    /// (AppiontFish, 0 for the first kind) as the target asks for (Num), else one of each kind of
+    /// the group (FishTable.ComeOutSence).
+    /// </summary>
+    static List<JsonElement> RoomFish(Room room)
     {
+        int group = room.group;
         List<JsonElement> kinds = new List<JsonElement>();
+        if (room.gate != null)
+        {
+            JsonElement targets = room.gate.Value.GetProperty("AppiontFish");
+            JsonElement nums = room.gate.Value.GetProperty("Num");
+            for (int i = 0; i < targets.GetArrayLength() && i < nums.GetArrayLength(); i++)
+            {
+                foreach (JsonElement fish in Table("FishTable").EnumerateArray())
+                {
+                    if (targets[i].GetInt64() != 0 && targets[i].GetInt64() != N(fish, "fish_kind_id")) continue;
+                    for (int n = 0; n < nums[i].GetInt64(); n++) kinds.Add(fish);
+                    break;
+                }
+            }
+            return kinds;
+        }
         foreach (JsonElement fish in Table("FishTable").EnumerateArray())
         {
             JsonElement scenes;
@@ -245,10 +285,10 @@ public static class GameLink
         lock (room)
         {
             if (room.fishTimer == null) return;
-            List<JsonElement> kinds = RoomFish(room.group);
-            if (kinds.Count == 0) return;
+            List<JsonElement> kinds = RoomFish(room);
             try
             {
+                if (TimeUp(link, room) || kinds.Count == 0) return;
                 if (room.traces > 0 && room.traces % SCENE_TRACES == 0)
                 {
                     // A new scene: the fish of the last one are gone.
@@ -327,6 +367,7 @@ public static class GameLink
         if (!room.flying.Remove(cannon * 100000 + bullet)) return;
         PacketWriter fishInfo = new PacketWriter();
         int hit = 0;
+        bool gateDone = false;
         foreach (uint uid in uids)
         {
             Fish fish;
@@ -344,13 +385,111 @@ public static class GameLink
                 JsonElement? row = Row("FishTable", "fish_kind_id", fish.kind);
                 score = (row != null ? N(row.Value, "multiple") : 0) * room.gunValue;
                 room.money += score;
+                room.matchScore += score;
                 room.fish.Remove(uid);
+                if (room.gate != null && !room.ended && GateKill(room, fish.kind)) gateDone = true;
             }
             fishInfo.U32(uid).U32(fish.kind).I64(score).I32(fish.blood).I32(fish.bloodAll).U8(die ? 1 : 0).I32(0);
             hit++;
             Console.WriteLine("game catch fish " + uid + " kind " + fish.kind + " blood " + fish.blood + (die ? " dies, score " + score + ", gold " + room.money : ""));
         }
         link.Send(MDM_GF_GAME, SUB_S_BULLET_CATCH_FISH, new PacketWriter().U16(0).I32(cannon).I32(bullet).I32(hit).Raw(fishInfo.ToArray()).ToArray());
+        if (gateDone)
+        {
+            // Three stars within WinTime3, two within WinTime2, else one.
+            double taken = (DateTime.Now - room.started).TotalMilliseconds;
+            GateEnd(link, room, taken <= N(room.gate.Value, "WinTime3") ? 3 : taken <= N(room.gate.Value, "WinTime2") ? 2 : 1);
+        }
+    }
+
+    /// <summary>A dead fish counts for the first target of its kind (or of any kind); true once every target has its number.</summary>
+    static bool GateKill(Room room, int kind)
+    {
+        JsonElement targets = room.gate.Value.GetProperty("AppiontFish");
+        JsonElement nums = room.gate.Value.GetProperty("Num");
+        for (int i = 0; i < room.gateKilled.Length && i < targets.GetArrayLength(); i++)
+        {
+            if (targets[i].GetInt64() == 0 || targets[i].GetInt64() == kind)
+            {
+                room.gateKilled[i]++;
+                break;
+            }
+        }
+        for (int i = 0; i < room.gateKilled.Length; i++)
+        {
+            if (room.gateKilled[i] < nums[i].GetInt64()) return false;
+        }
+        return true;
+    }
+
+    /// <summary>A gate room ends without stars when WinTime1 has passed, a match room when its time has passed.</summary>
+    static bool TimeUp(Link link, Room room)
+    {
+        double elapsed = (DateTime.Now - room.started).TotalMilliseconds;
+        if (room.gate != null && elapsed >= N(room.gate.Value, "WinTime1"))
+        {
+            GateEnd(link, room, 0);
+            return true;
+        }
+        if (room.matchTime > 0 && elapsed >= room.matchTime * 1000)
+        {
+            MatchEnd(link, room);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// CMD_S_UserGateInfos: chair, time taken (ms), stars (0 failed), the prop to pick (0: none, the
+    /// rewards are given as listed) and its count, then the rewards (prop, count): the gate's
+    /// Reward and RewardNum when it is passed. The fish stop.
+    /// </summary>
+    static void GateEnd(Link link, Room room, int stars)
+    {
+        room.ended = true;
+        StopFish(room);
+        JsonElement rewards = room.gate.Value.GetProperty("Reward");
+        JsonElement nums = room.gate.Value.GetProperty("RewardNum");
+        int count = stars > 0 ? Math.Min(rewards.GetArrayLength(), nums.GetArrayLength()) : 0;
+        PacketWriter w = new PacketWriter().U16(0).I32((int)(DateTime.Now - room.started).TotalMilliseconds).I32(stars).I32(0).I32(0).I32(count);
+        for (int i = 0; i < count; i++) w.I32(rewards[i].GetInt64()).I32(nums[i].GetInt64());
+        Console.WriteLine("game gate " + room.group + " ends, stars " + stars);
+        link.Send(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, w.ToArray());
+    }
+
+    /// <summary>
+    /// CMD_S_MATCH_QUICK_END_NTF: the players in rooms of the match's group by score, each with
+    /// chair, score, rank and nickname (32 bytes); the player's own row has its chair 0, the others
+    /// the chairs after it. The fish stop.
+    /// </summary>
+    static void MatchEnd(Link link, Room room)
+    {
+        room.ended = true;
+        StopFish(room);
+        List<Room> players = new List<Room>();
+        lock (rooms)
+        {
+            foreach (Room r in rooms.Values) if (r.group == room.group) players.Add(r);
+        }
+        if (!players.Contains(room)) players.Add(room);
+        players.Sort((a, b) => b.matchScore.CompareTo(a.matchScore));
+        PacketWriter w = new PacketWriter().I32(players.Count);
+        int other = 0;
+        for (int i = 0; i < players.Count; i++)
+        {
+            w.U16(players[i] == room ? 0 : ++other).U32(players[i].matchScore).I32(i + 1).Text(players[i].nickname, 32);
+        }
+        Console.WriteLine("game match " + room.group + " ends, " + players.Count + " players, score " + room.matchScore);
+        link.Send(MDM_GF_GAME, SUB_S_MATCH_QUICK_END_NTF, w.ToArray());
+    }
+
+    static void StopFish(Room room)
+    {
+        if (room.fishTimer != null)
+        {
+            room.fishTimer.Dispose();
+            room.fishTimer = null;
+        }
     }
 
     /// <summary>CMD_C_UseSkill: cannon, skill. With full energy the skill is used and the energy spent (CMD_S_UseSkill).</summary>
@@ -392,11 +531,7 @@ public static class GameLink
     /// <summary>The player leaves the room: its fish stop.</summary>
     static void Leave(Link link, Room room)
     {
-        if (room.fishTimer != null)
-        {
-            room.fishTimer.Dispose();
-            room.fishTimer = null;
-        }
+        StopFish(room);
         lock (rooms)
         {
             Room current;

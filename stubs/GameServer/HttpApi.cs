@@ -1,6 +1,7 @@
 // Stand-in for the game's HTTP API: the answer to each .aspx path is the JSON file of that path
-// under data/ (InterfaceQpApi/Friend/X.aspx answers data/InterfaceQpApi/Friend/X.json); a path
-// with no file answers the envelope's failure. Each request is logged with its form.
+// under data/ (InterfaceQpApi/Friend/X.aspx answers data/InterfaceQpApi/Friend/X.json, or
+// X.<uid>.json when the form's uid has a file of its own); a path with no file answers the
+// envelope's failure. Each request is logged with its form.
 using System;
 using System.IO;
 using System.Net;
@@ -30,6 +31,12 @@ public static class HttpApi
         string form = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
         Console.WriteLine("HTTP " + path + " " + WebUtility.UrlDecode(form));
         string file = Path.Combine(dataFolder, Path.ChangeExtension(path, ".json"));
+        string uid = System.Web.HttpUtility.ParseQueryString(form)["uid"];
+        string userFile = Path.ChangeExtension(file, "." + uid + ".json");
+        if (uid != null && File.Exists(userFile))
+        {
+            file = userFile;
+        }
         string answer = File.Exists(file) ? File.ReadAllText(file) : "{\"code\":-1,\"msg\":\"no answer for " + path + "\"}";
         byte[] bytes = Encoding.UTF8.GetBytes(answer);
         context.Response.ContentType = "application/json";

@@ -29,11 +29,14 @@ namespace DG.Tweening
 
         internal abstract void Apply(float t);
         internal virtual void Begin() { }
+        internal virtual bool TargetGone() { return target is UnityEngine.Object o && !o; }
 
         // Moves the tween on by dt seconds; true once it has finished.
         internal bool Step(float dt)
         {
             if (killed) return true;
+            // Safe mode, as DOTween's: a tween whose target was destroyed is killed, not completed.
+            if (TargetGone()) { killed = true; return true; }
             if (paused) return false;
             dt *= timeScale;
             if (delay > 0) { delay -= dt; if (delay > 0) return false; dt = -delay; delay = 0; }
@@ -99,6 +102,8 @@ namespace DG.Tweening
             duration = Math.Max(duration, atPosition + t.delay + t.duration);
             return this;
         }
+
+        internal override bool TargetGone() { return base.TargetGone() || parts.Exists(p => p.tween.TargetGone()); }
 
         internal override void Apply(float t)
         {
