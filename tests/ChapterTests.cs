@@ -38,10 +38,11 @@ public class ChapterTests : IDisposable
     /// The chapter lists its checkpoints from the table with the stars and locks of the role's
     /// gates; a locked one does nothing, one never played opens its opening scene first, and a
     /// cleared one opens its details, from which the battle's room is entered with the cannons
-    /// picked.
+    /// picked. Its targets shot, the game link ends the gate with the stars of the time taken and
+    /// its rewards; entered again, a gate end without stars is a failure. Each end leaves the room.
     /// </summary>
     [Fact]
-    public void AChapterListsItsCheckpointsAndEntersOne()
+    public void AChapterListsItsCheckpointsEntersOneAndShowsItsEnd()
     {
         Login();
         OpenChapter();
@@ -78,6 +79,38 @@ public class ChapterTests : IDisposable
         Until(() => SingletonListMgr<FishProp>.Instance.GetList().Count > 0);
         Assert.True(Logged("lobby signup 24201"));
         Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+
+        // The gate's ten targets (kind 1, one shot each): the cannon turns within the upper half,
+        // so the highest live fish in view is shot each time.
+        for (int i = 0; i < 3000 && !UIManager.Instance.IsShowUIForm("CheckoutSuccess"); i++)
+        {
+            FishProp fish = SingletonListMgr<FishProp>.Instance.GetList().Where(f => f.isAlive && f.checkRendering.isInView).OrderByDescending(f => f.fishGo.transform.position.y).FirstOrDefault();
+            if (fish != null)
+            {
+                UnityEngine.Vector3 at = UnityEngine.Camera.main.WorldToScreenPoint(fish.fishGo.transform.position);
+                Player.Touch(at.x, UnityEngine.Screen.height - at.y, 1);
+            }
+            Player.Frames(9);
+        }
+        Assert.True(UIManager.Instance.IsShowUIForm("CheckoutSuccess"));
+        Assert.Equal("ui://HuluUi/Sign_success", ((GLoader)Player.Find("CheckoutSuccess/ChckoutSuccess/targetList/0/finish")).url);
+        Assert.Equal(string.Format(Msg(80), 60), Text("CheckoutSuccess/ChckoutSuccess/targetList/2/text"));
+        Assert.Equal("小宝箱", Text("CheckoutSuccess/ChckoutSuccess/goods1/prize/name"));
+        Assert.Equal("500", Text("CheckoutSuccess/ChckoutSuccess/goods2/prize/count"));
+        Assert.False(Player.Find("CheckoutSuccess/ChckoutSuccess/goods3").visible);
+        Assert.True(Until(() => Network.FishNetwork == null));
+
+        Player.Click("CheckoutSuccess/ChckoutSuccess/return");
+        Player.Click("ChapterInfo/ChapterInfo/pointList/0");
+        Player.Click("ChapterPanel/ChapterPanel/Content/start");
+        PickCannons();
+        Until(() => SingletonListMgr<FishProp>.Instance.GetList().Count > 0);
+        // The gate's time (WinTime1, 180 s) run out: the game link ends it without stars.
+        Singleton<GameEventManager>.Instance.Invoke(new CMD_S_UserGateInfos { starlevel = 0, rewardInfos = new RewardInfo[0] });
+        Assert.True(UIManager.Instance.IsShowUIForm("CheckoutFailed"));
+        Assert.True(Until(() => Network.FishNetwork == null));
+        Player.Click("CheckoutFailed/ChckoutFailed/close");
+        Assert.True(UIManager.Instance.IsShowUIForm("ChapterInfo"));
     }
 
     /// <summary>
@@ -211,20 +244,21 @@ public class ChapterTests : IDisposable
     }
 
     /// <summary>
-    /// A new role is walked through the guide's first lines, each step's progress saved; the last
-    /// line hands over to the lobby, which points at the training button.
+    /// At logon a new role (the server's guide progress below 999) is walked through the guide's
+    /// first lines, each step's progress saved; the last line hands over to the lobby, which points
+    /// at the training button. A role that finished the guide logs on to the lobby alone.
     /// </summary>
     [Fact]
     public void ANewRoleIsWalkedThroughTheFirstGuideSteps()
     {
-        FishingUtility.guideProgress = 0;
-        UIManager.Instance.ShowUIForms("MainUI", true);
+        Singleton<GameEventManager>.Instance.Invoke(new CMD_GP_LogonSuccess { dwUserID = 10002, lGameGold = 5000, szNickname = "玩家二" });
+        Assert.Equal("uid=10002", Requests("NewbieGuide/GuideGetPoint").Last());
+        Assert.True(UIManager.Instance.IsShowUIForm("GuideDialogueUI"));
         Player.Find("MainUI/MainUI/mode04").SetXY(300, 200);
-        UIManager.Instance.ShowUIForms("GuideDialogueUI", 1);
         Until(() => Player.Find("GuideDialogueUI/Dialogue_guide/tips").visible);
         Assert.Equal(LoadTables.GetInstance().GetValue<GuideDialogueTable>(1).content, Text("GuideDialogueUI/Dialogue_guide/Content_Left"));
         Assert.Equal(1, FishingUtility.guideProgress);
-        Assert.Equal("uid=10001&progress=1", Requests("NewbieGuide/GuideSavePoint").Last());
+        Assert.Equal("uid=10002&progress=1", Requests("NewbieGuide/GuideSavePoint").Last());
 
         Player.Frames(2);
         Player.Click("GuideDialogueUI/Dialogue_guide");
@@ -233,10 +267,16 @@ public class ChapterTests : IDisposable
         Player.Frames(2);
         Player.Click("GuideDialogueUI/Dialogue_guide");
         Assert.Equal(5, FishingUtility.guideProgress);
-        Assert.Equal("uid=10001&progress=5", Requests("NewbieGuide/GuideSavePoint").Last());
+        Assert.Equal("uid=10002&progress=5", Requests("NewbieGuide/GuideSavePoint").Last());
         Until(() => !UIManager.Instance.IsShowUIForm("GuideDialogueUI") && GRoot.inst.touchable);
         Assert.False(UIManager.Instance.IsShowUIForm("GuideDialogueUI"));
         Assert.Equal(new UnityEngine.Vector2(300, 200), GuideDialogueUI.guideLayer.GetChild("window").xy);
+
+        UIManager.Instance.CleanUIForms();
+        Singleton<GameEventManager>.Instance.Invoke(new CMD_GP_LogonSuccess { dwUserID = 10001, lGameGold = 100000, lGoldIngots = 500, lGameHP = 100, szNickname = "测试玩家" });
+        Assert.Equal(999, FishingUtility.guideProgress);
+        Assert.True(UIManager.Instance.IsShowUIForm("MainUI"));
+        Assert.False(UIManager.Instance.IsShowUIForm("GuideDialogueUI"));
     }
 
     /// <summary>

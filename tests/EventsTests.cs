@@ -185,16 +185,25 @@ public class EventsTests : IDisposable
     }
 
     /// <summary>
-    /// A daily room shows its group's ranking rewards and signs up on the lobby link once a cannon
-    /// is picked; the lobby enters its room. (MainUI keeps the daily match locked for this account: the stand-in unlocks cannon 1
-    /// only.)
+    /// The daily match opens from the lobby once unlocked; a daily room shows its group's ranking
+    /// rewards and signs up on the lobby link once a cannon is picked, the lobby enters its room,
+    /// and when the room's time (MatchConfigTable) ends the end screen shows the player's row with
+    /// the score of its catches. (The account's daily match is locked: the stand-in's RealTimeData
+    /// unlocks cannon 1 only, and it opens with cannon 2; the flag is set as that data would.)
     /// </summary>
     [Fact]
-    public void ADailyMatchSignsUp()
+    public void ADailyMatchSignsUpAndEndsWithTheStandings()
     {
         List<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM> entered = new List<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>();
         Singleton<GameEventManager>.Instance.Register<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>(entered.Add);
-        UIManager.Instance.ShowUIForms(UIName.DailyMatchPanel);
+        long score = 0;
+        Singleton<GameEventManager>.Instance.Register<CMD_S_BulletCatchFish>(c => score += c.fishInfo.Sum(x => x.fish_score));
+        Player.Click("MainUI/MainUI/mode02");
+        Assert.False(UIManager.Instance.IsShowUIForm(UIName.DailyMatchPanel));
+        UIManager.Instance.CleanUIForms();
+        MainUI.Instance.PassGroupId[2] = true;
+        UIManager.Instance.ShowUIForms("MainUI");
+        Player.Click("MainUI/MainUI/mode02");
         Player.Frames(3);
         string room = "DailyMatchPanel/Room_DayRace/table_day/0/";
         Assert.Equal("每日赛", Text(room + "Scene"));
@@ -207,9 +216,30 @@ public class EventsTests : IDisposable
         Player.Click(room + "play");
         PickCannons();
         Until(() => entered.Count > 0);
-
         Assert.True(Logged("lobby signup 24401"));
         Assert.Equal(24401, entered.Single().GroupID);
+
+        // A few shots at the highest fish in view (the cannon turns within the upper half), until
+        // one is caught; then the room's 30 s run out.
+        for (int i = 0; i < 1000 && score == 0; i++)
+        {
+            FishProp fish = SingletonListMgr<FishProp>.Instance.GetList().Where(f => f.isAlive && f.checkRendering.isInView).OrderByDescending(f => f.fishGo.transform.position.y).FirstOrDefault();
+            if (fish != null)
+            {
+                UnityEngine.Vector3 at = UnityEngine.Camera.main.WorldToScreenPoint(fish.fishGo.transform.position);
+                Player.Touch(at.x, UnityEngine.Screen.height - at.y, 1);
+            }
+            Player.Frames(9);
+        }
+        for (int i = 0; i < 40 && !UIManager.Instance.IsShowUIForm(UIName.EndMatchResultPanel); i++)
+        {
+            Until(() => UIManager.Instance.IsShowUIForm(UIName.EndMatchResultPanel));
+        }
+
+        Assert.True(score > 0);
+        string first = "EndMatchResultPanel/End_matchResult/rankList/0/";
+        Assert.True(Shown(first + "self"));
+        Assert.Equal(score.ToString(), Text(first + "self_num"));
     }
 
     /// <summary>
