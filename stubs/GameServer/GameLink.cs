@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using static JsonFields;
 using System.Threading;
 
 public static class GameLink
@@ -541,16 +542,34 @@ public static class GameLink
     }
 
     /// <summary>A table of the game (src/Resources/Tables/NAME.json, a JSON array of rows).</summary>
+    static readonly Dictionary<string, JsonElement?> tables = new Dictionary<string, JsonElement?>();
+
+    /// <summary>The game's table of this name, read once; null when the game has no such file.</summary>
+    static JsonElement? TableOrNull(string name)
+    {
+        lock (tables)
+        {
+            JsonElement? table;
+            if (!tables.TryGetValue(name, out table))
+            {
+                string file = Path.Combine(dataFolder, "..", "..", "..", "src", "Resources", "Tables", name + ".json");
+                table = File.Exists(file) ? Load(file) : (JsonElement?)null;
+                tables[name] = table;
+            }
+            return table;
+        }
+    }
+
     static JsonElement Table(string name)
     {
-        return Load(Path.Combine(dataFolder, "..", "..", "..", "src", "Resources", "Tables", name + ".json"));
+        return TableOrNull(name).Value;
     }
 
     static JsonElement? Row(string table, string key, long value)
     {
-        string file = Path.Combine(dataFolder, "..", "..", "..", "src", "Resources", "Tables", table + ".json");
-        if (!File.Exists(file)) return null;
-        foreach (JsonElement row in Table(table).EnumerateArray())
+        JsonElement? rows = TableOrNull(table);
+        if (rows == null) return null;
+        foreach (JsonElement row in rows.Value.EnumerateArray())
         {
             if (N(row, key) == value) return row;
         }
@@ -560,17 +579,5 @@ public static class GameLink
     static JsonElement Load(string file)
     {
         return JsonDocument.Parse(File.ReadAllText(file)).RootElement;
-    }
-
-    static long N(JsonElement e, string name)
-    {
-        JsonElement v;
-        return e.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt64() : 0;
-    }
-
-    static string Str(JsonElement e, string name)
-    {
-        JsonElement v;
-        return e.TryGetProperty(name, out v) ? v.GetString() : "";
     }
 }

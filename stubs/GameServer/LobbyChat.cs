@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.Json;
+using static JsonFields;
 
 public static class LobbyChat
 {
@@ -61,17 +62,5 @@ public static class LobbyChat
                 lock (users) users.Remove(to.Key);
             }
         }
-    }
-
-    static long N(JsonElement e, string name)
-    {
-        JsonElement v;
-        return e.TryGetProperty(name, out v) ? v.GetInt64() : 0;
-    }
-
-    static string Str(JsonElement e, string name)
-    {
-        JsonElement v;
-        return e.TryGetProperty(name, out v) ? v.GetString() : "";
     }
 }

@@ -9,6 +9,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using static JsonFields;
 
 public static class LobbyLink
 {
@@ -161,18 +162,6 @@ public static class LobbyLink
     static JsonElement Load(string file)
     {
         return JsonDocument.Parse(File.ReadAllText(Path.Combine(dataFolder, file))).RootElement;
-    }
-
-    static long N(JsonElement e, string name)
-    {
-        JsonElement v;
-        return e.TryGetProperty(name, out v) ? v.GetInt64() : 0;
-    }
-
-    static string Str(JsonElement e, string name)
-    {
-        JsonElement v;
-        return e.TryGetProperty(name, out v) ? v.GetString() : "";
     }
 
     static string Md5(string text)

@@ -7,6 +7,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 
 /// <summary>One client connection of a link: packets go out whole, one at a time.</summary>
@@ -148,5 +149,21 @@ public class PacketReader
         string text = Encoding.UTF8.GetString(body, pos, (end < 0 ? pos + size : end) - pos);
         pos += size;
         return text;
+    }
+}
+
+/// <summary>The data files' fields as the links read them: a missing field reads 0 or "".</summary>
+public static class JsonFields
+{
+    public static long N(JsonElement e, string name)
+    {
+        JsonElement v;
+        return e.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt64() : 0;
+    }
+
+    public static string Str(JsonElement e, string name)
+    {
+        JsonElement v;
+        return e.TryGetProperty(name, out v) ? v.GetString() : "";
     }
 }
