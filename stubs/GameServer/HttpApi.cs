@@ -1,7 +1,8 @@
 // Stand-in for the game's HTTP API: the answer to each .aspx path is the JSON file of that path
 // under data/ (InterfaceQpApi/Friend/X.aspx answers data/InterfaceQpApi/Friend/X.json, or
-// X.<uid>.json when the form's uid has a file of its own); a path with no file answers the
-// envelope's failure. Each request is logged with its form.
+// X.<value>.json when one of the form's values, in the form's order, has a file of its own: a uid,
+// an equipment id, a channel); a path with no file answers the envelope's failure. Each request
+// is logged with its form.
 using System;
 using System.IO;
 using System.Net;
@@ -31,11 +32,15 @@ public static class HttpApi
         string form = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
         Console.WriteLine("HTTP " + path + " " + WebUtility.UrlDecode(form));
         string file = Path.Combine(dataFolder, Path.ChangeExtension(path, ".json"));
-        string uid = System.Web.HttpUtility.ParseQueryString(form)["uid"];
-        string userFile = Path.ChangeExtension(file, "." + uid + ".json");
-        if (uid != null && File.Exists(userFile))
+        System.Collections.Specialized.NameValueCollection values = System.Web.HttpUtility.ParseQueryString(form);
+        foreach (string name in values.AllKeys)
         {
-            file = userFile;
+            string valueFile = Path.ChangeExtension(file, "." + values[name] + ".json");
+            if (name != null && File.Exists(valueFile))
+            {
+                file = valueFile;
+                break;
+            }
         }
         string answer = File.Exists(file) ? File.ReadAllText(file) : "{\"code\":-1,\"msg\":\"no answer for " + path + "\"}";
         byte[] bytes = Encoding.UTF8.GetBytes(answer);
