@@ -121,8 +121,8 @@ public class HubTests
     }
 
     /// <summary>
-    /// The settings' switches are kept (PlayerPrefs) and shown again on the next open; switching
-    /// account asks first, then goes back to the login form.
+    /// The settings' switches flip (music off stops it) and are kept (PlayerPrefs) and shown
+    /// again on the next open; switching account asks first, then goes back to the login form.
     /// </summary>
     [Fact]
     public void GameSetKeepsItsSwitchesAndSwitchesAccount()
@@ -130,9 +130,8 @@ public class HubTests
         PlayerPrefs.SetInt("BGM", 1);
         PlayerPrefs.SetInt("SoundEffect", 1);
         UIManager.Instance.ShowUIForms("GameSet");
-        GButton music = (GButton)Player.Find("GameSet/Setting/Content/musicVolume");
-        music.mode = ButtonMode.Check;
-        Player.Click("GameSet/Setting/Content/musicVolume");
+        string log = Log(() => Player.Click("GameSet/Setting/Content/musicVolume"));
+        Assert.Contains("AudioManager: music stopped", log);
         Assert.Equal(0, PlayerPrefs.GetInt("BGM"));
 
         Player.Click("GameSet/Setting/Content/frame/closeButton");

@@ -42,6 +42,7 @@ public class SocialTests : IDisposable
         string friends = Pane("FriendPanel") + "Content/myFriends/ItemList";
 
         Assert.Equal(2, List(friends).numItems);
+        Assert.False(Player.Find(Pane("FriendPanel") + "Content/jishou_all").visible);
         Assert.Equal("玩家二", Text(friends + "/0/playerName"));
         Assert.Equal("30", Text(friends + "/0/score"));
         Assert.True(Player.Find(friends + "/1/bt_give").grayed);

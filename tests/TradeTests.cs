@@ -101,7 +101,7 @@ public class TradeTests
     }
 
     /// <summary>
-    /// Break-down sends the saved tiers with the newly ticked one, in the order ticked.
+    /// Break-down sends the tiers ticked, in the order ticked: the saved one unticked, another ticked.
     /// </summary>
     [Fact]
     public void ResolveSendsTheTickedTiers()
@@ -111,13 +111,13 @@ public class TradeTests
         Until(() => Text(Bag + "ItemList/0/Count") == "5");
 
         Player.Click(Bag + "yijianFJ");
-        // The tier boxes are check buttons in the art, which is missing.
-        ((GButton)Player.Find(Pane("ResolvePanel") + "Content/checkBtn3")).mode = ButtonMode.Check;
         Player.Click(Pane("ResolvePanel") + "Content/checkBtn3");
+        Player.Click(Pane("ResolvePanel") + "Content/checkBtn4");
+        Player.Click(Pane("ResolvePanel") + "Content/checkBtn1");
         Player.Click(Pane("ResolvePanel") + "Content/confirm");
 
-        Assert.Equal("uid=10001&quality=1,3", Requests("battery/FairyRelease").Last());
-        Assert.Equal("1,3", PlayerPrefs.GetString("RESOLVEQUALITY"));
+        Assert.Equal("uid=10001&quality=3,4", Requests("battery/FairyRelease").Last());
+        Assert.Equal("3,4", PlayerPrefs.GetString("RESOLVEQUALITY"));
     }
 
     /// <summary>

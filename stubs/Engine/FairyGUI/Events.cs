@@ -74,18 +74,22 @@ namespace FairyGUI
 
     public class EventDispatcher : IEventDispatcher
     {
-        readonly Dictionary<string, EventListener> listeners = new Dictionary<string, EventListener>();
+        Dictionary<string, EventListener> listeners = new Dictionary<string, EventListener>();
+
+        /// <summary>The object whose events these are: a blank made into another kind names the made one.</summary>
+        internal virtual EventDispatcher owner { get { return this; } }
 
         internal EventListener Listener(string type)
         {
-            if (!listeners.TryGetValue(type, out EventListener l)) listeners[type] = l = new EventListener(this, type);
+            if (!listeners.TryGetValue(type, out EventListener l)) listeners[type] = l = new EventListener(owner, type);
             return l;
         }
 
-        // A copy made from missing art takes over the listeners of the blank it replaces.
-        internal void TakeListeners(EventDispatcher from)
+        // The kind made from missing art shares the listeners of the blank it replaces.
+        internal void ShareListeners(EventDispatcher from)
         {
-            foreach (var pair in from.listeners) { listeners[pair.Key] = pair.Value; pair.Value.owner = this; }
+            listeners = from.listeners;
+            foreach (EventListener l in listeners.Values) l.owner = this;
         }
 
         public void AddEventListener(string type, EventCallback0 callback) { Listener(type).Add(callback); }

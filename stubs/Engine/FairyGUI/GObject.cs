@@ -1,9 +1,10 @@
 // Stand-in for FairyGUI's UI objects (GObject and its kinds, Controller, Transition, ScrollPane).
 // The UI packages (editor output) are missing art: a component made from them is blank, and a
 // child that code looks up by name is made on first lookup, of the kind the caller then asks
-// for (asButton, asTextField, asList, ...), and kept, so the same name gives the same object.
-// Which class a child or a list's items are is the one thing code cannot tell without the art:
-// the plain view files src/Resources/UI/<package>.json give it (see UIPackage).
+// for (asButton, asTextField, asList, ...), and kept, so the same name gives the same object;
+// made into a kind, it shares its state with that kind, so code that kept it reaches the shown one.
+// Which class a child or a list's items are, and a button's mode, are what code cannot tell
+// without the art: the plain view files src/Resources/UI/<package>.json give them (see UIPackage).
 // Nothing is drawn; stubs/Player prints the tree under GRoot and clicks objects in it.
 using System;
 using System.Collections.Generic;
@@ -16,51 +17,85 @@ namespace FairyGUI
 {
     public class GObject : EventDispatcher
     {
-        public string name = string.Empty;
-        public object data;
-        public GComponent parent { get; internal set; }
+        /// <summary>
+        /// One child's state. A blank made for missing art and each kind it is later made into
+        /// share it, so what code sets through any of them holds for the one shown.
+        /// </summary>
+        internal class Core
+        {
+            public string name = string.Empty;
+            public object data;
+            public GComponent parent;
+            public bool blank;
+            public GObject shown;
+            public Dictionary<string, ViewSpec> view;
+            public string viewPath;
+            public float x, y, z, width = 100, height = 100, scaleX = 1, scaleY = 1, alpha = 1, rotation;
+            public Vector2 pivot;
+            public bool visible = true, touchable = true, grayed, draggable, enabled = true;
+            public int sortingOrder;
+            public IFilter filter;
+            public string text, icon, resourceURL;
+            public DisplayObject displayObject;
+            public List<GObject> children;
+            public List<Controller> controllers;
+            public List<Transition> transitions;
+            public ScrollPane scrollPane;
+            public bool opaque;
+            public DisplayObject mask;
+        }
+
+        internal Core core = new Core();
+        /// <summary>The object this child is shown as: this, or the kind it was made into since.</summary>
+        internal GObject shown { get { return core.shown ?? this; } }
+        internal override EventDispatcher owner { get { return shown; } }
+
+        public string name { get { return core.name; } set { core.name = value; } }
+        public object data { get { return core.data; } set { core.data = value; } }
+        public GComponent parent
+        {
+            get { return core.parent == null ? null : core.parent.shown as GComponent ?? core.parent; }
+            internal set { core.parent = value; }
+        }
         /// <summary>Made by the stand-in for missing art; may still turn into the kind the caller asks for.</summary>
-        internal bool blank;
-        GObject became;
+        internal bool blank { get { return core.blank; } set { core.blank = value; } }
         /// <summary>The view of the package item this object belongs to, and its path in it.</summary>
-        internal Dictionary<string, ViewSpec> view;
-        internal string viewPath;
-        float _x, _y, _width = 100, _height = 100;
-        bool _visible = true;
-        DisplayObject _displayObject;
+        internal Dictionary<string, ViewSpec> view { get { return core.view; } set { core.view = value; } }
+        internal string viewPath { get { return core.viewPath; } set { core.viewPath = value; } }
 
-        public virtual string text { get; set; }
-        public virtual string icon { get; set; }
+        public virtual string text { get { return core.text; } set { core.text = value; } }
+        public virtual string icon { get { return core.icon; } set { core.icon = value; } }
 
-        public float x { get { return _x; } set { _x = value; } }
-        public float y { get { return _y; } set { _y = value; } }
-        public float z;
-        public float width { get { return _width; } set { SetSize(value, _height); } }
-        public float height { get { return _height; } set { SetSize(_width, value); } }
-        public Vector2 size { get { return new Vector2(_width, _height); } set { SetSize(value.x, value.y); } }
-        public Vector3 position { get { return new Vector3(_x, _y, z); } set { _x = value.x; _y = value.y; z = value.z; } }
-        public Vector2 xy { get { return new Vector2(_x, _y); } set { _x = value.x; _y = value.y; } }
-        public float scaleX = 1, scaleY = 1;
-        public Vector2 scale { get { return new Vector2(scaleX, scaleY); } set { scaleX = value.x; scaleY = value.y; } }
-        public Vector2 pivot;
-        public float alpha = 1;
-        public float rotation;
-        public bool touchable = true;
-        public bool grayed;
-        public bool draggable;
-        public bool enabled = true;
-        public int sortingOrder;
-        public IFilter filter;
-        public virtual bool visible { get { return _visible; } set { _visible = value; } }
+        public float x { get { return core.x; } set { core.x = value; } }
+        public float y { get { return core.y; } set { core.y = value; } }
+        public float z { get { return core.z; } set { core.z = value; } }
+        public float width { get { return core.width; } set { SetSize(value, core.height); } }
+        public float height { get { return core.height; } set { SetSize(core.width, value); } }
+        public Vector2 size { get { return new Vector2(core.width, core.height); } set { SetSize(value.x, value.y); } }
+        public Vector3 position { get { return new Vector3(core.x, core.y, core.z); } set { core.x = value.x; core.y = value.y; core.z = value.z; } }
+        public Vector2 xy { get { return new Vector2(core.x, core.y); } set { core.x = value.x; core.y = value.y; } }
+        public float scaleX { get { return core.scaleX; } set { core.scaleX = value; } }
+        public float scaleY { get { return core.scaleY; } set { core.scaleY = value; } }
+        public Vector2 scale { get { return new Vector2(core.scaleX, core.scaleY); } set { core.scaleX = value.x; core.scaleY = value.y; } }
+        public Vector2 pivot { get { return core.pivot; } set { core.pivot = value; } }
+        public float alpha { get { return core.alpha; } set { core.alpha = value; } }
+        public float rotation { get { return core.rotation; } set { core.rotation = value; } }
+        public bool touchable { get { return core.touchable; } set { core.touchable = value; } }
+        public bool grayed { get { return core.grayed; } set { core.grayed = value; } }
+        public bool draggable { get { return core.draggable; } set { core.draggable = value; } }
+        public bool enabled { get { return core.enabled; } set { core.enabled = value; } }
+        public int sortingOrder { get { return core.sortingOrder; } set { core.sortingOrder = value; } }
+        public IFilter filter { get { return core.filter; } set { core.filter = value; } }
+        public virtual bool visible { get { return core.visible; } set { core.visible = value; } }
         public bool onStage { get { return root != null; } }
-        public string resourceURL { get; internal set; }
+        public string resourceURL { get { return core.resourceURL; } internal set { core.resourceURL = value; } }
 
         public DisplayObject displayObject
         {
             get
             {
-                if (_displayObject == null) _displayObject = new DisplayObject { gOwner = this };
-                return _displayObject;
+                if (core.displayObject == null) core.displayObject = new DisplayObject { gOwner = shown };
+                return core.displayObject;
             }
         }
 
@@ -80,9 +115,9 @@ namespace FairyGUI
         public EventListener onDragStart { get { return Listener("onDragStart"); } }
         public EventListener onDrop { get { return Listener("onDrop"); } }
 
-        public void SetXY(float xv, float yv) { _x = xv; _y = yv; }
-        public void SetPosition(float xv, float yv, float zv) { _x = xv; _y = yv; z = zv; }
-        public virtual void SetSize(float wv, float hv) { _width = wv; _height = hv; }
+        public void SetXY(float xv, float yv) { core.x = xv; core.y = yv; }
+        public void SetPosition(float xv, float yv, float zv) { core.x = xv; core.y = yv; core.z = zv; }
+        public virtual void SetSize(float wv, float hv) { core.width = wv; core.height = hv; }
         public void SetScale(float sx, float sy) { scaleX = sx; scaleY = sy; }
         public void Center() { if (parent != null) SetXY((parent.width - width) / 2, (parent.height - height) / 2); }
         public void AddRelation(GObject target, RelationType relationType) { }
@@ -92,7 +127,7 @@ namespace FairyGUI
         public virtual void Dispose()
         {
             RemoveFromParent();
-            _displayObject?.Dispose();
+            core.displayObject?.Dispose();
         }
 
         public Vector2 LocalToGlobal(Vector2 pt)
@@ -144,36 +179,26 @@ namespace FairyGUI
 
         /// <summary>
         /// This object as the kind asked for. A blank made for missing art becomes that kind in
-        /// its parent, keeping its name, place, state and listeners; any other object of another
+        /// its parent, sharing its state with it (name, place, state, children, listeners), so
+        /// code that kept the blank still reaches the shown one; any other object of another
         /// kind gives null, as FairyGUI's cast does.
         /// </summary>
         internal T As<T>() where T : GObject, new()
         {
-            if (this is T t) return t;
-            // A blank already made into another kind: the code that kept the blank reaches the made one.
-            if (became != null) return became.As<T>();
+            GObject old = shown;
+            if (old is T t) return t;
             if (!blank) return null;
-            T made = new T { blank = true };
-            became = made;
-            made.CopyFrom(this);
-            if (made is GList list && view != null && viewPath != null && view.TryGetValue(viewPath, out ViewSpec spec)) list.defaultItem = spec.defaultItem;
-            if (parent != null) parent.Replace(this, made);
+            T made = new T { core = core };
+            core.shown = made;
+            made.ShareListeners(old);
+            if (core.displayObject != null) core.displayObject.gOwner = made;
+            if (view != null && viewPath != null && view.TryGetValue(viewPath, out ViewSpec spec))
+            {
+                if (made is GList list) list.defaultItem = spec.defaultItem;
+                if (made is GButton button) button.mode = spec.mode;
+            }
+            if (parent != null) parent.Replace(old, made);
             return made;
-        }
-
-        internal virtual void CopyFrom(GObject o)
-        {
-            name = o.name;
-            data = o.data;
-            _x = o._x; _y = o._y; z = o.z; _width = o._width; _height = o._height;
-            scaleX = o.scaleX; scaleY = o.scaleY; alpha = o.alpha; rotation = o.rotation; pivot = o.pivot;
-            _visible = o._visible; touchable = o.touchable; grayed = o.grayed; enabled = o.enabled;
-            resourceURL = o.resourceURL;
-            view = o.view;
-            viewPath = o.viewPath;
-            if (o.text != null) text = o.text;
-            if (o.icon != null) icon = o.icon;
-            TakeListeners(o);
         }
 
         public override string ToString() { return GetType().Name + " " + name; }
@@ -181,15 +206,14 @@ namespace FairyGUI
 
     public class GComponent : GObject
     {
-        internal readonly List<GObject> children = new List<GObject>();
-        readonly List<Controller> controllers = new List<Controller>();
-        readonly List<Transition> transitions = new List<Transition>();
-        ScrollPane _scrollPane;
-        public bool opaque;
-        public DisplayObject mask;
+        internal List<GObject> children { get { return core.children ?? (core.children = new List<GObject>()); } }
+        List<Controller> controllers { get { return core.controllers ?? (core.controllers = new List<Controller>()); } }
+        List<Transition> transitions { get { return core.transitions ?? (core.transitions = new List<Transition>()); } }
+        public bool opaque { get { return core.opaque; } set { core.opaque = value; } }
+        public DisplayObject mask { get { return core.mask; } set { core.mask = value; } }
 
         public int numChildren { get { return children.Count; } }
-        public ScrollPane scrollPane { get { return _scrollPane ?? (_scrollPane = new ScrollPane(this)); } }
+        public ScrollPane scrollPane { get { return core.scrollPane ?? (core.scrollPane = new ScrollPane(this)); } }
         public EventListener onScroll { get { return Listener("onScroll"); } }
 
         public virtual void ConstructFromXML(XML xml) { }
@@ -198,6 +222,7 @@ namespace FairyGUI
 
         public virtual GObject AddChildAt(GObject child, int index)
         {
+            child = child.shown;
             child.parent?.children.Remove(child);
             child.parent = this;
             children.Insert(Math.Min(index, children.Count), child);
@@ -207,7 +232,7 @@ namespace FairyGUI
         public GObject RemoveChild(GObject child)
         {
             bool onStageBefore = child.onStage;
-            if (children.Remove(child)) child.parent = null;
+            if (children.Remove(child.shown)) child.parent = null;
             if (onStageBefore) StopTransitions(child);
             return child;
         }
@@ -239,15 +264,13 @@ namespace FairyGUI
 
         public GObject[] GetChildren() { return children.ToArray(); }
 
-        public int GetChildIndex(GObject child) { return children.IndexOf(child); }
+        public int GetChildIndex(GObject child) { return children.IndexOf(child.shown); }
 
         internal void Replace(GObject old, GObject made)
         {
             int i = children.IndexOf(old);
             if (i < 0) return;
             children[i] = made;
-            made.parent = this;
-            old.parent = null;
         }
 
         /// <summary>The child of this name; missing art makes it on first lookup, blank or of the class its view names.</summary>
@@ -294,18 +317,6 @@ namespace FairyGUI
             if (t == null) transitions.Add(t = new Transition { name = transitionName });
             return t;
         }
-
-        internal override void CopyFrom(GObject o)
-        {
-            base.CopyFrom(o);
-            if (o is GComponent c)
-            {
-                foreach (GObject child in c.children.ToList()) AddChild(child);
-                controllers.AddRange(c.controllers);
-                transitions.AddRange(c.transitions);
-                opaque = c.opaque;
-            }
-        }
     }
 
     public class GButton : GComponent
@@ -344,12 +355,6 @@ namespace FairyGUI
                 o.Listener("onClick").Invoke(context);
                 if (o.parent is GList list && list.children.Contains(o)) list.ClickItem(o);
             }
-        }
-
-        internal override void CopyFrom(GObject o)
-        {
-            base.CopyFrom(o);
-            if (o is GButton b) { _selected = b._selected; mode = b.mode; }
         }
     }
 

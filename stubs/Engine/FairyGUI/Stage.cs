@@ -78,8 +78,9 @@ namespace FairyGUI
             win.Hidden();
         }
 
-        public void EnableSound() { }
-        public void DisableSound() { }
+        /// <summary>The interface's own sounds (buttons' clicks): there is no audio device, so it logs the switch.</summary>
+        public void EnableSound() { Debug.Log("FairyGUI: interface sounds on"); }
+        public void DisableSound() { Debug.Log("FairyGUI: interface sounds off"); }
     }
 
     public class PackageItem
@@ -88,17 +89,19 @@ namespace FairyGUI
         public UIPackage owner;
     }
 
-    /// <summary>What the view file says of one child: the item it is made from, or a list's item.</summary>
+    /// <summary>What the view file says of one child: the item it is made from, a list's item, or a button's mode.</summary>
     public class ViewSpec
     {
         public string url;
         public string defaultItem;
+        public ButtonMode mode;
     }
 
     /// <summary>
     /// The packages are missing art. The plain view file Resources/UI/&lt;package&gt;.json gives, per
     /// item, the children whose class or list item matters:
-    /// { "item": { "Content/list": { "defaultItem": "ui://pkg/row" }, "Content/info": { "url": "ui://pkg/info" } } }
+    /// { "item": { "Content/list": { "defaultItem": "ui://pkg/row" }, "Content/info": { "url": "ui://pkg/info" },
+    ///   "Content/sound": { "mode": "Check" } } }
     /// </summary>
     public class UIPackage
     {
