@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// The login form: account and password, the lobby server (chosen from Resources/Services.json in
 /// the server list, by tab) and the login button, which queues the login request for the lobby
-/// link.
+/// link, or starts the channel's own sign-in.
 /// </summary>
 public class MainLogin : BaseUIForm
 {
@@ -133,6 +133,14 @@ public class MainLogin : BaseUIForm
             return;
         }
         PlayerPrefs.SetString("account", account.text);
+        if (!(ChannelAbstractFactory.channel is OfficialChannel || ChannelAbstractFactory.channel is KuaishouChannel || ChannelAbstractFactory.channel is ToutiaoChannel || ChannelAbstractFactory.channel is ZhangxinChannel))
+        {
+            // The channels whose Login() is not this form sign in through their SDK; the answer goes
+            // to the channel's CallBackSdkLogin.
+            setIsClickSDKLogin(true);
+            ChannelAbstractFactory.channel.Login();
+            return;
+        }
         Network.plazaProtoQueue.Enqueue(new RequestLogin
         {
             loginType = LoginType.Common,

@@ -62,18 +62,20 @@ public class SdkTests : IDisposable
     }
 
     /// <summary>
-    /// A channel whose server answer is read as the account type (Baidu): the SDK's sign-in gives
-    /// back the account entered, the server turns it into the game account, and the lobby login
-    /// is queued with it.
+    /// On a channel that signs in through its SDK (Baidu, whose server answer is read as the
+    /// account type) the login button starts that sign-in, once: the SDK gives back the account
+    /// entered, the server turns it into the game account, and the lobby login is queued with it.
     /// </summary>
     [Fact]
-    public void BaiduSignInQueuesTheLobbyLoginOfTheServersAccount()
+    public void LoginButtonSignsInThroughTheChannelsSdkOnce()
     {
-        PlayerPrefs.SetString("account", "test");
         ChannelAbstractFactory.channel = ChannelAbstractFactory.Create(1370);
         ChannelAbstractFactory.channel.CheckComponent(false);
+        UIManager.Instance.ShowUIForms("MainLogin");
+        Player.Type("MainLogin/MainLogin/account", "test");
 
-        ChannelAbstractFactory.channel.Login();
+        Player.Click("MainLogin/MainLogin/login");
+        Player.Click("MainLogin/MainLogin/login");
 
         Assert.StartsWith("uid=test&accessToken=", Requests("InterfaceQpApi/login/baiduLogin").Single());
         RequestLogin request = (RequestLogin)Network.plazaProtoQueue.Single();
@@ -100,6 +102,26 @@ public class SdkTests : IDisposable
         RequestLogin request = (RequestLogin)Network.plazaProtoQueue.Single();
         Assert.Equal(LoginType.SDKLogin, request.loginType);
         Assert.Equal("test", request.userName);
+    }
+
+    /// <summary>
+    /// A channel that reads its order as an object (Baidu's ClientSignRequest) hands it to its SDK,
+    /// which comes back unpaid: the game says so and nothing is announced as paid.
+    /// </summary>
+    [Fact]
+    public void ChannelOrderObjectReachesTheSdkAndComesBackUnpaid()
+    {
+        List<PayTypeChange> paid = new List<PayTypeChange>();
+        Singleton<GameEventManager>.Instance.Register<PayTypeChange>(paid.Add);
+        ChannelAbstractFactory.channel = ChannelAbstractFactory.Create(1370);
+        ChannelAbstractFactory.channel.CheckComponent(false);
+
+        ChannelAbstractFactory.channel.Pay("12", PayType.Shop, "6");
+
+        Assert.Equal("uid=10001&price=6&channel=1370&ctype=12", Requests("charge/CreateOrderID2").Single());
+        Assert.Equal("202601010001", UIUtility.Instance.payListId);
+        Assert.Equal(Msg(1005), Text("TipsBox/TipsBox/tips"));
+        Assert.Empty(paid);
     }
 
     private const string Bind = "BindingPhonePanel/bangding/Content/";

@@ -23,14 +23,12 @@ public static class SdkService
 
     /// <summary>
     /// Signs the user in: the vendor's answer (its own field names) goes to the channel's
-    /// CallBackSdkLogin. Like the SDK's UnitySendMessage it is handed on by name, so the stand-ins
-    /// build while the game's files are still incomplete.
+    /// CallBackSdkLogin.
     /// </summary>
     public static void SignIn(Component bridge, JObject answer)
     {
         Debug.Log(bridge.GetType().Name + " sign-in: " + answer.ToString(Newtonsoft.Json.Formatting.None));
-        Type factory = typeof(SdkService).Assembly.GetType("ChannelAbstractFactory");
-        factory.GetMethod("CallBackSdkLogin").Invoke(factory.GetField("channel").GetValue(null), new object[] { answer.ToString() });
+        ChannelAbstractFactory.channel.CallBackSdkLogin(answer.ToString());
     }
 
     /// <summary>Takes a payment; the answer goes to PayCallBack on the bridge's object.</summary>
