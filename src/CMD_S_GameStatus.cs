@@ -10,9 +10,11 @@ public class CMD_S_GameStatus
     public uint[] maxEnergy;
     /// <summary>按座位和炮台排行</summary>
     public GameStatusInfo[] gameStatusInfo;
+    /// <summary>自己的技能道具和数量</summary>
+    public tagPlayerPropInfo[] propInfo = new tagPlayerPropInfo[0];
 
     /// <summary>
-    /// 座位数、每个座位的炮台数，然后每个座位的炮倍、金币、能量，再按座位和炮台排行的炮台
+    /// 座位数、每个座位的炮台数，然后每个座位的炮倍、金币、能量，再按座位和炮台排行的炮台，最后是自己的道具数和道具
     /// </summary>
     public void FromByteBuffer(ByteBuffer t)
     {
@@ -39,6 +41,14 @@ public class CMD_S_GameStatus
             gameStatusInfo[i].fairyInfo = t.readObject<tagPlayerFairyInfo>();
             gameStatusInfo[i].userAmulet = new AmuletInfo() { amuletID = t.readInt32(), amuletLevel = t.readInt32() };
             gameStatusInfo[i].equipmentIDs = new int[0];
+        }
+        int propCount = t.readInt32();
+        if (propCount < 0 || propCount > t.data.Length - t.rpos)
+            throw new System.ArgumentOutOfRangeException("propCount");
+        propInfo = new tagPlayerPropInfo[propCount];
+        for (int i = 0; i < propCount; i++)
+        {
+            propInfo[i] = t.readObject<tagPlayerPropInfo>();
         }
     }
 

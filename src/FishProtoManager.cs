@@ -33,6 +33,7 @@ public class FishProtoManager : ProtoManager
     // 闯关的结算，比赛（快速赛、每日赛）结束时的排名
     public const int SUB_S_USER_GATE_INFOS = 13;
     public const int SUB_S_MATCH_QUICK_END_NTF = 14;
+    public const int SUB_S_BUY_SKILL_PROP = 15;
     public const int SUB_C_USER_FIRE = 101;
     public const int SUB_C_BULLET_CATCH_FISH = 102;
     public const int SUB_C_USE_SKILL = 103;
@@ -75,6 +76,7 @@ public class FishProtoManager : ProtoManager
         Register(MDM_GF_GAME, SUB_S_PROP_DROP_NTF, typeof(MDM_GF_GAME_SUB_S_PROP_DROP_NTF));
         Register(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, typeof(CMD_S_UserGateInfos));
         Register(MDM_GF_GAME, SUB_S_MATCH_QUICK_END_NTF, typeof(CMD_S_MATCH_QUICK_END_NTF));
+        Register(MDM_GF_GAME, SUB_S_BUY_SKILL_PROP, typeof(CMD_S_BUY_SKILL_PROP));
         Register(MDM_GF_GAME, SUB_C_USER_FIRE, typeof(MDM_GF_GAME_CMD_C_UserFire));
         Register(MDM_GF_GAME, SUB_C_BULLET_CATCH_FISH, typeof(CMD_C_BulletCatchFish));
         Register(MDM_GF_GAME, SUB_C_USE_SKILL, typeof(CMD_C_UseSkill));

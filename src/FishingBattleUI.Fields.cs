@@ -300,6 +300,9 @@ public partial class FishingBattleUI : BaseUIForm
                 RefreshGameStatusData(uChairID, uChairID * cannonCount + i, i);
             }
         }
+        propInfoList.Clear();
+        propInfoList.AddRange(resData.propInfo);
+        propList.numItems = propInfoList.Count;
     }
 
     /// <summary>
@@ -401,7 +404,7 @@ public partial class FishingBattleUI : BaseUIForm
         cannonProp.SetCannopProp(uChairID, cannonID, gunValue, initiativeSkillId, fairyInfo, userAmulet);
         cannonProp.selfIndex = selfIndex;
         CannonStartFire(uChairID, cannonID, bodyMoney, 0, selfIndex);
-        OnCannonMultipleChanged(uChairID, cannonID, gunValue);
+        OnChangeGun(uChairID, cannonID, gunValue);
         cannonMaxEnergy[FishingUtility.GetLogicChairID(uChairID, cannonID)] = maxEnergy;
         ModifyBulletNumAccordingToPromptReach(uChairID, initialEnergy, 0);
     }
@@ -548,18 +551,16 @@ public partial class FishingBattleUI : BaseUIForm
     }
 
     /// <summary>
-    /// 加减炮倍，在房间的炮倍范围内
+    /// 加减炮倍，在房间的炮倍范围内：请求服务器换炮倍，回来的炮台变化通知（CMD_S_ChangeGun）再改炮倍
     /// </summary>
     private void ChangeFireValue(int step)
     {
         MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM enterRoom = Singleton<SingletonDictMgr<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>>.Instance.GetItem(1);
         CannonLimitTable limit = LoadTables.GetInstance().GetValue<CannonLimitTable>(enterRoom != null ? enterRoom.GroupID : 0);
-        curGunValue = Math.Min(Math.Max(curGunValue + step, Math.Max(limit.Min, 1)), Math.Max(limit.Max, 1));
-        List<CannonProp> cannonProps = FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID);
-        for (int i = 0; i < cannonProps.Count; i++)
+        int gunValue = Math.Min(Math.Max(curGunValue + step, Math.Max(limit.Min, 1)), Math.Max(limit.Max, 1));
+        if (gunValue != curGunValue)
         {
-            cannonProps[i].gunValue = curGunValue;
-            OnCannonMultipleChanged(BulletCount.MyUniqueChairID, cannonProps[i].cannonID, curGunValue);
+            Network.FishNetwork.SendNetWorkMessage(new CMD_C_BOOM_LEVE() { BoomLeveNow = curGunValue, BoomLeveUp = gunValue });
         }
     }
     #endregion
@@ -649,6 +650,25 @@ public partial class FishingBattleUI : BaseUIForm
     private void ky(int index, int propID, int propCount, bool isAdd)
     {
         PickUpBoxAdded((uint)propID, (uint)propCount);
+    }
+
+    private void PropItemRenderer(int index, GObject obj)
+    {
+        (obj as BattlePropItem).SetItem(index, skillLeftNumList[index].PropID, skillLeftNumList[index].PropCount);
+    }
+
+    /// <summary>
+    /// 点道具栏的道具：冷却好了就请求用道具的技能（PropSkillTable），剩下的数量由服务器回（CMD_S_BUY_SKILL_PROP）
+    /// </summary>
+    private void OnPropItemClick(EventContext context)
+    {
+        BattlePropItem item = (BattlePropItem)context.data;
+        if (!item.cooldownGrid.isCanClick)
+        {
+            return;
+        }
+        int propID = (int)skillLeftNumList[propList.GetChildIndex(item)].PropID;
+        Network.FishNetwork.SendNetWorkMessage(new CMD_C_UseSkill() { cannonId = (int)skillPropMgr.cannonID, SkillId = LoadTables.GetInstance().GetValue<PropSkillTable>(propID).skillID });
     }
     #endregion
 

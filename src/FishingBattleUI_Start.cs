@@ -504,6 +504,8 @@ public partial class FishingBattleUI : BaseUIForm
         btn_ll = prop.GetChild("toLeft").asButton;
         btn_rr = prop.GetChild("toRight").asButton;
         skillList_prop = prop.GetChild("prop_icon").asList;
+        skillList_prop.itemRenderer = PropItemRenderer;
+        skillList_prop.onClickItem.Set(OnPropItemClick);
         btn_zd = prop.asCom.GetChild("zidong");
         autoFireGGraph = prop.GetChild("sketch_map").asGraph;
         btn_rr.visible = false;
@@ -842,6 +844,10 @@ public partial class FishingBattleUI : BaseUIForm
         System.GC.Collect();
         Singleton<GameEventManager>.Instance.Register<PayTypeChange>(FreshMonthCardMonthlyCardList); //购买月卡
         UIManager.Instance.CloseOrReturnUIForms("ActivityPanel");
+        // The pickers that led into the room close with it.
+        UIManager.Instance.CloseOrReturnUIForms("MonsterMode");
+        UIManager.Instance.CloseOrReturnUIForms(UIName.SelectBattery);
+        UIManager.Instance.CloseOrReturnUIForms("HelpPanel");
         Singleton<HttpHelper>.Instance.requestUIDTime<List<MonthlyCardData>>("InterfaceQpApi/Activity/ActivityMonthlyCardList.aspx", ReciveMonthlyCardList, MainUI.LoginMsg.dwUserID.ToString());
         Singleton<HttpHelper>.Instance.CommonRequest<CheckUserProfit>("InterfaceQpApi/User/CheckUserProfit.aspx", ReciveCheckUserProfit);
         m_shopPrefabShaoguan.SetActive(true);

@@ -67,6 +67,7 @@ public class BattleTests : System.IDisposable
 
         Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") != null);
         Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+        Assert.True(Until(() => !UIManager.Instance.IsShowUIForm("MonsterMode") && !UIManager.Instance.IsShowUIForm(UIName.SelectBattery)));
         Assert.Equal("100000", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);
         FishProp fish = SingletonListMgr<FishProp>.Instance.GetItem("1");
         Until(() => fish.checkRendering.isInView);
@@ -82,6 +83,92 @@ public class BattleTests : System.IDisposable
         Until(() => UIManager.Instance.IsShowUIForm("MainUI"));
         Assert.False(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
         Assert.Null(Network.FishNetwork);
+    }
+
+    /// <summary>
+    /// Logged in, the first hill of the monster mode and all cannons picked, against the server
+    /// stand-in: the battle once the room's first fish has come.
+    /// </summary>
+    static void EnterHill()
+    {
+        Login();
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Click("MainUI/MainUI/mode03");
+        Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/go") != null);
+        Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/go");
+        PickCannons();
+        Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") != null);
+    }
+
+    /// <summary>
+    /// The gun value starts at the room's; `jian` and `jia` ask the game link for the next one,
+    /// the answer shows it, and a shot then costs the new value.
+    /// </summary>
+    [Fact]
+    public void TheGunValueStartsAtTheRoomsAndAShotCostsTheChangedOne()
+    {
+        EnterHill();
+        string gunValue = "FishingBattleUI/game_ui/paokou_left/down";
+        Assert.Equal("10", Text(gunValue));
+
+        Player.Click("FishingBattleUI/game_ui/pao_left/paotai/jian");
+        Assert.True(Until(() => Text(gunValue) == "9"));
+        Player.Click("FishingBattleUI/game_ui/pao_left/paotai/jian");
+        Assert.True(Until(() => Text(gunValue) == "8"));
+        Player.Click("FishingBattleUI/game_ui/pao_left/paotai/jia");
+        Assert.True(Until(() => Text(gunValue) == "9"));
+        Player.Touch(640, 360, 1);
+        Assert.True(Until(() => Logged("at gun value 9, cost 9 gold")));
+    }
+
+    /// <summary>
+    /// The prop bar holds the player's skill props from the room's status: one held is spent and
+    /// its skill shown; with none left the game link refuses it and the prop's name is shown short.
+    /// </summary>
+    [Fact]
+    public void APropHeldIsUsedAndOneWithNoneLeftIsRefused()
+    {
+        EnterHill();
+        string lockProp = "FishingBattleUI/game_ui/prop/prop_icon/0/";
+        Assert.Equal("1", Text(lockProp + "num"));
+
+        Player.Click(lockProp.TrimEnd('/'));
+        Assert.True(Until(() => Text(lockProp + "num") == "0"));
+        Assert.True(Until(() => Player.Find("FishingBattleUI/game_ui/sf_jn_show_106") != null));
+        Player.Click(lockProp.TrimEnd('/'));
+        Assert.True(Until(() => Text("TipsBox/TipsBox/tips") == string.Format(Msg(201), Text(lockProp + "name"))));
+        Assert.Equal("0", Text(lockProp + "num"));
+    }
+
+    /// <summary>
+    /// A hill's help lists the fish of its group under the group's name and gun value range.
+    /// </summary>
+    [Fact]
+    public void AHillsHelpListsTheFishOfItsGroup()
+    {
+        Login();
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Click("MainUI/MainUI/mode03");
+        Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/help") != null);
+        Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/help");
+
+        Assert.Equal("金币场B1", Text(Pane("FishList") + "Content/title"));
+        Assert.Equal(string.Format(Msg(161), 1, 10), Text(Pane("FishList") + "Content/bei_num"));
+        Assert.Equal(3, ((GList)Player.Find(Pane("FishList") + "Content/fishList")).numItems);
+        Assert.Equal(string.Format(Msg(189), 2), Text(Pane("FishList") + "Content/fishList/0/bei"));
+    }
+
+    /// <summary>
+    /// The skill's answer shows its show component and plays the cannon's and the skill's sounds.
+    /// </summary>
+    [Fact]
+    public void AUsedSkillShowsItsEffect()
+    {
+        EnterRoom();
+        string log = Log(() => Send(new CMD_S_UseSkill { chair_id = MyChair, cannonId = 1, SkillId = 101 }));
+        Assert.True(Player.Find("FishingBattleUI/game_ui/sf_jn_show_101").visible);
+        Assert.Contains("AudioManager: effect wa_101", log);
+        Assert.Contains("AudioManager: effect skill_101", log);
     }
 
     [Fact]

@@ -5,7 +5,8 @@
 // the game's tables (src/Resources/Tables: FishTable, TraceTable, CannonLimitTable,
 // MallSecBuyBulletTable), the fire echo (gold, or bullets where the group sells them, and cannon
 // energy), catches (a hit takes ten times the gun value of blood; a dead fish scores its multiple
-// times the gun value), the skill (when the energy is full), buying bullets, the scene switch
+// times the gun value), the skill (when the energy is full), the skill props (the account's
+// skillProps, PropSkillTable), the gun value's change, buying bullets, the scene switch
 // (every SCENE_TRACES fish) and leaving the room. A gate room (a group with a GroupList_GateTable
 // row) sends the fish of its targets and ends (CMD_S_UserGateInfos) when its targets are killed,
 // with stars by the time taken, or without stars when WinTime1 runs out. A match room (a group
@@ -26,6 +27,7 @@ public static class GameLink
     const int MDM_GF_GAME = 200, SUB_S_USER_FIRE = 1, SUB_S_FISH_TRACE_NTF = 2, SUB_S_SWITCH_SCENE = 4, SUB_S_GAME_STATUS = 5, SUB_S_GAME_CONFIG = 6;
     const int SUB_S_BULLET_CATCH_FISH = 7, SUB_S_USE_SKILL = 8, SUB_S_BUY_BULLET = 11, SUB_S_USER_GATE_INFOS = 13, SUB_S_MATCH_QUICK_END_NTF = 14;
     const int SUB_C_USER_FIRE = 101, SUB_C_BULLET_CATCH_FISH = 102, SUB_C_USE_SKILL = 103, SUB_C_BUY_BULLET = 104;
+    const int SUB_S_CHANGE_GUN = 10, SUB_S_BUY_SKILL_PROP = 15, SUB_C_BOOM_LEVE = 107;
     const int MDM_GF_FRAME = 100, SUB_GF_INFO = 1, SUB_GF_MATCH_ABORT = 3, SUB_GF_MATCH_ABORT_RESULT = 4;
     const int CHAIRS = 4, US_PLAYING = 5, MAX_ENERGY = 20, SCENE_TRACES = 20;
     const int FISH_INTERVAL_MS = 2000;
@@ -49,6 +51,8 @@ public static class GameLink
         public int gunValue;
         public List<int> cannons = new List<int>();
         public int energy;
+        /// <summary>The skill props the player holds (prop id to count), from the account's skillProps.</summary>
+        public readonly Dictionary<int, int> props = new Dictionary<int, int>();
         public readonly HashSet<int> flying = new HashSet<int>();
         public readonly Dictionary<uint, Fish> fish = new Dictionary<uint, Fish>();
         public uint nextFishUid;
@@ -125,6 +129,10 @@ public static class GameLink
             {
                 BuyBullet(link, room, new PacketReader(body));
             }
+            else if (main == MDM_GF_GAME && sub == SUB_C_BOOM_LEVE)
+            {
+                ChangeGun(link, room, new PacketReader(body));
+            }
             else if (main == MDM_GF_FRAME && sub == SUB_GF_MATCH_ABORT)
             {
                 Leave(link, room);
@@ -186,6 +194,11 @@ public static class GameLink
             if (N(a, "userId") == room.userId) account = a;
         }
         if (account != null) room.nickname = Str(account.Value, "nickname");
+        JsonElement skillProps;
+        if (account != null && account.Value.TryGetProperty("skillProps", out skillProps))
+        {
+            foreach (JsonElement prop in skillProps.EnumerateArray()) room.props[(int)N(prop, "PropID")] = (int)N(prop, "PropCount");
+        }
         PacketWriter come = new PacketWriter();
         come.U16(account != null ? N(account.Value, "faceId") : 0).U32(room.userId).U32(account != null ? N(account.Value, "gameId") : 0);
         come.U8(account != null ? N(account.Value, "gender") : 0).U16(0).U16(0).U8(US_PLAYING).I64(room.money);
@@ -197,7 +210,8 @@ public static class GameLink
     /// <summary>
     /// CMD_S_GameStatus for the game info request: chairs and cannons a chair, each chair's gun
     /// value, gold, energy and top energy, then each chair's cannons (id, active skill, fairy,
-    /// amulet), and the game config. Then the room's fish start.
+    /// amulet), the player's skill props (count, then prop and count each), and the game config.
+    /// Then the room's fish start.
     /// </summary>
     static void GameStatus(Link link, Room room)
     {
@@ -215,6 +229,8 @@ public static class GameLink
                 w.U32(cannon).I32(cannon != 0 ? ActiveSkill(cannon) : 0).Zero(16).I32(0).I32(0);
             }
         }
+        w.I32(room.props.Count);
+        foreach (KeyValuePair<int, int> prop in room.props) w.U32(prop.Key).U32(prop.Value);
         link.Send(MDM_GF_GAME, SUB_S_GAME_STATUS, w.ToArray());
         // CMD_S_GameConfig: no fields; the client sets the room up when it comes.
         link.Send(MDM_GF_GAME, SUB_S_GAME_CONFIG, new byte[0]);
@@ -338,11 +354,13 @@ public static class GameLink
         {
             if (room.bullets < count) return;
             room.bullets -= count;
+            Console.WriteLine("game fire " + count + " at gun value " + room.gunValue + ", cost " + count + " bullets, bullets " + room.bullets);
         }
         else
         {
             if (room.money < (long)room.gunValue * count) return;
             room.money -= (long)room.gunValue * count;
+            Console.WriteLine("game fire " + count + " at gun value " + room.gunValue + ", cost " + (long)room.gunValue * count + " gold, gold " + room.money);
         }
         room.energy = Math.Min(MAX_ENERGY, room.energy + count);
         foreach (int id in ids) room.flying.Add(cannon * 100000 + id);
@@ -493,14 +511,52 @@ public static class GameLink
         }
     }
 
-    /// <summary>CMD_C_UseSkill: cannon, skill. With full energy the skill is used and the energy spent (CMD_S_UseSkill).</summary>
+    /// <summary>
+    /// CMD_C_UseSkill: cannon, skill. A skill prop's skill (PropSkillTable) spends one of that prop;
+    /// the answer (CMD_S_BUY_SKILL_PROP: done, prop, count left, the prop that is short) comes
+    /// first, then the skill (CMD_S_UseSkill) when one was spent. Any other skill is used with full
+    /// energy and spends it.
+    /// </summary>
     static void UseSkill(Link link, Room room, PacketReader r)
     {
         int cannon = r.I32();
         int skill = r.I32();
+        JsonElement? propSkill = Row("PropSkillTable", "skillID", skill);
+        if (propSkill != null)
+        {
+            int prop = (int)N(propSkill.Value, "propID"), left;
+            room.props.TryGetValue(prop, out left);
+            bool used = left > 0 && room.cannons.Contains(cannon);
+            if (used) room.props[prop] = --left;
+            Console.WriteLine("game prop " + prop + (used ? " used, " + left + " left" : " refused, " + left + " left"));
+            link.Send(MDM_GF_GAME, SUB_S_BUY_SKILL_PROP, new PacketWriter().U8(used ? 1 : 0).I32(prop).I32(left).I32(used ? 0 : prop).ToArray());
+            if (used) link.Send(MDM_GF_GAME, SUB_S_USE_SKILL, new PacketWriter().U16(0).I32(cannon).I32(skill).U32(room.energy).ToArray());
+            return;
+        }
         if (room.energy < MAX_ENERGY || !room.cannons.Contains(cannon)) return;
         room.energy = 0;
         link.Send(MDM_GF_GAME, SUB_S_USE_SKILL, new PacketWriter().U16(0).I32(cannon).I32(skill).U32(room.energy).ToArray());
+    }
+
+    /// <summary>
+    /// CMD_C_BOOM_LEVE: the gun value now, the one asked for, the prop that pays and its count. It
+    /// changes when "now" is the room's, the new one lies in the group's CannonLimitTable range and
+    /// no prop is asked (the stand-in takes no props for it). Each of the player's cannons is
+    /// answered with the room's gun value (CMD_S_ChangeGun: chair, cannon, gun value).
+    /// </summary>
+    static void ChangeGun(Link link, Room room, PacketReader r)
+    {
+        int now = r.I32(), up = r.I32(), prop = r.I32();
+        JsonElement? limit = Row("CannonLimitTable", "GroupID", room.group);
+        if (limit != null && prop == 0 && now == room.gunValue && up >= N(limit.Value, "Min") && up <= N(limit.Value, "Max"))
+        {
+            room.gunValue = up;
+        }
+        Console.WriteLine("game gun value " + room.gunValue + " (asked " + up + ")");
+        foreach (int cannon in room.cannons)
+        {
+            link.Send(MDM_GF_GAME, SUB_S_CHANGE_GUN, new PacketWriter().U16(0).I32(cannon).I32(room.gunValue).ToArray());
+        }
     }
 
     /// <summary>
