@@ -119,6 +119,8 @@ public class BattleTests : System.IDisposable
         Assert.True(Until(() => Text(gunValue) == "9"));
         Player.Touch(640, 360, 1);
         Assert.True(Until(() => Logged("at gun value 9, cost 9 gold")));
+        // The shot's echo reached the battle before it is left.
+        Assert.True(Until(() => Text("FishingBattleUI/game_ui/pao_left/info/gold_num") != "100000"));
     }
 
     /// <summary>
