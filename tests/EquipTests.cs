@@ -56,7 +56,8 @@ public class EquipTests
 
     /// <summary>
     /// Strengthening compares the item with its next level and sends the step; an item at grade 4
-    /// and five stars shows the maxed page and asks for no next level.
+    /// and five stars shows the maxed page and asks for no next level; an item of one attribute
+    /// compares that one only.
     /// </summary>
     [Fact]
     public void StrengthenShowsTheNextLevelAndStopsAtTheCap()
@@ -75,6 +76,12 @@ public class EquipTests
         Assert.Equal(1, EquipmentPanel.Instance.strengthenContent.GetController("jibie").selectedIndex);
         Assert.True(Player.Find(e + "strengthen/equipment1/manji").visible);
         Assert.Equal(asked, Requests("Equipment/EquipmentstrengthenList").Count);
+
+        Player.Click(e + "strengthen/equipment_list/2");
+        Until(() => Text(e + "strengthen/consume_Num2") == "500");
+        Assert.Equal("equipmentid=1003", Requests("Equipment/EquipmentstrengthenList").Last());
+        Assert.Equal("40", Text(e + "strengthen/gong1_changeNum"));
+        Assert.False(Player.Find(e + "strengthen/gong2_changeNum1").visible);
     }
 
     /// <summary>
@@ -186,6 +193,40 @@ public class EquipTests
         Player.Click(t + "train");
         Until(() => ((GProgressBar)Player.Find(t + "prograssBar")).value == 4);
         Assert.Equal("uid=10001&upropid=101&isten=False", Requests("battery/upgradebattery").Single());
+    }
+
+    /// <summary>
+    /// A skill upgrade checks the books it costs before it asks: short of them it opens their ways
+    /// to get, else it sends the upgrade of that skill.
+    /// </summary>
+    [Fact]
+    public void SkillUpgradeNeedsItsBooks()
+    {
+        string t = Train();
+        MainUI.LoginMsg.lGameTS = 9;
+        Player.Click(t + "jn_bisha/upGrade");
+        Assert.Equal(Msg(238), GetWayTip());
+        Assert.Empty(Requests("battery/upgradeskill"));
+
+        UIManager.Instance.CloseOrReturnUIForms("GetWayPanel");
+        MainUI.LoginMsg.lGameTS = 10;
+        Player.Click(t + "jn_bisha/upGrade");
+        Assert.Equal("uid=10001&upropid=101&skillid=101", Requests("battery/upgradeskill").Single());
+    }
+
+    /// <summary>
+    /// A cannon the server marks ready (lockflag 2) is unlocked as the training screen shows it,
+    /// once: the unlock screen shows, and the list then has it unlocked.
+    /// </summary>
+    [Fact]
+    public void ACannonReadyToUnlockIsUnlockedOnce()
+    {
+        MainUI.LoginMsg.dwUserID = 10002;
+        string t = Train();
+        Assert.True(Until(() => UIManager.Instance.IsShowUIForm("UnlockHLPanel")));
+        Player.Frames(30);
+        Assert.Equal(new[] { "uid=10002&bid=2" }, Requests("battery/unlockbattery").Distinct());
+        Assert.False(Player.Find(t + "HLIconList/1/can").visible);
     }
 
     /// <summary>

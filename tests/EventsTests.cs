@@ -111,7 +111,7 @@ public class EventsTests : IDisposable
 
     /// <summary>
     /// A single draw posts type 1 and shows the gift the server drew; without 400 ingots no draw
-    /// is sent.
+    /// is sent and the shop's price of a draw brings the code's tip.
     /// </summary>
     [Fact]
     public void TheLotteryDrawsAndShowsTheResult()
@@ -128,6 +128,22 @@ public class EventsTests : IDisposable
         MainUI.LoginMsg.lGameDN = 399;
         Player.Click("LuckyLottery/LuckDraw/bt_LuckDraw1");
         Assert.Single(Requests("Activity/ActivityPrizeDraw"));
+        Assert.Equal(Msg(229), Text("TipsBox/TipsBox/tips"));
+    }
+
+    /// <summary>
+    /// A ten-draw posts type 2 and lays out the ten gifts the server drew.
+    /// </summary>
+    [Fact]
+    public void TheLotteryTenDrawShowsTenGifts()
+    {
+        Player.Click("MainUI/MainUI/gift");
+        Until(() => Text("LuckyLottery/LuckDraw/bt_LuckDraw2/quan") == "4000元宝");
+        Player.Click("LuckyLottery/LuckDraw/bt_LuckDraw2");
+
+        Assert.Equal("uid=10001&type=2", Requests("Activity/ActivityPrizeDraw").Single());
+        Assert.True(Until(() => ((GList)Player.Find("LuckyLotteryResult/gift_get/gift_list")).numItems == 10));
+        Assert.Equal("紫金葫芦", Text("LuckyLotteryResult/gift_get/gift_list/9/name"));
     }
 
     /// <summary>
@@ -150,7 +166,7 @@ public class EventsTests : IDisposable
 
     /// <summary>
     /// The activity tabs leave out the kinds that get none and the events not yet started; the
-    /// top-up sign-in tab moves its bar to the first day still to do.
+    /// top-up sign-in tab moves its bar to the first day still to do, whose reward is claimed.
     /// </summary>
     [Fact]
     public void ActivityTabsFollowTheServersDates()
@@ -164,6 +180,13 @@ public class EventsTests : IDisposable
         Player.Click("ActivityPanel/ActivityPanel/Content/tabList/1");
         Assert.True(Shown("ActivityPanel/ActivityPanel/Content/paySign"));
         Assert.Equal(25, ((GProgressBar)Player.Find("ActivityPanel/ActivityPanel/Content/bar")).value);
+
+        Player.Click("ActivityPanel/ActivityPanel/Content/signList/1/receive");
+        Player.Click("ItemDetailsPanel/tips_goods/Content/get");
+        Assert.Equal("uid=10001&day=2", Requests("Activity/ActivityChargeSignInReceiveAward").Single());
+        Assert.Equal("20", Text("ReceiveRewardPanel/prize/gift_list/0/prize/count"));
+        Assert.True(Shown("ActivityPanel/ActivityPanel/Content/signList/1/Get"));
+        Assert.False(Shown("ActivityPanel/ActivityPanel/Content/signList/1/red"));
     }
 
     /// <summary>

@@ -167,4 +167,36 @@ public class HubTests
         Assert.Equal("昵称修改成功", Text("TipsBox/TipsBox/tips"));
         Assert.Equal("新名字", MainUI.LoginMsg.szNickname);
     }
+
+    /// <summary>
+    /// From the login the lobby shows the offline reward the server holds, and claiming it shows
+    /// what was received.
+    /// </summary>
+    [Fact]
+    public void TheOfflineRewardShowsAndIsClaimed()
+    {
+        OpenMainUI();
+        string o = Pane("OffLineReward") + "Content/";
+        Assert.Equal(string.Format(Msg(2003), 2, 30), Text(o + "time"));
+        Assert.Equal("3000", Text(o + "gift_list/0/num"));
+
+        Player.Click(o + "get");
+        Assert.StartsWith("uid=10001&time=", Requests("OfflineAwardReceive").Single());
+        Assert.Equal("3000", Text("ReceiveRewardPanel/prize/gift_list/0/prize/count"));
+    }
+
+    /// <summary>
+    /// The lobby's logon ends with the server's notices, which scroll in the lobby's top news.
+    /// </summary>
+    [Fact]
+    public void TheLobbysNoticeScrollsInTheTopNews()
+    {
+        UIManager.Instance.ShowUIForms("MainLogin");
+        Player.Type("MainLogin/MainLogin/account", "test");
+        Player.Type("MainLogin/MainLogin/password", "123456");
+        Player.Click("MainLogin/MainLogin/login");
+
+        Assert.True(Until(() => Text("MainUI/MainUI/top_news/info") == "系统公告：欢迎来到测试服务器"));
+        Assert.True(Player.Find("MainUI/MainUI/top_news").visible);
+    }
 }

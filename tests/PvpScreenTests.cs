@@ -57,16 +57,43 @@ public class PvpScreenTests
         Assert.False(UIManager.Instance.IsShowUIForm("gameui_pvp"));
     }
 
+    /// <summary>
+    /// An opponent's cannons come by its own uid and make the fight possible.
+    /// </summary>
     [Fact]
-    public void BuyingAChallengeCountTheServerRefusesShowsTheHint()
+    public void AnOpponentsCannonsAreItsOwnAndEnableTheFight()
     {
         OpenArena();
 
-        Player.Click("ContestMainUI/biwu_select/fight/add");
+        Player.Click("ContestMainUI/biwu_select/select_list/1");
 
-        Assert.Equal("type=1&count=1", Requests("ProvingGrounds/CheckBuyCECount").Last());
-        Assert.Equal(Msg(338), Text("TipsBox/TipsBox/tips"));
-        Assert.False(UIManager.Instance.IsShowUIForm("BuyNumTipsUI"));
+        Assert.Equal("pt=0&at=0&ap=1&uid=20002", Requests("GetPVPBatteryInfo").Last());
+        Assert.Equal("剑客", Text("ContestMainUI/biwu_select/name"));
+        Assert.Equal("2", Text("ContestMainUI/biwu_select/num2"));
+        Assert.Equal("3600", Text("ContestMainUI/biwu_select/other_wa_info1/zhanli_num1"));
+        Assert.Equal("2500", Text("ContestMainUI/biwu_select/other_wa_info3/zhanli_num2"));
+        Assert.False(Player.Find("ContestMainUI/biwu_select/bt_fight").grayed);
+    }
+
+    /// <summary>
+    /// The account test may buy challenges: the count's price is asked again as it changes, and
+    /// the bought total replaces the stamina shown.
+    /// </summary>
+    [Fact]
+    public void BuyingChallengeCountsShowsTheNewTotal()
+    {
+        Login();
+        OpenArena();
+
+        Player.Click("ContestMainUI/biwu_select/fight/add");
+        string buy = Pane("BuyNumTipsUI") + "Content/";
+        Assert.Equal("50", Text(buy + "price"));
+        Player.Click(buy + "add");
+        Player.Click(buy + "confirm");
+
+        Assert.Equal(new[] { "type=1&count=1", "type=1&count=2" }, Requests("ProvingGrounds/CheckBuyCECount"));
+        Assert.Equal("type=1&count=2", Requests("ProvingGrounds/BuyCECount").Single());
+        Assert.Equal("6/5", Text("ContestMainUI/biwu_select/fight/fight_num"));
     }
 
     /// <summary>

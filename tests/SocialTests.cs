@@ -397,4 +397,28 @@ public class SocialTests : IDisposable
         Assert.True(Player.Find(reward + "/get2").grayed);
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
     }
+
+    /// <summary>
+    /// On its fight day (the server's day for player2) a member fights the club match: the
+    /// opponent's fight is asked, run, and its result shown; closing it leaves the fight.
+    /// </summary>
+    [Fact]
+    public void OnItsFightDayAClubMatchIsFoughtToItsResult()
+    {
+        MainUI.LoginMsg.dwUserID = 10002;
+        MainUI.Instance.isJoinGuild = true;
+        UIManager.Instance.ShowUIForms("gvg_honour");
+        Until(() => CgInfo.baseConfig.WeekDay == 6);
+        Assert.False(Player.Find(Pane("ClubMatchHonour") + "bt_fight").grayed);
+
+        Player.Click(Pane("ClubMatchHonour") + "bt_fight");
+        Assert.Equal("船长", Text(Pane("ClubMatchBattle") + "Content/list/0/name"));
+        Player.Click(Pane("ClubMatchBattle") + "Content/list/0/bt_fight");
+        Assert.Equal(new[] { "uid=10002&sid=7&oid=10009" }, Requests("TradeUnionCompetition/StartBattle"));
+
+        Assert.True(Until(() => UIManager.Instance.IsShowUIForm("End_gvg_seccess")));
+        Assert.Equal("2", Text(Pane("ClubMatchResult") + "paimin_num"));
+        Player.Click(Pane("ClubMatchResult") + "close");
+        Assert.True(Until(() => !UIManager.Instance.IsShowUIForm("gameui_pvp")));
+    }
 }

@@ -3,7 +3,7 @@
 // sent on the world, guild or friend channel is passed on, as a broadcast with the sender's
 // nickname, VIP level and guild (from data/accounts.json), to the players logged on who are in that
 // channel: everyone for the world, the sender's guild for the guild, the sender and the target for
-// a friend.
+// a friend. A system notice (MessageType 2) goes to a player as the logon ends.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -21,6 +21,15 @@ public static class LobbyChat
     public static void Enter(Link link, JsonElement user)
     {
         lock (users) users[link] = user;
+    }
+
+    /// <summary>
+    /// MDM_GP_GAME_PLAYER__SUB_GP_BROADCAST_MESSAGE of MessageType 2, from no user: a system notice.
+    /// </summary>
+    public static void Notice(Link link, string text)
+    {
+        link.Send(MDM_GP_GAME_PLAYER, SUB_GP_BROADCAST_MESSAGE, new PacketWriter().I32(0)
+            .I32(2).U16(0).U32(0).I32(0).U32(0).U32(0).Text("", 32).Text(text, 256).ToArray());
     }
 
     /// <summary>

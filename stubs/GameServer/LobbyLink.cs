@@ -1,8 +1,9 @@
 // Stand-in for the game's lobby server (the client's Network.PlazaNetwork, src/PlazaProtoManager.cs
 // has the same commands): the heartbeat, and logon by account against data/accounts.json, answered
 // with the account's logon success, the server groups of data/groups.json and the logon finish,
-// or with a logon error. Both files are read at each logon. A sign-up to a group of
-// data/groups.json is answered with the entry to that group's room (its game link's address).
+// then the system notices of data/notices.json, or with a logon error. The files are read at each
+// logon. A sign-up to a group of data/groups.json is answered with the entry to that group's room
+// (its game link's address).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -96,11 +97,13 @@ public static class LobbyLink
             return;
         }
         link.Send(MDM_GP_LOGON, SUB_GP_LOGON_SUCCESS, LogonSuccess(user.Value));
+        HttpApi.Account = N(user.Value, "userId");
         LobbyChat.Enter(link, user.Value);
         PacketWriter groups = new PacketWriter();
         foreach (JsonElement g in Load("groups.json").EnumerateArray()) Group(groups, g);
         link.Send(MDM_GP_SERVER_LIST, SUB_GP_LIST_GROUP, groups.ToArray());
         link.Send(MDM_GP_LOGON, SUB_GP_LOGON_FINISH, new byte[0]);
+        foreach (JsonElement n in Load("notices.json").EnumerateArray()) LobbyChat.Notice(link, n.GetString());
     }
 
     /// <summary>CMD_GP_LogonSuccess, field by field as its FromByteBuffer reads it.</summary>
