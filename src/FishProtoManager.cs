@@ -33,6 +33,9 @@ public class FishProtoManager : ProtoManager
     // 闯关的结算，比赛（快速赛、每日赛）结束时的排名
     public const int SUB_S_USER_GATE_INFOS = 13;
     public const int SUB_S_MATCH_QUICK_END_NTF = 14;
+    // 比赛进行中的排名：快速赛的排行榜，每日赛自己的成绩
+    public const int SUB_S_MATCH_QUICK_RANK_NTF = 30;
+    public const int SUB_S_MATCH_DAILY_RANK_NTF = 31;
     public const int SUB_C_USER_FIRE = 101;
     public const int SUB_C_BULLET_CATCH_FISH = 102;
     public const int SUB_C_USE_SKILL = 103;
@@ -75,6 +78,8 @@ public class FishProtoManager : ProtoManager
         Register(MDM_GF_GAME, SUB_S_PROP_DROP_NTF, typeof(MDM_GF_GAME_SUB_S_PROP_DROP_NTF));
         Register(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, typeof(CMD_S_UserGateInfos));
         Register(MDM_GF_GAME, SUB_S_MATCH_QUICK_END_NTF, typeof(CMD_S_MATCH_QUICK_END_NTF));
+        Register(MDM_GF_GAME, SUB_S_MATCH_QUICK_RANK_NTF, typeof(CMD_S_MATCH_QUICK_RANK_NTF));
+        Register(MDM_GF_GAME, SUB_S_MATCH_DAILY_RANK_NTF, typeof(CMD_S_MATCH_DAILY_RANK_NTF));
         Register(MDM_GF_GAME, SUB_C_USER_FIRE, typeof(MDM_GF_GAME_CMD_C_UserFire));
         Register(MDM_GF_GAME, SUB_C_BULLET_CATCH_FISH, typeof(CMD_C_BulletCatchFish));
         Register(MDM_GF_GAME, SUB_C_USE_SKILL, typeof(CMD_C_UseSkill));

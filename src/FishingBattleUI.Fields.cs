@@ -246,6 +246,8 @@ public partial class FishingBattleUI : BaseUIForm
         em.Register<MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT>(AbortFishHandler);
         em.Register<MDM_GF_GAME_SUB_S_SWITCH_SCENE>(ReceiveSwitchScene);
         em.Register<CMD_S_MATCH_QUICK_END_NTF>(ReceiveMatchEnd);
+        em.Register<CMD_S_MATCH_QUICK_RANK_NTF>(ReceiveMatchQuickRank);
+        em.Register<CMD_S_MATCH_DAILY_RANK_NTF>(ReceiveMatchDailyRank);
     }
 
     /// <summary>
@@ -784,10 +786,15 @@ public partial class FishingBattleUI : BaseUIForm
 
     #region 按钮
     /// <summary>
-    /// 返回：通知服务器退出房间，没有游戏连接时直接关闭
+    /// 返回：比赛中先显示本场成绩（退出或继续），否则通知服务器退出房间，没有游戏连接时直接关闭
     /// </summary>
     private void OnBtnReturn()
     {
+        if (FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH || FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
+        {
+            UIManager.Instance.ShowUIForms(UIName.ExitMatchResultPanel, GetMatchCalculate());
+            return;
+        }
         if (Network.FishNetwork != null)
         {
             Network.FishNetwork.SendNetWorkMessage(new MDM_GP_MATCH_SUB_GP_MATCH_ABORT());

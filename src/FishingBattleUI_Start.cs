@@ -848,6 +848,7 @@ public partial class FishingBattleUI : BaseUIForm
         autoFireGGraph.visible = false;
         bgFishing.SetActive(true);
         rankList.numItems = 0;
+        ResetMatchRank();
         // Every cannon starts hidden with its barrel reset to zero rotation; seat data turns each
         // one on later.
         for (int i = 0; i < paoComponent.Length; i++)

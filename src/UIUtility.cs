@@ -283,7 +283,7 @@ public partial class UIUtility
     /// </summary>
     private static readonly Dictionary<int, string> moduleForms = new Dictionary<int, string>
     {
-        { 1, "Shop" }, { 2, "Bag" }, { 3, "HLTrain" }, { 4, "EquipmentPanel" }, { 5, "DailyMatchPanel" },
+        { 1, "Shop" }, { 2, "Bag" }, { 3, "HLTrain" }, { 4, "EquipmentPanel" }, { 5, "MatchPanel" },
         { 6, "PvpEntranceSelect" }, { 7, "ClassicMode" }, { 8, "MonsterMode" }, { 9, "VIPPanel" },
     };
 

@@ -48,7 +48,7 @@ public class EventsTests : IDisposable
         Assert.False(Shown(row + "go"));
         Assert.Equal("35/100", ((GProgressBar)Player.Find("TaskPanel/task/Content/ItemList/1/progressBar")).value + "/" + ((GProgressBar)Player.Find("TaskPanel/task/Content/ItemList/1/progressBar")).max);
         Assert.True(Shown("TaskPanel/task/Content/ItemList/1/go"));
-        Assert.True(Shown("TaskPanel/task/Content/ItemList/2/finish"));
+        Assert.True(Shown("TaskPanel/task/Content/ItemList/3/finish"));
 
         Player.Click(row + "take_prize");
 
@@ -167,29 +167,64 @@ public class EventsTests : IDisposable
     }
 
     /// <summary>
-    /// The quick room opens from the match hall only while its window runs, with the schedule's
-    /// quick rooms.
+    /// A quick-match task's go opens the match hall (its ModularTypeTable row); the quick room
+    /// opens only while its window runs, with the schedule's quick rooms, and signs up. In the
+    /// match the standings fill the rank list; return asks first with the match's figures:
+    /// continue stays, exit leaves the room.
     /// </summary>
     [Fact]
-    public void MatchHallOpensTheRunningQuickMatch()
+    public void AQuickMatchFromATaskPlaysWithStandingsAndAsksBeforeLeaving()
     {
-        UIManager.Instance.ShowUIForms("MatchPanel");
+        Player.Click("MainUI/MainUI/rw");
+        Until(() => Text("TaskPanel/task/Content/ItemList/2/playerName") != null);
+        Player.Click("TaskPanel/task/Content/ItemList/2/go");
         Player.Frames(3);
         Assert.Equal(Msg(124), Text("MatchPanel/Match_hall/room_quick/time"));
 
         Player.Click("MatchPanel/Match_hall/room_quick");
-
-        Assert.True(UIManager.Instance.IsShowUIForm("QuickMatchPanel"));
         Assert.Equal("快速赛", Text("QuickMatchPanel/Room_quick/table_quick/0/Scene"));
         Assert.Equal("2000金币", Text("QuickMatchPanel/Room_quick/table_quick/0/Num_ticket"));
+        Player.Click("QuickMatchPanel/Room_quick/table_quick/0/play");
+        PickCannons();
+        Until(() => Shown("FishingBattleUI/game_ui/bt_rank"));
+        Player.Click("FishingBattleUI/game_ui/bt_rank");
+        Assert.Equal("测试玩家", Text("FishingBattleUI/game_ui/match_rank/ItemList/0/name"));
+
+        Player.Click("FishingBattleUI/game_ui/return");
+        Assert.Equal("1", Text("ExitMatchResultPanel/End_Result/time"));
+        Player.Click("ExitMatchResultPanel/End_Result/bt_ontinue");
+        Player.Frames(5);
+        Assert.False(Logged("game leave"));
+        Player.Click("FishingBattleUI/game_ui/return");
+        Player.Click("ExitMatchResultPanel/End_Result/bt_out");
+        Assert.True(Until(() => Logged("game leave 10001")));
+        Assert.False(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
     }
 
     /// <summary>
-    /// The daily match opens from the lobby once unlocked; a daily room shows its group's ranking
-    /// rewards and signs up on the lobby link once a cannon is picked, the lobby enters its room,
-    /// and when the room's time (MatchConfigTable) ends the end screen shows the player's row with
-    /// the score of its catches. (The account's daily match is locked: the stand-in's RealTimeData
-    /// unlocks cannon 1 only, and it opens with cannon 2; the flag is set as that data would.)
+    /// While cannon 2 is locked (player2's RealTimeData) the daily match tells how to unlock it,
+    /// and its go opens the module of TriggerUnlockTable's row: the cannons' training.
+    /// </summary>
+    [Fact]
+    public void TheLockedDailyMatchGoesToTheModuleItsRowNames()
+    {
+        UIManager.Instance.CleanUIForms();
+        MainUI.LoginMsg.dwUserID = 10002;
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Click("MainUI/MainUI/mode02");
+        Assert.Equal("解锁2号炮台后开启每日赛", Text("TipsBox/TipsBox/tips"));
+
+        Player.Click("TipsBox/TipsBox/ok");
+
+        Assert.True(UIManager.Instance.IsShowUIForm("HLTrain"));
+        Assert.False(UIManager.Instance.IsShowUIForm(UIName.DailyMatchPanel));
+    }
+
+    /// <summary>
+    /// The daily match opens from the lobby once unlocked (cannon 2, the account's RealTimeData);
+    /// a daily room shows its group's ranking rewards and signs up on the lobby link once a cannon
+    /// is picked, the lobby enters its room, the score panel follows the catches, and when the
+    /// room's time (MatchConfigTable) ends the end screen shows the player's row with that score.
     /// </summary>
     [Fact]
     public void ADailyMatchSignsUpAndEndsWithTheStandings()
@@ -198,11 +233,6 @@ public class EventsTests : IDisposable
         Singleton<GameEventManager>.Instance.Register<MDM_GP_GAME_PLAYER_SUB_GP_ENTER_ROOM>(entered.Add);
         long score = 0;
         Singleton<GameEventManager>.Instance.Register<CMD_S_BulletCatchFish>(c => score += c.fishInfo.Sum(x => x.fish_score));
-        Player.Click("MainUI/MainUI/mode02");
-        Assert.False(UIManager.Instance.IsShowUIForm(UIName.DailyMatchPanel));
-        UIManager.Instance.CleanUIForms();
-        MainUI.Instance.PassGroupId[2] = true;
-        UIManager.Instance.ShowUIForms("MainUI");
         Player.Click("MainUI/MainUI/mode02");
         Player.Frames(3);
         string room = "DailyMatchPanel/Room_DayRace/table_day/0/";
@@ -231,6 +261,8 @@ public class EventsTests : IDisposable
             }
             Player.Frames(9);
         }
+        Until(() => Text("FishingBattleUI/game_ui/jifen/jf_num") == score.ToString());
+        Assert.Equal(score.ToString(), Text("FishingBattleUI/game_ui/jifen/jf_num"));
         for (int i = 0; i < 40 && !UIManager.Instance.IsShowUIForm(UIName.EndMatchResultPanel); i++)
         {
             Until(() => UIManager.Instance.IsShowUIForm(UIName.EndMatchResultPanel));

@@ -10,7 +10,10 @@
 // row) sends the fish of its targets and ends (CMD_S_UserGateInfos) when its targets are killed,
 // with stars by the time taken, or without stars when WinTime1 runs out. A match room (a group
 // with a MatchConfigTable row, Time in seconds) ends when its time runs out with the standings of
-// the players in rooms of its group (CMD_S_MATCH_QUICK_END_NTF).
+// the players in rooms of its group (CMD_S_MATCH_QUICK_END_NTF). Its standings go out at its
+// start, with each new fish, after each scoring catch and at its end: a quick match (GameGenre 4
+// in data/groups.json) gets the group's list (CMD_S_MATCH_QUICK_RANK_NTF), a daily match (5) the
+// player's own score, the group's best, rank and seconds left (CMD_S_MATCH_DAILY_RANK_NTF).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +28,7 @@ public static class GameLink
     const int MDM_GR_USER = 3, SUB_GR_USER_COME = 100, SUB_GR_USER_STATUS = 101;
     const int MDM_GF_GAME = 200, SUB_S_USER_FIRE = 1, SUB_S_FISH_TRACE_NTF = 2, SUB_S_SWITCH_SCENE = 4, SUB_S_GAME_STATUS = 5, SUB_S_GAME_CONFIG = 6;
     const int SUB_S_BULLET_CATCH_FISH = 7, SUB_S_USE_SKILL = 8, SUB_S_BUY_BULLET = 11, SUB_S_USER_GATE_INFOS = 13, SUB_S_MATCH_QUICK_END_NTF = 14;
+    const int SUB_S_MATCH_QUICK_RANK_NTF = 30, SUB_S_MATCH_DAILY_RANK_NTF = 31, QUICKMATCH = 4, DAILYMATCH = 5;
     const int SUB_C_USER_FIRE = 101, SUB_C_BULLET_CATCH_FISH = 102, SUB_C_USE_SKILL = 103, SUB_C_BUY_BULLET = 104;
     const int MDM_GF_FRAME = 100, SUB_GF_INFO = 1, SUB_GF_MATCH_ABORT = 3, SUB_GF_MATCH_ABORT_RESULT = 4;
     const int CHAIRS = 4, US_PLAYING = 5, MAX_ENERGY = 20, SCENE_TRACES = 20;
@@ -36,6 +40,9 @@ public static class GameLink
     public static int Port;
 
     static readonly Dictionary<Link, Room> rooms = new Dictionary<Link, Room>();
+
+    /// <summary>The best score made in each match group's rooms (the daily match's best).</summary>
+    static readonly Dictionary<int, long> groupBest = new Dictionary<int, long>();
 
     /// <summary>One player's room: gold, bullets, cannons, energy, the flying bullets and the live fish.</summary>
     class Room
@@ -65,6 +72,8 @@ public static class GameLink
         /// <summary>The seconds a match room lasts (else 0) and the score won in it.</summary>
         public long matchTime;
         public long matchScore;
+        /// <summary>The group's GameGenre in data/groups.json (quick or daily match).</summary>
+        public long genre;
     }
 
     class Fish
@@ -169,6 +178,10 @@ public static class GameLink
         if (room.gate != null) room.gateKilled = new int[room.gate.Value.GetProperty("Num").GetArrayLength()];
         JsonElement? match = Row("MatchConfigTable", "GroupId", room.group);
         room.matchTime = match != null ? N(match.Value, "Time") : 0;
+        foreach (JsonElement g in Load(Path.Combine(dataFolder, "groups.json")).EnumerateArray())
+        {
+            if (N(g, "GroupID") == room.group) room.genre = N(g, "GameGenre");
+        }
         Console.WriteLine("game logon " + room.userId + " group " + room.group + " cannons " + string.Join(",", room.cannons) + " gold " + room.money);
         lock (rooms)
         {
@@ -226,6 +239,7 @@ public static class GameLink
                 SendFish(link, room, fish);
             }
             room.fishTimer = new Timer(state => NextFish(link, room), null, FISH_INTERVAL_MS, FISH_INTERVAL_MS);
+            MatchRank(link, room);
         }
     }
 
@@ -298,6 +312,7 @@ public static class GameLink
                     link.Send(MDM_GF_GAME, SUB_S_SWITCH_SCENE, new PacketWriter().U8(room.scene).ToArray());
                 }
                 SendFish(link, room, kinds[room.traces % kinds.Count]);
+                MatchRank(link, room);
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
             {
@@ -366,6 +381,7 @@ public static class GameLink
         List<uint> uids = new List<uint>();
         for (int i = 0; i < count; i++) uids.Add(r.U32());
         if (!room.flying.Remove(cannon * 100000 + bullet)) return;
+        long scoreBefore = room.matchScore;
         PacketWriter fishInfo = new PacketWriter();
         int hit = 0;
         bool gateDone = false;
@@ -395,6 +411,7 @@ public static class GameLink
             Console.WriteLine("game catch fish " + uid + " kind " + fish.kind + " blood " + fish.blood + (die ? " dies, score " + score + ", gold " + room.money : ""));
         }
         link.Send(MDM_GF_GAME, SUB_S_BULLET_CATCH_FISH, new PacketWriter().U16(0).I32(cannon).I32(bullet).I32(hit).Raw(fishInfo.ToArray()).ToArray());
+        if (room.matchScore != scoreBefore) MatchRank(link, room);
         if (gateDone)
         {
             // Three stars within WinTime3, two within WinTime2, else one.
@@ -465,8 +482,17 @@ public static class GameLink
     /// </summary>
     static void MatchEnd(Link link, Room room)
     {
+        MatchRank(link, room);
         room.ended = true;
         StopFish(room);
+        List<Room> players = Standings(room);
+        Console.WriteLine("game match " + room.group + " ends, " + players.Count + " players, score " + room.matchScore);
+        link.Send(MDM_GF_GAME, SUB_S_MATCH_QUICK_END_NTF, StandingsPacket(room, players));
+    }
+
+    /// <summary>The players in rooms of the match's group, the best score first.</summary>
+    static List<Room> Standings(Room room)
+    {
         List<Room> players = new List<Room>();
         lock (rooms)
         {
@@ -474,14 +500,47 @@ public static class GameLink
         }
         if (!players.Contains(room)) players.Add(room);
         players.Sort((a, b) => b.matchScore.CompareTo(a.matchScore));
+        return players;
+    }
+
+    /// <summary>MatchQuickRankInfos: count, then each player's chair, score, rank and nickname (32 bytes).</summary>
+    static byte[] StandingsPacket(Room room, List<Room> players)
+    {
         PacketWriter w = new PacketWriter().I32(players.Count);
         int other = 0;
         for (int i = 0; i < players.Count; i++)
         {
             w.U16(players[i] == room ? 0 : ++other).U32(players[i].matchScore).I32(i + 1).Text(players[i].nickname, 32);
         }
-        Console.WriteLine("game match " + room.group + " ends, " + players.Count + " players, score " + room.matchScore);
-        link.Send(MDM_GF_GAME, SUB_S_MATCH_QUICK_END_NTF, w.ToArray());
+        return w.ToArray();
+    }
+
+    /// <summary>
+    /// The standings of a match that runs: a quick match's list (CMD_S_MATCH_QUICK_RANK_NTF), or the
+    /// daily match's CMD_S_MATCH_DAILY_RANK_NTF: score, the group's best, players ranked below,
+    /// rank and seconds left.
+    /// </summary>
+    static void MatchRank(Link link, Room room)
+    {
+        if (room.matchTime == 0 || room.ended) return;
+        List<Room> players = Standings(room);
+        if (room.genre == QUICKMATCH)
+        {
+            link.Send(MDM_GF_GAME, SUB_S_MATCH_QUICK_RANK_NTF, StandingsPacket(room, players));
+        }
+        else if (room.genre == DAILYMATCH)
+        {
+            long best;
+            lock (groupBest)
+            {
+                groupBest.TryGetValue(room.group, out best);
+                foreach (Room r in players) best = Math.Max(best, r.matchScore);
+                groupBest[room.group] = best;
+            }
+            int rank = players.IndexOf(room) + 1;
+            long left = Math.Max(0, room.matchTime - (long)(DateTime.Now - room.started).TotalSeconds);
+            link.Send(MDM_GF_GAME, SUB_S_MATCH_DAILY_RANK_NTF, new PacketWriter().U32(room.matchScore).U32(best).I32(players.Count - rank).I32(rank).I32(left).ToArray());
+        }
     }
 
     static void StopFish(Room room)
