@@ -34,6 +34,9 @@ public class FishProtoManager : ProtoManager
     public const int SUB_S_USER_GATE_INFOS = 13;
     public const int SUB_S_MATCH_QUICK_END_NTF = 14;
     public const int SUB_S_BUY_SKILL_PROP = 15;
+    // 比赛进行中的排名：快速赛的排行榜，每日赛自己的成绩
+    public const int SUB_S_MATCH_QUICK_RANK_NTF = 30;
+    public const int SUB_S_MATCH_DAILY_RANK_NTF = 31;
     public const int SUB_C_USER_FIRE = 101;
     public const int SUB_C_BULLET_CATCH_FISH = 102;
     public const int SUB_C_USE_SKILL = 103;
@@ -77,6 +80,8 @@ public class FishProtoManager : ProtoManager
         Register(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, typeof(CMD_S_UserGateInfos));
         Register(MDM_GF_GAME, SUB_S_MATCH_QUICK_END_NTF, typeof(CMD_S_MATCH_QUICK_END_NTF));
         Register(MDM_GF_GAME, SUB_S_BUY_SKILL_PROP, typeof(CMD_S_BUY_SKILL_PROP));
+        Register(MDM_GF_GAME, SUB_S_MATCH_QUICK_RANK_NTF, typeof(CMD_S_MATCH_QUICK_RANK_NTF));
+        Register(MDM_GF_GAME, SUB_S_MATCH_DAILY_RANK_NTF, typeof(CMD_S_MATCH_DAILY_RANK_NTF));
         Register(MDM_GF_GAME, SUB_C_USER_FIRE, typeof(MDM_GF_GAME_CMD_C_UserFire));
         Register(MDM_GF_GAME, SUB_C_BULLET_CATCH_FISH, typeof(CMD_C_BulletCatchFish));
         Register(MDM_GF_GAME, SUB_C_USE_SKILL, typeof(CMD_C_UseSkill));
