@@ -1,13 +1,19 @@
+using System.Collections.Generic;
 using FairyGUI;
 
 /// <summary>
 /// 葫芦山（经典模式）：本人所在层数和层奖励（mountainRewardData，排行榜 MountainRank 也读它），
-/// 排行榜和奖励预览的入口。
+/// 排行榜和奖励预览的入口，开始挑战本人的层。
 /// </summary>
 public class ClassicMode : BaseUIForm
 {
     private GTextField layer;
     private GTextField danNumber;
+
+    /// <summary>
+    /// 七彩神峰的房间组（闯关玩法，层由房间的闯关信息给出）
+    /// </summary>
+    private const ushort qcsfRoomGroupId = 24601;
 
     /// <summary>
     /// 本人的层数和层奖励（InterfaceQpApi/CalabashFish/PeakInfo.aspx）。
@@ -39,6 +45,7 @@ public class ClassicMode : BaseUIForm
         contentPane.GetChild("rank").onClick.Set(() => UIManager.Instance.ShowUIForms("MountainRank"));
         contentPane.GetChild("reward").onClick.Set(() => UIManager.Instance.ShowUIForms("MountainRewardPanel"));
         contentPane.GetChild("back").onClick.Set(close);
+        contentPane.GetChild("start").onClick.Set(OnStart);
     }
 
     protected override void OnOpen()
@@ -57,6 +64,21 @@ public class ClassicMode : BaseUIForm
                 TipsBox.Instance.ShowTipsBox(result.msg);
             }
         }, MainUI.LoginMsg.dwUserID.ToString());
+    }
+
+    /// <summary>
+    /// 选出战的娃，报名七彩神峰的房间；进入房间后开始本人所在层的战斗
+    /// </summary>
+    private void OnStart()
+    {
+        close();
+        UIManager.Instance.ShowUIForms(UIName.SelectBattery, 1, 0);
+        SelectBattery.Instance.SetCallBack(() =>
+        {
+            FishingBattleUI.Instance.gateRoomType = GateSubType.QCSF;
+            FishingBattleUI.Instance.SetData(GameGenre.GATE, new List<int>(), (int)qcsfRoomGroupId);
+            MDM_GP_GAME_SUB_GP_SIGNUP_REQUEST.SignupRequest(qcsfRoomGroupId, 1, true, SelectBattery.Instance.SelectCannons());
+        });
     }
 
     protected override void lq()

@@ -33,6 +33,9 @@ public class FishProtoManager : ProtoManager
     // 闯关的结算，比赛（快速赛、每日赛）结束时的排名
     public const int SUB_S_USER_GATE_INFOS = 13;
     public const int SUB_S_MATCH_QUICK_END_NTF = 14;
+    // 闯关开始的时限（任务开始），闯关的进度（七彩神峰的层）
+    public const int SUB_S_GAME_TASK_START = 15;
+    public const int SUB_S_OFFLINE_GATE_INFO = 16;
     public const int SUB_C_USER_FIRE = 101;
     public const int SUB_C_BULLET_CATCH_FISH = 102;
     public const int SUB_C_USE_SKILL = 103;
@@ -75,6 +78,8 @@ public class FishProtoManager : ProtoManager
         Register(MDM_GF_GAME, SUB_S_PROP_DROP_NTF, typeof(MDM_GF_GAME_SUB_S_PROP_DROP_NTF));
         Register(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, typeof(CMD_S_UserGateInfos));
         Register(MDM_GF_GAME, SUB_S_MATCH_QUICK_END_NTF, typeof(CMD_S_MATCH_QUICK_END_NTF));
+        Register(MDM_GF_GAME, SUB_S_GAME_TASK_START, typeof(CMD_S_GameTaskStart));
+        Register(MDM_GF_GAME, SUB_S_OFFLINE_GATE_INFO, typeof(CDM_S_OfflineGateInfo));
         Register(MDM_GF_GAME, SUB_C_USER_FIRE, typeof(MDM_GF_GAME_CMD_C_UserFire));
         Register(MDM_GF_GAME, SUB_C_BULLET_CATCH_FISH, typeof(CMD_C_BulletCatchFish));
         Register(MDM_GF_GAME, SUB_C_USE_SKILL, typeof(CMD_C_UseSkill));

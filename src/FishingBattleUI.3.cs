@@ -878,6 +878,11 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="a"></param>
     void OnReceiveGateLayerResult(CMD_S_UserGateInfos a)
     {
+        if (afl == GateSubType.QCSF)
+        {
+            ShowQcsfLayerResult(a);
+            return;
+        }
         aau = true;
         // The abort request is sent before the result screen opens, and a star level of 0 means
         // failure.

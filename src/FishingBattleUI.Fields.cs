@@ -246,6 +246,18 @@ public partial class FishingBattleUI : BaseUIForm
         em.Register<MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT>(AbortFishHandler);
         em.Register<MDM_GF_GAME_SUB_S_SWITCH_SCENE>(ReceiveSwitchScene);
         em.Register<CMD_S_MATCH_QUICK_END_NTF>(ReceiveMatchEnd);
+        em.Register<CDM_S_OfflineGateInfo>(ReceiveGateInfo);
+    }
+
+    /// <summary>
+    /// 房间的闯关信息：七彩神峰要打的层（GateId 从1起），进入房间和继续挑战时在房间设置之前下发
+    /// </summary>
+    private void ReceiveGateInfo(CDM_S_OfflineGateInfo resData)
+    {
+        if (afl == GateSubType.QCSF)
+        {
+            qcsfLayer = resData.GateId - 1;
+        }
     }
 
     /// <summary>
@@ -685,8 +697,49 @@ public partial class FishingBattleUI : BaseUIForm
     {
         afh = 1;
         gateFishKilled = 0;
+        if (afl == GateSubType.QCSF)
+        {
+            // 这一层从第一波重新出鱼；波数是这一层的组在时间轴里的最大波次
+            afx = 0;
+            afz.Clear();
+            acb.SetData(commonGateTableID);
+            waveCount = 0;
+            foreach (object row in LoadTables.GetInstance().GetDict<TimerAxis_QcsfTable>().Values)
+            {
+                TimerAxis_QcsfTable dt = (TimerAxis_QcsfTable)row;
+                if (dt.groupid == GetQcsfGroupID())
+                {
+                    waveCount = Math.Max(waveCount, dt.wave);
+                }
+            }
+        }
         CheckToggleBulletWH();
         CheckLayerState();
+    }
+
+    /// <summary>
+    /// 七彩神峰一层打完（星级0为输）：留在房间里，赢了显示这一层、用时（秒）和奖励，输了显示奖励；
+    /// 奖励是结算的奖励列表，结算道具（rewardPropId，0为没有）另列
+    /// </summary>
+    private void ShowQcsfLayerResult(CMD_S_UserGateInfos a)
+    {
+        List<peakReward> rewards = new List<peakReward>();
+        for (int i = 0; i < a.rewardInfos.Length; i++)
+        {
+            rewards.Add(new peakReward { rewardPropId = a.rewardInfos[i].propId, rewardPropNum = a.rewardInfos[i].Num });
+        }
+        rw_gk.visible = false;
+        if (a.starlevel == 0)
+        {
+            UIManager.Instance.ShowUIForms("MountainCheckoutFail", rewards);
+            return;
+        }
+        List<peakReward> bonus = new List<peakReward>();
+        if (a.rewardPropId != 0)
+        {
+            bonus.Add(new peakReward { rewardPropId = a.rewardPropId, rewardPropNum = a.rewardPropNum });
+        }
+        UIManager.Instance.ShowUIForms("MountainCheckoutSucess", qcsfLayer, a.timeMsec / 1000, rewards, bonus);
     }
 
     private void SetBulletRes()

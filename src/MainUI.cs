@@ -62,7 +62,10 @@ public class MainUI : BaseUIForm
     public List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem> chapterItems = new List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem>();
     public List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem> quickMatchItems = new List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem>();
     public List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem> dailyMatchItems = new List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem>();
+    // The hills of SelectHill (24100-24109) are among these: it and the guide take them from
+    // hdcyGroupItems.
     public static readonly List<int> hdcyGroupIDs = new List<int>() {
+        24100, 24101, 24102, 24103, 24104, 24105, 24106, 24107, 24108, 24109,
         24113, 24114, 24115, 24116, 24117, 24118, 24119, 24120, 24121, 24122
     };
     public static readonly List<int> lydbGroupIDs = new List<int>() {

@@ -17,7 +17,7 @@ public class SelectHill : BaseUIForm
     /// <summary>
     /// Only server groups whose GroupID is in this set are listed.
     /// </summary>
-    ushort[] groupId = new ushort[] { 24113, 24114, 24115, 24116, 24117, 24118, 24119, 24120, 24121, 24122 };
+    ushort[] groupId = new ushort[] { 24100, 24101, 24102, 24103, 24104, 24105, 24106, 24107, 24108, 24109 };
 
     public static SelectHill _instance;
     public static SelectHill Instance

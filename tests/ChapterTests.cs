@@ -199,7 +199,7 @@ public class ChapterTests : IDisposable
     public void TheMountainListsItsHillsAndRanks()
     {
         MainUI.Instance.hdcyGroupItems.Clear();
-        foreach (ushort id in new ushort[] { 24113, 24114 })
+        foreach (ushort id in new ushort[] { 24100, 24101 })
         {
             MainUI.Instance.hdcyGroupItems.Add(new MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem { GroupID = id, pk = new MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP.GroupItem.PK { lMinCe = 0, lMaxCe = 100000 } });
         }
@@ -223,6 +223,67 @@ public class ChapterTests : IDisposable
         int claims = Requests("CalabashFish/ReceiveAward").Count;
         Player.Click("MountainRank/mountain_Rank/Content/get_gift");
         Assert.Equal(claims, Requests("CalabashFish/ReceiveAward").Count);
+    }
+
+    /// <summary>
+    /// The mountain's layer, started from its screen with the cannons picked: the room's gate info
+    /// gives the player's layer, whose waves come from the qcsf tables one after the other. Its
+    /// fish shot, the game link ends it won, with the time and the layer's rewards, and "next"
+    /// plays the next layer; lost (its time run out), "retry" plays that layer again, and "return"
+    /// goes back to the lobby.
+    /// </summary>
+    [Fact]
+    public void AMountainLayerIsPlayedWonLostAndPlayedAgain()
+    {
+        Login();
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Click("MainUI/MainUI/mode01");
+        Player.Click("ClassicMode/select_mountain/start");
+        PickCannons();
+        Until(() => SingletonListMgr<FishProp>.Instance.GetList().Count > 0);
+        Assert.True(Logged("lobby signup 24601"));
+        Assert.Equal(string.Format(Msg(397), 3), Text("FishingBattleUI/game_ui/checkpoint/Checkpoint"));
+
+        string waves = Log(() => ShootUntil("MountainCheckoutSucess"));
+        Assert.Contains("curWaveNeedKill: 1 curGateWave: 2", waves);
+        Assert.True(Logged("game mountain layer 3 ends, stars"));
+        Assert.Equal(string.Format(Msg(397), 3), Text("MountainCheckoutSucess/end_Success/Checkpoint"));
+        Assert.Matches("^[0-9]+$", Text("MountainCheckoutSucess/end_Success/time"));
+        Assert.Equal("5000", Text("MountainCheckoutSucess/end_Success/n38/0/num1"));
+
+        Player.Click("MountainCheckoutSucess/end_Success/bt_ontinue");
+        Assert.True(Until(() => Text("FishingBattleUI/game_ui/checkpoint/Checkpoint") == string.Format(Msg(397), 4)));
+        Assert.True(Logged("game mountain next layer 4"));
+        Assert.True(Until(() => SingletonListMgr<FishProp>.Instance.GetList().Any(f => f.isAlive)));
+
+        Singleton<GameEventManager>.Instance.Invoke(new CMD_S_UserGateInfos { starlevel = 0, rewardInfos = new RewardInfo[0] });
+        Assert.Equal(string.Format(Msg(397), 4), Text("MountainCheckoutFail/End_Failed/Checkpoint"));
+        Player.Click("MountainCheckoutFail/End_Failed/bt_ontinue");
+        Assert.True(Until(() => Logged("game mountain retry layer 4")));
+        Assert.Equal(3, FishingBattleUI.qcsfLayer);
+
+        Singleton<GameEventManager>.Instance.Invoke(new CMD_S_UserGateInfos { starlevel = 0, rewardInfos = new RewardInfo[0] });
+        Player.Click("MountainCheckoutFail/End_Failed/return");
+        Assert.True(Until(() => Network.FishNetwork == null && !UIManager.Instance.IsShowUIForm("FishingBattleUI")));
+        Assert.True(UIManager.Instance.IsShowUIForm("MainUI"));
+    }
+
+    /// <summary>
+    /// Shoots the highest live fish in view every few frames until the form shows (the cannon
+    /// turns within the upper half).
+    /// </summary>
+    private static void ShootUntil(string form)
+    {
+        for (int i = 0; i < 3000 && !UIManager.Instance.IsShowUIForm(form); i++)
+        {
+            FishProp fish = SingletonListMgr<FishProp>.Instance.GetList().Where(f => f.isAlive && f.checkRendering.isInView).OrderByDescending(f => f.fishGo.transform.position.y).FirstOrDefault();
+            if (fish != null)
+            {
+                UnityEngine.Vector3 at = UnityEngine.Camera.main.WorldToScreenPoint(fish.fishGo.transform.position);
+                Player.Touch(at.x, UnityEngine.Screen.height - at.y, 1);
+            }
+            Player.Frames(9);
+        }
     }
 
     /// <summary>

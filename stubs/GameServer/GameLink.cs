@@ -10,7 +10,12 @@
 // row) sends the fish of its targets and ends (CMD_S_UserGateInfos) when its targets are killed,
 // with stars by the time taken, or without stars when WinTime1 runs out. A match room (a group
 // with a MatchConfigTable row, Time in seconds) ends when its time runs out with the standings of
-// the players in rooms of its group (CMD_S_MATCH_QUICK_END_NTF).
+// the players in rooms of its group (CMD_S_MATCH_QUICK_END_NTF). The mountain's room
+// (MOUNTAIN_GROUP) plays the player's layer (data/InterfaceQpApi/CalabashFish/PeakInfo): its gate
+// info (the layer), the room config and a task start with the time of its GroupList_GateTable row
+// (WinTime1); the fish are the client's waves (CMD_C_GateFish), the layer is won when as many die
+// as its waves of TimerAxis_QcsfTable hold, with the layer's rewards of PeakRewardList, and lost
+// when the time runs out; next and retry (CMD_C_GateSuccess_Next) play the layer asked for.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +31,9 @@ public static class GameLink
     const int MDM_GF_GAME = 200, SUB_S_USER_FIRE = 1, SUB_S_FISH_TRACE_NTF = 2, SUB_S_SWITCH_SCENE = 4, SUB_S_GAME_STATUS = 5, SUB_S_GAME_CONFIG = 6;
     const int SUB_S_BULLET_CATCH_FISH = 7, SUB_S_USE_SKILL = 8, SUB_S_BUY_BULLET = 11, SUB_S_USER_GATE_INFOS = 13, SUB_S_MATCH_QUICK_END_NTF = 14;
     const int SUB_C_USER_FIRE = 101, SUB_C_BULLET_CATCH_FISH = 102, SUB_C_USE_SKILL = 103, SUB_C_BUY_BULLET = 104;
+    const int SUB_S_GAME_TASK_START = 15, SUB_S_OFFLINE_GATE_INFO = 16, SUB_C_GATE_FISH = 106, SUB_C_GATE_SUCCESS_NEXT = 110;
+    /// <summary>The mountain's room (七彩神峰), as the client's ClassicMode signs up to it.</summary>
+    const int MOUNTAIN_GROUP = 24601;
     const int MDM_GF_FRAME = 100, SUB_GF_INFO = 1, SUB_GF_MATCH_ABORT = 3, SUB_GF_MATCH_ABORT_RESULT = 4;
     const int CHAIRS = 4, US_PLAYING = 5, MAX_ENERGY = 20, SCENE_TRACES = 20;
     const int FISH_INTERVAL_MS = 2000;
@@ -65,6 +73,10 @@ public static class GameLink
         /// <summary>The seconds a match room lasts (else 0) and the score won in it.</summary>
         public long matchTime;
         public long matchScore;
+        /// <summary>The mountain's layer played (from 1; 0 in other rooms), its fish and those killed.</summary>
+        public int layer;
+        public int layerFish;
+        public int layerKilled;
     }
 
     class Fish
@@ -125,6 +137,14 @@ public static class GameLink
             {
                 BuyBullet(link, room, new PacketReader(body));
             }
+            else if (main == MDM_GF_GAME && sub == SUB_C_GATE_FISH)
+            {
+                GateFish(room, new PacketReader(body));
+            }
+            else if (main == MDM_GF_GAME && sub == SUB_C_GATE_SUCCESS_NEXT)
+            {
+                NextLayer(link, room, new PacketReader(body));
+            }
             else if (main == MDM_GF_FRAME && sub == SUB_GF_MATCH_ABORT)
             {
                 Leave(link, room);
@@ -169,6 +189,7 @@ public static class GameLink
         if (room.gate != null) room.gateKilled = new int[room.gate.Value.GetProperty("Num").GetArrayLength()];
         JsonElement? match = Row("MatchConfigTable", "GroupId", room.group);
         room.matchTime = match != null ? N(match.Value, "Time") : 0;
+        if (room.group == MOUNTAIN_GROUP) room.layer = PlayerLayer(room.userId);
         Console.WriteLine("game logon " + room.userId + " group " + room.group + " cannons " + string.Join(",", room.cannons) + " gold " + room.money);
         lock (rooms)
         {
@@ -216,8 +237,10 @@ public static class GameLink
             }
         }
         link.Send(MDM_GF_GAME, SUB_S_GAME_STATUS, w.ToArray());
+        if (room.layer > 0) GateInfo(link, room);
         // CMD_S_GameConfig: no fields; the client sets the room up when it comes.
         link.Send(MDM_GF_GAME, SUB_S_GAME_CONFIG, new byte[0]);
+        if (room.layer > 0) TaskStart(link, room);
         if (room.fishTimer == null && !room.ended)
         {
             room.started = DateTime.Now;
@@ -253,6 +276,7 @@ public static class GameLink
     {
         int group = room.group;
         List<JsonElement> kinds = new List<JsonElement>();
+        if (room.layer > 0) return kinds;
         if (room.gate != null)
         {
             JsonElement targets = room.gate.Value.GetProperty("AppiontFish");
@@ -406,6 +430,7 @@ public static class GameLink
     /// <summary>A dead fish counts for the first target of its kind (or of any kind); true once every target has its number.</summary>
     static bool GateKill(Room room, int kind)
     {
+        if (room.layer > 0) return ++room.layerKilled >= room.layerFish;
         JsonElement targets = room.gate.Value.GetProperty("AppiontFish");
         JsonElement nums = room.gate.Value.GetProperty("Num");
         for (int i = 0; i < room.gateKilled.Length && i < targets.GetArrayLength(); i++)
@@ -447,6 +472,11 @@ public static class GameLink
     /// </summary>
     static void GateEnd(Link link, Room room, int stars)
     {
+        if (room.layer > 0)
+        {
+            LayerEnd(link, room, stars);
+            return;
+        }
         room.ended = true;
         StopFish(room);
         JsonElement rewards = room.gate.Value.GetProperty("Reward");
@@ -456,6 +486,96 @@ public static class GameLink
         for (int i = 0; i < count; i++) w.I32(rewards[i].GetInt64()).I32(nums[i].GetInt64());
         Console.WriteLine("game gate " + room.group + " ends, stars " + stars);
         link.Send(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, w.ToArray());
+    }
+
+    /// <summary>
+    /// The mountain's layer ends (CMD_S_UserGateInfos as a gate's end): won, with the layer's
+    /// rewards in PeakRewardList (its UserPropList) and no prop to pick; lost, without rewards.
+    /// The fish stop; the room waits for next, retry or leaving.
+    /// </summary>
+    static void LayerEnd(Link link, Room room, int stars)
+    {
+        room.ended = true;
+        StopFish(room);
+        List<JsonElement> rewards = new List<JsonElement>();
+        foreach (JsonElement row in Load(Path.Combine(dataFolder, "InterfaceQpApi", "CalabashFish", "PeakRewardList.json")).GetProperty("data").EnumerateArray())
+        {
+            if (stars > 0 && N(row, "Layer") == room.layer) rewards.AddRange(row.GetProperty("UserPropList").EnumerateArray());
+        }
+        PacketWriter w = new PacketWriter().U16(0).I32((int)(DateTime.Now - room.started).TotalMilliseconds).I32(stars).I32(0).I32(0).I32(rewards.Count);
+        foreach (JsonElement reward in rewards) w.I32(N(reward, "GiftID")).I32(N(reward, "GiftNOD"));
+        Console.WriteLine("game mountain layer " + room.layer + " ends, stars " + stars);
+        link.Send(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, w.ToArray());
+    }
+
+    /// <summary>The player's layer on the mountain: PeakInfo's Layer (the user's own file first), at least 1.</summary>
+    static int PlayerLayer(uint userId)
+    {
+        string folder = Path.Combine(dataFolder, "InterfaceQpApi", "CalabashFish");
+        string file = Path.Combine(folder, "PeakInfo." + userId + ".json");
+        if (!File.Exists(file)) file = Path.Combine(folder, "PeakInfo.json");
+        return Math.Max(1, (int)N(Load(file).GetProperty("data"), "Layer"));
+    }
+
+    /// <summary>
+    /// CDM_S_OfflineGateInfo, the room's gate info: time used (0), the layer, no props (count and
+    /// ten ids), no dead fish.
+    /// </summary>
+    static void GateInfo(Link link, Room room)
+    {
+        link.Send(MDM_GF_GAME, SUB_S_OFFLINE_GATE_INFO, new PacketWriter().I64(0).I32(room.layer).I32(0).Zero(40).U32(0).ToArray());
+    }
+
+    /// <summary>
+    /// CMD_S_GameTaskStart: chair, task (the layer), fish kind (0: any), the layer's fish and its
+    /// time in seconds (WinTime1). The layer's fish are those of its group's waves in
+    /// TimerAxis_QcsfTable (one a row, a crowd's fish for a crowd row); the layer's group cycles
+    /// through GroupList_QcsfTable as the client's GetQcsfGroupID does.
+    /// </summary>
+    static void TaskStart(Link link, Room room)
+    {
+        int groups = Table("GroupList_QcsfTable").GetArrayLength();
+        int group = room.layer % groups != 0 ? room.layer % groups : groups;
+        room.layerFish = 0;
+        room.layerKilled = 0;
+        foreach (JsonElement row in Table("TimerAxis_QcsfTable").EnumerateArray())
+        {
+            if (N(row, "groupid") != group) continue;
+            JsonElement? crowd = N(row, "fishOrCrowd") == 0 ? null : Row("CrowdInfoTable", "fishCrowdID", N(row, "fishKindStart"));
+            room.layerFish += crowd == null ? 1 : crowd.Value.GetProperty("fishKindIDs").GetArrayLength();
+        }
+        int seconds = (int)(N(room.gate.Value, "WinTime1") / 1000);
+        link.Send(MDM_GF_GAME, SUB_S_GAME_TASK_START, new PacketWriter().U16(0).I32(room.layer).I32(0).I32(room.layerFish).I32(seconds).ToArray());
+    }
+
+    /// <summary>CMD_C_GateFish: time, fish uid, blood. A fish of the client's waves: it lives until caught; its kind is not sent (0).</summary>
+    static void GateFish(Room room, PacketReader r)
+    {
+        r.I32();
+        uint uid = (uint)r.I32();
+        int blood = r.I32();
+        room.fish[uid] = new Fish { kind = 0, blood = blood, bloodAll = blood, leaves = DateTime.MaxValue };
+    }
+
+    /// <summary>
+    /// CMD_C_GateSuccess_Next: next layer (1) or the same again (0), the layer to play. The
+    /// mountain's room plays that layer from its start: gate info, config and task start again.
+    /// </summary>
+    static void NextLayer(Link link, Room room, PacketReader r)
+    {
+        bool next = r.U8() != 0;
+        int layer = r.I32();
+        if (room.layer == 0) return;
+        Console.WriteLine("game mountain " + (next ? "next" : "retry") + " layer " + layer);
+        StopFish(room);
+        room.layer = layer;
+        room.ended = false;
+        room.fish.Clear();
+        GateInfo(link, room);
+        link.Send(MDM_GF_GAME, SUB_S_GAME_CONFIG, new byte[0]);
+        TaskStart(link, room);
+        room.started = DateTime.Now;
+        room.fishTimer = new Timer(state => NextFish(link, room), null, FISH_INTERVAL_MS, FISH_INTERVAL_MS);
     }
 
     /// <summary>
