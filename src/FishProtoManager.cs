@@ -37,6 +37,9 @@ public class FishProtoManager : ProtoManager
     // 比赛进行中的排名：快速赛的排行榜，每日赛自己的成绩
     public const int SUB_S_MATCH_QUICK_RANK_NTF = 30;
     public const int SUB_S_MATCH_DAILY_RANK_NTF = 31;
+    // 闯关开始的时限（任务开始），闯关的进度（七彩神峰的层）
+    public const int SUB_S_GAME_TASK_START = 16;
+    public const int SUB_S_OFFLINE_GATE_INFO = 17;
     public const int SUB_C_USER_FIRE = 101;
     public const int SUB_C_BULLET_CATCH_FISH = 102;
     public const int SUB_C_USE_SKILL = 103;
@@ -82,6 +85,8 @@ public class FishProtoManager : ProtoManager
         Register(MDM_GF_GAME, SUB_S_BUY_SKILL_PROP, typeof(CMD_S_BUY_SKILL_PROP));
         Register(MDM_GF_GAME, SUB_S_MATCH_QUICK_RANK_NTF, typeof(CMD_S_MATCH_QUICK_RANK_NTF));
         Register(MDM_GF_GAME, SUB_S_MATCH_DAILY_RANK_NTF, typeof(CMD_S_MATCH_DAILY_RANK_NTF));
+        Register(MDM_GF_GAME, SUB_S_GAME_TASK_START, typeof(CMD_S_GameTaskStart));
+        Register(MDM_GF_GAME, SUB_S_OFFLINE_GATE_INFO, typeof(CDM_S_OfflineGateInfo));
         Register(MDM_GF_GAME, SUB_C_USER_FIRE, typeof(MDM_GF_GAME_CMD_C_UserFire));
         Register(MDM_GF_GAME, SUB_C_BULLET_CATCH_FISH, typeof(CMD_C_BulletCatchFish));
         Register(MDM_GF_GAME, SUB_C_USE_SKILL, typeof(CMD_C_UseSkill));

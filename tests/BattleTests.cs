@@ -154,7 +154,7 @@ public class BattleTests : System.IDisposable
         Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/help") != null);
         Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/help");
 
-        Assert.Equal("金币场B1", Text(Pane("FishList") + "Content/title"));
+        Assert.Equal("葫芦山1", Text(Pane("FishList") + "Content/title"));
         Assert.Equal(string.Format(Msg(161), 1, 10), Text(Pane("FishList") + "Content/bei_num"));
         Assert.Equal(3, ((GList)Player.Find(Pane("FishList") + "Content/fishList")).numItems);
         Assert.Equal(string.Format(Msg(189), 2), Text(Pane("FishList") + "Content/fishList/0/bei"));

@@ -15,6 +15,11 @@
 // start, with each new fish, after each scoring catch and at its end: a quick match (GameGenre 4
 // in data/groups.json) gets the group's list (CMD_S_MATCH_QUICK_RANK_NTF), a daily match (5) the
 // player's own score, the group's best, rank and seconds left (CMD_S_MATCH_DAILY_RANK_NTF).
+// The mountain's room (MOUNTAIN_GROUP) plays the player's layer (data/InterfaceQpApi/CalabashFish/PeakInfo): its gate
+// info (the layer), the room config and a task start with the time of its GroupList_GateTable row
+// (WinTime1); the fish are the client's waves (CMD_C_GateFish), the layer is won when as many die
+// as its waves of TimerAxis_QcsfTable hold, with the layer's rewards of PeakRewardList, and lost
+// when the time runs out; next and retry (CMD_C_GateSuccess_Next) play the layer asked for.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +37,9 @@ public static class GameLink
     const int SUB_S_MATCH_QUICK_RANK_NTF = 30, SUB_S_MATCH_DAILY_RANK_NTF = 31, QUICKMATCH = 4, DAILYMATCH = 5;
     const int SUB_C_USER_FIRE = 101, SUB_C_BULLET_CATCH_FISH = 102, SUB_C_USE_SKILL = 103, SUB_C_BUY_BULLET = 104;
     const int SUB_S_CHANGE_GUN = 10, SUB_S_BUY_SKILL_PROP = 15, SUB_C_BOOM_LEVE = 107;
+    const int SUB_S_GAME_TASK_START = 16, SUB_S_OFFLINE_GATE_INFO = 17, SUB_C_GATE_FISH = 106, SUB_C_GATE_SUCCESS_NEXT = 110;
+    /// <summary>The mountain's room (七彩神峰), as the client's ClassicMode signs up to it.</summary>
+    const int MOUNTAIN_GROUP = 24601;
     const int MDM_GF_FRAME = 100, SUB_GF_INFO = 1, SUB_GF_MATCH_ABORT = 3, SUB_GF_MATCH_ABORT_RESULT = 4;
     const int CHAIRS = 4, US_PLAYING = 5, MAX_ENERGY = 20, SCENE_TRACES = 20;
     const int FISH_INTERVAL_MS = 2000;
@@ -78,6 +86,10 @@ public static class GameLink
         public long matchScore;
         /// <summary>The group's GameGenre in data/groups.json (quick or daily match).</summary>
         public long genre;
+        /// <summary>The mountain's layer played (from 1; 0 in other rooms), its fish and those killed.</summary>
+        public int layer;
+        public int layerFish;
+        public int layerKilled;
     }
 
     class Fish
@@ -142,6 +154,14 @@ public static class GameLink
             {
                 ChangeGun(link, room, new PacketReader(body));
             }
+            else if (main == MDM_GF_GAME && sub == SUB_C_GATE_FISH)
+            {
+                GateFish(room, new PacketReader(body));
+            }
+            else if (main == MDM_GF_GAME && sub == SUB_C_GATE_SUCCESS_NEXT)
+            {
+                NextLayer(link, room, new PacketReader(body));
+            }
             else if (main == MDM_GF_FRAME && sub == SUB_GF_MATCH_ABORT)
             {
                 Leave(link, room);
@@ -190,6 +210,7 @@ public static class GameLink
         {
             if (N(g, "GroupID") == room.group) room.genre = N(g, "GameGenre");
         }
+        if (room.group == MOUNTAIN_GROUP) room.layer = PlayerLayer(room.userId);
         Console.WriteLine("game logon " + room.userId + " group " + room.group + " cannons " + string.Join(",", room.cannons) + " gold " + room.money);
         lock (rooms)
         {
@@ -245,8 +266,10 @@ public static class GameLink
         w.I32(room.props.Count);
         foreach (KeyValuePair<int, int> prop in room.props) w.U32(prop.Key).U32(prop.Value);
         link.Send(MDM_GF_GAME, SUB_S_GAME_STATUS, w.ToArray());
+        if (room.layer > 0) GateInfo(link, room);
         // CMD_S_GameConfig: no fields; the client sets the room up when it comes.
         link.Send(MDM_GF_GAME, SUB_S_GAME_CONFIG, new byte[0]);
+        if (room.layer > 0) TaskStart(link, room);
         if (room.fishTimer == null && !room.ended)
         {
             room.started = DateTime.Now;
@@ -283,6 +306,7 @@ public static class GameLink
     {
         int group = room.group;
         List<JsonElement> kinds = new List<JsonElement>();
+        if (room.layer > 0) return kinds;
         if (room.gate != null)
         {
             JsonElement targets = room.gate.Value.GetProperty("AppiontFish");
@@ -441,6 +465,7 @@ public static class GameLink
     /// <summary>A dead fish counts for the first target of its kind (or of any kind); true once every target has its number.</summary>
     static bool GateKill(Room room, int kind)
     {
+        if (room.layer > 0) return ++room.layerKilled >= room.layerFish;
         JsonElement targets = room.gate.Value.GetProperty("AppiontFish");
         JsonElement nums = room.gate.Value.GetProperty("Num");
         for (int i = 0; i < room.gateKilled.Length && i < targets.GetArrayLength(); i++)
@@ -482,6 +507,11 @@ public static class GameLink
     /// </summary>
     static void GateEnd(Link link, Room room, int stars)
     {
+        if (room.layer > 0)
+        {
+            LayerEnd(link, room, stars);
+            return;
+        }
         room.ended = true;
         StopFish(room);
         JsonElement rewards = room.gate.Value.GetProperty("Reward");
@@ -491,6 +521,96 @@ public static class GameLink
         for (int i = 0; i < count; i++) w.I32(rewards[i].GetInt64()).I32(nums[i].GetInt64());
         Console.WriteLine("game gate " + room.group + " ends, stars " + stars);
         link.Send(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, w.ToArray());
+    }
+
+    /// <summary>
+    /// The mountain's layer ends (CMD_S_UserGateInfos as a gate's end): won, with the layer's
+    /// rewards in PeakRewardList (its UserPropList) and no prop to pick; lost, without rewards.
+    /// The fish stop; the room waits for next, retry or leaving.
+    /// </summary>
+    static void LayerEnd(Link link, Room room, int stars)
+    {
+        room.ended = true;
+        StopFish(room);
+        List<JsonElement> rewards = new List<JsonElement>();
+        foreach (JsonElement row in Load(Path.Combine(dataFolder, "InterfaceQpApi", "CalabashFish", "PeakRewardList.json")).GetProperty("data").EnumerateArray())
+        {
+            if (stars > 0 && N(row, "Layer") == room.layer) rewards.AddRange(row.GetProperty("UserPropList").EnumerateArray());
+        }
+        PacketWriter w = new PacketWriter().U16(0).I32((int)(DateTime.Now - room.started).TotalMilliseconds).I32(stars).I32(0).I32(0).I32(rewards.Count);
+        foreach (JsonElement reward in rewards) w.I32(N(reward, "GiftID")).I32(N(reward, "GiftNOD"));
+        Console.WriteLine("game mountain layer " + room.layer + " ends, stars " + stars);
+        link.Send(MDM_GF_GAME, SUB_S_USER_GATE_INFOS, w.ToArray());
+    }
+
+    /// <summary>The player's layer on the mountain: PeakInfo's Layer (the user's own file first), at least 1.</summary>
+    static int PlayerLayer(uint userId)
+    {
+        string folder = Path.Combine(dataFolder, "InterfaceQpApi", "CalabashFish");
+        string file = Path.Combine(folder, "PeakInfo." + userId + ".json");
+        if (!File.Exists(file)) file = Path.Combine(folder, "PeakInfo.json");
+        return Math.Max(1, (int)N(Load(file).GetProperty("data"), "Layer"));
+    }
+
+    /// <summary>
+    /// CDM_S_OfflineGateInfo, the room's gate info: time used (0), the layer, no props (count and
+    /// ten ids), no dead fish.
+    /// </summary>
+    static void GateInfo(Link link, Room room)
+    {
+        link.Send(MDM_GF_GAME, SUB_S_OFFLINE_GATE_INFO, new PacketWriter().I64(0).I32(room.layer).I32(0).Zero(40).U32(0).ToArray());
+    }
+
+    /// <summary>
+    /// CMD_S_GameTaskStart: chair, task (the layer), fish kind (0: any), the layer's fish and its
+    /// time in seconds (WinTime1). The layer's fish are those of its group's waves in
+    /// TimerAxis_QcsfTable (one a row, a crowd's fish for a crowd row); the layer's group cycles
+    /// through GroupList_QcsfTable as the client's GetQcsfGroupID does.
+    /// </summary>
+    static void TaskStart(Link link, Room room)
+    {
+        int groups = Table("GroupList_QcsfTable").GetArrayLength();
+        int group = room.layer % groups != 0 ? room.layer % groups : groups;
+        room.layerFish = 0;
+        room.layerKilled = 0;
+        foreach (JsonElement row in Table("TimerAxis_QcsfTable").EnumerateArray())
+        {
+            if (N(row, "groupid") != group) continue;
+            JsonElement? crowd = N(row, "fishOrCrowd") == 0 ? null : Row("CrowdInfoTable", "fishCrowdID", N(row, "fishKindStart"));
+            room.layerFish += crowd == null ? 1 : crowd.Value.GetProperty("fishKindIDs").GetArrayLength();
+        }
+        int seconds = (int)(N(room.gate.Value, "WinTime1") / 1000);
+        link.Send(MDM_GF_GAME, SUB_S_GAME_TASK_START, new PacketWriter().U16(0).I32(room.layer).I32(0).I32(room.layerFish).I32(seconds).ToArray());
+    }
+
+    /// <summary>CMD_C_GateFish: time, fish uid, blood. A fish of the client's waves: it lives until caught; its kind is not sent (0).</summary>
+    static void GateFish(Room room, PacketReader r)
+    {
+        r.I32();
+        uint uid = (uint)r.I32();
+        int blood = r.I32();
+        room.fish[uid] = new Fish { kind = 0, blood = blood, bloodAll = blood, leaves = DateTime.MaxValue };
+    }
+
+    /// <summary>
+    /// CMD_C_GateSuccess_Next: next layer (1) or the same again (0), the layer to play. The
+    /// mountain's room plays that layer from its start: gate info, config and task start again.
+    /// </summary>
+    static void NextLayer(Link link, Room room, PacketReader r)
+    {
+        bool next = r.U8() != 0;
+        int layer = r.I32();
+        if (room.layer == 0) return;
+        Console.WriteLine("game mountain " + (next ? "next" : "retry") + " layer " + layer);
+        StopFish(room);
+        room.layer = layer;
+        room.ended = false;
+        room.fish.Clear();
+        GateInfo(link, room);
+        link.Send(MDM_GF_GAME, SUB_S_GAME_CONFIG, new byte[0]);
+        TaskStart(link, room);
+        room.started = DateTime.Now;
+        room.fishTimer = new Timer(state => NextFish(link, room), null, FISH_INTERVAL_MS, FISH_INTERVAL_MS);
     }
 
     /// <summary>
