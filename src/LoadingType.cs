@@ -4,5 +4,6 @@
 public enum LoadingType
 {
     Load,
-    Download
+    Download,
+    ENTER
 }

@@ -61,8 +61,8 @@ public class LoadingUI : BaseUIForm
     protected override void OnShown()
     {
         base.OnShown();
-        // String 99 is used for Load, string 98 for every other loading type.
-        text.text = type == LoadingType.Load ? LoadTables.GetInstance().GetValue<Game_StringTable>(99).msg : LoadTables.GetInstance().GetValue<Game_StringTable>(98).msg;
+        // String 99 is used for ENTER, string 98 for every other loading type.
+        text.text = type == LoadingType.ENTER ? LoadTables.GetInstance().GetValue<Game_StringTable>(99).msg : LoadTables.GetInstance().GetValue<Game_StringTable>(98).msg;
     }
 
     /// <summary>

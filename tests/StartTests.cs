@@ -13,6 +13,7 @@ public class StartTests
     public void MainShowsLoadingThenTheLoginFormThatTakesInput()
     {
         Assert.Equal(new[] { "LoadingUI", "MainLogin" }, StartForms);
+        Assert.Equal(Msg(98), LoadingUI.Instance.contentPane.GetChild("text").text);
 
         UIManager.Instance.ShowUIForms("MainLogin");
         Player.Type("MainLogin/MainLogin/account", "tester");
