@@ -81,6 +81,20 @@ public class HubTests
     }
 
     /// <summary>
+    /// The help page's box opens the item tip of the box prop (20022): its name and its text.
+    /// </summary>
+    [Fact]
+    public void HelpPanelsBoxShowsTheBoxPropsTip()
+    {
+        OpenMainUI();
+        Player.Click("MainUI/MainUI/quick");
+        Player.Click(Pane("HelpPanel") + "Content/icon_box_click");
+
+        Assert.Equal("宝箱", Text("TipsBox/TipsBox/title"));
+        Assert.Equal("打开可获得随机奖励", Text("TipsBox/TipsBox/tips"));
+    }
+
+    /// <summary>
     /// The role's screen shows the role's data from the server, and from it the VIP screen opens
     /// at the next level.
     /// </summary>

@@ -101,6 +101,25 @@ public class TradeTests
     }
 
     /// <summary>
+    /// Selling gear from the bag's gear tab shows its name and its prop's price for the one piece,
+    /// and sends the sale by the gear's id.
+    /// </summary>
+    [Fact]
+    public void SellingGearShowsItsNameAndPriceAndSendsIt()
+    {
+        UIManager.Instance.ShowUIForms("Bag");
+        Until(() => Text(Bag + "ItemList/0/Count") == "5");
+        Player.Click(Pane("Bag") + "Content/table_list/3");
+        Until(() => (Text(Bag + "ItemName2") ?? string.Empty).Contains("玄铁甲"));
+
+        Player.Click(Bag + "bt_sell");
+        Assert.Equal("玄铁甲", Text(Pane("SellPanel") + "Content/name"));
+        Assert.Equal(string.Format(Msg(114), 300), Text(Pane("SellPanel") + "Content/TotalPrice"));
+        Player.Click(Pane("SellPanel") + "Content/buy");
+        Assert.Equal("uid=10001&eid=12", Requests("Knapsack/EquipmentSell").Single());
+    }
+
+    /// <summary>
     /// Break-down sends the saved tiers with the newly ticked one, in the order ticked.
     /// </summary>
     [Fact]
