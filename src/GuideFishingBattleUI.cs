@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DG.Tweening;
 using FairyGUI;
 using UnityEngine;
 
@@ -26,9 +27,17 @@ public class GuideFishingBattleUI : BaseUIForm
     public const string GUIDE_BULLET = "guide_bullet";
 
     /// <summary>
-    /// 引导鱼的 uid 到鱼种类 ID
+    /// 引导鱼的 uid 到鱼种类 ID（种类是 TriggerGuideTable 里由它的死亡触发的那一步的 fishKindID）。
+    /// uid 0 是渔场服务器不发的（它的鱼从 1 编起），引导鱼死的动画播完前进了渔场也不会混
     /// </summary>
-    public static Dictionary<uint, int> GUIDE_FISHUID_KINDID_CONFIG = new Dictionary<uint, int>();
+    public static Dictionary<uint, int> GUIDE_FISHUID_KINDID_CONFIG = new Dictionary<uint, int>() { { 0, 1 } };
+
+    /// <summary>
+    /// 引导鱼从屏幕左边游进来，停在 GUIDE_FISH_END；游完（fishMoveEnd）才能开炮
+    /// </summary>
+    private static readonly Vector3 GUIDE_FISH_START = new Vector3(-12, 2, 100);
+    private static readonly Vector3 GUIDE_FISH_END = new Vector3(0, 2, 100);
+    private const float GUIDE_FISH_MOVE_TIME = 2f;
 
     /// <summary>
     /// 飞着的引导子弹
@@ -60,7 +69,8 @@ public class GuideFishingBattleUI : BaseUIForm
     }
 
     /// <summary>
-    /// 打开时接着当前引导进度（TriggerGuideTable 的 ID）往下引导
+    /// 打开时引导鱼游进来，接着当前引导进度（TriggerGuideTable 的 ID）往下引导；这一步的引导说完，
+    /// 同一进度的引导对话（GuideDialogueTable）摆出引导炮台
     /// </summary>
     protected override void dm()
     {
@@ -68,11 +78,59 @@ public class GuideFishingBattleUI : BaseUIForm
         goldText.text = gold.ToString();
         TriggerGuideUI.maxBulletCount = GUIDE_FISH_BULLETS;
         TriggerGuideUI.bulletCount = 0;
+        // 前一个界面（葫芦培养）的引导框不留在战斗上，引导鱼的框由这一步的引导对话再放
+        GuideDialogueUI.ClearGuideLayer();
+        // 引导子弹从引导炮台（z 0 的平面）飞出，墙建在这个平面上（按离相机的距离）
+        SurroundingWalls.Build(-Camera.main.transform.position.z);
+        AddGuideFish();
+        int guideDialogueID = FishingUtility.guideProgress;
+        TriggerGuideUI.prexGuideEnd = () => UIManager.Instance.ShowUIForms("GuideDialogueUI", guideDialogueID);
         UIManager.Instance.ShowUIForms("TriggerGuideUI", FishingUtility.guideProgress);
     }
 
     /// <summary>
+    /// GUIDE_FISHUID_KINDID_CONFIG 的每条引导鱼：放到鱼的层下，游到停的位置后才能开炮；引导炮瞄准的就是它们
+    /// </summary>
+    private void AddGuideFish()
+    {
+        if (ProtoListener.FISH_PARENT == null)
+        {
+            ProtoListener.FISH_PARENT = new GameObject("FishParent").transform;
+        }
+        GuideFiredBullets.guideTargetFishKindIDs.Clear();
+        foreach (KeyValuePair<uint, int> pair in GUIDE_FISHUID_KINDID_CONFIG)
+        {
+            FishTable fishTable = LoadTables.GetInstance().GetValue<FishTable>(pair.Value);
+            if (!ProtoListener.cacheCrowds.ContainsKey(fishTable.resource3DID))
+            {
+                ProtoListener.cacheCrowds.Add(fishTable.resource3DID, new Queue<GameObject>());
+            }
+            GameObject fishContainer = new GameObject("fish_" + fishTable.resource3DID);
+            GameObject fishGo = LoadPrefabFactory.Load3DPrefab(LoadTables.GetInstance().GetValue<FishResPropTable>(fishTable.resource3DID).resName);
+            fishGo.transform.SetParent(fishContainer.transform);
+            fishGo.AddComponent<CheckRendering>();
+            fishContainer.transform.SetParent(ProtoListener.FISH_PARENT);
+            fishContainer.transform.position = GUIDE_FISH_START;
+            FishProp fishProp = new FishProp()
+            {
+                ID = pair.Key.ToString(),
+                fishKindID = (uint)pair.Value,
+                curBlood = fishTable.PVEBlood,
+                maxBlood = fishTable.PVEBlood,
+                fishGo = fishGo,
+                fishBoxColliders = fishGo.GetComponentsInChildren<BoxCollider>(),
+                checkRendering = fishGo.GetComponent<CheckRendering>(),
+            };
+            fishProp.checkRendering.fishProp = fishProp;
+            SingletonListMgr<FishProp>.Instance.Add(fishProp);
+            GuideFiredBullets.guideTargetFishKindIDs.Add((uint)pair.Value);
+            fishContainer.transform.DOMove(GUIDE_FISH_END, GUIDE_FISH_MOVE_TIME).OnComplete(() => GuideFiredBullets.fishMoveEnd = true);
+        }
+    }
+
+    /// <summary>
     /// 引导步骤 triggerGuideID 交给战斗：教的技能、下一条引导鱼；由鱼的死亡触发的步骤接着走下一步
+    /// （那条鱼已打完，子弹数不再给，引导炮不再开火），那一步的引导说完是同一 ID 的引导对话
     /// </summary>
     public override void ExeGuideDialogue(int triggerGuideID)
     {
@@ -82,13 +140,16 @@ public class GuideFishingBattleUI : BaseUIForm
         {
             GuideFiredBullets.skillID = table.skillID;
         }
-        TriggerGuideUI.maxBulletCount = GUIDE_FISH_BULLETS;
-        TriggerGuideUI.bulletCount = 0;
         if (table.fishKindID != 0 && table.nextID != 0)
         {
             FishingUtility.guideProgress = table.nextID;
+            int guideDialogueID = table.nextID;
+            TriggerGuideUI.prexGuideEnd = () => UIManager.Instance.ShowUIForms("GuideDialogueUI", guideDialogueID);
             UIManager.Instance.ShowUIForms("TriggerGuideUI", table.nextID);
+            return;
         }
+        TriggerGuideUI.maxBulletCount = GUIDE_FISH_BULLETS;
+        TriggerGuideUI.bulletCount = 0;
     }
 
     /// <summary>
@@ -159,7 +220,7 @@ public class GuideFishingBattleUI : BaseUIForm
     public void UserFire(SPoint point, ushort guideCannonID)
     {
         Vector3 from = cannonWorldPos[guideCannonID - 1];
-        Vector3 to = Camera.main.ScreenToWorldPoint(new Vector3(point.x * Screen.width / Util.STANDARD_WIDTH, point.y * Screen.height / Util.STANDARD_HEIGHT, from.z));
+        Vector3 to = Camera.main.ScreenToWorldPoint(new Vector3(point.x * Screen.width / Util.STANDARD_WIDTH, point.y * Screen.height / Util.STANDARD_HEIGHT, from.z - Camera.main.transform.position.z));
         Vector3 dir = (to - from).normalized;
         float rot = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         GameObject bullet = LoadPrefabFactory.Load2DEffectPrefab(GUIDE_BULLET, from, Quaternion.Euler(new Vector3(0, 0, rot - 90)));

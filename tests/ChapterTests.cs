@@ -25,6 +25,7 @@ public class ChapterTests : IDisposable
         TriggerGuideUI.maxBulletCount = 0;
         TriggerGuideUI.bulletCount = 0;
         GuideFiredBullets.canFire = false;
+        TriggerGuideUI.prexGuideEnd = null;
         LeaveRoom();
     }
 
@@ -280,15 +281,17 @@ public class ChapterTests : IDisposable
     }
 
     /// <summary>
-    /// Back in the guide's battle, the trigger guide goes on at the role's step; its last line
-    /// closes it and lets the guide cannons fire.
+    /// Back in the guide's battle, the trigger guide goes on at the role's step; closing it lets the
+    /// guide cannons fire and the step's dialogue saves the step, brings the cannon and points at the
+    /// guide fish. Held on the fish, the cannon fires until its bullets are spent; the fish's death
+    /// goes on to the guide's end, each step saved, and its last line.
     /// </summary>
     [Fact]
-    public void TheGuideBattleGoesOnAtTheRolesStep()
+    public void TheGuideCannonCatchesTheGuideFishAndTheGuideEnds()
     {
+        Login();
         FishingUtility.guideProgress = (int)f.NEWPLAYER_STATE.妖姬自由炮;
         UIManager.Instance.ShowUIForms("GuideFishingBattleUI");
-        Assert.True(UIManager.Instance.IsShowUIForm("TriggerGuideUI"));
         Assert.Equal("        " + LoadTables.GetInstance().GetValue<TriggerGuideTable>(40).content, Text("TriggerGuideUI/guide_block/Content"));
         Assert.False(GuideFiredBullets.canFire);
         Assert.Equal("version=1.1.10.5&schedule=40&point=1", Requests("NewbieGuide/GuideSaveNewPoint").Last());
@@ -296,7 +299,39 @@ public class ChapterTests : IDisposable
         Until(() => GRoot.inst.touchable);
         Player.Click("TriggerGuideUI");
         Assert.True(GuideFiredBullets.canFire);
-        Assert.Equal(GuideFishingBattleUI.GUIDE_FISH_BULLETS, TriggerGuideUI.maxBulletCount);
+        Assert.Equal("uid=10001&progress=40", Requests("NewbieGuide/GuideSavePoint").Last());
+        Until(() => !UIManager.Instance.IsShowUIForm("GuideDialogueUI") && GuideFiredBullets.fishMoveEnd && GRoot.inst.touchable);
+        Assert.Equal(LoadTables.GetInstance().GetValue<GuideDialogueTable>(41).arrowContent, Text("GuideLayer/down/tip_word"));
+
+        FishProp fish = SingletonListMgr<FishProp>.Instance.GetItem("0");
+        UnityEngine.Vector3 at = UnityEngine.Camera.main.WorldToScreenPoint(fish.fishGo.transform.position);
+        Player.Touch(at.x, UnityEngine.Screen.height - at.y, 60);
+        Assert.Null(GuideDialogueUI.guideLayer);
+        Assert.Equal(0, fish.curBlood);
+        Assert.Equal(999, FishingUtility.guideProgress);
+        Assert.Equal(new[] { "version=1.1.10.5&schedule=41&point=1", "version=1.1.10.5&schedule=999&point=1" }, Requests("NewbieGuide/GuideSaveNewPoint").Skip(1));
+        Assert.True(Until(() => Text("GuideDialogueUI/Dialogue_guide/Content_Left") == LoadTables.GetInstance().GetValue<GuideDialogueTable>(999).content));
+        Assert.Equal("uid=10001&progress=999", Requests("NewbieGuide/GuideSavePoint").Last());
+    }
+
+    /// <summary>
+    /// The guide's last line, once the guide is done, asks whether the role ever changed its name:
+    /// a role that did goes on, one that never did is offered the rename.
+    /// </summary>
+    [Fact]
+    public void TheGuidesLastLineOffersTheRenameToARoleThatNeverRenamed()
+    {
+        foreach (uint uid in new uint[] { 10001, 10002 })
+        {
+            MainUI.LoginMsg.dwUserID = uid;
+            UIManager.Instance.ShowUIForms("GuideDialogueUI", 999);
+            Player.Frames(2);
+            Player.Click("GuideDialogueUI/Dialogue_guide");
+            Until(() => !UIManager.Instance.IsShowUIForm("GuideDialogueUI"));
+            Assert.StartsWith("uid=" + uid + "&", Requests("User/UserCheckUpdatedNickName").Last());
+            Player.Frames(10);
+            Assert.Equal(uid == 10002, UIManager.Instance.IsShowUIForm("ChangeNickname"));
+        }
     }
 
     /// <summary>

@@ -106,7 +106,7 @@ public class SceneTests
     public void BulletThatReachesAFishOnScreenGoesBackToThePoolAndServesTheNextShot()
     {
         NewScene();
-        FishOnScreen("7", Camera.main.transform.position + new Vector3(0, 2, 100));
+        FishProp fish = FishOnScreen("7", Camera.main.transform.position + new Vector3(0, 2, 100));
         GameObject bullet = Fire(2, 5, Camera.main.transform.position + new Vector3(0, -2, 100), new Vector3(0, 30, 0));
 
         Player.Frames(2);
@@ -117,6 +117,7 @@ public class SceneTests
         Assert.False(SingletonListMgr<BulletCount>.Instance.GetItem(Main.uChairIdCannonIdConfig[2][0]).bullets.ContainsKey(5));
 
         Assert.Same(bullet, Fire(2, 6, Vector3.zero, Vector3.zero));
+        fish.fishGo.SetActive(false);
     }
 
     [Fact]

@@ -3,6 +3,7 @@
 // set on them; the only simulation is that bodies move by their velocity and touch box triggers
 // (Physics.Simulate).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -177,13 +178,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>No physics scene: a ray hits the first enabled BoxCollider whose box it crosses.</summary>
+        /// <summary>
+        /// No physics scene: a ray hits the first enabled BoxCollider whose box it crosses. Only a
+        /// collider an object carries counts (a ray makes none on missing art).
+        /// </summary>
         public static bool Raycast(Ray ray, out RaycastHit hit)
         {
             hit = new RaycastHit();
             foreach (GameObject g in GameObject.All)
             {
-                BoxCollider box = g.GetComponent<BoxCollider>();
+                BoxCollider box = g.components.OfType<BoxCollider>().FirstOrDefault();
                 if (box == null || !box.enabled || !g.activeInHierarchy) continue;
                 Vector3 c = g.transform.position + box.center, e = Vector3.Scale(box.size, g.transform.lossyScale) * 0.5f;
                 if (System.Math.Abs(ray.origin.x - c.x) <= e.x && System.Math.Abs(ray.origin.y - c.y) <= e.y)
