@@ -237,6 +237,9 @@ public class EventsTests : IDisposable
         Player.Click("MainUI/MainUI/mode02");
         Assert.Equal("解锁2号炮台后开启每日赛", Text("TipsBox/TipsBox/tips"));
 
+        // The training opens as the test account: opened as player2 it would unlock player2's
+        // ready cannon on the server, which EquipTests' unlock needs.
+        MainUI.LoginMsg.dwUserID = 10001;
         Player.Click("TipsBox/TipsBox/ok");
 
         Assert.True(UIManager.Instance.IsShowUIForm("HLTrain"));

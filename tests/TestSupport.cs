@@ -111,6 +111,9 @@ public static class TestGame
         }
         MainUI.LoginMsg = JsonConvert.DeserializeObject<CMD_GP_LogonSuccess>(JsonConvert.SerializeObject(logon));
         Singleton<GameEventManager>.Instance.Invoke(groups);
+        // The group list starts the lobby's one-second check for a battle shown outside a room; it
+        // runs out here in the lobby, as after a real logon, not in a later test's battle.
+        Player.Frames(31);
         ProtoListener.isLogonFinish = true;
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for Unity's runtime services: Time (a fixed step per frame), Debug (prints to
 // stderr), Application, Screen, Input, PlayerPrefs (kept in a JSON file), Resources (reads the
 // files under the build's Resources folder; a prefab path gives a blank GameObject, the art is
-// missing) and Camera (a plain orthographic mapping, nothing is drawn).
+// missing) and Camera (a plain orthographic mapping, a perspective camera's at the default size's
+// scale; nothing is drawn).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -218,7 +219,10 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
+        /// <summary>The size a camera starts with; a perspective camera maps at its scale (below).</summary>
+        const float DefaultSize = 5f;
+
+        public float orthographicSize = DefaultSize;
         public bool orthographic = true;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
@@ -239,7 +243,12 @@ namespace UnityEngine
             }
         }
 
-        float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }
+        /// <summary>
+        /// Screen pixels a world unit: an orthographic camera's by its size; a perspective camera
+        /// has no projection of its own here and maps at the default size's scale, whatever size
+        /// was left on it (in Unity a perspective camera's size counts for nothing).
+        /// </summary>
+        float PixelsPerUnit { get { return Screen.height / (2f * (orthographic ? orthographicSize : DefaultSize)); } }
 
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
