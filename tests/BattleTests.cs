@@ -58,14 +58,7 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void ABattleEntersFiresCatchesAFishAndLeaves()
     {
-        Login();
-        UIManager.Instance.ShowUIForms("MainUI", true);
-        Player.Click("MainUI/MainUI/mode03");
-        Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/go") != null);
-        Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/go");
-        PickCannons();
-
-        Until(() => SingletonListMgr<FishProp>.Instance.GetItem("1") != null);
+        EnterHill();
         Assert.True(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
         Assert.True(Until(() => !UIManager.Instance.IsShowUIForm("MonsterMode") && !UIManager.Instance.IsShowUIForm(UIName.SelectBattery)));
         Assert.Equal("100000", Player.Find("FishingBattleUI/game_ui/pao_left/info/gold_num").text);

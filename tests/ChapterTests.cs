@@ -373,6 +373,8 @@ public class ChapterTests : IDisposable
         Assert.Equal(new[] { "version=1.1.10.5&schedule=41&point=1", "version=1.1.10.5&schedule=999&point=1" }, Requests("NewbieGuide/GuideSaveNewPoint").Skip(1));
         Assert.True(Until(() => Text("GuideDialogueUI/Dialogue_guide/Content_Left") == LoadTables.GetInstance().GetValue<GuideDialogueTable>(999).content));
         Assert.Equal("uid=10001&progress=999", Requests("NewbieGuide/GuideSavePoint").Last());
+        // Its death played, the fish bursts and leaves.
+        Assert.True(Until(() => SingletonListMgr<FishProp>.Instance.GetItem("0") == null));
     }
 
     /// <summary>
