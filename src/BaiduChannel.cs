@@ -74,6 +74,8 @@ public class BaiduChannel : ChannelAbstractFactory
 
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
+        if (msg.data == null)
+            return;
         LoginDataSDK data = (LoginDataSDK)msg.data;
 
         RequestWebLogin(data.username, data.pwd);
