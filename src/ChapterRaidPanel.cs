@@ -18,6 +18,7 @@ public class ChapterRaidPanel : BaseUIForm {
     bool raidOneOrTen;
 
     List<List<Gift>> resultList = new List<List<Gift>>();
+    List<int> runCountList = new List<int>();
 
     int groupId;
     int playCount = 0;
@@ -160,6 +161,7 @@ public class ChapterRaidPanel : BaseUIForm {
 
             // Each request adds one row, so a ten-sweep shows as one row covering ten runs.
             resultList.Add(list);
+            runCountList.Add(raidOneOrTen ? 1 : 10);
 
             Play();
             ChapterPanel.Instance.RefreshHasItem();
@@ -206,14 +208,14 @@ public class ChapterRaidPanel : BaseUIForm {
     }
 
     /// <summary>
-    /// A row with one gift is treated as a single run and advances the count by 1; any other row is
-    /// labelled as ten runs, e.g. count 3 gives "3-12" and moves to 13.
+    /// A row from a single sweep is treated as a single run and advances the count by 1; a ten-sweep
+    /// row is labelled as ten runs, e.g. count 3 gives "3-12" and moves to 13.
     /// </summary>
     public void RendererItem(int index, GObject item)
     {
 
         string num;
-        if (resultList[index].Count == 1) {
+        if (runCountList[index] == 1) {
             num = playCount.ToString();
             playCount++;
         } else {
@@ -229,6 +231,7 @@ public class ChapterRaidPanel : BaseUIForm {
     {
         // Clearing results and playIndex lets the next open start from an empty reveal.
         resultList.Clear();
+        runCountList.Clear();
         playIndex = 0;
         isPlaying = false;
         UIManager.Instance.RemoveUIForm("ChapterRaidPanel");
