@@ -150,7 +150,7 @@ public class ChatPanel: GComponent
             else
             {
                
-                listFriend.numItems = friendList.Count;
+                listFriend.numItems = friendList != null ? friendList.Count : 0;
             }
         }
     }
