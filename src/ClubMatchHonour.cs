@@ -207,9 +207,9 @@ public class ClubMatchHonour : BaseUIForm
 
 
                 // Remove before adding so that reopening the screen never stacks a second
-                // repeating timer. The first tick fires 1.5 seconds after the config arrives.
+                // repeating timer. The first tick fires 1 second after the config arrives.
                 Timers.inst.Remove(OnCountDownTick);
-                Timers.inst.Add(1.5f, 0, OnCountDownTick);
+                Timers.inst.Add(1f, 0, OnCountDownTick);
             }
             else
             {
@@ -275,19 +275,17 @@ public class ClubMatchHonour : BaseUIForm
             int startSeconds = 0;
             int endSeconds = 0;
 
-            // Times are sampled only on the first tick. After that CountDown drops by one each
-            // tick. On later ticks nowSeconds, startSeconds and endSeconds stay 0, so only the
-            // CountDown branch can match and the live and finished messages never change
-            // afterwards.
+            // Times are sampled on every tick, so the live and finished messages follow the clock.
+            // CountDown is set on the first tick and then drops by one each tick.
+            // The local clock is shifted by RingMainUI.TimeDiff minus one second before
+            // converting to seconds of the day. The fight button uses the same expression, so
+            // both agree on whether the match window is open.
+            nowSeconds = FishingUtility.GetTimeNowFromClock(DateTime.Now.ToLocalTime().AddSeconds(RingMainUI.TimeDiff - 1));
+            startSeconds = FishingUtility.GetTimeNowFromClock(ccon.OpenTime);
+            endSeconds = FishingUtility.GetTimeNowFromClock(ccon.EndTime);
+
             if (isFirstlyOpen)
             {
-                // The local clock is shifted by RingMainUI.TimeDiff minus one second before
-                // converting to seconds of the day. The fight button uses the same expression, so
-                // both agree on whether the match window is open.
-                nowSeconds = FishingUtility.GetTimeNowFromClock(DateTime.Now.ToLocalTime().AddSeconds(RingMainUI.TimeDiff - 1));
-                startSeconds = FishingUtility.GetTimeNowFromClock(ccon.OpenTime);
-                endSeconds = FishingUtility.GetTimeNowFromClock(ccon.EndTime);
-
                 // Seconds until the start. For an opening at 20:00:00 read at 19:58:30, this is
                 // 72000 - 71790 = 210.
                 CountDown = startSeconds - nowSeconds;
