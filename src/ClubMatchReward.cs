@@ -439,8 +439,7 @@ public class ClubMatchReward : BaseUIForm
 
     /// <summary>
     /// This sets a claim button to one of three states: already claimed, nothing to claim, or
-    /// claimable. Only the claimable state keeps the existing click handler, which is the DealGet
-    /// handler from OnInit unless an earlier step replaced it.
+    /// claimable. The claimable state sets the button's DealGet handler, as in OnInit.
     /// </summary>
     private void DealIndex(bool state, GButton btn, List<giftItem> items)
     {
@@ -467,6 +466,11 @@ public class ClubMatchReward : BaseUIForm
             else
             {
                 btn.grayed = false;
+                int id = btn == getButton1 ? 0 : (btn == getButton2 ? 1 : 2);
+                btn.onClick.Set(() =>
+                {
+                    DealGet(id);
+                });
                 btn.title = "领取奖励";
             }
         }
