@@ -83,9 +83,10 @@ public class ConsignPanel :BaseUIForm
     }
     void change()
     {
-        if (number.text != string.Empty)
+        double parsed;
+        if (double.TryParse(number.text, out parsed))
         {
-            if (double.Parse(number.text) > max)
+            if (parsed > max)
             {
                 number.text = max.ToString();
             }
@@ -95,9 +96,9 @@ public class ConsignPanel :BaseUIForm
         {
             num = 0;
         }
-        if (sellPrice.text != string.Empty)
+        if (double.TryParse(sellPrice.text, out parsed))
         {
-            if (double.Parse(sellPrice.text) > 999999999)
+            if (parsed > 999999999)
             {
                 sellPrice.text = "999999999";
             }
