@@ -109,7 +109,7 @@ public class DailyMatchRoom : GComponent
                       str=dt.TimeOfDay.ToString().Split('.')[0];
                    else
                        str=dt.TimeOfDay.ToString();
-                   string str1=string.Format("{0}-{1}",DateTime.Now.AddDays(y).ToString("yyyy/MM/dd"),str);
+                   string str1=string.Format("{0}-{1}",DateTime.Now.AddDays(y).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture),str);
                    DateTime dt1 = DateTime.ParseExact(str1, "yyyy/MM/dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 return dt1;
             }
