@@ -31,6 +31,9 @@ public class DownJoyChannel : ChannelAbstractFactory
             Debug.Log("downjoy create order2 callback " + msg.code + " " + msg.msg + " " + msg.data);
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
 
+            if (msg.code != 0)
+                return;
+
             downjoyPayInfo payInfo = (downjoyPayInfo)(msg.data);
 
             Debug.Log("  order: " + payInfo.order + " ,cpOrderNumber: " + payInfo.cpOrderNumber);
