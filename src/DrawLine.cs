@@ -29,9 +29,9 @@ public class DrawLine : MonoBehaviour {
         // Each frame of OnDrawGizmos rebuilds the list, so moving the control transforms in the
         // editor updates the drawn curve.
         point = new List<Vector3>();
-        // Repeated lerps make a quartic Bezier through five control transforms; p runs to 199
-        // while t = p/100 reaches 1.99, past the curve's end.
-        for (int p = 0; p < 200; p++) {
+        // Repeated lerps make a quartic Bezier through five control transforms; p runs to 100
+        // so t = p/100 ends at 1, the curve's end.
+        for (int p = 0; p <= 100; p++) {
             Vector3 A1 = Vector3.Lerp(gameOjbet_tran[0].position, gameOjbet_tran[1].position, p / 100f);
             Vector3 A2 = Vector3.Lerp(gameOjbet_tran[1].position, gameOjbet_tran[2].position, p / 100f);
             Vector3 A3 = Vector3.Lerp(gameOjbet_tran[2].position, gameOjbet_tran[3].position, p / 100f);
