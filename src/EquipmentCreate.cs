@@ -140,12 +140,17 @@ public class EquipmentCreate : GComponent
             if (equipmentInfoList != null)
             {
                 equipmentList.numItems =  equipmentInfoList.Count;
-                // The list is virtual, so the item must be scrolled into view before it has a
-                // child to click.
-                equipmentList.ScrollToView(nowIndex);
-                // Clicking the item runs its callback, which loads that equipment's details and
-                // materials; an empty list leaves no child to click.
-                UIUtility.Instance.ClickButton((EquipmentCreateItem)equipmentList.GetChildAt(equipmentList.ItemIndexToChildIndex(nowIndex)));
+                if (equipmentInfoList.Count > 0)
+                {
+                    if (nowIndex >= equipmentInfoList.Count)
+                        nowIndex = equipmentInfoList.Count - 1;
+                    // The list is virtual, so the item must be scrolled into view before it has a
+                    // child to click.
+                    equipmentList.ScrollToView(nowIndex);
+                    // Clicking the item runs its callback, which loads that equipment's details and
+                    // materials; an empty list leaves no child to click.
+                    UIUtility.Instance.ClickButton((EquipmentCreateItem)equipmentList.GetChildAt(equipmentList.ItemIndexToChildIndex(nowIndex)));
+                }
             }
             else
                 equipmentList.numItems = 0;
@@ -230,7 +235,8 @@ public class EquipmentCreate : GComponent
         {
             MaterialNeed = ((MaterialInfo)resultParam.data).MaterialList;
             // Material id 1 is gold: its target becomes the gold cost and it is dropped from the
-            // shown list. If no entry has id 1, the previous gold value remains.
+            // shown list. If no entry has id 1, the gold cost is zero.
+            gold = 0;
             MaterialNeed.RemoveAll(m =>
             {
                 if (m.MaterialId == 1)
