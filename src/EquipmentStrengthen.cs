@@ -208,6 +208,9 @@ public class EquipmentStrengthen : GComponent
                     // first. Example: values [a,b,c] with main at 2 become [c,a,b].
                     Array.Copy(selefNumbers, 0, selefNumbers, 1, x);
                     selefNumbers[0] = strs;
+                    string nameStr = selefVices[x];
+                    Array.Copy(selefVices, 0, selefVices, 1, x);
+                    selefVices[0] = nameStr;
 
                     // x is not reset here, so if oth's main attribute is not found, the index from
                     // selef is used again.
@@ -235,8 +238,8 @@ public class EquipmentStrengthen : GComponent
                         {
                             value2 = long.Parse(selefNumbers[i]);
                         }
-                        // The row shows upgraded minus current, using selef's name. Names are only
-                        // reordered for the numbers, so the name order is selef's unshifted order.
+                        // The row shows upgraded minus current, using selef's name. Names are
+                        // reordered the same way as the numbers.
                         tips[i].text = UIUtility.Instance.GetPropertyValue(selefVices[i], int.Parse(othNumbers[i]) - (int)value2);
                     }
                     // Hides the spare rows when the upgraded item has fewer than three attributes.
@@ -356,8 +359,8 @@ public class EquipmentStrengthen : GComponent
         }
 
         // The first material short of its target opens the get-way panel for that material instead
-        // of upgrading. This reads materiallist and assumes a response has already set it.
-        for (int i = 0; i < materiallist.Count; i++)
+        // of upgrading. This reads materiallist and skips the check when no list was returned.
+        for (int i = 0; materiallist != null && i < materiallist.Count; i++)
         {
             if(materiallist[i].MaterialNum < materiallist[i].TargetNum)
             {
