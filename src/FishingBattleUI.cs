@@ -903,16 +903,20 @@ public partial class FishingBattleUI : BaseUIForm
         if (uniqueChairID >= 0 && uniqueChairID < modelGos.Length && cannonEffectPropDict.ContainsKey(modelGos[logicChairID].huluParent))
         {
             List<CannonEffectProp> cannonEffectPropList = cannonEffectPropDict[modelGos[logicChairID].huluParent];
-            for (int i = 0; i < cannonEffectPropList.Count; i++)
+            for (int i = cannonEffectPropList.Count - 1; i >= 0; i--)
             {
                 if (cannonEffectPropList[i].type == type)
                 {
-                    // All effects of the given type on this cannon are destroyed, then the
-                    // cannon's whole entry is removed.
+                    // All effects of the given type on this cannon are destroyed and taken out of
+                    // the list. The cannon's entry is removed once no effects remain.
                     Destroy(cannonEffectPropList[i].go);
+                    cannonEffectPropList.RemoveAt(i);
                 }
             }
-            cannonEffectPropDict.Remove(modelGos[logicChairID].huluParent);
+            if (cannonEffectPropList.Count == 0)
+            {
+                cannonEffectPropDict.Remove(modelGos[logicChairID].huluParent);
+            }
         }
     }
 
