@@ -97,7 +97,7 @@ public class GuideFiredBullets : MonoBehaviour
             {
                 List<FishProp> target = Singleton<SingletonListMgr<FishProp>>.Instance.GetList();
                 Vector3 scPos = Camera.main.WorldToScreenPoint(target[0].fishGo.transform.position);
-                serverPos = new SPoint() { x = (short)scPos.x, y = (short)scPos.y };
+                serverPos = new SPoint() { x = (short)Util.GetStandardScreenXPos(scPos.x), y = (short)Util.GetStandardScreenYPos(scPos.y) };
             }
 
             // The first shot removes the highlight layer.
