@@ -31,8 +31,7 @@ public class GuildSSCF : BaseUIForm {
     private GuildSSCFBestRewardData bestRewardData; //手气最佳
 
     /// <summary>
-    /// Set when a roll is accepted and cleared only by close, so roll stays blocked until the form
-    /// is closed.
+    /// Set when a roll is accepted and cleared when the roll animation ends or the form is closed.
     /// </summary>
     public bool isRoll;                              //摇奖中不能操作
     private static GuildSSCF instance;
