@@ -381,9 +381,8 @@ public class GuildSkillUI : BaseUIForm
         // SkillTarget 1.
         listGo = listAll.FindAll(a => GuildSkillTable.GetTable(a.SkillType, 1).SkillTarget == selectedIndex + 1);
         list.numItems = listGo.Count;
-        // With exactly one skill, nothing is auto-selected, so selectedGird keeps its previous
-        // value.
-        if (listGo.Count > 1)
+        // The first skill is selected whenever the tab has any skills.
+        if (listGo.Count > 0)
         {
             list.ScrollToView(0);
             ClickGrid(0);
