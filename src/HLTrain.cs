@@ -979,11 +979,11 @@ public class HLTrain : BaseUIForm
             curBatteryData = batteryMsg[index];
 
             getHLValues();
-            ((HLItemIcon)HLIconList.GetChildAt(currentIndex)).refreshEffect();
+            refreshHLIconEffect(currentIndex);
             currentIndex = index;
             startIndex = index;
             waController.selectedIndex = index;
-            ((HLItemIcon)HLIconList.GetChildAt(startIndex)).refreshEffect();
+            refreshHLIconEffect(startIndex);
             for (int i = 0; i < batteryMsg.Count; i++)
             {
                 Debug.Log("clickHLItem, batteryMsg[" + i + "] lockflag: " + batteryMsg[i].lockflag);
@@ -1025,6 +1025,15 @@ public class HLTrain : BaseUIForm
             }
             setTabBtnVisible();
         }, MainUI.LoginMsg.dwUserID.ToString());
+    }
+
+    private void refreshHLIconEffect(int itemIndex)
+    {
+        int childIndex = HLIconList.ItemIndexToChildIndex(itemIndex);
+        if (childIndex >= 0 && childIndex < HLIconList.numChildren)
+        {
+            ((HLItemIcon)HLIconList.GetChildAt(childIndex)).refreshEffect();
+        }
     }
 
     //累计娃娃数值到面板
