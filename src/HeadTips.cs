@@ -106,7 +106,7 @@ public class HeadTips : BaseUIForm
         if(GRoot.inst.GlobalToLocal(new Vector2(evtData.inputEvent.position.x + panel.width, 0)).x>
                 GRoot.inst.GlobalToLocal(new Vector2(Screen.width, Screen.height)).x)
         {
-            x =  GRoot.inst.GlobalToLocal(new Vector2(Screen.width, Screen.height)).x - panel.width;
+            x =  GRoot.inst.LocalToGlobal(new Vector2(GRoot.inst.GlobalToLocal(new Vector2(Screen.width, Screen.height)).x - panel.width, 0)).x;
             Debug.Log(x);
         }
         else
