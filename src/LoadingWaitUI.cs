@@ -43,7 +43,7 @@ public class LoadingWaitUI : BaseUIForm
         base.OnShown();
         // Falls back to string 406 when no text was given; Hiding clears strText so old text is
         // not reused.
-        text.text = strText != string.Empty ? strText : LoadTables.GetInstance().GetValue<Game_StringTable>(406).msg;
+        text.text = !string.IsNullOrEmpty(strText) ? strText : LoadTables.GetInstance().GetValue<Game_StringTable>(406).msg;
     }
 
     public override void Hiding()
