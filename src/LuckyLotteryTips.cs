@@ -2,6 +2,7 @@ using UnityEngine;
 using FairyGUI;
 using LitJson;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Popup listing the prize pool from JackPotTable with each prize's chance and count.
@@ -59,8 +60,8 @@ public class LuckyLotteryTips : BaseUIForm
         });
         gCom.GetChild("name").text = _prop.PropName;       
         // Per is a fraction stored as a string, so "0.05" is shown as "5%". float.Parse uses the
-        // current culture and throws on text that is not numeric.
-        gCom.GetChild("num").text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(309).msg, (float.Parse(jackPotList[index].Per) * 100 + "%"));
+        // invariant culture and throws on text that is not numeric.
+        gCom.GetChild("num").text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(309).msg, (float.Parse(jackPotList[index].Per, CultureInfo.InvariantCulture) * 100 + "%"));
         gCom.GetChild("Count").text = jackPotList[index].Number.ToString();
         
         gCom.GetChild("icon").asLoader.url = string.Format("ui://HuluUi/{0}", _prop.Pic);       
