@@ -349,6 +349,11 @@ public class Mail : BaseUIForm
         // unread mail for the callback.
         if (mailList != null)
         {
+            if (maildata.Count == 0)
+            {
+                _updateAllMailReward();
+                return;
+            }
             mailList.numItems = maildata.Count;
             // The list is virtual and reuses its children. Scrolling to the top first makes child
             // 0 the first mail before it is clicked.
