@@ -1020,12 +1020,12 @@ public class MainUI : BaseUIForm
         }
 
 
-        // Needs keys 1 and 2 in PassGroupId, which only getUserMsg adds. Without them the indexer
-        // throws. True means unlocked, which gives controller index 0.
-        mode2_lockCtrl.selectedIndex = PassGroupId[2] ? 0 : 1;
+        // Needs keys 1 and 2 in PassGroupId, which only getUserMsg adds. Without them the entry
+        // shows as locked. True means unlocked, which gives controller index 0.
+        mode2_lockCtrl.selectedIndex = PassGroupId.ContainsKey(2) && PassGroupId[2] ? 0 : 1;
         mode2_test_suoding.text = UIUtility.Instance.GetTriggerUnlockTable(2).LockDes;
 
-        mode4_lockCtrl.selectedIndex = PassGroupId[1] ? 0 : 1;
+        mode4_lockCtrl.selectedIndex = PassGroupId.ContainsKey(1) && PassGroupId[1] ? 0 : 1;
         mode4_test_suoding.text = UIUtility.Instance.GetTriggerUnlockTable(1).LockDes;
 
         vip_light.visible = false;
