@@ -264,7 +264,7 @@ public class MatchPanel : BaseUIForm
 		{
 			text = dateTime.TimeOfDay.ToString();
 		}
-		string s = $"{DateTime.Now.AddDays(addDays).ToString("yyyy/MM/dd")}-{text}";
+		string s = $"{DateTime.Now.AddDays(addDays).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture)}-{text}";
 		return DateTime.ParseExact(s, "yyyy/MM/dd-HH:mm:ss", CultureInfo.InvariantCulture);
 	}
 
