@@ -61,6 +61,11 @@ public class MeizuChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+        {
+            Debug.LogError("afterCallBackSDKLogin failed, code: " + msg.code + " msg: " + msg.msg);
+            return;
+        }
         LoginDataSDK res = (LoginDataSDK)msg.data;
         RequestWebLogin(res.username, res.pwd);
     }
