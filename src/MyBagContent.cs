@@ -368,7 +368,7 @@ public class MyBagContent : GComponent
         tab = tabIndex;
         ItemList.scrollPane.percY = 0;
         updateTab(isGet);
-        ItemList.ScrollToView(curSelect < 4 ? 0 : curSelect - 4);
+        ItemList.ScrollToView(curSelect < 4 ? 0 : Mathf.Min(curSelect - 4, ItemList.numItems - 1));
 
         pinzhi.visible = tab == 2;
         itemtips.visible = !(tab == 2);
