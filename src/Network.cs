@@ -271,13 +271,13 @@ public class Network
 			int rBytes = 0;
 
 			//检测上次遗留的缓存数据，先处理
-			if (remainDataLen > 0)
+			while (remainDataLen > 0 && rBytes < bytesRead)
 			{
 				//当前遗留数据总共有多少
-				int tmp = bytesRead >= remainDataLen ? remainDataLen : bytesRead;
+				int tmp = bytesRead - rBytes >= remainDataLen ? remainDataLen : bytesRead - rBytes;
 
 				//把上次的数据复制到buffer
-				Array.Copy(remainBuffer, 0, buffer, cmdOffset, tmp);
+				Array.Copy(remainBuffer, rBytes, buffer, cmdOffset, tmp);
 				remainDataLen -= tmp;
 				cmdOffset += tmp;
 
@@ -289,9 +289,12 @@ public class Network
 					//协议解析
 					HandleAProto(buffer, ref proto_tmp, cmdOffset);
 
-                    remainDataLen = 0;
-                    cmdOffset = 0;
-                    buffer = new byte[BufferSize];
+                    // A completed header may still leave its body pending.
+                    if (remainDataLen == 0)
+                    {
+                        cmdOffset = 0;
+                        buffer = new byte[BufferSize];
+                    }
 				}
 				// Skips the bytes already used to finish the split packet.
 				rBytes += tmp;
@@ -325,6 +328,16 @@ public class Network
     /// <param name="bytesRead">缓存数据总长度</param>
     private void HandleAProto(byte[] buf, ref int rBytes, int bytesRead)
     {
+        // Fewer than 4 header bytes left: keep them and wait for the rest of the header.
+        if (bytesRead - rBytes < 4)
+        {
+            cmdOffset = bytesRead - rBytes;
+            remainDataLen = 4 - cmdOffset;
+            Array.Copy(buf, rBytes, buffer, 0, cmdOffset);
+            rBytes = bytesRead;
+            return;
+        }
+        int packetEnd = bytesRead;
         try
         {
             // Header is 4 bytes: main command, sub command, then a uint16 total size in host byte
@@ -344,6 +357,7 @@ public class Network
             //剩余位置足够解析一条数据时
             if (rBytes + encodeLen <= bytesRead)
             {
+                packetEnd = rBytes + encodeLen;
                 //解密参数
                 byte[] dataBuffer = new byte[encodeLen];
                 Array.Copy(buf, rBytes, dataBuffer, 0, encodeLen);
@@ -390,7 +404,8 @@ public class Network
         }
         catch (Exception e)
         {
-            // Errors are only logged. rBytes keeps whatever it had advanced to.
+            // Errors are logged. rBytes moves past the failed packet, or to the end when its size is unusable.
+            rBytes = packetEnd;
             string log = "<color=#FF0000>[NetWork.cs] " + protoManager + " HandleAProto exception,</color> Message:" + e.Message + " ,Source:" + e.Source + " ,StackTrace:" + e.StackTrace;
             UnityEngine.Debug.Log(log);
         }
