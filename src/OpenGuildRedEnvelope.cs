@@ -98,6 +98,10 @@ public class OpenGuildRedEnvelope : BaseUIForm{
 			TipsBox.Instance.ShowTipsBox(LoadTables.GetInstance().GetValue<Game_StringTable>(70).msg);
 		} else {
 			ReceiverRedEnvelopeData receiveData = ((ReceiverRedEnvelopeData)http.data);
+			if (receiveData == null) {
+				TipsBox.Instance.ShowTipsBox(http.msg);
+				return;
+			}
 			// data must be assigned before numItems, because the virtual list renders straight
 			// from it.
 			data = receiveData.List;
