@@ -58,6 +58,11 @@ public class OppoChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+        {
+            Debug.LogError("afterCallBackSDKLogin msg.code: " + msg.code);
+            return;
+        }
         LoginDataSDK res = (LoginDataSDK)msg.data;
         RequestLogin rl = new RequestLogin();
         rl.loginType = LoginType.SDKLogin;
