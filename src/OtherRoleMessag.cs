@@ -182,10 +182,13 @@ public class OtherRoleMessag : BaseUIForm
             }
 
             // Pads the table up to key 7 with four empty entries each, so later lookups by cannon
-            // id 1..7 find a list. This assumes the returned Bids are exactly 1..Count; a gap
-            // would make Add throw on an existing key.
-            for (int i = PropertyDatas.Count + 1; i <= 7; i++)
+            // id 1..7 find a list. Keys the response already holds are kept as they are.
+            for (int i = 1; i <= 7; i++)
             {
+                if (PropertyDatas.ContainsKey(i))
+                {
+                    continue;
+                }
                 PropertyDatas.Add(i, new List<PropertyData>());
                 for (int j = 0; j < 4; j++)
                 {
@@ -194,9 +197,9 @@ public class OtherRoleMessag : BaseUIForm
             }
 
             // Sorts each cannon's entries by Type so GetPropertySum reads them in a fixed order.
-            for (int i = 1; i <= PropertyDatas.Count; i++)
+            foreach (List<PropertyData> entries in PropertyDatas.Values)
             {
-                PropertyDatas[i].Sort((PropertyData x, PropertyData y) => { return x.Type - y.Type; });
+                entries.Sort((PropertyData x, PropertyData y) => { return x.Type - y.Type; });
             }
         });
     }
@@ -262,12 +265,11 @@ public class OtherRoleMessag : BaseUIForm
                 // numItems must be set before scroll() because scroll() takes the index modulo
                 // numItems.
                 list.numItems = userBattery.Count;
+                Int32 pageBeforeScroll = CurrentTalentPage;
                 scroll();
-                // The carousel is a looping virtual list, so the centred cannon is the one after
-                // the first child in view, wrapped by the item count. DrawAllData runs here only
-                // when scroll() did not already change the page and draw it, so the view is drawn
-                // once.
-                if (CurrentTalentPage == (list.GetFirstChildInView() + 1) % (list.numItems))
+                // DrawAllData runs here only when scroll() did not already change the page and
+                // draw it, so the view is drawn once.
+                if (CurrentTalentPage == pageBeforeScroll)
                 {
                     DrawAllData();
                 }
@@ -572,10 +574,10 @@ public class OtherRoleMessag : BaseUIForm
         if (httpConvert.code == 0)
         {
             List<EquipmentInfo> equip = (List<EquipmentInfo>)httpConvert.data;
-            if (equip != null)
+            if (equip != null && equip.Count > 0)
             {
                 // Results are keyed by the FortId of the first entry rather than the current
-                // cannon; an empty list would throw on equip[0].
+                // cannon; an empty list is not cached.
                 TalentDatas.Add(equip[0].FortId, equip);
             }
         }
