@@ -122,7 +122,7 @@ public class PoolOfGameObjects
     {
         // Without destroyActive, only idle objects from index on are destroyed; active ones are
         // left in the scene but no longer tracked.
-        int fromIndex = index;
+        int fromIndex = Mathf.Max(index, 0);
         if (destroyActive)
         {
             fromIndex = 0;
