@@ -146,7 +146,7 @@ namespace PvpFight35.QyEffect
 
         /// <summary>
         /// Built once on first read and cached, so later changes to the fields are not reflected in
-        /// it. This layout starts with Id, which the other layouts leave out.
+        /// it. This layout starts at ArtistId, like the other layouts.
         /// </summary>
         internal int[] EffectValues
         {
@@ -154,7 +154,7 @@ namespace PvpFight35.QyEffect
             {
                 if (this.values == null)
                 {
-                    this.values = new int[] { this.Id, this.ArtistId, this.TargetType, this.EffectType, this.TriggerChance, this.ExistMs, this.Value, this.Count };
+                    this.values = new int[] { this.ArtistId, this.TargetType, this.EffectType, this.TriggerChance, this.ExistMs, this.Value, this.Count };
                 }
                 return this.values;
             }
