@@ -155,8 +155,8 @@ namespace PvpFight35.QyEffect
         /// </summary>
         public static int MinLength(EffectClass effectClass)
         {
-            // The bound is 6 but the table holds only 3 entries, so indexes 3 to 5 throw.
-            if ((int)effectClass >= 0 && (int)effectClass < 6)
+            // The bound is the table length, so only classes with an entry are indexed.
+            if ((int)effectClass >= 0 && (int)effectClass < LengthOfClass.Length)
             {
                 return LengthOfClass[(int)effectClass];
             }
