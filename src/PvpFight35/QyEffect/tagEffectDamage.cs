@@ -124,6 +124,7 @@ namespace PvpFight35.QyEffect
             if (this.MsToTrigger <= 0 || (triggered && this.TriggeredCount < base.Count))
             {
                 this.MsToTrigger = this.Interval;
+                this.TriggeredCount++;
                 var damage = this.GetDamageValue(carrier);
                 // The damage is negated before it is passed on.
                 base.ReduceCarrierHp(tick, carrier, -damage);
