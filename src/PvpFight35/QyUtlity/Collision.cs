@@ -52,7 +52,7 @@ namespace PvpFight35.QyUtlity
 
             // Acos returns 0..π, so the result is an unsigned angle of 0..180 degrees with no side
             // information.
-            var rad = Math.Acos(dot / page); // dot = page * cos(rad);
+            var rad = Math.Acos(Math.Max(-1.0, Math.Min(1.0, dot / page))); // dot = page * cos(rad);
             var deg = RadianToDegree(rad);
 
             return deg;
