@@ -232,8 +232,8 @@ public class RankList : BaseUIForm
             titleItem.GetChild("red").visible = false;
         }
 
-        // setItem binds the click only the first time per TitleItem, so this closure stays with
-        // the cannon captured on the first render of that item.
+        // setItem binds the click only the first time per TitleItem and replaces this closure on
+        // every render.
         titleItem.setItem(a, string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(316).msg, cannon.cannonName), (index) => 
         {
             currentTab = 1;
@@ -542,13 +542,13 @@ public class TitleItem : GButton
 
         itemIndex = i;
 
-        // The handler is added once per button; later calls update only itemIndex, not the
+        // The handler is added once per button; later calls update itemIndex and the
         // callback.
         if(clickCallback==null)
         {
             onClick.Add(OnClickItem);
-            clickCallback = click;
         }
+        clickCallback = click;
     }
 
     /// <summary>
