@@ -91,6 +91,7 @@ public class RemixGem : GComponent
         }
 
         compoundButton.grayed = true;
+        canCompound = false;
         compoundResult.visible = false;
         costList.numItems = 0;
         successRateNone.visible = false;
@@ -265,6 +266,7 @@ public class RemixGem : GComponent
                         selectedGems[i] = null;
                     }
                     compoundButton.grayed = true;
+                    canCompound = false;
 
                     costList.numItems = 0;
                     successRateNone.visible = false;
