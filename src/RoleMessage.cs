@@ -232,11 +232,12 @@ public class RoleMessage : BaseUIForm {
                 // onScorll runs right after numItems is set so scaling and the current cannon
                 // match the new list before any scroll happens.
                 batteryList.numItems = batteryCache.Count;
+                int prevCannonIndex = lastCannonIndex;
                 onScorll();
                 // onScorll only calls SyncBattery when the centred index changes; this check
                 // covers the case where it stayed the same, so the panels are still filled on
                 // every refresh.
-                if(lastCannonIndex == (batteryList.GetFirstChildInView() + 1) % batteryList.numItems) {
+                if(lastCannonIndex == prevCannonIndex) {
                     SyncBattery();
                 }
 
@@ -439,7 +440,8 @@ public class RoleMessage : BaseUIForm {
                     propertyMap[pdata[i].Bid].Add(pdata[i]);
                 }
                 //如果玩家炮台不够7，需要补充
-                for (int i = propertyMap.Count + 1; i <= 7; i++) {
+                for (int i = 1; i <= 7; i++) {
+                    if (propertyMap.ContainsKey(i)) continue;
                     propertyMap.Add(i, new List<PropertyData>());
                     for (int j = 0; j < 4; j++) {
                         propertyMap[i].Add(new PropertyData());
