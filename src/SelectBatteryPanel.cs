@@ -370,7 +370,18 @@ public class SelectBattery : BaseUIForm
         {
             // A character dropped from the owned list replaces this slot's current occupant, so
             // that occupant's highlight in the owned list is cleared first. A character already
-            // placed in a slot skips this step.
+            // placed in another slot moves here: that slot is emptied first.
+            if (type == 1 && CurSelectBattery.ContainsValue(MoveBattery))
+            {
+                for (int j = 0; j < count_num; j++)
+                {
+                    if (CurSelectBattery[j] == MoveBattery)
+                    {
+                        CurSelectBattery[j] = null;
+                        ((SelectFinishBatteryItem)CurList.GetChildAt(j)).SetData(j, null);
+                    }
+                }
+            }
             if (type == 1 && !CurSelectBattery.ContainsValue(MoveBattery))
             {
                 for (int i = 0; i < AllBatterys.Count; i++)
