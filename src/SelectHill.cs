@@ -104,7 +104,7 @@ public class SelectHill : BaseUIForm
                     
 
                 else
-                    minFight = maxFight = fights[0];
+                    minFight = maxFight = fights.Count > 0 ? fights[0] : 0;
 
                 list.numItems = groupItems.Count;
                 SetFightBass();
