@@ -553,9 +553,9 @@ public class Shop : BaseUIForm
                 item.setItem(index, currType, sysShopInfo.list[index]);
                 break;
             case 5:
-                // doubleGoldMsg is read by the row index, so it needs at least as many entries as
-                // yuanbaoTable.
-                item.setItem(index, currType, yuanbaoTable[index], showDouble[yuanbaoTable[index].RID], doubleGoldMsg[index].ActID, payType);
+                // Each row passes its own ActivityID, which matches the ActID of its double-gold
+                // entry.
+                item.setItem(index, currType, yuanbaoTable[index], showDouble[yuanbaoTable[index].RID], yuanbaoTable[index].ActivityID, payType);
                 break;
             case 6:
                 item.setItem(index, currType, giftMagData[index]);
