@@ -56,6 +56,11 @@ public class SogouChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1, msg.data: " + msg.data);
+        if (msg.data == null)
+        {
+            Debug.LogError("sgLogin failed, code: " + msg.code + ", msg: " + msg.msg);
+            return;
+        }
         LoginDataSDK res = (LoginDataSDK)msg.data;
         PlayerPrefs.SetString("password", res.pwd);
         RequestLogin rl = new RequestLogin();
