@@ -66,7 +66,7 @@ public class StrengthContent : GComponent
         countTime--;
         tim.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(385).msg, countTime / 60 + ":" + (countTime % 60 < 10 ? "0" : string.Empty) + countTime % 60);
         // At zero the tick stops and stamina is refreshed from the chapter data.
-        if (countTime == 0)
+        if (countTime <= 0)
         {
             Timers.inst.Remove(OnAniOver);
 
