@@ -53,7 +53,7 @@ public class TabButton : GButton
         {
             onClick.Add(() =>
            {
-               action(this.i);
+               act(this.i);
                this.setRed(false);
            });
         }
