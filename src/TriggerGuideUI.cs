@@ -467,7 +467,6 @@ public class TriggerGuideUI : BaseUIForm
 
                 if (table.goldCount > 0)
                 {
-                    GuideFishingBattleUI.Instance.AddGold(table.goldCount);
                     // The gold prefab needs a child(0).child(0) layout. Only its first child named
                     // "sz_jb" gets the number.
                     var dd = go.transform.GetChild(0).GetChild(0);
