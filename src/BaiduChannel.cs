@@ -29,6 +29,8 @@ public class BaiduChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_baidu<lenovoPayInfo>("charge/CreateOrderID2.aspx", (msg) =>
         {
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = et;
 
             lenovoPayInfo payInfo = (lenovoPayInfo)(msg.data);

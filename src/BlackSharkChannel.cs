@@ -30,6 +30,8 @@ public class BlackSharkChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_Shark<sharkPayInfo>("charge/CreateOrderID2.aspx", (msg) =>
         {
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = et;
 
             sharkPayInfo payInfo = (sharkPayInfo)(msg.data);

@@ -29,6 +29,8 @@ public class HuaweiChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList<HuaweiPayInfo>("charge/CreateOrderID2.aspx", delegate (HttpConvert msg)
         {
             LogPay(ctype, pt, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = pt;
 
             HuaweiPayInfo hp = (HuaweiPayInfo)msg.data;

@@ -30,6 +30,8 @@ public class LenovoChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_lenovo<lenovoPayInfo>("charge/CreateOrderID2.aspx", (msg) =>
         {
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = et;
 
             lenovoPayInfo payInfo = (lenovoPayInfo)(msg.data);

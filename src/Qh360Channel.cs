@@ -29,6 +29,8 @@ public class Qh360Channel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList<string>("charge/CreateOrderID2.aspx", delegate(HttpMsg msg)
        {
            LogPay(ctype, PT, price, msg.code, msg.data, msg.msg);
+           if (msg.data == null)
+               return;
 
            
            UIUtility.Instance.payType = PT;

@@ -29,6 +29,8 @@ public class SogouChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList<SougouPayInfo>("charge/CreateOrderID2.aspx", delegate (HttpConvert msg)
         {
             LogPay(ctype, PT, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = PT;
             SougouPayInfo sgInfo = (SougouPayInfo)msg.data;
             UIUtility.Instance.payListId = sgInfo.orderId.ToString();

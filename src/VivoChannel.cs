@@ -30,6 +30,8 @@ public class VivoChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_vivo<vivoPayInfo>("charge/CreateOrderID2.aspx", delegate (HttpConvert msg)
            {
                LogPay(ctype, pt, price, msg.code, msg.data, msg.msg);
+               if (msg.data == null)
+                   return;
                UIUtility.Instance.payType = pt;
 
 
