@@ -71,6 +71,8 @@ public class BlackSharkChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpMsg(HttpMsg msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+            return;
         JObject json = JObject.Parse(msg.data.ToString());
         Debug.Log("username=" + json["username"].ToString());
         PlayerPrefs.SetString("password", json["pwd"].ToString());

@@ -66,6 +66,8 @@ public class DownJoyChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpMsg(HttpMsg msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+            return;
         JObject json = JObject.Parse(msg.data.ToString());
         Debug.Log("username=" + json["username"].ToString());
 

@@ -62,6 +62,8 @@ public class HuaweiChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1, msg.data: " + msg.data);
+        if (msg.data == null)
+            return;
         LoginDataSDK res = (LoginDataSDK)msg.data;
         PlayerPrefs.SetString("password", res.pwd);
         RequestLogin rl = new RequestLogin();

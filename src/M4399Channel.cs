@@ -55,6 +55,8 @@ public class M4399Channel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBack4399Login===1");
+        if (msg.data == null)
+            return;
         LoginData4399 res = (LoginData4399)msg.data;
         Debug.Log("==afterCallBack4399Login==="+res.ToString());
 

@@ -61,6 +61,8 @@ public class Qh360Channel : ChannelAbstractFactory
         Debug.Log("==afterCallBackSDKLogin===1");
         Debug.Log("==afterCallBackSDKLogin===" + msg.data);
 
+        if (msg.data == null)
+            return;
         Newtonsoft.Json.Linq.JObject obj = Newtonsoft.Json.Linq.JObject.Parse(msg.data.ToString());
 
         string infoz = obj["userInfo"].ToString();

@@ -66,6 +66,8 @@ public class VivoChannel : ChannelAbstractFactory
 		Debug.Log("==afterCallBackSDKLogin=== msg.data: " + msg.data);
 
 
+        if (msg.data == null)
+            return;
         Newtonsoft.Json.Linq.JObject obj = Newtonsoft.Json.Linq.JObject.Parse(msg.data.ToString());
         PlayerPrefs.SetString("password", obj["pwd"].ToString());
         RequestLogin rl = new RequestLogin();

@@ -58,6 +58,8 @@ public class Wan17Channel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+            return;
         LoginDataSDK res = (LoginDataSDK)msg.data;
         PlayerPrefs.SetString("password", res.pwd);
         RequestLogin rl = new RequestLogin();
