@@ -100,6 +100,11 @@ public class GuildRedEnvelopes : BaseUIForm
     private void _Request(HttpConvert a)
     {
         data = a.data as GuildRedEnvelopeData;
+        if (data == null)
+        {
+            TipsBox.Instance.ShowTipsBox(a.msg);
+            return;
+        }
 
         // A null list and an empty list are handled the same way: the empty tip shows and the list
         // has no items.

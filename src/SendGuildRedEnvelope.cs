@@ -60,6 +60,10 @@ public class SendGuildRedEnvelope : BaseUIForm{
 
 	#region HTTP回调
 	private void HttpCallBack(HttpConvert http){
+		if (http.data == null) {
+			TipsBox.Instance.ShowTipsBox(http.msg);
+			return;
+		}
 		data = (SendRedEnvelopeData)http.data;
 		// A null list empties the rows and leaves the old count text unchanged.
 		if (data.List == null) {
