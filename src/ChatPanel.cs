@@ -198,7 +198,7 @@ public class ChatPanel: GComponent
                 break;
             case 4:
                 RefreshFriendList();
-                if(friendId != 0 && friendList[friendItemIndex].IsOnline != 0)
+                if(friendId != 0 && friendList != null && friendList[friendItemIndex].IsOnline != 0)
                 {
                     noInputText.visible = false;
                     Chatgroup.visible = true;
@@ -207,7 +207,7 @@ public class ChatPanel: GComponent
                 {
                     noInputText.visible = true;
                     Chatgroup.visible = false;
-                    if (friendId != 0 && friendList[friendItemIndex].IsOnline == 0)
+                    if (friendId != 0 && friendList != null && friendList[friendItemIndex].IsOnline == 0)
                     {
                         noInputText.text = LoadTables.GetInstance().GetValue<Game_StringTable>(441).msg;
                     }
