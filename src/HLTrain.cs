@@ -1311,10 +1311,11 @@ public class HLTrain : BaseUIForm
             }
 
             // Batteries with no server entries get five empty PropertyData rows so that every id
-            // up to 7 can be looked up. The fill starts at Count + 1, so it assumes the returned
-            // Bids are the contiguous ids from 1 upward.
-            for (int i = _propertys.Count + 1; i <= 7; i++)
+            // up to 7 can be looked up; ids the server returned are kept.
+            for (int i = 1; i <= 7; i++)
             {
+                if (_propertys.ContainsKey(i))
+                    continue;
                 _propertys.Add(i, new List<PropertyData>());
                 for (int j = 0; j < 5; j++)
                 {
