@@ -53,8 +53,8 @@ public class EquipmentStrengthen : GComponent
     List<MaterialData> materiallist;
 
     /// <summary>
-    /// Gold cost, taken from the material entry whose MaterialId is 1. It keeps its old value if a
-    /// response has no such entry.
+    /// Gold cost, taken from the material entry whose MaterialId is 1; zero if a response has no
+    /// such entry.
     /// </summary>
     long money;
 
@@ -155,6 +155,7 @@ public class EquipmentStrengthen : GComponent
                 equipment2.SetData(oth);
 
                 materiallist = ((EquipmentStrengthenInfo)info.data).MaterialList;
+                money = 0;
 
                 if(materiallist != null)
                 {
