@@ -119,15 +119,20 @@ public class SellPanel : BaseUIForm
 
     void change()
     {
-        // Empty text keeps the last quantity. Only the upper limit is enforced, so typing 12 with
-        // a max of 5 shows 5.
-        if (number.text != string.Empty)
+        // Empty text keeps the last quantity; other text that is not a number gives none. Only the
+        // upper limit is enforced, so typing 12 with a max of 5 shows 5.
+        int parsed;
+        if (int.TryParse(number.text, out parsed))
         {
-            if (int.Parse(number.text) > max)
+            if (parsed > max)
             {
                 number.text = max.ToString();
             }
             num = int.Parse(number.text);
+        }
+        else if (number.text != string.Empty)
+        {
+            num = 0;
         }
         Price();
     }
