@@ -55,6 +55,68 @@ public class NetTests
     }
 
     /// <summary>
+    /// Two group lists, the second's 4-byte header cut after 2 bytes: both are handed on, whole.
+    /// </summary>
+    [Fact]
+    public void APacketWhoseHeaderIsSplitAcrossReadsIsParsed()
+    {
+        byte[] first = GroupListPacket(24113);
+        List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP> got = Receive(first.Concat(GroupListPacket(24123)).ToArray(), first.Length + 2);
+
+        Assert.Equal(2, got.Count);
+        Assert.Equal(24113, got[0].items[0].GroupID);
+        Assert.Equal(24123, got[1].items[0].GroupID);
+    }
+
+    /// <summary>
+    /// A group list too short for its content, then a whole one, in one read: the short one is
+    /// dropped and the whole one is still handed on.
+    /// </summary>
+    [Fact]
+    public void AFailingPacketDoesNotLoseTheNextInTheSameRead()
+    {
+        byte[] bad = GroupListPacket(24113).Take(26).ToArray();
+        BitConverter.GetBytes((ushort)bad.Length).CopyTo(bad, 2);
+        byte[] all = bad.Concat(GroupListPacket(24123)).ToArray();
+
+        List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP> got = Receive(all, all.Length);
+
+        Assert.Equal(24123, got.Single().items[0].GroupID);
+    }
+
+    /// <summary>
+    /// The group lists a lobby link hands on when the server sends all in two writes, the first
+    /// cut bytes long, until the list of 24123 arrives.
+    /// </summary>
+    private static List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP> Receive(byte[] all, int cut)
+    {
+        Reset();
+        List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP> got = new List<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP>();
+        Singleton<GameEventManager>.Instance.Register<MDM_GP_SERVER_LIST_SUB_GP_LIST_GROUP>(got.Add);
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Network network = new Network(new PlazaProtoManager());
+        try
+        {
+            network.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            using (TcpClient server = listener.AcceptTcpClient())
+            {
+                server.GetStream().Write(all, 0, cut);
+                Thread.Sleep(200);
+                server.GetStream().Write(all, cut, all.Length - cut);
+                Until(() => got.Any(g => g.items[0].GroupID == 24123));
+                Player.Frames(5);
+            }
+        }
+        finally
+        {
+            network.Close();
+            listener.Stop();
+        }
+        return got;
+    }
+
+    /// <summary>
     /// The login form against the server stand-in: a wrong password shows the server's reason;
     /// the right one brings the account's logon success and the server groups.
     /// </summary>

@@ -124,6 +124,61 @@ public class SdkTests : IDisposable
         Assert.Empty(paid);
     }
 
+    /// <summary>
+    /// When the server cannot answer a channel's sign-in, the sign-in ends there: no lobby login
+    /// is queued, and the game goes on.
+    /// </summary>
+    [Fact]
+    public void AChannelSignInTheServerCannotAnswerQueuesNoLogin()
+    {
+        string url = AndroidBuildConfig.Current.urlPrefix;
+        PlayerPrefs.SetString("account", "test");
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:1";
+        try
+        {
+            foreach (int id in new[] { 1250, 1260, 1280, 1290, 1300, 1320, 1340, 1350, 1360, 1370, 1380, 1390 })
+            {
+                ChannelAbstractFactory.channel = ChannelAbstractFactory.Create(id);
+                ChannelAbstractFactory.channel.CheckComponent(false);
+                ChannelAbstractFactory.channel.Login();
+            }
+        }
+        finally
+        {
+            AndroidBuildConfig.Current.urlPrefix = url;
+        }
+
+        Assert.Empty(Network.plazaProtoQueue);
+    }
+
+    /// <summary>
+    /// When the server gives no order for a channel's purchase, the channel's SDK is not asked to
+    /// pay: no unpaid tip is shown and the order under way stays as it was.
+    /// </summary>
+    [Fact]
+    public void AChannelOrderTheServerDoesNotGiveCallsNoPaySdk()
+    {
+        string url = AndroidBuildConfig.Current.urlPrefix;
+        string order = UIUtility.Instance.payListId;
+        AndroidBuildConfig.Current.urlPrefix = "http://127.0.0.1:1";
+        try
+        {
+            foreach (int id in new[] { 1250, 1260, 1290, 1300, 1360, 1370, 1380, 1390 })
+            {
+                ChannelAbstractFactory.channel = ChannelAbstractFactory.Create(id);
+                ChannelAbstractFactory.channel.CheckComponent(false);
+                ChannelAbstractFactory.channel.Pay("12", PayType.Shop, "6");
+            }
+        }
+        finally
+        {
+            AndroidBuildConfig.Current.urlPrefix = url;
+        }
+
+        Assert.Equal(order, UIUtility.Instance.payListId);
+        Assert.Null(Player.Find("TipsBox"));
+    }
+
     private const string Bind = "BindingPhonePanel/bangding/Content/";
 
     /// <summary>

@@ -241,6 +241,30 @@ public class SocialTests : IDisposable
         Assert.Equal(Msg(160), Tip().text);
     }
 
+    /// <summary>
+    /// A role with no mail opens the mail: the no-mail text, no mails, and neither claim nor delete.
+    /// </summary>
+    [Fact]
+    public void AnEmptyMailboxShowsNoMail()
+    {
+        uint uid = MainUI.LoginMsg.dwUserID;
+        MainUI.LoginMsg.dwUserID = 10009;
+        try
+        {
+            UIManager.Instance.ShowUIForms("Mail");
+        }
+        finally
+        {
+            MainUI.LoginMsg.dwUserID = uid;
+        }
+        string content = Pane("Mail") + "Content";
+
+        Assert.Equal(0, List(content + "/mailList").numItems);
+        Assert.Equal(Msg(12), Text(content + "/mailTitle"));
+        Assert.False(Player.Find(content + "/receive").visible);
+        Assert.False(Player.Find(content + "/delete").visible);
+    }
+
     // ---------------------------------------------------------------- guild
 
     [Fact]
@@ -397,6 +421,38 @@ public class SocialTests : IDisposable
         Player.Click(reward + "/get2");
         Assert.True(Player.Find(reward + "/get2").grayed);
         Assert.True(UIManager.Instance.IsShowUIForm("ReceiveRewardPanel"));
+    }
+
+    /// <summary>
+    /// The club match reward form opened again, the server still holding the reward unclaimed:
+    /// its claim button claims again.
+    /// </summary>
+    [Fact]
+    public void AClubMatchRewardIsClaimedAgainAfterTheFormIsReopened()
+    {
+        bool joined = MainUI.Instance.isJoinGuild;
+        MainUI.Instance.isJoinGuild = true;
+        try
+        {
+            UIManager.Instance.ShowUIForms("gvg_honour");
+            Until(() => Text(Pane("ClubMatchHonour") + "title") == "公会争霸第2期荣誉榜");
+            Player.Click(Pane("ClubMatchHonour") + "bt_gift");
+            string reward = Pane("ClubMatchReward") + "Content";
+            Until(() => Text(reward + "/myrank") == "3");
+            Player.Click(reward + "/get2");
+            Player.Click("ReceiveRewardPanel/prize/okBtn");
+            Player.Click(reward + "/frame/closeButton");
+
+            Player.Click(Pane("ClubMatchHonour") + "bt_gift");
+            Until(() => Text(reward + "/myrank") == "3");
+            Assert.Equal("领取奖励", ((GButton)Player.Find(reward + "/get2")).title);
+            Player.Click(reward + "/get2");
+            Assert.Equal(2, Requests("TradeUnionCompetition/Rankings/ReceiveReward").Count);
+        }
+        finally
+        {
+            MainUI.Instance.isJoinGuild = joined;
+        }
     }
 
     /// <summary>
