@@ -137,6 +137,25 @@ public class EquipTests
     }
 
     /// <summary>
+    /// A fuse uses up the three gems and empties their slots, so fuse clicked again sends nothing.
+    /// </summary>
+    [Fact]
+    public void FuseAgainAfterAFuseSendsNothing()
+    {
+        string e = Equipment(4);
+        Until(() => ((GList)Player.Find(e + "remix/material_list")).numItems == 96);
+        for (int i = 0; i < 3; i++)
+        {
+            Player.Click(e + "remix/material_list/" + i);
+        }
+        Player.Click(e + "remix/bt_compound");
+        Until(() => Text(e + "remix/name") == "赤炎晶");
+
+        Player.Click(e + "remix/bt_compound");
+        Assert.Single(Requests("Equipment/EquipmentSpiritCompose"));
+    }
+
+    /// <summary>
     /// The cannon training screen once the cannon's data is shown; its pane's path.
     /// </summary>
     private static string Train()

@@ -168,6 +168,33 @@ public class PvpFightTests
         Assert.Equal(20, Hits(Run(Role(300), b), 0)[0].Tick);
     }
 
+    /// <summary>
+    /// An effect over time of Count 3 and 901 ms hits every 300 ms (10 ticks), three times, and
+    /// not once more when it runs out.
+    /// </summary>
+    [Fact]
+    public void AnEffectOverTimeHitsCountTimesAndNotAgainWhenItRunsOut()
+    {
+        var b = Role(200, 1000, Triggered(AtFightStart, 0, EffectType.CurHpValue, 10, 901, 3));
+
+        Assert.Equal(new[] { 9, 19, 29 }, EffectHpChanges(Run(Role(300), b), 1, EffectType.CurHpValue).Select(x => x.Tick));
+    }
+
+    /// <summary>
+    /// A sector skill hits its main target off the axis, at (50, 13) where the angle's cosine
+    /// rounds just above 1.
+    /// </summary>
+    [Fact]
+    public void ASectorSkillHitsItsMainTargetOffTheAxis()
+    {
+        var a = Role(300);
+        a.Skills[0] = Attack(scope: 3);
+        var b = Role(200);
+        b.Pos.yRole = 13;
+
+        Assert.Equal((10, -251), Hits(Run(a, b), 0).Select(x => (x.Tick, x.Hit.hpChange)).FirstOrDefault());
+    }
+
     // HP-jump triggers
 
     [Fact]

@@ -101,6 +101,24 @@ public class TradeTests
     }
 
     /// <summary>
+    /// A sell quantity that is not a number, such as a lone "-", counts as none: the total shows 0
+    /// and the sale sends nothing.
+    /// </summary>
+    [Fact]
+    public void SellTakesAQuantityThatIsNotANumberAsNone()
+    {
+        UIManager.Instance.ShowUIForms("Bag");
+        Until(() => Text(Bag + "ItemList/0/Count") == "5");
+        Player.Click(Bag + "sell");
+
+        Player.Type(Pane("SellPanel") + "Content/number", "3");
+        Player.Type(Pane("SellPanel") + "Content/number", "-");
+        Assert.Equal(string.Format(Msg(114), 0), Text(Pane("SellPanel") + "Content/TotalPrice"));
+        Player.Click(Pane("SellPanel") + "Content/buy");
+        Assert.Empty(Requests("Knapsack/SetMySalePropToSys"));
+    }
+
+    /// <summary>
     /// Selling gear from the bag's gear tab shows its name and its prop's price for the one piece,
     /// and sends the sale by the gear's id.
     /// </summary>
@@ -273,6 +291,25 @@ public class TradeTests
         Player.Click(Biz + "sell/saled/saled_info/cancel");
         Player.Click(Pane("TipsBox") + "ok");
         Assert.Equal("uid=10001&rid=9102", Requests("Knapsack/SetMySalePropToGamerRevoke").Last());
+    }
+
+    /// <summary>
+    /// A consign quantity that is not a number, such as a lone "-", counts as none: the total shows
+    /// 0 and the sale is refused with the hint.
+    /// </summary>
+    [Fact]
+    public void ConsignTakesAQuantityThatIsNotANumberAsNone()
+    {
+        UIManager.Instance.ShowUIForms("AuctionPanel");
+        Player.Click(Biz + "qh1");
+        Player.Click(Biz + "sell/bag_list/0");
+
+        Player.Type(Pane("ConsignPanel") + "price_num", "150");
+        Player.Type(Pane("ConsignPanel") + "number", "3");
+        Player.Type(Pane("ConsignPanel") + "number", "-");
+        Assert.Equal(string.Format(Msg(114), 0), Text(Pane("ConsignPanel") + "TotalPrice"));
+        Player.Click(Pane("ConsignPanel") + "sell");
+        Assert.Equal(Msg(140), Text("TipsBox/TipsBox/tips"));
     }
 
     /// <summary>
