@@ -94,6 +94,30 @@ public class BattleTests : System.IDisposable
     }
 
     /// <summary>
+    /// In the cannon picker a character already placed in the first slot, dragged from the owned
+    /// list onto the second slot, moves there: the first slot is empty and it is picked once.
+    /// </summary>
+    [Fact]
+    public void APlacedCharacterDraggedToAnotherSlotMovesThere()
+    {
+        Login();
+        UIManager.Instance.ShowUIForms("MainUI", true);
+        Player.Click("MainUI/MainUI/mode03");
+        Until(() => Player.Find("SelectHill/select_huluhill/Content/guanqia_list/0/go") != null);
+        Player.Click("SelectHill/select_huluhill/Content/guanqia_list/0/go");
+        string content = "SelectBattery/select_wa/Content/";
+        Until(() => Player.Find(content + "role_list/0") != null);
+        SelectBatteryItem owned = (SelectBatteryItem)Player.Find(content + "role_list/0");
+        Player.Click(content + "role_list/0");
+
+        owned.onDragStart.Call(0);
+        Player.Find(content + "role_list1/1").onDrop.Call();
+        Assert.Equal(string.Empty, ((GLoader)Player.Find(content + "role_list1/0/icon")).url);
+        Assert.Equal(owned.BatteryUrl, ((GLoader)Player.Find(content + "role_list1/1/icon")).url);
+        Assert.Equal(new[] { owned.Battery.id, 0, 0, 0 }, SelectBattery.Instance.SelectCannons());
+    }
+
+    /// <summary>
     /// The gun value starts at the room's; `jian` and `jia` ask the game link for the next one,
     /// the answer shows it, and a shot then costs the new value.
     /// </summary>

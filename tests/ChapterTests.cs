@@ -151,6 +151,23 @@ public class ChapterTests : IDisposable
     }
 
     /// <summary>
+    /// A ten-sweep shows one row labelled as its ten runs, whatever number of kinds it gave.
+    /// </summary>
+    [Fact]
+    public void ATenSweepsRowIsLabelledAsTenRuns()
+    {
+        OpenChapter();
+        Player.Click("ChapterInfo/ChapterInfo/pointList/0");
+        Player.Click("ChapterPanel/ChapterPanel/Content/raid");
+        Player.Click("ChapterRaidPanel/clean/Content/clean10");
+        Until(() => ((GList)Player.Find("ChapterRaidPanel/clean/Content/cleanlist")).numItems == 1);
+
+        Assert.Equal(string.Format(Msg(180), "1-10"), Text("ChapterRaidPanel/clean/Content/cleanlist/0/times"));
+        Assert.Contains("uid=10001&groupId=24201&count=10", Requests("Gate/ThreeLevelMopUp").Last());
+        Until(() => Text("ChapterRaidPanel/clean/Content/clean10") == Msg(205));
+    }
+
+    /// <summary>
     /// A chapter box is claimed once its stars are reached: the normal claim, then the triple
     /// one; once both are taken it is done and asks nothing more. Below the stars nothing is sent.
     /// </summary>
@@ -375,6 +392,35 @@ public class ChapterTests : IDisposable
         Assert.Equal("uid=10001&progress=999", Requests("NewbieGuide/GuideSavePoint").Last());
         // Its death played, the fish bursts and leaves.
         Assert.True(Until(() => SingletonListMgr<FishProp>.Instance.GetItem("0") == null));
+    }
+
+    /// <summary>
+    /// In the guide's battle, the step after a click plays a gold effect: the gold shows its count
+    /// added at once, and once the effect is played and the guide has gone on to its next step,
+    /// it has risen by that count only.
+    /// </summary>
+    [Fact]
+    public void AGuideStepsGoldEffectAddsItsGoldOnce()
+    {
+        Dictionary<int, object> steps = LoadTables.GetInstance().GetDict<TriggerGuideTable>();
+        steps.Add(90001, new TriggerGuideTable { ID = 90001, nextID = 90002 });
+        steps.Add(90002, new TriggerGuideTable { ID = 90002, nextID = 40, goldEffectName = "gold_boss", goldCount = 100, effectDelayTime = 500 });
+        try
+        {
+            FishingUtility.guideProgress = 90001;
+            UIManager.Instance.ShowUIForms("GuideFishingBattleUI");
+            int gold = int.Parse(Text("GuideFishingBattleUI/guide_battle/gold"));
+            Player.Click("TriggerGuideUI");
+            Assert.Equal((gold + 100).ToString(), Text("GuideFishingBattleUI/guide_battle/gold"));
+
+            Assert.True(Until(() => Text("TriggerGuideUI/guide_block/Content") == "        " + LoadTables.GetInstance().GetValue<TriggerGuideTable>(40).content));
+            Assert.Equal((gold + 100).ToString(), Text("GuideFishingBattleUI/guide_battle/gold"));
+        }
+        finally
+        {
+            steps.Remove(90001);
+            steps.Remove(90002);
+        }
     }
 
     /// <summary>

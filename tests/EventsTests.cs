@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using FairyGUI;
@@ -222,6 +223,31 @@ public class EventsTests : IDisposable
         Player.Click("ExitMatchResultPanel/End_Result/bt_out");
         Assert.True(Until(() => Logged("game leave 10001")));
         Assert.False(UIManager.Instance.IsShowUIForm("FishingBattleUI"));
+    }
+
+    /// <summary>
+    /// On a phone whose date separator is not "/" (de-DE) the match hall still shows the quick
+    /// match running, and its daily match opens the daily rooms.
+    /// </summary>
+    [Fact]
+    public void TheMatchTimesWorkUnderACultureWithAnotherDateSeparator()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            UIManager.Instance.ShowUIForms("MatchPanel");
+            Player.Frames(3);
+            Assert.Equal(Msg(124), Text("MatchPanel/Match_hall/room_quick/time"));
+
+            Player.Click("MatchPanel/Match_hall/room_everyday");
+            Player.Frames(3);
+            Assert.Equal("每日赛", Text("DailyMatchPanel/Room_DayRace/table_day/0/Scene"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     /// <summary>

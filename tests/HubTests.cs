@@ -43,6 +43,29 @@ public class HubTests
     }
 
     /// <summary>
+    /// Opened from the login while the server fails the role's unlock data (RealTimeData), the
+    /// lobby shows the daily match and the contest locked and finishes its setup.
+    /// </summary>
+    [Fact]
+    public void WithoutTheUnlockDataTheLobbyShowsTheModesLocked()
+    {
+        uint uid = MainUI.LoginMsg.dwUserID;
+        MainUI.LoginMsg.dwUserID = 10005;
+        try
+        {
+            UIManager.Instance.ShowUIForms("MainUI", true);
+
+            Assert.Equal(1, ((GButton)Player.Find("MainUI/MainUI/mode02")).GetController("suoding").selectedIndex);
+            Assert.Equal(1, ((GButton)Player.Find("MainUI/MainUI/mode05")).GetController("suoding").selectedIndex);
+            Assert.True(Until(() => Requests("GetPVPConfig").Count > 0));
+        }
+        finally
+        {
+            MainUI.LoginMsg.dwUserID = uid;
+        }
+    }
+
+    /// <summary>
     /// An attribute update from the lobby link changes the one currency it carries; the other
     /// keeps the login's value.
     /// </summary>
