@@ -29,6 +29,8 @@ public class BaiduChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_baidu<lenovoPayInfo>("charge/CreateOrderID2.aspx", (msg) =>
         {
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = et;
 
             lenovoPayInfo payInfo = (lenovoPayInfo)(msg.data);
@@ -74,6 +76,8 @@ public class BaiduChannel : ChannelAbstractFactory
 
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
+        if (msg.data == null)
+            return;
         LoginDataSDK data = (LoginDataSDK)msg.data;
 
         RequestWebLogin(data.username, data.pwd);

@@ -30,6 +30,8 @@ public class BlackSharkChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_Shark<sharkPayInfo>("charge/CreateOrderID2.aspx", (msg) =>
         {
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = et;
 
             sharkPayInfo payInfo = (sharkPayInfo)(msg.data);
@@ -69,6 +71,8 @@ public class BlackSharkChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpMsg(HttpMsg msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+            return;
         JObject json = JObject.Parse(msg.data.ToString());
         Debug.Log("username=" + json["username"].ToString());
         PlayerPrefs.SetString("password", json["pwd"].ToString());

@@ -31,6 +31,9 @@ public class DownJoyChannel : ChannelAbstractFactory
             Debug.Log("downjoy create order2 callback " + msg.code + " " + msg.msg + " " + msg.data);
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
 
+            if (msg.code != 0)
+                return;
+
             downjoyPayInfo payInfo = (downjoyPayInfo)(msg.data);
 
             Debug.Log("  order: " + payInfo.order + " ,cpOrderNumber: " + payInfo.cpOrderNumber);
@@ -63,6 +66,8 @@ public class DownJoyChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpMsg(HttpMsg msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+            return;
         JObject json = JObject.Parse(msg.data.ToString());
         Debug.Log("username=" + json["username"].ToString());
 

@@ -979,11 +979,11 @@ public class HLTrain : BaseUIForm
             curBatteryData = batteryMsg[index];
 
             getHLValues();
-            ((HLItemIcon)HLIconList.GetChildAt(currentIndex)).refreshEffect();
+            refreshHLIconEffect(currentIndex);
             currentIndex = index;
             startIndex = index;
             waController.selectedIndex = index;
-            ((HLItemIcon)HLIconList.GetChildAt(startIndex)).refreshEffect();
+            refreshHLIconEffect(startIndex);
             for (int i = 0; i < batteryMsg.Count; i++)
             {
                 Debug.Log("clickHLItem, batteryMsg[" + i + "] lockflag: " + batteryMsg[i].lockflag);
@@ -1025,6 +1025,15 @@ public class HLTrain : BaseUIForm
             }
             setTabBtnVisible();
         }, MainUI.LoginMsg.dwUserID.ToString());
+    }
+
+    private void refreshHLIconEffect(int itemIndex)
+    {
+        int childIndex = HLIconList.ItemIndexToChildIndex(itemIndex);
+        if (childIndex >= 0 && childIndex < HLIconList.numChildren)
+        {
+            ((HLItemIcon)HLIconList.GetChildAt(childIndex)).refreshEffect();
+        }
     }
 
     //累计娃娃数值到面板
@@ -1302,10 +1311,11 @@ public class HLTrain : BaseUIForm
             }
 
             // Batteries with no server entries get five empty PropertyData rows so that every id
-            // up to 7 can be looked up. The fill starts at Count + 1, so it assumes the returned
-            // Bids are the contiguous ids from 1 upward.
-            for (int i = _propertys.Count + 1; i <= 7; i++)
+            // up to 7 can be looked up; ids the server returned are kept.
+            for (int i = 1; i <= 7; i++)
             {
+                if (_propertys.ContainsKey(i))
+                    continue;
                 _propertys.Add(i, new List<PropertyData>());
                 for (int j = 0; j < 5; j++)
                 {

@@ -29,6 +29,8 @@ public class HuaweiChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList<HuaweiPayInfo>("charge/CreateOrderID2.aspx", delegate (HttpConvert msg)
         {
             LogPay(ctype, pt, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = pt;
 
             HuaweiPayInfo hp = (HuaweiPayInfo)msg.data;
@@ -60,6 +62,8 @@ public class HuaweiChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1, msg.data: " + msg.data);
+        if (msg.data == null)
+            return;
         LoginDataSDK res = (LoginDataSDK)msg.data;
         PlayerPrefs.SetString("password", res.pwd);
         RequestLogin rl = new RequestLogin();

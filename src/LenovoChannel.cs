@@ -30,6 +30,8 @@ public class LenovoChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_lenovo<lenovoPayInfo>("charge/CreateOrderID2.aspx", (msg) =>
         {
             LogPay(ctype, et, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = et;
 
             lenovoPayInfo payInfo = (lenovoPayInfo)(msg.data);
@@ -62,6 +64,8 @@ public class LenovoChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpMsg(HttpMsg msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1");
+        if (msg.data == null)
+            return;
         JObject json = JObject.Parse(msg.data.ToString());
         Debug.Log("username=" + json["username"].ToString());
 

@@ -29,6 +29,8 @@ public class Qh360Channel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList<string>("charge/CreateOrderID2.aspx", delegate(HttpMsg msg)
        {
            LogPay(ctype, PT, price, msg.code, msg.data, msg.msg);
+           if (msg.data == null)
+               return;
 
            
            UIUtility.Instance.payType = PT;
@@ -59,6 +61,8 @@ public class Qh360Channel : ChannelAbstractFactory
         Debug.Log("==afterCallBackSDKLogin===1");
         Debug.Log("==afterCallBackSDKLogin===" + msg.data);
 
+        if (msg.data == null)
+            return;
         Newtonsoft.Json.Linq.JObject obj = Newtonsoft.Json.Linq.JObject.Parse(msg.data.ToString());
 
         string infoz = obj["userInfo"].ToString();

@@ -29,6 +29,8 @@ public class SogouChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList<SougouPayInfo>("charge/CreateOrderID2.aspx", delegate (HttpConvert msg)
         {
             LogPay(ctype, PT, price, msg.code, msg.data, msg.msg);
+            if (msg.data == null)
+                return;
             UIUtility.Instance.payType = PT;
             SougouPayInfo sgInfo = (SougouPayInfo)msg.data;
             UIUtility.Instance.payListId = sgInfo.orderId.ToString();
@@ -56,6 +58,11 @@ public class SogouChannel : ChannelAbstractFactory
     public override void AfterLoginOfHttpConvert(HttpConvert msg)
     {
         Debug.Log("==afterCallBackSDKLogin===1, msg.data: " + msg.data);
+        if (msg.data == null)
+        {
+            Debug.LogError("sgLogin failed, code: " + msg.code + ", msg: " + msg.msg);
+            return;
+        }
         LoginDataSDK res = (LoginDataSDK)msg.data;
         PlayerPrefs.SetString("password", res.pwd);
         RequestLogin rl = new RequestLogin();

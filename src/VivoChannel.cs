@@ -30,6 +30,8 @@ public class VivoChannel : ChannelAbstractFactory
         Singleton<HttpHelper>.Instance.requestCreateGoldList_vivo<vivoPayInfo>("charge/CreateOrderID2.aspx", delegate (HttpConvert msg)
            {
                LogPay(ctype, pt, price, msg.code, msg.data, msg.msg);
+               if (msg.data == null)
+                   return;
                UIUtility.Instance.payType = pt;
 
 
@@ -64,6 +66,8 @@ public class VivoChannel : ChannelAbstractFactory
 		Debug.Log("==afterCallBackSDKLogin=== msg.data: " + msg.data);
 
 
+        if (msg.data == null)
+            return;
         Newtonsoft.Json.Linq.JObject obj = Newtonsoft.Json.Linq.JObject.Parse(msg.data.ToString());
         PlayerPrefs.SetString("password", obj["pwd"].ToString());
         RequestLogin rl = new RequestLogin();
