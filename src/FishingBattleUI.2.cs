@@ -450,11 +450,11 @@ public partial class FishingBattleUI : BaseUIForm
     private Vector2 GetPosWithChairID(ushort uChairID, uint cannonID)
     {
         var logicChairID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        var cannonLocalPos = abr[logicChairID].LocalToRoot(Vector2.zero, GRoot.inst);
+        var cannonLocalPos = paoComponent[logicChairID].LocalToRoot(Vector2.zero, GRoot.inst);
         // Chairs 0 and 1 place the offset below the cannon, the others above.
         var flagP = logicChairID <= 1 ? -1 : 1;
         // The local player's spot is the screen position of the world origin, not the cannon.
-        var cachePosVector2 = uChairID == BulletCount.MyUniqueChairID ? (Vector2)FishingUtility.GetFGuiScreenPos(Vector3.zero) : cannonLocalPos + new Vector2(abr[logicChairID].width / 2, flagP * abt[logicChairID].hulu.height);
+        var cachePosVector2 = uChairID == BulletCount.MyUniqueChairID ? (Vector2)FishingUtility.GetFGuiScreenPos(Vector3.zero) : cannonLocalPos + new Vector2(paoComponent[logicChairID].width / 2, flagP * fishCannons[logicChairID].hulu.height);
         return cachePosVector2;
     }
 
@@ -468,7 +468,7 @@ public partial class FishingBattleUI : BaseUIForm
     private void ShowMetalEffect(int willCreatedCount, GameObject fishObj, ushort uChairID, uint cannonID, float goldSize, long score, bool isInitialAnimNum)
     {
         var logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        var toPos = abt[logicID].bulletOrGold.LocalToRoot(Vector2.zero, GRoot.inst);
+        var toPos = fishCannons[logicID].bulletOrGold.LocalToRoot(Vector2.zero, GRoot.inst);
         // The local player's coins use a different texture from other players'.
         string headCoinTex = uChairID == BulletCount.MyUniqueChairID ? "others_gold_putong" : "others_gold_putong_yin";
         for (var i = 0; i < willCreatedCount; i++)
@@ -513,7 +513,7 @@ public partial class FishingBattleUI : BaseUIForm
         // Only the local player's coins queue a floating number and play the sound.
         if (uChairID == BulletCount.MyUniqueChairID)
         {
-            abx[FishingUtility.GetLogicChairID(uChairID, cannonID)].Enqueue(willBeDisposed);
+            uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue[FishingUtility.GetLogicChairID(uChairID, cannonID)].Enqueue(willBeDisposed);
             CreateMetalTweenCallback(uChairID, cannonID);
             FishingUtility.PlayAudio("GetGold");
         }
@@ -528,25 +528,26 @@ public partial class FishingBattleUI : BaseUIForm
     private TweenCallback CreateMetalTweenCallback(ushort uChairID, uint cannonID)
     {
         ushort logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        // abw marks a number still floating for this cannon. New scores wait in abx, and
+        // cannonTransitionQueueReadyUpdate marks a number still floating for this cannon. New
+        // scores wait in uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue, and
         // OnFinishedTweening can show the next one.
-        if (abw[logicID])
+        if (cannonTransitionQueueReadyUpdate[logicID])
             return null;
         // Cannons 0 and 1 float the number upwards by 1.5 units, the others downwards.
         var flag = logicID <= 1 ? 1.5f : -1.5f;
-        if (abx[logicID].Count > 0)
+        if (uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue[logicID].Count > 0)
         {
-            abw[logicID] = true;
+            cannonTransitionQueueReadyUpdate[logicID] = true;
             var cachedPos = GetCannonTextNamePos(uChairID, cannonID);
-            abu[logicID].localScale = new Vector3(.12f, .12f, .12f);
-            abu[logicID].position = cachedPos;
-            abv[logicID].text = abx[logicID].Dequeue().ToString();
-            abu[logicID].DOMoveY(cachedPos.y + flag, 0.3f).OnComplete(() => OnFinishedTweening(logicID));
+            chairMarkers[logicID].localScale = new Vector3(.12f, .12f, .12f);
+            chairMarkers[logicID].position = cachedPos;
+            chairMarkerTexts[logicID].text = uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue[logicID].Dequeue().ToString();
+            chairMarkers[logicID].DOMoveY(cachedPos.y + flag, 0.3f).OnComplete(() => OnFinishedTweening(logicID));
         }
         else
         {
             // With the queue empty the number object is moved off screen.
-            abu[logicID].position = HIDE_POS;
+            chairMarkers[logicID].position = HIDE_POS;
         }
         // This always returns null. The work happens through the tween callbacks.
         return null;
@@ -564,7 +565,7 @@ public partial class FishingBattleUI : BaseUIForm
         {
             var logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
             // Raised by 3 units for chairs 0 and 1, lowered by 3 for the others.
-            return CalculateWhereToThrow(logicID, abt[logicID].nameTextField, new Vector2(abt[logicID].nameTextField.width / 2, 0), logicID <= 1 ? 3 : -3);
+            return CalculateWhereToThrow(logicID, fishCannons[logicID].nameTextField, new Vector2(fishCannons[logicID].nameTextField.width / 2, 0), logicID <= 1 ? 3 : -3);
         }
     }
 
@@ -576,7 +577,7 @@ public partial class FishingBattleUI : BaseUIForm
     private Vector3 GetCannonTextNamePos(ushort uChairID, uint cannonID)
     {
         var logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        return CalculateWhereToThrow(logicID, abt[logicID].nameTextField, new Vector2(abt[logicID].nameTextField.width / 2, 0));
+        return CalculateWhereToThrow(logicID, fishCannons[logicID].nameTextField, new Vector2(fishCannons[logicID].nameTextField.width / 2, 0));
     }
 
     /// <summary>
@@ -698,9 +699,9 @@ public partial class FishingBattleUI : BaseUIForm
         }
         ushort logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
         Debug.Log("set cannon true - InitCannon " + logicID);
-        abr[logicID].visible = abs[logicID].visible = true;
+        paoComponent[logicID].visible = paoKouComponents[logicID].visible = true;
 
-        var cachedCannon = abt[logicID];
+        var cachedCannon = fishCannons[logicID];
         cachedCannon.hulu.rotation = 0;
         var glLoader = cachedCannon.hulu.asLoader;
         // The loader is cleared before the idle animation url is set.
@@ -761,13 +762,13 @@ public partial class FishingBattleUI : BaseUIForm
         // Chairs 0 and 1 show the multiple in the bottom field, the others in the top field.
         if (logicID <= 1)
         {
-            abt[logicID].bottomGunValueTextField.visible = true;
-            abt[logicID].bottomGunValueTextField.text = newCannonMultiple.ToString();
+            fishCannons[logicID].bottomGunValueTextField.visible = true;
+            fishCannons[logicID].bottomGunValueTextField.text = newCannonMultiple.ToString();
         }
         else
         {
-            abt[logicID].topGunValueTextField.visible = true;
-            abt[logicID].topGunValueTextField.text = newCannonMultiple.ToString();
+            fishCannons[logicID].topGunValueTextField.visible = true;
+            fishCannons[logicID].topGunValueTextField.text = newCannonMultiple.ToString();
         }
     }
 
@@ -803,22 +804,22 @@ public partial class FishingBattleUI : BaseUIForm
             {
                 // In gold mode the cached user score is updated as well as the label.
                 FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score = gold;
-                abt[logicID].bulletOrGoldTextField.text = gold.ToString();
+                fishCannons[logicID].bulletOrGoldTextField.text = gold.ToString();
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
             {
                 // Gate mode shows a dash instead of gold.
-                abt[logicID].bulletOrGoldTextField.text = "——";
+                fishCannons[logicID].bulletOrGoldTextField.text = "——";
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH)
             {
-                abt[logicID].bulletOrGoldTextField.text = gold.ToString();
+                fishCannons[logicID].bulletOrGoldTextField.text = gold.ToString();
             }
 
             if (FishingUtility.GetGameGenre() ==
                 GameGenre.DAILYMATCH)
             {
-                abt[logicID].bulletOrGoldTextField.text = gold.ToString();
+                fishCannons[logicID].bulletOrGoldTextField.text = gold.ToString();
             }
         }
     }

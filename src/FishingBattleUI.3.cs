@@ -95,19 +95,20 @@ public partial class FishingBattleUI : BaseUIForm
 
     void AbortFishHandler(MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT a)
     {
-        // Both loops rely on abr, abs and abt having at least abt.Length entries.
-        for (int i = 0; i < abt.Length; i++)
+        // Both loops rely on paoComponent, paoKouComponents and fishCannons having at least
+        // fishCannons.Length entries.
+        for (int i = 0; i < fishCannons.Length; i++)
         {
             Debug.Log("set cannon false - AbortFishHandler " + i);
 
-            GComponent cannon = abr[i];
+            GComponent cannon = paoComponent[i];
             bool b = false;
-            abs[i].visible = b;
+            paoKouComponents[i].visible = b;
             cannon.visible = b;
 
-            GObject recgObj = abt[i].jia;
+            GObject recgObj = fishCannons[i].jia;
             b = false;
-            abt[i].jian.visible = b;
+            fishCannons[i].jian.visible = b;
             recgObj.visible = b;
 
             aav.visible = false;
@@ -152,9 +153,9 @@ public partial class FishingBattleUI : BaseUIForm
                 UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
             }
         }
-        for (int i = 0; i < abt.Length; i++)
+        for (int i = 0; i < fishCannons.Length; i++)
         {
-            FishCannon fishCannon = abt[i];
+            FishCannon fishCannon = fishCannons[i];
             GameObject cannonGo = fishCannon.hulu.displayObject.cachedTransform.transform.gameObject;
             if (cannonGo.GetComponent<FiredBullets>() != null)
             {
@@ -172,27 +173,27 @@ public partial class FishingBattleUI : BaseUIForm
 
     void ResetTweeners()
     {
-        foreach (var tween in acz)
+        foreach (var tween in PaotaiTweenerLookupDictionary)
         {
             tween.Value.Kill();
         }
-        acz.Clear();
+        PaotaiTweenerLookupDictionary.Clear();
     }
     void ResetTweeners2()
     {
-        foreach (var tween in ada)
+        foreach (var tween in JiaodianTweenerLookupDictionary)
         {
             tween.Value.Kill();
         }
-        ada.Clear();
+        JiaodianTweenerLookupDictionary.Clear();
     }
     void RemoveMmmComponents()
     {
-        foreach (var com in adb)
+        foreach (var com in goldTweenLookupList)
         {
             contentPane.RemoveChild(com, true);
         }
-        adb.Clear();
+        goldTweenLookupList.Clear();
     }
 
     #endregion

@@ -14,9 +14,6 @@ public partial class FishingBattleUI : BaseUIForm
     #region 炮台
     /// <summary>炮台（按逻辑座位 0-3）</summary>
     private FishCannon[] modelGos { get { return fishCannons; } }
-    private FishCannon[] abt { get { return fishCannons; } }
-    private GComponent[] abr { get { return paoComponent; } }
-    private GComponent[] abs { get { return paoKouComponents; } }
     /// <summary>炮台子弹数（按逻辑座位），玩家离开时隐藏</summary>
     private GObject[] bulletCount { get { return Array.ConvertAll(fishCannons, c => (GObject)c.bulletOrGoldTextField); } }
     private GObject[] oriBulletCount { get { return Array.ConvertAll(fishCannons, c => (GObject)c.bulletOrGold); } }
@@ -54,17 +51,12 @@ public partial class FishingBattleUI : BaseUIForm
     #endregion
 
     #region 金币飘数（按逻辑座位）
-    private Transform[] abu { get { MakeChairMarkers(); return logicChairIDMarkerContainers; } }
-    private TextMesh[] abv { get { MakeChairMarkers(); return serverChairIDTextMeshes; } }
-    private bool[] abw { get { return cannonTransitionQueueReadyUpdate; } }
-    private Dictionary<ushort, Queue<long>> abx { get { return uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue; } }
+    private Transform[] chairMarkers { get { MakeChairMarkers(); return logicChairIDMarkerContainers; } }
+    private TextMesh[] chairMarkerTexts { get { MakeChairMarkers(); return serverChairIDTextMeshes; } }
     private GameObject[] lastReceiveDatas = new GameObject[4];
     private List<GameObject> lastRDList = new List<GameObject>();
     private Dictionary<ushort, Queue<long>> sumReceiveDataDict { get { return uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue; } }
     private bool[] isRepeatedReceivedList { get { return cannonTransitionQueueReadyUpdate; } }
-    private Dictionary<GComponent, Tweener> acz { get { return PaotaiTweenerLookupDictionary; } }
-    private Dictionary<GGraph, Tweener> ada { get { return JiaodianTweenerLookupDictionary; } }
-    private List<GComponent> adb { get { return goldTweenLookupList; } }
     #endregion
 
     #region 房间
@@ -546,7 +538,7 @@ public partial class FishingBattleUI : BaseUIForm
 
     private void OnFinishedTweening(ushort logicID)
     {
-        abw[logicID] = false;
+        cannonTransitionQueueReadyUpdate[logicID] = false;
         CannonProp cannonProp = FishingUtility.GetCannonPropOfLogicChairID(logicID);
         if (cannonProp != null)
         {
