@@ -26,15 +26,15 @@ public partial class FishingBattleUI : BaseUIForm
     {
         // Each effect type keeps its own pool of text fields, so a recycled field keeps the font
         // size and colour it was made with.
-        if (!agk.ContainsKey(efType))
+        if (!floatTextPool.ContainsKey(efType))
         {
-            agk.Add(efType, new Queue<GTextField>());
+            floatTextPool.Add(efType, new Queue<GTextField>());
         }
 
         GTextField text;
-        if (agk[efType].Count > 0)
+        if (floatTextPool[efType].Count > 0)
         {
-            text = agk[efType].Dequeue();
+            text = floatTextPool[efType].Dequeue();
         }
         else
         {
@@ -57,14 +57,14 @@ public partial class FishingBattleUI : BaseUIForm
         {
             text.text = value;
         }
-        acw.AddChild(text);
+        CurViewport2.AddChild(text);
         text.position = FishingUtility.GetFGuiScreenPos(worldPos);
         // Drifts 50 to 70 units right and 50 to 70 units up over 0.5s. On completion the field is
         // detached and returned to its type's pool.
         text.TweenMove(new Vector2((text.position.x + 50 + 20 * Random.value), text.position.y - (50 + 20 * Random.value)), 0.5f).OnComplete(delegate ()
         {
             text.RemoveIt();
-            agk[efType].Enqueue(text);
+            floatTextPool[efType].Enqueue(text);
         });
     }
 
@@ -85,8 +85,8 @@ public partial class FishingBattleUI : BaseUIForm
         GameObject effObj = PrefabPoolingSystem.Spawn("hit0" + effType, true, posDefault);
         Transform effT = effObj.transform;
         effObj.SetActive(true);
-        effT.SetParent(aap);
-        effT.localScale = agl;
+        effT.SetParent(m_TransBulletCapacity);
+        effT.localScale = effectScale;
         var value = val > 0 ? val.ToString() : string.Empty;
         effT.GetChild(0).GetComponent<TextMesh>().text = value;
 
@@ -474,7 +474,7 @@ public partial class FishingBattleUI : BaseUIForm
         for (var i = 0; i < willCreatedCount; i++)
         {
             // Each coin starts at a random point on the fish.
-            var info = GetFeaturedMetalInfo(headCoinTex, acv, FishingUtility.GetFGuiScreenPos(RandomVector(fishObj)), Vector3.one * goldSize);
+            var info = GetFeaturedMetalInfo(headCoinTex, CurViewport, FishingUtility.GetFGuiScreenPos(RandomVector(fishObj)), Vector3.one * goldSize);
             info.go.SetActive(true);
             info.particleSystem.Play();
 
@@ -735,7 +735,7 @@ public partial class FishingBattleUI : BaseUIForm
                 firedBullet.enabled = true;
             }
             firedBullet.cannonWorldPos = hulu.transform.position;
-            FiredBullets.aaf = acx;
+            FiredBullets.aaf = CurViewport3;
             firedBullet.uChairID = uChairID;
             firedBullet.cannonID = cannonID;
             firedBullet.cannonSelfIndex = cannonSelfIndex;

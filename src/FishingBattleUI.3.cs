@@ -65,7 +65,7 @@ public partial class FishingBattleUI : BaseUIForm
         Debug.Log("ShowPrize itemID: " + itemID + " ,itemCount: " + itemCount);
         if (!ns())
             return;
-        GComponent com = GComPoolingSystem.Spawn("GameuiPackage", "act_prize_fish", acw);
+        GComponent com = GComPoolingSystem.Spawn("GameuiPackage", "act_prize_fish", CurViewport2);
         GComponent prize = com.GetChild("prize").asCom;
         PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>((int)itemID);
         com.position = position;
@@ -226,7 +226,7 @@ public partial class FishingBattleUI : BaseUIForm
         if (fishTable.EnterEffect != null)
         {
             afd = false;
-            GComponent com = GComPoolingSystem.Spawn("GameuiPackage", fishTable.EnterEffect, acx);
+            GComponent com = GComPoolingSystem.Spawn("GameuiPackage", fishTable.EnterEffect, CurViewport3);
             com.position = pos;
             GComponent fff = com.GetChild("content").asCom;
             GObject qp = fff.GetChild("without");

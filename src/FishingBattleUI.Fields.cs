@@ -33,18 +33,12 @@ public partial class FishingBattleUI : BaseUIForm
     /// <summary>子弹所在平面到主相机的距离</summary>
     private float spawnPointZ { get { return bulletParentTransformFinalZPos; } }
     private Transform skillEffectParent { get { return m_TransBulletCapacity; } }
-    private Transform aap { get { return m_TransBulletCapacity; } }
-    private Vector3 agl { get { return effectScale; } }
-    private Dictionary<int, Queue<GTextField>> agk { get { return floatTextPool; } }
     private Vector3[] fourCorners = new Vector3[4];
     private BulletRes crtBulletRes;
     /// <summary>闯关道具剩余秒数</summary>
     private int gatePropTime;
     private List<MonthlyCardData> monthlyCards;
     private List<FishProp> fishBoxList = new List<FishProp>();
-    private GComponent acv { get { return CurViewport; } }
-    private GComponent acw { get { return CurViewport2; } }
-    private GComponent acx { get { return CurViewport3; } }
     private GComponent fguiEffectLayer1 { get { return CurViewport; } }
     private GComponent fguiEffectLayer2 { get { return CurViewport2; } }
     private GComponent fguiEffectLayer3 { get { return CurViewport3; } }
