@@ -139,11 +139,11 @@ public partial class FishingBattleUI : BaseUIForm
     {
         UIManager uiManager = UIManager.Instance;
 
-        // Death results are only applied while none of these overlay panels is open and afv is
-        // false.
+        // Death results are only applied while none of these overlay panels is open and isSettling
+        // is false.
         return !uiManager.IsShowUIForm("BattleSettlement") && !uiManager.IsShowUIForm("TipsBox") &&
                !uiManager.IsShowUIForm("HelpGameUI") && !uiManager.IsShowUIForm("ExitMatchResultPanel") &&
-               !uiManager.IsShowUIForm("FishList") && !uiManager.IsShowUIForm("OtherRoleMessag") && !afv;
+               !uiManager.IsShowUIForm("FishList") && !uiManager.IsShowUIForm("OtherRoleMessag") && !isSettling;
     }
 
     /// <summary>
@@ -162,7 +162,7 @@ public partial class FishingBattleUI : BaseUIForm
         // the wave can advance on this same kill.
         if (FishingUtility.GetGameGenre() == GameGenre.GATE)
         {
-            if (afl == GateSubType.QCSF || afl == GateSubType.GUILD_COPY)
+            if (gateSubType == GateSubType.QCSF || gateSubType == GateSubType.GUILD_COPY)
             {
                 gateFishKilled++;
                 CheckGateNextWave();
@@ -214,7 +214,7 @@ public partial class FishingBattleUI : BaseUIForm
         //乾线躲藏处理怪物死亡相关逻辑
         if (FishingUtility.GetGameGenre() == GameGenre.GATE)
         {
-            if (afl == GateSubType.QCSF)
+            if (gateSubType == GateSubType.QCSF)
             {
                 acb.Killed(fishKind.fish_kind_id);
             }
@@ -604,7 +604,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="gameStatusInfo"></param>
     private void RefreshGameStatusData(ushort uChairID, int chairIDIdx, int gameSelfIndex)
     {
-        var gameStatusInfo = afu.gameStatusInfo[chairIDIdx];
+        var gameStatusInfo = gameStatus.gameStatusInfo[chairIDIdx];
 
         // CannonID 0 means no cannon at this slot, so nothing is set up.
         if (gameStatusInfo.CannonID == 0)
@@ -620,8 +620,8 @@ public partial class FishingBattleUI : BaseUIForm
             return;
         }
 
-        OnCannonMultipleChanged(uChairID, gameSelfIndex, gameStatusInfo.CannonID, afu.gun_value[uChairID],
-            afu.body_money[uChairID], afu.initialEnergy[uChairID], afu.maxEnergy[uChairID],
+        OnCannonMultipleChanged(uChairID, gameSelfIndex, gameStatusInfo.CannonID, gameStatus.gun_value[uChairID],
+            gameStatus.body_money[uChairID], gameStatus.initialEnergy[uChairID], gameStatus.maxEnergy[uChairID],
             gameStatusInfo.InitiativeSkillId, gameStatusInfo.fairyInfo, gameStatusInfo.userAmulet);
 
         OnEquipSkillButtonSwitch(uChairID, gameStatusInfo.CannonID, gameStatusInfo.equipmentIDs, gameStatusInfo.fairyInfo.fairyID, gameStatusInfo.userAmulet);
@@ -641,7 +641,7 @@ public partial class FishingBattleUI : BaseUIForm
                 abe.url = string.Format("ui://HuluUi/{0}", skillIcon);
                 abf.url = string.Format("ui://HuluUi/{0}", skillIcon);
                 // A quick-match player with no money gets the blink-star prompt.
-                if (afu.body_money[uChairID] == 0)
+                if (gameStatus.body_money[uChairID] == 0)
                 {
                     if(FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH)
                     {

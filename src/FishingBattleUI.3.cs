@@ -114,18 +114,18 @@ public partial class FishingBattleUI : BaseUIForm
             aav.visible = false;
             abb.visible = false;
         }
-        // aau is set before the form closes and the network is torn down.
-        aau = true;
+        // isExitingRoom is set before the form closes and the network is torn down.
+        isExitingRoom = true;
         ResetTweeners();
         ResetTweeners2();
         RemoveMmmComponents();
         if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
         {
-            if (afk == GoldSubType.YDYJ)
+            if (goldSubType == GoldSubType.YDYJ)
             {
                 UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
             }
-            else if (afk == GoldSubType.HDCY || afk == GoldSubType.LYDB)
+            else if (goldSubType == GoldSubType.HDCY || goldSubType == GoldSubType.LYDB)
             {
                 // In these sub-types a pending forced exit keeps the form open, which presumably
                 // leaves the settlement flow to close it.
@@ -134,7 +134,7 @@ public partial class FishingBattleUI : BaseUIForm
                     UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
                 }
             }
-            else if (afk == GoldSubType.YMBZ)
+            else if (goldSubType == GoldSubType.YMBZ)
             {
                 if (!BattleSettlement.isMustExit)
                 {
@@ -148,7 +148,7 @@ public partial class FishingBattleUI : BaseUIForm
         }
         else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
         {
-            if (afl == GateSubType.QCSF)
+            if (gateSubType == GateSubType.QCSF)
             {
                 UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
             }
@@ -371,7 +371,7 @@ public partial class FishingBattleUI : BaseUIForm
         {
             if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
             {
-                if (afk == GoldSubType.YDYJ || afk == GoldSubType.HDCY || afk == GoldSubType.LYDB)
+                if (goldSubType == GoldSubType.YDYJ || goldSubType == GoldSubType.HDCY || goldSubType == GoldSubType.LYDB)
                 {
                     TimeWarning(aca.timerText2);
                     // ace-- passes the current value to the formatter and then decrements it, so
@@ -381,7 +381,7 @@ public partial class FishingBattleUI : BaseUIForm
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
             {
-                if (afl == GateSubType.GATE)
+                if (gateSubType == GateSubType.GATE)
                 {
                     TimeWarning(acb.timerText2);
                     acb.timerText.text = acb.timerText2.text = FishingUtility.FormatSeconds_m_s(ace--);
@@ -574,11 +574,11 @@ public partial class FishingBattleUI : BaseUIForm
         }
 
 
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             afj = TimerAxis_QcsfTable.GetCount(GetQcsfGroupID(), afh);
         }
-        else if (afl == GateSubType.GUILD_COPY)
+        else if (gateSubType == GateSubType.GUILD_COPY)
         {
             afj = TimerAxis_GuildCopyTable.GetCount(GuildCopySelect.canFightGroupIndex, afh);
         }
@@ -587,11 +587,11 @@ public partial class FishingBattleUI : BaseUIForm
 
         if (afx == 0)
         {
-            if (afl == GateSubType.QCSF)
+            if (gateSubType == GateSubType.QCSF)
             {
                 GateTimerTick_OnStart_QCSF();
             }
-            else if (afl == GateSubType.GUILD_COPY)
+            else if (gateSubType == GateSubType.GUILD_COPY)
             {
                 GateTimerTick_OnStart_GUILD_COPY();
             }
@@ -607,11 +607,11 @@ public partial class FishingBattleUI : BaseUIForm
             if (afx == pair.Value)
             {
                 killList.Add(pair.Key);
-                if (afl == GateSubType.QCSF)
+                if (gateSubType == GateSubType.QCSF)
                 {
                     GateTimerTick_CreateNormalTrace_QCSF(pair.Key, passedList);
                 }
-                else if (afl == GateSubType.GUILD_COPY)
+                else if (gateSubType == GateSubType.GUILD_COPY)
                 {
                     GateTimerTick_CreateNormalTrace_GUILD_COPY(pair.Key, passedList);
                 }
@@ -721,14 +721,14 @@ public partial class FishingBattleUI : BaseUIForm
     int GetFishBlood(int fishKindID)
     {
         FishTable fishTable = LoadTables.GetInstance().GetValue<FishTable>(fishKindID);
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             // A nonzero PVEBlood in FishTable takes priority, otherwise blood comes from the group
             // table by layer and fish type. Modes other than QCSF and GUILD_COPY yield 0.
             return fishTable.PVEBlood != 0 ? fishTable.PVEBlood : ((GroupList_QcsfTable)LoadTables.GetInstance().GetDict<GroupList_QcsfTable>()
                 [GetQcsfGroupID()]).GetInitBlood(qcsfLayer + 1, fishTable.fishtype);
         }
-        else if (afl == GateSubType.GUILD_COPY)
+        else if (gateSubType == GateSubType.GUILD_COPY)
         {
             return fishTable.PVEBlood != 0 ? fishTable.PVEBlood : ((GroupList_GuildCopyTable)LoadTables.GetInstance().GetDict<GroupList_GuildCopyTable>()
               [GuildCopySelect.canFightGroupIndex]).GetInitBlood(fishTable.fishtype);
@@ -742,14 +742,14 @@ public partial class FishingBattleUI : BaseUIForm
         {
             afe.visible = true;
             afm.visible = false;
-            if (afl == GateSubType.QCSF)
+            if (gateSubType == GateSubType.QCSF)
             {
                 afm.visible = true;
                 afn.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg,
                     qcsfLayer + 1);
                 afo.Play(new PlayCompleteCallback(qr));
             }
-            else if (afl == GateSubType.GUILD_COPY)
+            else if (gateSubType == GateSubType.GUILD_COPY)
             {
                 UpdateLayerState_GuildHd();
             }
@@ -879,12 +879,12 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="a"></param>
     void OnReceiveGateLayerResult(CMD_S_UserGateInfos a)
     {
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             ShowQcsfLayerResult(a);
             return;
         }
-        aau = true;
+        isExitingRoom = true;
         // The abort request is sent before the result screen opens, and a star level of 0 means
         // failure.
         Network.FishNetwork.SendNetWorkMessage(new MDM_GP_MATCH_SUB_GP_MATCH_ABORT());
@@ -1009,7 +1009,7 @@ public partial class FishingBattleUI : BaseUIForm
 
     void MarkAborting(object param)
     {
-        aau = true;
+        isExitingRoom = true;
     }
 
     void ResetBattlePowerScale()

@@ -54,16 +54,13 @@ public partial class FishingBattleUI : BaseUIForm
     #endregion
 
     #region 房间
-    private GoldSubType afk { get { return goldSubType; } set { goldSubType = value; } }
     private GoldSubType GoldRoomType { get { return goldSubType; } }
-    private GateSubType afl { get { return gateSubType; } set { gateSubType = value; } }
     /// <summary>闯关的玩法：进入房间前由选关的界面设置（常规关卡、王城副本）</summary>
     public GateSubType gateRoomType { get { return gateSubType; } set { gateSubType = value; } }
-    private CMD_S_GameStatus afu { get { return gameStatus; } set { gameStatus = value; } }
     /// <summary>正在退出房间</summary>
-    private bool aau;
+    private bool isExitingRoom;
     /// <summary>正在结算，不处理鱼的死亡</summary>
-    private bool afv;
+    private bool isSettling;
     private int crtScore;
     private long cachedScore;
     private int curLuckValue;
@@ -242,7 +239,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private void ReceiveGateInfo(CDM_S_OfflineGateInfo resData)
     {
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             qcsfLayer = resData.GateId - 1;
         }
@@ -290,7 +287,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private void ReceiveGameStatus(CMD_S_GameStatus resData)
     {
-        afu = resData;
+        gameStatus = resData;
         SurroundingWalls.Build(spawnPointZ);
         int cannonCount = resData.gameStatusInfo.Length / resData.gun_value.Length;
         for (ushort uChairID = 0; uChairID < resData.gun_value.Length; uChairID++)
@@ -608,7 +605,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private bool IsLvStart()
     {
-        return isUIInit && afu != null;
+        return isUIInit && gameStatus != null;
     }
 
     private bool ns()
@@ -685,15 +682,15 @@ public partial class FishingBattleUI : BaseUIForm
         }
         if (MainUI.hdcyGroupIDs.Contains(enterRoom.GroupID))
         {
-            afk = GoldSubType.HDCY;
+            goldSubType = GoldSubType.HDCY;
         }
         else if (MainUI.lydbGroupIDs.Contains(enterRoom.GroupID))
         {
-            afk = GoldSubType.LYDB;
+            goldSubType = GoldSubType.LYDB;
         }
         else
         {
-            afk = GoldSubType.YMBZ;
+            goldSubType = GoldSubType.YMBZ;
         }
         CheckToggleBulletWH();
     }
@@ -705,7 +702,7 @@ public partial class FishingBattleUI : BaseUIForm
     {
         afh = 1;
         gateFishKilled = 0;
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             // 这一层从第一波重新出鱼；波数是这一层的组在时间轴里的最大波次
             afx = 0;
