@@ -216,20 +216,20 @@ public partial class FishingBattleUI : BaseUIForm
         {
             if (gateSubType == GateSubType.QCSF)
             {
-                acb.Killed(fishKind.fish_kind_id);
+                gt.Killed(fishKind.fish_kind_id);
             }
 
             //大怪吃AI怪随机出怪逻辑
-            if (agb == false && aga.ContainsKey(fishKind.fish_uid))
+            if (isRandomCrowdActive == false && summonerCrowdArrayIDs.ContainsKey(fishKind.fish_uid))
             {
-                agb = true;
-                afz.Clear();
+                isRandomCrowdActive = true;
+                timerAxisSpawnTimes.Clear();
                 // Queued as if the server sent it, so the usual message pipeline switches the
                 // scene.
                 Network.fishProtoQueue.Enqueue(new MDM_GF_GAME_SUB_S_SWITCH_SCENE());
 
                 //仅在当前波触发新的随机怪物波次
-                var randomFishCrowTableID = aga[fishKind.fish_uid];
+                var randomFishCrowTableID = summonerCrowdArrayIDs[fishKind.fish_uid];
                 var fishCrowdArrayTable = LoadTables.GetInstance().GetValue<FishCrowdArrayTable>(randomFishCrowTableID);
                 // The int Random.Range excludes its upper bound, so the index always stays inside
                 // the list. An empty list would have no valid index.
@@ -261,8 +261,9 @@ public partial class FishingBattleUI : BaseUIForm
                 for (int i = 0; i < minCrowdTraceNTF.fish_count; i++)
                 {
                     CrowdFishInfo item = new CrowdFishInfo();
-                    // Client-made uids count up from afw, so each fish in the group gets a new id.
-                    item.fish_uid = ++afw;
+                    // Client-made uids count up from clientFishUid, so each fish in the group gets
+                    // a new id.
+                    item.fish_uid = ++clientFishUid;
                     item.Blood = LoadTables.GetInstance().GetValue<FishTable>((int)crowelInfoTable.fishKindIDs[i]).PVEBlood;
                     minCrowdTraceNTF.crowdFishInfos[i] = item;
                 }
@@ -273,7 +274,7 @@ public partial class FishingBattleUI : BaseUIForm
                 TraceTable traceTable = LoadTables.GetInstance().GetValue<TraceTable>((int)minCrowdTraceNTF.trace_id);
                 FairyGUI.Timers.inst.Add(traceTable.duration, 1, delegate (object param)
                 {
-                    agb = false;
+                    isRandomCrowdActive = false;
                 });
             }
         }
@@ -284,19 +285,19 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void CheckGateNextWave()
     {
-        Debug.Log("CheckGateNextWave gateFishKilled: " + gateFishKilled + " ,curWaveNeedKill: " + afj + " curGateWave: " + afh + " ,qcsfLayer: " + qcsfLayer);
-        // Exact equality: the wave advances only on the kill that reaches afj, and only while afh
-        // is below the last wave afi.
-        if (gateFishKilled == afj &&
-            afh < afi)
+        Debug.Log("CheckGateNextWave gateFishKilled: " + gateFishKilled + " ,curWaveNeedKill: " + curWaveNeedKill + " curGateWave: " + curGateWave + " ,qcsfLayer: " + qcsfLayer);
+        // Exact equality: the wave advances only on the kill that reaches curWaveNeedKill, and only
+        // while curGateWave is below the last wave waveCount.
+        if (gateFishKilled == curWaveNeedKill &&
+            curGateWave < waveCount)
         {
             Debug.Log("<color=#FFFF00>--- play next wave ani</color>");
-            // Counters and afz are reset before the title plays, so kills in the new wave start
-            // from zero.
+            // Counters and timerAxisSpawnTimes are reset before the title plays, so kills in the
+            // new wave start from zero.
             gateFishKilled = 0;
-            afh++;
-            afz.Clear();
-            afx = 0;
+            curGateWave++;
+            timerAxisSpawnTimes.Clear();
+            gateTimerCount = 0;
             PlayBGLoopMusic();
             PlayChapterTitle();
         }

@@ -45,12 +45,12 @@ public partial class FishingBattleUI : BaseUIForm
 
     void AnimExitFishing(uint propID, uint propCount)
     {
-        // Prop 20004 adds propCount to the value held in adz before it is passed on. Prop 1 in
-        // GOLD mode is added directly to the local player's score, and the score display is
-        // refreshed.
+        // Prop 20004 adds propCount to the value held in taskPropCount before it is passed on.
+        // Prop 1 in GOLD mode is added directly to the local player's score, and the score display
+        // is refreshed.
         if (propID == 20004)
         {
-            ky(adx, (int)propID, (int)(adz + propCount), true);
+            ky(taskPropIndex, (int)propID, (int)(taskPropCount + propCount), true);
         }
         else if (propID == 1 && FishingUtility.GetGameGenre() == GameGenre.GOLD)
         {
@@ -216,16 +216,16 @@ public partial class FishingBattleUI : BaseUIForm
 
     void ShowIncomingFish(int fishKindID)
     {
-        // afd works as a gate, so only one incoming-fish banner shows at a time. It is cleared
-        // when a banner starts and set again when redbox's transition finishes.
-        if (!afd)
+        // canShowIncomingFish works as a gate, so only one incoming-fish banner shows at a time. It
+        // is cleared when a banner starts and set again when redbox's transition finishes.
+        if (!canShowIncomingFish)
             return;
         FishTable fishTable = LoadTables.GetInstance().GetValue<FishTable>(fishKindID);
-        var pos = afb.position;
+        var pos = boss_coming.position;
         //鱼出现特效
         if (fishTable.EnterEffect != null)
         {
-            afd = false;
+            canShowIncomingFish = false;
             GComponent com = GComPoolingSystem.Spawn("GameuiPackage", fishTable.EnterEffect, CurViewport3);
             com.position = pos;
             GComponent fff = com.GetChild("content").asCom;
@@ -305,7 +305,7 @@ public partial class FishingBattleUI : BaseUIForm
             redbox.visible = true;
             redbox.GetTransition("t0").Play(2, 0, new PlayCompleteCallback(delegate
             {
-                afd = true;
+                canShowIncomingFish = true;
                 com.Dispose();
             }));
         }
@@ -328,8 +328,8 @@ public partial class FishingBattleUI : BaseUIForm
     {
         Debug.Log("<color=#FFFF00>任务开始 fish_kind_id: </color>" + a.fish_kind_id);
         rw.visible = true;
-        aca.SetData(a);
-        acd = a;
+        ct.SetData(a);
+        gameTaskStart = a;
         StartTaskTime(a.task_time);
     }
     /// <summary>
@@ -338,7 +338,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="time">秒为单位</param>
     void StartTaskTime(int time)
     {
-        ace = time;
+        taskSecondsLeft = time;
         // Timers.inst.Add(1, 0, ...) fires TimeUp_Task every second with repeat 0, so it runs
         // until removed by TimeUp_Task itself or by StopTimer.
         Timers.inst.Add(1, 0, TimeUp_Task);
@@ -349,9 +349,9 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="param"></param>
     void TimeUp_Task(object param = null)
     {
-        // ace reaches zero only after the tick that displayed 0 has decremented it. The timer then
-        // removes itself and hides the panel for the current genre.
-        if (ace <= 0)
+        // taskSecondsLeft reaches zero only after the tick that displayed 0 has decremented it. The
+        // timer then removes itself and hides the panel for the current genre.
+        if (taskSecondsLeft <= 0)
         {
             Timers.inst.Remove(TimeUp_Task);
             if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
@@ -364,7 +364,7 @@ public partial class FishingBattleUI : BaseUIForm
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
             {
-                aer.visible = false;
+                jfMc.visible = false;
             }
         }
         else
@@ -373,44 +373,44 @@ public partial class FishingBattleUI : BaseUIForm
             {
                 if (goldSubType == GoldSubType.YDYJ || goldSubType == GoldSubType.HDCY || goldSubType == GoldSubType.LYDB)
                 {
-                    TimeWarning(aca.timerText2);
-                    // ace-- passes the current value to the formatter and then decrements it, so
-                    // the display shows the value before this tick's decrement.
-                    aca.timerText.text = aca.timerText2.text = FishingUtility.FormatSeconds_m_s(ace--);
+                    TimeWarning(ct.timerText2);
+                    // taskSecondsLeft-- passes the current value to the formatter and then
+                    // decrements it, so the display shows the value before this tick's decrement.
+                    ct.timerText.text = ct.timerText2.text = FishingUtility.FormatSeconds_m_s(taskSecondsLeft--);
                 }
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
             {
                 if (gateSubType == GateSubType.GATE)
                 {
-                    TimeWarning(acb.timerText2);
-                    acb.timerText.text = acb.timerText2.text = FishingUtility.FormatSeconds_m_s(ace--);
+                    TimeWarning(gt.timerText2);
+                    gt.timerText.text = gt.timerText2.text = FishingUtility.FormatSeconds_m_s(taskSecondsLeft--);
                     GroupList_GateTable cdt = LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID);
-                    int starNum = acb.stars.Length;
+                    int starNum = gt.stars.Length;
                     // delta_time is seconds elapsed since the countdown began, taking WinTime1 in
-                    // milliseconds as the full limit. With WinTime1 = 120000 and ace = 90,
-                    // delta_time = 120 - 90 = 30.
-                    int delta_time = cdt.WinTime1 / 1000 - ace;
+                    // milliseconds as the full limit. With WinTime1 = 120000 and
+                    // taskSecondsLeft = 90, delta_time = 120 - 90 = 30.
+                    int delta_time = cdt.WinTime1 / 1000 - taskSecondsLeft;
                     // Star thresholds are checked from the loosest limit down. Past WinTime1 no
                     // star is left, past WinTime2 one, past WinTime3 two, otherwise every star in
-                    // acb.stars stays lit.
+                    // gt.stars stays lit.
                     if (delta_time > cdt.WinTime1 / 1000)
                         starNum = 0;
                     else if (delta_time > cdt.WinTime2 / 1000)
                     {
                         starNum = 1;
-                        acb.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime1 / 1000);
+                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime1 / 1000);
                     }
                     else if (delta_time > cdt.WinTime3 / 1000)
                     {
                         starNum = 2;
-                        acb.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime2 / 1000);
+                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime2 / 1000);
                     }
                     // Stars are only ever grayed here, never relit, so a star lost earlier stays
                     // gray on later ticks.
-                    for (int i = starNum; i < acb.stars.Length; i++)
+                    for (int i = starNum; i < gt.stars.Length; i++)
                     {
-                        acb.stars[i].grayed = true;
+                        gt.stars[i].grayed = true;
                     }
                     if (!Main.pauseStatus)
                     {
@@ -419,7 +419,7 @@ public partial class FishingBattleUI : BaseUIForm
                 }
                 else
                 {
-                    aeq.text = (ace--).ToString();
+                    txt_cd.text = (taskSecondsLeft--).ToString();
                     if (!Main.pauseStatus)
                     {
                         GateTimerTick_guild();
@@ -429,7 +429,7 @@ public partial class FishingBattleUI : BaseUIForm
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
             {
-                aet.text = (ace--).ToString();
+                jfTime.text = (taskSecondsLeft--).ToString();
             }
 
 
@@ -438,12 +438,12 @@ public partial class FishingBattleUI : BaseUIForm
 
     void TimeWarning(GTextField timerText)
     {
-        if (ace <= TIME_WARNING_START)
+        if (taskSecondsLeft <= TIME_WARNING_START)
         {
             // Inside the warning window the text blinks, showing on even seconds and hiding on odd
             // ones.
-            timerText.visible = ace % 2 == 0;
-            if (ace >= 0)
+            timerText.visible = taskSecondsLeft % 2 == 0;
+            if (taskSecondsLeft >= 0)
             {
                 FishingUtility.PlayAudio("timeWarning");
             }
@@ -456,35 +456,35 @@ public partial class FishingBattleUI : BaseUIForm
 
     void GateTimerTick()
     {
-        if (agb)
+        if (isRandomCrowdActive)
         {
             return;
         }
         // The loop length comes from FishConfigTable first, with ClubConfigTable entry 1 as the
-        // fallback when that gives 0. A zero afy would make the modulo below throw.
-        if (afy == 0)
+        // fallback when that gives 0. A zero gateTimerLoopTime would make the modulo below throw.
+        if (gateTimerLoopTime == 0)
         {
             FishConfigTable fcfgTable = LoadTables.GetInstance().GetValue<FishConfigTable>(commonGateTableID);
-            afy = fcfgTable.gateBuildFishLoopTime;
+            gateTimerLoopTime = fcfgTable.gateBuildFishLoopTime;
         }
-        if (afy == 0)
-            afy = LoadTables.GetInstance().GetValue<ClubConfigTable>(1).IntervalTime;
-        if (afx == 0)
+        if (gateTimerLoopTime == 0)
+            gateTimerLoopTime = LoadTables.GetInstance().GetValue<ClubConfigTable>(1).IntervalTime;
+        if (gateTimerCount == 0)
         {
             GateTimerTick_OnStart();
         }
-        // afx counts ticks and wraps at afy, so spawn points are matched in the range 0..afy-1.
-        // With afy = 30 the count goes 1..29, then 0. Reaching 0 rebuilds the spawn schedule on
-        // the next tick.
-        afx = afx + 1;
-        afx = afx % afy;
+        // gateTimerCount counts ticks and wraps at gateTimerLoopTime, so spawn points are matched
+        // in the range 0..gateTimerLoopTime-1. With gateTimerLoopTime = 30 the count goes 1..29,
+        // then 0. Reaching 0 rebuilds the spawn schedule on the next tick.
+        gateTimerCount = gateTimerCount + 1;
+        gateTimerCount = gateTimerCount % gateTimerLoopTime;
         List<int> killList = new List<int>();
         List<KeyValuePair<int, uint>> passedList = new List<KeyValuePair<int, uint>>();
-        // Keys are collected in killList and removed after the loop, because removing from afz
-        // while enumerating it would throw.
-        foreach (var pair in afz)
+        // Keys are collected in killList and removed after the loop, because removing from
+        // timerAxisSpawnTimes while enumerating it would throw.
+        foreach (var pair in timerAxisSpawnTimes)
         {
-            if (afx == pair.Value)
+            if (gateTimerCount == pair.Value)
             {
                 killList.Add(pair.Key);
                 GateTimerTick_CreateNormalTrace(pair.Key, passedList);
@@ -493,14 +493,14 @@ public partial class FishingBattleUI : BaseUIForm
         }
         for (int i = 0; i < killList.Count; i++)
         {
-            afz.Remove(killList[i]);
+            timerAxisSpawnTimes.Remove(killList[i]);
         }
 
     }
 
     void GateTimerTick_OnStart()
     {
-        afz.Clear();
+        timerAxisSpawnTimes.Clear();
         //region 区分是否有鱼.
         bool no_fish = (LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID).NormalFish == 0);
         Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_GroupTable>();
@@ -512,14 +512,14 @@ public partial class FishingBattleUI : BaseUIForm
             {
                 // Random.Range with int arguments excludes the upper bound, so +1 makes
                 // timePointEnd itself a possible spawn tick.
-                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+                timerAxisSpawnTimes.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
             }
         }
     }
 
     void GateTimerTick_CreateNormalTrace(int timerAxisID, List<KeyValuePair<int, uint>> existPath)
     {
-        Debug.Log("gateTimerCount: " + afx + " ,timerAxisID: " + timerAxisID);
+        Debug.Log("gateTimerCount: " + gateTimerCount + " ,timerAxisID: " + timerAxisID);
         TimerAxis_GroupTable traceTable = LoadTables.GetInstance().GetValue<TimerAxis_GroupTable>(timerAxisID);
         if (traceTable.fishOrCrowd == 0)//0:鱼, 1: 鱼群
         {
@@ -527,17 +527,17 @@ public partial class FishingBattleUI : BaseUIForm
             // The int overload of Random.Range excludes traceIDEnd and fishKindEnd, so those ends
             // are never picked.
             data.trace_id = (uint)UnityEngine.Random.Range(traceTable.traceIDStart, traceTable.traceIDEnd);
-            data.elapsedMS = afw;
+            data.elapsedMS = clientFishUid;
             data.fish_kind_id = (uint)UnityEngine.Random.Range(traceTable.fishKindStart, traceTable.fishKindEnd);
             // fish_uid is taken before the path check, so a rejected duplicate still uses up a
             // uid, and elapsedMS reuses the counter value from before the increment.
-            data.fish_uid = ++afw;
+            data.fish_uid = ++clientFishUid;
             // A trace id already used this tick causes the spawn to be dropped. passedList is
             // fresh per tick, so duplicates are only detected within one tick.
             if (IsPathExist(existPath, data.trace_id, timerAxisID)) return;
             if (traceTable.CrowdArray != 0)
             {
-                aga[data.fish_uid] = traceTable.CrowdArray;
+                summonerCrowdArrayIDs[data.fish_uid] = traceTable.CrowdArray;
             }
             data.Blood = LoadTables.GetInstance().GetValue<FishTable>((int)data.fish_kind_id).PVEBlood;
             existPath.Add(new KeyValuePair<int, uint>(timerAxisID, data.trace_id));
@@ -547,7 +547,7 @@ public partial class FishingBattleUI : BaseUIForm
         {
             MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF cdata = new MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF();
             cdata.trace_id = (uint)UnityEngine.Random.Range(traceTable.traceIDStart, traceTable.traceIDEnd);
-            cdata.elapsedMS = afw;
+            cdata.elapsedMS = clientFishUid;
             cdata.fishCrowdID = (uint)UnityEngine.Random.Range(traceTable.fishKindStart, traceTable.fishKindEnd);
             CrowdInfoTable cit = LoadTables.GetInstance().GetValue<CrowdInfoTable>((int)cdata.fishCrowdID);
             cdata.fish_count = (uint)cit.fishKindIDs.Count;
@@ -557,7 +557,7 @@ public partial class FishingBattleUI : BaseUIForm
             cdata.crowdFishInfos = new CrowdFishInfo[cdata.fish_count];
             for (int i = 0; i < cdata.fish_count; i++)
             {
-                cdata.crowdFishInfos[i].fish_uid = ++afw;
+                cdata.crowdFishInfos[i].fish_uid = ++clientFishUid;
                 cdata.crowdFishInfos[i].Blood = LoadTables.GetInstance().GetValue<FishTable>((int)cit.fishKindIDs[i]).PVEBlood;
             }
             if (IsPathExist(existPath, cdata.trace_id, timerAxisID)) return;
@@ -568,7 +568,7 @@ public partial class FishingBattleUI : BaseUIForm
 
     void GateTimerTick_guild()
     {
-        if (agb)
+        if (isRandomCrowdActive)
         {
             return;
         }
@@ -576,16 +576,16 @@ public partial class FishingBattleUI : BaseUIForm
 
         if (gateSubType == GateSubType.QCSF)
         {
-            afj = TimerAxis_QcsfTable.GetCount(GetQcsfGroupID(), afh);
+            curWaveNeedKill = TimerAxis_QcsfTable.GetCount(GetQcsfGroupID(), curGateWave);
         }
         else if (gateSubType == GateSubType.GUILD_COPY)
         {
-            afj = TimerAxis_GuildCopyTable.GetCount(GuildCopySelect.canFightGroupIndex, afh);
+            curWaveNeedKill = TimerAxis_GuildCopyTable.GetCount(GuildCopySelect.canFightGroupIndex, curGateWave);
         }
 
 
 
-        if (afx == 0)
+        if (gateTimerCount == 0)
         {
             if (gateSubType == GateSubType.QCSF)
             {
@@ -596,15 +596,15 @@ public partial class FishingBattleUI : BaseUIForm
                 GateTimerTick_OnStart_GUILD_COPY();
             }
         }
-        // Unlike GateTimerTick, afx is not wrapped here. Each wave's schedule runs once, and it is
-        // rebuilt only while afx is 0.
-        afx = afx + 1;
+        // Unlike GateTimerTick, gateTimerCount is not wrapped here. Each wave's schedule runs once,
+        // and it is rebuilt only while gateTimerCount is 0.
+        gateTimerCount = gateTimerCount + 1;
 
         List<int> killList = new List<int>();
         List<KeyValuePair<int, uint>> passedList = new List<KeyValuePair<int, uint>>();
-        foreach (var pair in afz)
+        foreach (var pair in timerAxisSpawnTimes)
         {
-            if (afx == pair.Value)
+            if (gateTimerCount == pair.Value)
             {
                 killList.Add(pair.Key);
                 if (gateSubType == GateSubType.QCSF)
@@ -619,7 +619,7 @@ public partial class FishingBattleUI : BaseUIForm
         }
         for (int i = 0; i < killList.Count; i++)
         {
-            afz.Remove(killList[i]);
+            timerAxisSpawnTimes.Remove(killList[i]);
         }
     }
 
@@ -635,28 +635,28 @@ public partial class FishingBattleUI : BaseUIForm
 
     void GateTimerTick_OnStart_QCSF()
     {
-        afz.Clear();
+        timerAxisSpawnTimes.Clear();
         Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_QcsfTable>();
         foreach (var dict in axisDict)
         {
             TimerAxis_QcsfTable dt = (TimerAxis_QcsfTable)dict.Value;
-            if (dt.groupid == GetQcsfGroupID() && dt.wave == afh)
+            if (dt.groupid == GetQcsfGroupID() && dt.wave == curGateWave)
             {
-                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+                timerAxisSpawnTimes.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
             }
         }
     }
 
     void GateTimerTick_OnStart_GUILD_COPY()
     {
-        afz.Clear();
+        timerAxisSpawnTimes.Clear();
         Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_GuildCopyTable>();
         foreach (var dict in axisDict)
         {
             TimerAxis_GuildCopyTable dt = (TimerAxis_GuildCopyTable)dict.Value;
-            if (dt.groupid == GuildCopySelect.canFightGroupIndex && dt.wave == afh)
+            if (dt.groupid == GuildCopySelect.canFightGroupIndex && dt.wave == curGateWave)
             {
-                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+                timerAxisSpawnTimes.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
             }
         }
     }
@@ -678,13 +678,13 @@ public partial class FishingBattleUI : BaseUIForm
         {
             MDM_GF_GAME_SUB_S_FISH_TRACE_NTF data = new MDM_GF_GAME_SUB_S_FISH_TRACE_NTF();
             data.trace_id = (uint)UnityEngine.Random.Range(traceIDStart, traceIDEnd);
-            data.elapsedMS = afw;
+            data.elapsedMS = clientFishUid;
             data.fish_kind_id = (uint)UnityEngine.Random.Range(fishKindStart, fishKindEnd);
-            data.fish_uid = ++afw;
+            data.fish_uid = ++clientFishUid;
             if (IsPathExist(existPath, data.trace_id, timerAxisID)) return;
             if (CrowdArray != 0)
             {
-                aga[data.fish_uid] = CrowdArray;
+                summonerCrowdArrayIDs[data.fish_uid] = CrowdArray;
             }
             data.Blood = GetFishBlood((int)data.fish_kind_id);
             // Each stage fish is reported to the server with its uid and blood before it is queued
@@ -698,14 +698,14 @@ public partial class FishingBattleUI : BaseUIForm
         {
             MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF cdata = new MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF();
             cdata.trace_id = (uint)UnityEngine.Random.Range(traceIDStart, traceIDEnd);
-            cdata.elapsedMS = afw;
+            cdata.elapsedMS = clientFishUid;
             cdata.fishCrowdID = (uint)UnityEngine.Random.Range(fishKindStart, fishKindEnd);
             CrowdInfoTable cit = LoadTables.GetInstance().GetValue<CrowdInfoTable>((int)cdata.fishCrowdID);
             cdata.fish_count = (uint)cit.fishKindIDs.Count;
             cdata.crowdFishInfos = new CrowdFishInfo[cdata.fish_count];
             for (int i = 0; i < cdata.fish_count; i++)
             {
-                cdata.crowdFishInfos[i].fish_uid = ++afw;
+                cdata.crowdFishInfos[i].fish_uid = ++clientFishUid;
                 cdata.crowdFishInfos[i].Blood = GetFishBlood((int)cit.fishKindIDs[i]);
             }
             if (IsPathExist(existPath, cdata.trace_id, timerAxisID)) return;
@@ -738,16 +738,16 @@ public partial class FishingBattleUI : BaseUIForm
 
     void CheckLayerState()
     {
-        if (afh == 1)
+        if (curGateWave == 1)
         {
-            afe.visible = true;
-            afm.visible = false;
+            layerMsg.visible = true;
+            checkpoint.visible = false;
             if (gateSubType == GateSubType.QCSF)
             {
-                afm.visible = true;
-                afn.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg,
+                checkpoint.visible = true;
+                txt_checkpointNum.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg,
                     qcsfLayer + 1);
-                afo.Play(new PlayCompleteCallback(qr));
+                tran_checkpoint.Play(new PlayCompleteCallback(qr));
             }
             else if (gateSubType == GateSubType.GUILD_COPY)
             {
@@ -757,21 +757,21 @@ public partial class FishingBattleUI : BaseUIForm
         }
         else
         {
-            afm.visible = false;
-            afe.visible = true;
+            checkpoint.visible = false;
+            layerMsg.visible = true;
             UpdateLayerState_GuildHd();
         }
     }
 
     void UpdateLayerState_GuildHd()
     {
-        afp.visible = true;
-        string baseText = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(398).msg, afh);
-        // Waves before the last one (afi) show a numbered wave text, while the last wave shows
-        // string 396 instead.
-        string targetText = afh < afi ? baseText : LoadTables.GetInstance().GetValue<Game_StringTable>(396).msg;
-        afq.text = targetText;
-        afr.Play(new PlayCompleteCallback(qs));
+        waveTips.visible = true;
+        string baseText = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(398).msg, curGateWave);
+        // Waves before the last one (waveCount) show a numbered wave text, while the last wave
+        // shows string 396 instead.
+        string targetText = curGateWave < waveCount ? baseText : LoadTables.GetInstance().GetValue<Game_StringTable>(396).msg;
+        tips_waveTips.text = targetText;
+        tran_waveTips.Play(new PlayCompleteCallback(qs));
     }
 
     bool IsPathExist(List<KeyValuePair<int, uint>> existPath, uint traceID, int timerAxisID)
@@ -806,7 +806,7 @@ public partial class FishingBattleUI : BaseUIForm
     {
         // Only a finish for the task currently shown grants rewards, but any finish message stops
         // the countdown.
-        if (acd.task_id == a.task_id)
+        if (gameTaskStart.task_id == a.task_id)
         {
             CongratulationsAnimation();
             FinishTask();
@@ -819,15 +819,15 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void CongratulationsAnimation()
     {
-        acc.visible = true;
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_jn_renwu_text", acc, Vector3.zero, global::f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
+        endTask.visible = true;
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_jn_renwu_text", endTask, Vector3.zero, global::f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
     }
     void FinishTask()
     {
-        List<taskInfos> taskInfoData = acd.ValidTaskInfos();
+        List<taskInfos> taskInfoData = gameTaskStart.ValidTaskInfos();
         for (int i = 0; i < taskInfoData.Count; i++)
         {
-            FireFish_Tempo((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount, FlyTargetPosition(taskInfoData.Count, i), acd.chair_id, FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0].cannonID);
+            FireFish_Tempo((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount, FlyTargetPosition(taskInfoData.Count, i), gameTaskStart.chair_id, FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0].cannonID);
             AnimExitFishing((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount);
         }
     }
@@ -840,7 +840,7 @@ public partial class FishingBattleUI : BaseUIForm
 
     void OnReceiveTaskStatus(CMD_S_GameTaskStatus a)
     {
-        aca.progressText.text = a.taskCount + "/" + acd.task_count;
+        ct.progressText.text = a.taskCount + "/" + gameTaskStart.task_count;
     }
 
     void StopTimer()
@@ -854,13 +854,13 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="a"></param>
     void OnReceiveGateProp(CMD_S_GateProp a)
     {
-        adu.Clear();
+        propInfoList_gk.Clear();
         // Every entry is listed with a count of 1, whatever the server sends. Props 20005 and
         // 20006 also add the current cannon's energy value.
         for (int i = 0; i < a.PropCounts; i++)
         {
             uint propID = (uint)a.PropId[i];
-            adu.Add(new tagPlayerPropInfo() { PropID = propID, PropCount = (uint)1 });
+            propInfoList_gk.Add(new tagPlayerPropInfo() { PropID = propID, PropCount = (uint)1 });
             if (propID == 20005 || propID == 20006)
             {
                 CannonProp cp = FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0];
@@ -871,7 +871,7 @@ public partial class FishingBattleUI : BaseUIForm
                 }
             }
         }
-        adt.numItems = a.PropCounts;
+        next_prop_gk.numItems = a.PropCounts;
     }
     /// <summary>
     /// 战斗结束，服务端返回战斗结算数据

@@ -48,9 +48,9 @@ public partial class FishingBattleUI : BaseUIForm
 
 	void HideAllMsgOnUI()
 	{
-		afe.visible = false;
-		afp.visible = false;
-		afm.visible = false;
+		layerMsg.visible = false;
+		waveTips.visible = false;
+		checkpoint.visible = false;
 	}
 
 	void btn_ShenLinSP_Hit()

@@ -86,46 +86,28 @@ public partial class FishingBattleUI : BaseUIForm
     #endregion
 
     #region 闯关
-    private ClassicalTask aca { get { return ct; } }
-    private GateTarget acb { get { return gt; } }
-    private GGraph acc { get { return endTask; } }
-    private CMD_S_GameTaskStart acd { get { return gameTaskStart; } set { gameTaskStart = value; } }
     /// <summary>任务剩余秒数</summary>
-    private int ace;
+    private int taskSecondsLeft;
     /// <summary>同一时间只显示一个鱼来袭提示</summary>
-    private bool afd = true;
-    /// <summary>鱼来袭提示出现的位置</summary>
-    private GObject afb { get { return boss_coming; } }
-    /// <summary>当前波次（从1起）和最后一波</summary>
-    private int afh = 1;
-    private int afi { get { return waveCount; } }
+    private bool canShowIncomingFish = true;
+    /// <summary>当前波次（从1起）</summary>
+    private int curGateWave = 1;
     /// <summary>当前波次要击杀的数量</summary>
-    private int afj;
+    private int curWaveNeedKill;
     /// <summary>出鱼计时（秒）和循环长度</summary>
-    private int afx;
-    private int afy;
+    private int gateTimerCount;
+    private int gateTimerLoopTime;
     /// <summary>时间轴id到出鱼时间点</summary>
-    private Dictionary<int, int> afz = new Dictionary<int, int>();
+    private Dictionary<int, int> timerAxisSpawnTimes = new Dictionary<int, int>();
     /// <summary>会召唤随机鱼阵的鱼uid到鱼阵id</summary>
-    private Dictionary<uint, int> aga = new Dictionary<uint, int>();
-    private bool agb;
+    private Dictionary<uint, int> summonerCrowdArrayIDs = new Dictionary<uint, int>();
+    private bool isRandomCrowdActive;
     /// <summary>客户端生成的鱼uid</summary>
-    private static uint afw;
+    private static uint clientFishUid;
     /// <summary>闯关开场（第一波）时显示的层</summary>
-    private GObject afe { get { return contentPane.GetChild("layerMsg"); } }
-    private GComponent afm { get { return checkpoint; } }
-    private GTextField afn { get { return txt_checkpointNum; } }
-    private Transition afo { get { return tran_checkpoint; } }
-    private GComponent afp { get { return waveTips; } }
-    private GTextField afq { get { return tips_waveTips; } }
-    private Transition afr { get { return tran_waveTips; } }
-    private GComponent aer { get { return jfMc; } }
-    private GTextField aet { get { return jfTime; } }
-    private GTextField aeq { get { return txt_cd; } }
-    private GList adt { get { return next_prop_gk; } }
-    private List<tagPlayerPropInfo> adu { get { return propInfoList_gk; } }
-    private int adx;
-    private long adz;
+    private GObject layerMsg { get { return contentPane.GetChild("layerMsg"); } }
+    private int taskPropIndex;
+    private long taskPropCount;
     #endregion
 
     #region 界面
@@ -700,14 +682,14 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private void RefreshGate()
     {
-        afh = 1;
+        curGateWave = 1;
         gateFishKilled = 0;
         if (gateSubType == GateSubType.QCSF)
         {
             // 这一层从第一波重新出鱼；波数是这一层的组在时间轴里的最大波次
-            afx = 0;
-            afz.Clear();
-            acb.SetData(commonGateTableID);
+            gateTimerCount = 0;
+            timerAxisSpawnTimes.Clear();
+            gt.SetData(commonGateTableID);
             waveCount = 0;
             foreach (object row in LoadTables.GetInstance().GetDict<TimerAxis_QcsfTable>().Values)
             {
@@ -801,7 +783,7 @@ public partial class FishingBattleUI : BaseUIForm
     private void RemoveCommon(object param)
     {
         redbox.visible = false;
-        afd = true;
+        canShowIncomingFish = true;
     }
 
     private void PlayBGLoopMusic()
@@ -1063,17 +1045,17 @@ public partial class FishingBattleUI : BaseUIForm
 
     private void lo()
     {
-        afe.visible = false;
+        layerMsg.visible = false;
     }
 
     private void qr()
     {
-        afm.visible = false;
+        checkpoint.visible = false;
     }
 
     private void qs()
     {
-        afp.visible = false;
+        waveTips.visible = false;
     }
 
     private void qt()
