@@ -637,10 +637,10 @@ public partial class FishingBattleUI : BaseUIForm
             if(gameStatusInfo.InitiativeSkillId != 0 && gameSelfIndex == 0)
             {
                 var skillIcon = LoadTables.GetInstance().GetValue<SkillTable>(gameStatusInfo.InitiativeSkillId).skillIcon;
-                aax.url = string.Format("ui://HuluUi/{0}", skillIcon);
-                aay.url = string.Format("ui://HuluUi/{0}", skillIcon);
-                abe.url = string.Format("ui://HuluUi/{0}", skillIcon);
-                abf.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                bullet_capacity_gray_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                bullet_capacity_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                skill_capacity_gray_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                skill_capacity_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
                 // A quick-match player with no money gets the blink-star prompt.
                 if (gameStatus.body_money[uChairID] == 0)
                 {

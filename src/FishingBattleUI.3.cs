@@ -111,8 +111,8 @@ public partial class FishingBattleUI : BaseUIForm
             fishCannons[i].jian.visible = b;
             recgObj.visible = b;
 
-            aav.visible = false;
-            abb.visible = false;
+            m_bulletCapacity.visible = false;
+            m_skillCapacity.visible = false;
         }
         // isExitingRoom is set before the form closes and the network is torn down.
         isExitingRoom = true;
@@ -908,12 +908,12 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void OnPublicAddFriendButtonClick()
     {
-        aev.visible = false;
-        CannonProp cannonPropToAddFriend = FishingUtility.GetCannonPropOfLogicChairID(aew);
+        headMenu.visible = false;
+        CannonProp cannonPropToAddFriend = FishingUtility.GetCannonPropOfLogicChairID(headMenuChairID);
         if (cannonPropToAddFriend != null)
         {
             // The request pairs the logged-in user with the player seated at the chair selected in
-            // aew, and nothing is sent when that seat is empty.
+            // headMenuChairID, and nothing is sent when that seat is empty.
             Singleton<HttpHelper>.Instance.requestSendFriendApplication<string>("InterfaceQpApi/Friend/SetFriendApplication.aspx", new Action<HttpConvert>(hm), MainUI.LoginMsg.dwUserID.ToString(), cannonPropToAddFriend.userID.ToString());
         }
     }
@@ -922,8 +922,8 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void OnPublicViewProfileButtonClick()
     {
-        aev.visible = false;
-        CannonProp cannonPropToViewProfile = FishingUtility.GetCannonPropOfLogicChairID(aew);
+        headMenu.visible = false;
+        CannonProp cannonPropToViewProfile = FishingUtility.GetCannonPropOfLogicChairID(headMenuChairID);
         if (cannonPropToViewProfile != null)
             UIManager.Instance.ShowUIForms("OtherRoleMessag", (int)cannonPropToViewProfile.userID);
     }
@@ -943,30 +943,30 @@ public partial class FishingBattleUI : BaseUIForm
 
     void OnAutoShoot_Lose()
     {
-        ade.visible = false;
-        adf.visible = true;
-        adm = false;
+        autoShootOn.visible = false;
+        autoShootOff.visible = true;
+        isAutoShootPending = false;
     }
 
     void OnAutoShoot_Win()
     {
-        ade.visible = true;
-        adf.visible = false;
-        adm = false;
+        autoShootOn.visible = true;
+        autoShootOff.visible = false;
+        isAutoShootPending = false;
     }
 
     void OnClearAll_Lose()
     {
-        adr.visible = false;
-        ads.visible = true;
-        adv = false;
+        clearAllOn.visible = false;
+        clearAllOff.visible = true;
+        isClearAllPending = false;
     }
 
     void OnClearAll_Win()
     {
-        adr.visible = true;
-        ads.visible = false;
-        adv = false;
+        clearAllOn.visible = true;
+        clearAllOff.visible = false;
+        isClearAllPending = false;
     }
 
 
@@ -976,35 +976,35 @@ public partial class FishingBattleUI : BaseUIForm
 
     void OnControlPannelMoveLeftTouOut()
     {
-        acq = false;
-        acr = true;
-        acj.touchable = true;
+        isSeatPressed = false;
+        isSeatLeft = true;
+        cannonSeat.touchable = true;
     }
     void OnControlPannelMoveLeftRelease()
     {
         iu(false, 1);
-        acu = false;
-        acn.touchable = false;
+        isSeatShown = false;
+        controlPanel.touchable = false;
         il();
     }
     void OnControlPannelMoveRightTouOut()
     {
-        acq = false;
-        acr = false;
-        acj.touchable = false;
+        isSeatPressed = false;
+        isSeatLeft = false;
+        cannonSeat.touchable = false;
     }
     void OnControlPannelMoveRightRelease()
     {
         iu(false, 2);
-        acu = true;
-        acn.touchable = true;
+        isSeatShown = true;
+        controlPanel.touchable = true;
         hj(iv());
     }
     void OnControlPannelCancel()
     {
         iu(false, 3);
-        acu = false;
-        acn.touchable = false;
+        isSeatShown = false;
+        controlPanel.touchable = false;
     }
 
     void MarkAborting(object param)
@@ -1014,43 +1014,43 @@ public partial class FishingBattleUI : BaseUIForm
 
     void ResetBattlePowerScale()
     {
-        aft.scale = Vector2.one;
+        battlePower.scale = Vector2.one;
     }
 
     void EnableAutoFire()
     {
-        aeh = true;
-        aei = false;
+        isAutoFireEnabled = true;
+        isAutoFireTogglePending = false;
     }
 
     void DisableAutoFire()
     {
-        aeh = false;
-        aei = false;
+        isAutoFireEnabled = false;
+        isAutoFireTogglePending = false;
     }
 
     void OnControlPannelOpen()
     {
-        acq = false;
-        acr = true;
-        acj.touchable = true;
+        isSeatPressed = false;
+        isSeatLeft = true;
+        cannonSeat.touchable = true;
         iu(true, 4);
-        acn.visible = true;
-        acn.touchable = true;
-        acn.GetTransition("t0").Play(new PlayCompleteCallback(qt));
+        controlPanel.visible = true;
+        controlPanel.touchable = true;
+        controlPanel.GetTransition("t0").Play(new PlayCompleteCallback(qt));
     }
 
     void OnControlPannelResume()
     {
         iu(false, 5);
-        acu = true;
-        acn.touchable = true;
+        isSeatShown = true;
+        controlPanel.touchable = true;
         hj(true);
     }
 
     void ResetClearAllCheck()
     {
-        adm = false;
+        isAutoShootPending = false;
     }
 
     #endregion

@@ -56,8 +56,8 @@ public partial class FishingBattleUI : BaseUIForm
 	void btn_ShenLinSP_Hit()
 	{
 		iu(false, 4);
-		acu = true;
-		acn.touchable = true;
+		isSeatShown = true;
+		controlPanel.touchable = true;
 		hj(true);
 	}
 }

@@ -111,29 +111,20 @@ public partial class FishingBattleUI : BaseUIForm
     #endregion
 
     #region 界面
-    private GComponent aev { get { return headMenu; } }
-    private ushort aew { get { return headMenuChairID; } }
-    private GLoader aax { get { return bullet_capacity_gray_icon; } }
-    private GLoader aay { get { return bullet_capacity_icon; } }
-    private GLoader abe { get { return skill_capacity_gray_icon; } }
-    private GLoader abf { get { return skill_capacity_icon; } }
-    /// <summary>子弹能量、技能能量的组件，退出房间时隐藏</summary>
-    private GObject aav { get { return m_bulletCapacity; } }
-    private GObject abb { get { return m_skillCapacity; } }
-    private GObject ade;
-    private GObject adf;
-    private bool adm;
-    private GObject adr;
-    private GObject ads;
-    private bool adv;
-    private bool aeh;
-    private bool aei;
-    private GComponent acn;
-    private GObject acj;
-    private bool acq;
-    private bool acr;
-    private bool acu;
-    private GObject aft;
+    private GObject autoShootOn;
+    private GObject autoShootOff;
+    private bool isAutoShootPending;
+    private GObject clearAllOn;
+    private GObject clearAllOff;
+    private bool isClearAllPending;
+    private bool isAutoFireEnabled;
+    private bool isAutoFireTogglePending;
+    private GComponent controlPanel;
+    private GObject cannonSeat;
+    private bool isSeatPressed;
+    private bool isSeatLeft;
+    private bool isSeatShown;
+    private GObject battlePower;
     private GList propList { get { return skillList_prop; } }
     // 子弹栏、能量条和闯关各层的部件，按名字从界面取
     private GObject btnShow { get { return prop.GetChild("btnShow"); } }
@@ -1025,22 +1016,22 @@ public partial class FishingBattleUI : BaseUIForm
 
     private void iu(bool isOpen, int type)
     {
-        acn.visible = isOpen;
+        controlPanel.visible = isOpen;
     }
 
     private bool iv()
     {
-        return acu;
+        return isSeatShown;
     }
 
     private void hj(bool isShow)
     {
-        acj.visible = isShow;
+        cannonSeat.visible = isShow;
     }
 
     private void il()
     {
-        acj.visible = false;
+        cannonSeat.visible = false;
     }
 
     private void lo()
@@ -1060,7 +1051,7 @@ public partial class FishingBattleUI : BaseUIForm
 
     private void qt()
     {
-        acn.touchable = true;
+        controlPanel.touchable = true;
     }
     #endregion
 }
