@@ -50,20 +50,20 @@ public partial class FishingBattleUI : BaseUIForm
         // is refreshed.
         if (propID == 20004)
         {
-            ky(taskPropIndex, (int)propID, (int)(taskPropCount + propCount), true);
+            AddPropToBar(taskPropIndex, (int)propID, (int)(taskPropCount + propCount), true);
         }
         else if (propID == 1 && FishingUtility.GetGameGenre() == GameGenre.GOLD)
         {
             CannonProp cannonProp = FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0];
             FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score += propCount;
-            oj(BulletCount.MyUniqueChairID, FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score);
+            RefreshGoldInfo(BulletCount.MyUniqueChairID, FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score);
         }
     }
 
     void FireFish_Tempo(uint itemID, uint itemCount, Vector2 position, ushort chairID, uint cannonID)
     {
         Debug.Log("ShowPrize itemID: " + itemID + " ,itemCount: " + itemCount);
-        if (!ns())
+        if (!isUIInit)
             return;
         GComponent com = GComPoolingSystem.Spawn("GameuiPackage", "act_prize_fish", CurViewport2);
         GComponent prize = com.GetChild("prize").asCom;
@@ -747,13 +747,13 @@ public partial class FishingBattleUI : BaseUIForm
                 checkpoint.visible = true;
                 txt_checkpointNum.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg,
                     qcsfLayer + 1);
-                tran_checkpoint.Play(new PlayCompleteCallback(qr));
+                tran_checkpoint.Play(new PlayCompleteCallback(HideCheckpoint));
             }
             else if (gateSubType == GateSubType.GUILD_COPY)
             {
                 UpdateLayerState_GuildHd();
             }
-            lo();
+            HideLayerMsg();
         }
         else
         {
@@ -771,7 +771,7 @@ public partial class FishingBattleUI : BaseUIForm
         // shows string 396 instead.
         string targetText = curGateWave < waveCount ? baseText : LoadTables.GetInstance().GetValue<Game_StringTable>(396).msg;
         tips_waveTips.text = targetText;
-        tran_waveTips.Play(new PlayCompleteCallback(qs));
+        tran_waveTips.Play(new PlayCompleteCallback(HideWaveTips));
     }
 
     bool IsPathExist(List<KeyValuePair<int, uint>> existPath, uint traceID, int timerAxisID)
@@ -867,7 +867,7 @@ public partial class FishingBattleUI : BaseUIForm
                 if (cp != null)
                 {
                     int add = LoadTables.GetInstance().GetValue<CannonTable>((int)cp.cannonID).energy;
-                    li(BulletCount.MyUniqueChairID, (uint)add, 0);
+                    AddCannonEnergy(BulletCount.MyUniqueChairID, (uint)add, 0);
                 }
             }
         }
@@ -914,7 +914,7 @@ public partial class FishingBattleUI : BaseUIForm
         {
             // The request pairs the logged-in user with the player seated at the chair selected in
             // headMenuChairID, and nothing is sent when that seat is empty.
-            Singleton<HttpHelper>.Instance.requestSendFriendApplication<string>("InterfaceQpApi/Friend/SetFriendApplication.aspx", new Action<HttpConvert>(hm), MainUI.LoginMsg.dwUserID.ToString(), cannonPropToAddFriend.userID.ToString());
+            Singleton<HttpHelper>.Instance.requestSendFriendApplication<string>("InterfaceQpApi/Friend/SetFriendApplication.aspx", new Action<HttpConvert>(OnHttpTips), MainUI.LoginMsg.dwUserID.ToString(), cannonPropToAddFriend.userID.ToString());
         }
     }
     /// <summary>
@@ -982,10 +982,10 @@ public partial class FishingBattleUI : BaseUIForm
     }
     void OnControlPannelMoveLeftRelease()
     {
-        iu(false, 1);
+        SetControlPanelOpen(false, 1);
         isSeatShown = false;
         controlPanel.touchable = false;
-        il();
+        HideCannonSeat();
     }
     void OnControlPannelMoveRightTouOut()
     {
@@ -995,14 +995,14 @@ public partial class FishingBattleUI : BaseUIForm
     }
     void OnControlPannelMoveRightRelease()
     {
-        iu(false, 2);
+        SetControlPanelOpen(false, 2);
         isSeatShown = true;
         controlPanel.touchable = true;
-        hj(iv());
+        SetCannonSeatVisible(isSeatShown);
     }
     void OnControlPannelCancel()
     {
-        iu(false, 3);
+        SetControlPanelOpen(false, 3);
         isSeatShown = false;
         controlPanel.touchable = false;
     }
@@ -1034,18 +1034,18 @@ public partial class FishingBattleUI : BaseUIForm
         isSeatPressed = false;
         isSeatLeft = true;
         cannonSeat.touchable = true;
-        iu(true, 4);
+        SetControlPanelOpen(true, 4);
         controlPanel.visible = true;
         controlPanel.touchable = true;
-        controlPanel.GetTransition("t0").Play(new PlayCompleteCallback(qt));
+        controlPanel.GetTransition("t0").Play(new PlayCompleteCallback(OnControlPanelOpened));
     }
 
     void OnControlPannelResume()
     {
-        iu(false, 5);
+        SetControlPanelOpen(false, 5);
         isSeatShown = true;
         controlPanel.touchable = true;
-        hj(true);
+        SetCannonSeatVisible(true);
     }
 
     void ResetClearAllCheck()

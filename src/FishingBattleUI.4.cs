@@ -24,7 +24,7 @@ public partial class FishingBattleUI : BaseUIForm
 				int vipLv = LoadTables.GetInstance().GetValue<VipFunctionTable>((int) MainUI.LoginMsg.lGameVIPLV).Quota;
 				string tips = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(145).msg, vipLv, showData.MaxNumber - showData.Number);
 				TipsBox.Instance.ShowTwoBtnTipsPanel(tips, string.Empty, LoadTables.GetInstance().GetValue<Game_StringTable>(31).msg,
-					LoadTables.GetInstance().GetValue<Game_StringTable>(32).msg, ml, null, null);
+					LoadTables.GetInstance().GetValue<Game_StringTable>(32).msg, UserGetBenefitsInfo, null, null);
 			}
 		}
 	}
@@ -43,7 +43,7 @@ public partial class FishingBattleUI : BaseUIForm
 
 	private void SubscribeEvent()
 	{
-		pl();
+		RegisterBattleMessages();
 	}
 
 	void HideAllMsgOnUI()
@@ -55,9 +55,9 @@ public partial class FishingBattleUI : BaseUIForm
 
 	void btn_ShenLinSP_Hit()
 	{
-		iu(false, 4);
+		SetControlPanelOpen(false, 4);
 		isSeatShown = true;
 		controlPanel.touchable = true;
-		hj(true);
+		SetCannonSeatVisible(true);
 	}
 }

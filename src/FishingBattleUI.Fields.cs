@@ -171,7 +171,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// <summary>
     /// 注册战斗的消息
     /// </summary>
-    private void pl()
+    private void RegisterBattleMessages()
     {
         GameEventManager em = Singleton<GameEventManager>.Instance;
         em.Register<MDM_GR_USER_SUB_GR_USER_COME>(ReceiveUserCome);
@@ -353,19 +353,6 @@ public partial class FishingBattleUI : BaseUIForm
     }
 
     /// <summary>
-    /// 刷新座位的金币（子弹）显示
-    /// </summary>
-    private void ST(ushort uniqueChairID, long money)
-    {
-        RefreshGoldInfo(uniqueChairID, money);
-    }
-
-    private void oj(ushort uniqueChairID, long score)
-    {
-        RefreshGoldInfo(uniqueChairID, score);
-    }
-
-    /// <summary>
     /// 座位上炮台的全部设置：炮台属性、开火、炮倍和能量
     /// </summary>
     private void OnCannonMultipleChanged(ushort uChairID, int selfIndex, uint cannonID, int gunValue, long bodyMoney, uint initialEnergy, uint maxEnergy, int initiativeSkillId, tagPlayerFairyInfo fairyInfo, AmuletInfo userAmulet)
@@ -447,7 +434,7 @@ public partial class FishingBattleUI : BaseUIForm
         }
     }
 
-    private void li(ushort uniqueChairID, uint addEnergy, int type)
+    private void AddCannonEnergy(ushort uniqueChairID, uint addEnergy, int type)
     {
         List<CannonProp> cannonProps = FishingUtility.GetCannonProps(uniqueChairID);
         if (cannonProps.Count > 0)
@@ -581,11 +568,6 @@ public partial class FishingBattleUI : BaseUIForm
         return isUIInit && gameStatus != null;
     }
 
-    private bool ns()
-    {
-        return isUIInit;
-    }
-
     private PoolableFguiObjData GetFeaturedMetalInfo(string resID, GComponent parent, Vector3 fguiPos, Vector3 scale)
     {
         PoolableFguiObjData data = SpawnFGuiObj(resID, parent, fguiPos, Vector3.zero);
@@ -617,7 +599,7 @@ public partial class FishingBattleUI : BaseUIForm
         }
     }
 
-    private void ky(int index, int propID, int propCount, bool isAdd)
+    private void AddPropToBar(int index, int propID, int propCount, bool isAdd)
     {
         PickUpBoxAdded((uint)propID, (uint)propCount);
     }
@@ -800,11 +782,6 @@ public partial class FishingBattleUI : BaseUIForm
     private void UserGetBenefitsInfoCallback(HttpConvert hc)
     {
         HttpUserGetBenefitsInfoHandler(hc);
-    }
-
-    private void ml()
-    {
-        UserGetBenefitsInfo();
     }
 
     private static void ReqStore(MallSecBuyBulletTable secBulletTable)
@@ -1009,47 +986,37 @@ public partial class FishingBattleUI : BaseUIForm
         }
     }
 
-    private void hm(HttpConvert hc)
-    {
-        OnHttpTips(hc);
-    }
-
-    private void iu(bool isOpen, int type)
+    private void SetControlPanelOpen(bool isOpen, int type)
     {
         controlPanel.visible = isOpen;
     }
 
-    private bool iv()
-    {
-        return isSeatShown;
-    }
-
-    private void hj(bool isShow)
+    private void SetCannonSeatVisible(bool isShow)
     {
         cannonSeat.visible = isShow;
     }
 
-    private void il()
+    private void HideCannonSeat()
     {
         cannonSeat.visible = false;
     }
 
-    private void lo()
+    private void HideLayerMsg()
     {
         layerMsg.visible = false;
     }
 
-    private void qr()
+    private void HideCheckpoint()
     {
         checkpoint.visible = false;
     }
 
-    private void qs()
+    private void HideWaveTips()
     {
         waveTips.visible = false;
     }
 
-    private void qt()
+    private void OnControlPanelOpened()
     {
         controlPanel.touchable = true;
     }

@@ -460,7 +460,7 @@ public partial class FishingBattleUI : BaseUIForm
                 ymbzBuyTimes = resData.buyTimes;
                 MainUI.LoginMsg.lGameUserButtle = resData.BulletNum;
                 //金币更新逻辑
-                ST(resData.chair_id, resData.BulletNum);
+                RefreshGoldInfo(resData.chair_id, resData.BulletNum);
             }
             else
             {
@@ -475,12 +475,12 @@ public partial class FishingBattleUI : BaseUIForm
         ymbzBuyTimes = resData.buyTimes;
         MainUI.LoginMsg.lGameUserButtle = resData.bulletNum;
         //金币更新逻辑
-        ST(resData.chair_id, resData.bulletNum);
+        RefreshGoldInfo(resData.chair_id, resData.bulletNum);
     }
 
     private void GetReliefMsgHandler(CMD_S_GET_RELIEF resData)
     {
-        ST(resData.chair_id, resData.UserScore);
+        RefreshGoldInfo(resData.chair_id, resData.UserScore);
     }
 
     private void ReceiveBuySkillProp(CMD_S_BUY_SKILL_PROP resData)
@@ -532,7 +532,7 @@ public partial class FishingBattleUI : BaseUIForm
             }
         }
 
-        ST(uniqueChairID,userMoney);
+        RefreshGoldInfo(uniqueChairID,userMoney);
         GObject cannon = modelGos[logicChairID].hulu;
 
         Vector3 linghuInitPos = modelGos[logicChairID].huluAnchorObj.displayObject.cachedTransform.position;
@@ -812,7 +812,7 @@ public partial class FishingBattleUI : BaseUIForm
             // shows leaf totals instead.
             if (FishingUtility.GetGameGenre() == GameGenre.GOLD || FishingUtility.GetGameGenre() == GameGenre.GATE)
             {
-                ST(uniqueChairID, FishingUtility.GetUserComeOrMatch(crtCannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score);
+                RefreshGoldInfo(uniqueChairID, FishingUtility.GetUserComeOrMatch(crtCannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score);
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
             {
