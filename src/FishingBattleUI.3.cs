@@ -228,40 +228,40 @@ public partial class FishingBattleUI : BaseUIForm
             canShowIncomingFish = false;
             GComponent com = GComPoolingSystem.Spawn("GameuiPackage", fishTable.EnterEffect, CurViewport3);
             com.position = pos;
-            GComponent fff = com.GetChild("content").asCom;
-            GObject qp = fff.GetChild("without");
-            GList lieb = fff.GetChild("drop_goods").asList;
+            GComponent content = com.GetChild("content").asCom;
+            GObject withoutPlaceholder = content.GetChild("without");
+            GList lieb = content.GetChild("drop_goods").asList;
             // Match and stage modes, and fish without a type-1 reward or with rewardID 0, show the
             // "without" placeholder and an empty drop list.
             if (FishingUtility.GetGameGenre() == GameGenre.GATE || FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH || FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH || fishTable.rewardType != 1 || fishTable.rewardID == 0)
             {
-                qp.visible = true;
+                withoutPlaceholder.visible = true;
                 lieb.numItems = 0;
             }
 
             else
             {
-                qp.visible = false;
-                List<int> mom = new List<int>();
-                Dictionary<int, object> mam = LoadTables.GetInstance().GetDict<FishDropRewardTable>();
-                foreach (KeyValuePair<int, object> nan in mam)
+                withoutPlaceholder.visible = false;
+                List<int> dropPropKindIDs = new List<int>();
+                Dictionary<int, object> dropRewards = LoadTables.GetInstance().GetDict<FishDropRewardTable>();
+                foreach (KeyValuePair<int, object> pair in dropRewards)
                 {
-                    FishDropRewardTable nam = (FishDropRewardTable)nan.Value;
+                    FishDropRewardTable dropReward = (FishDropRewardTable)pair.Value;
                     // Each prop kind with a positive count is added once, even if several reward
                     // rows give it.
-                    if (nam.fishDropRewardID == fishTable.rewardID && nam.count > 0 && !mom.Contains(nam.propKindID))
+                    if (dropReward.fishDropRewardID == fishTable.rewardID && dropReward.count > 0 && !dropPropKindIDs.Contains(dropReward.propKindID))
                     {
-                        mom.Add(nam.propKindID);
+                        dropPropKindIDs.Add(dropReward.propKindID);
                     }
                 }
-                mom.Sort(delegate (int a, int b)
+                dropPropKindIDs.Sort(delegate (int a, int b)
                 {
                     return b.CompareTo(a);//从大到小排序
                 });
                 var listitemRender = new ListItemRenderer(delegate (int index, GObject obj)
                 {
                     GComponent prize = obj.asCom.GetChild("prize").asCom;
-                    PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>(mom[index]);
+                    PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>(dropPropKindIDs[index]);
                     prize.GetChild("prize_icon").asLoader.url = "ui://HuluUi/" + propTable.Pic;
                     if (propTable.Quality == 0)
                     {
@@ -273,11 +273,11 @@ public partial class FishingBattleUI : BaseUIForm
                     }
                     // The count is looked up by the prop kind id used as a FishDropRewardTable
                     // key, not by the row matched above.
-                    prize.GetChild("count").asTextField.text = "x" + LoadTables.GetInstance().GetValue<FishDropRewardTable>(mom[index]).count;
+                    prize.GetChild("count").asTextField.text = "x" + LoadTables.GetInstance().GetValue<FishDropRewardTable>(dropPropKindIDs[index]).count;
                     prize.GetChild("name").asTextField.text = propTable.PropName;
                 });
                 lieb.itemRenderer = listitemRender;
-                lieb.numItems = mom.Count;
+                lieb.numItems = dropPropKindIDs.Count;
             }
 
             // Play(1, 0, ...) plays the transition once with no delay. The redbox transition below
@@ -385,26 +385,26 @@ public partial class FishingBattleUI : BaseUIForm
                 {
                     TimeWarning(gt.timerText2);
                     gt.timerText.text = gt.timerText2.text = FishingUtility.FormatSeconds_m_s(taskSecondsLeft--);
-                    GroupList_GateTable cdt = LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID);
+                    GroupList_GateTable gateTable = LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID);
                     int starNum = gt.stars.Length;
                     // delta_time is seconds elapsed since the countdown began, taking WinTime1 in
                     // milliseconds as the full limit. With WinTime1 = 120000 and
                     // taskSecondsLeft = 90, delta_time = 120 - 90 = 30.
-                    int delta_time = cdt.WinTime1 / 1000 - taskSecondsLeft;
+                    int delta_time = gateTable.WinTime1 / 1000 - taskSecondsLeft;
                     // Star thresholds are checked from the loosest limit down. Past WinTime1 no
                     // star is left, past WinTime2 one, past WinTime3 two, otherwise every star in
                     // gt.stars stays lit.
-                    if (delta_time > cdt.WinTime1 / 1000)
+                    if (delta_time > gateTable.WinTime1 / 1000)
                         starNum = 0;
-                    else if (delta_time > cdt.WinTime2 / 1000)
+                    else if (delta_time > gateTable.WinTime2 / 1000)
                     {
                         starNum = 1;
-                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime1 / 1000);
+                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, gateTable.WinTime1 / 1000);
                     }
-                    else if (delta_time > cdt.WinTime3 / 1000)
+                    else if (delta_time > gateTable.WinTime3 / 1000)
                     {
                         starNum = 2;
-                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime2 / 1000);
+                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, gateTable.WinTime2 / 1000);
                     }
                     // Stars are only ever grayed here, never relit, so a star lost earlier stays
                     // gray on later ticks.
