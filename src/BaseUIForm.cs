@@ -206,7 +206,7 @@ public class BaseUIForm: Window{
     protected override void OnShown(){
         OnShow(); FormOnShow(); OnOpen(); OnAddForm(); OnShowExec(); OnRefresh(); UpdatePanel();
         InitData(); OnShowAfter(); OnDisplay(); ShowForm(); RefreshUI(); OnPanelShow(); OnFillData();
-        OnEnable(); LoadTween(); OnRefreshData(); dm();
+        OnEnable(); LoadTween(); OnRefreshData(); OnFormShown();
         Timers.inst.AddUpdate(UpdateExe);
     }
 
@@ -217,7 +217,7 @@ public class BaseUIForm: Window{
         Timers.inst.Remove(UpdateExe);
         FormOnHide(); OnClose(); OnRemoveForm(); OnHided(); OnBackExec(); OnQuitAnim(); OnCloseForm();
         Recycle(); OnRemove(); OnRelease(); OnRecycle(); OnPanelHide(); OnCloseDo(); HideForm();
-        DoCloseAnimation(); ClearForm(); OnDisable(); OnDestroy(); lq(); cec();
+        DoCloseAnimation(); ClearForm(); OnDisable(); OnDestroy(); OnFormHidden(); AfterFormHidden();
     }
 
     private void UpdateExe(object a){
@@ -242,7 +242,7 @@ public class BaseUIForm: Window{
     protected virtual void OnEnable(){}
     protected virtual void LoadTween(){}
     protected virtual void OnRefreshData(){}
-    protected virtual void dm(){}
+    protected virtual void OnFormShown(){}
     protected virtual void FormOnHide(){}
     protected virtual void OnClose(){}
     protected virtual void OnRemoveForm(){}
@@ -261,6 +261,6 @@ public class BaseUIForm: Window{
     protected virtual void ClearForm(){}
     protected virtual void OnDisable(){}
     protected virtual void OnDestroy(){}
-    protected virtual void lq(){}
-    protected virtual void cec(){}
+    protected virtual void OnFormHidden(){}
+    protected virtual void AfterFormHidden(){}
 }

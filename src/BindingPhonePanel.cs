@@ -52,9 +52,9 @@ public class BindingPhonePanel : BaseUIForm
 
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         getCodeBtn.title = LoadTables.GetInstance().GetValue<Game_StringTable>(132).msg;
     }
 
@@ -152,7 +152,7 @@ public class BindingPhonePanel : BaseUIForm
         }
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("BindingPhonePanel");    //销毁picel 界面
     }

@@ -62,7 +62,7 @@ public class ChangeNickname : BaseUIForm
         }, new List<string> { "nickname" }, new List<object> { nickName.text }, null, MainUI.LoginMsg.dwUserID);
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("ChangeNickname");
     }

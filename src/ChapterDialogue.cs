@@ -49,9 +49,9 @@ public class ChapterDialogue : BaseUIForm
         contentPane.onClick.Set(OnContinue);
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         icon.url = string.Format("ui://ChapterPackage/{0}", group.Pic);
         content.text = group.Name;
     }
@@ -62,7 +62,7 @@ public class ChapterDialogue : BaseUIForm
         UIManager.Instance.ShowUIForms("ChapterPanel", gate, group);
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("ChapterDialogue");
     }

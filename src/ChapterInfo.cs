@@ -105,9 +105,9 @@ public class ChapterInfo : BaseUIForm
         }
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         RefreshStrength();
         Dictionary<int, Gate> oldGates = gates;
         Singleton<HttpHelper>.Instance.requestUID<List<Gate>>("InterfaceQpApi/Gate/GateList.aspx", result =>
@@ -227,7 +227,7 @@ public class ChapterInfo : BaseUIForm
         }, MainUI.LoginMsg.dwUserID.ToString());
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("ChapterInfo");
     }

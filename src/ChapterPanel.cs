@@ -79,9 +79,9 @@ public class ChapterPanel : BaseUIForm
         content.GetChild("frame").asCom.GetChild("closeButton").onClick.Set(close);
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         int star = gate == null ? 0 : gate.GateLevel;
         for (int i = 0; i < stars.Count; i++)
         {
@@ -175,7 +175,7 @@ public class ChapterPanel : BaseUIForm
         });
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("ChapterPanel");
     }

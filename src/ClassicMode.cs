@@ -81,7 +81,7 @@ public class ClassicMode : BaseUIForm
         });
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("ClassicMode");
     }

@@ -139,9 +139,9 @@ public class ClubMatchHonour : BaseUIForm
         }
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // Reset on every open so the next tick recomputes the countdown from the current clock and
         // the server time offset.
         isFirstlyOpen = true;
@@ -150,15 +150,15 @@ public class ClubMatchHonour : BaseUIForm
         EntityManager.SetDelay(0.1f, OnOpenDelayed);
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
-        base.lq();
+        base.OnFormHidden();
         // The tick timer repeats forever, so it has to be removed on close. Otherwise it keeps
         // writing to a hidden text field.
         Timers.inst.Remove(OnCountDownTick);
     }
 
-    protected override void cec()
+    protected override void AfterFormHidden()
     {
 
     }

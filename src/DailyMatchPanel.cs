@@ -48,10 +48,10 @@ public class DailyMatchPanel : BaseUIForm
         this.gold.setValue(mm.GetGoldIngots());
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
 
-        base.dm();
+        base.OnFormShown();
 
         // The schedule reply lands in _cbTem, which also sets the ticket count used by each room's
         // entry check.
@@ -123,7 +123,7 @@ public class DailyMatchPanel : BaseUIForm
         item.SetData(lst[index]);
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm(UIName.DailyMatchPanel);
     }

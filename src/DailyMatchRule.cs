@@ -29,7 +29,7 @@ public class DailyMatchRule : BaseUIForm
         this.us.onClick.Set(new EventCallback0(this.close));
     }
     GButton us;
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         // Removing the form on this hook, not just hiding it, means the next open starts from a
         // new instance.

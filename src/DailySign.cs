@@ -36,9 +36,9 @@ public class DailySign : BaseUIForm
         list.itemRenderer = DailySignIndex;
         signBtn.onClick.Set(onSign);
     }
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         SetHideCallBack(null);
         freshData();
     }
@@ -133,7 +133,7 @@ public class DailySign : BaseUIForm
     /// <summary>
     /// 该面板释放时的事件
     /// </summary>
-    protected override void lq()
+    protected override void OnFormHidden()
     {
 
         UIManager.Instance.RemoveUIForm("DailySign");

@@ -35,9 +35,9 @@ public class EndMatchResultPanel : BaseUIForm
         List<MatchQuickRankInfo> items;
         GList rankList;
         GGraph SuccessAct;
-        protected override void dm()
+        protected override void OnFormShown()
         {
-            base.dm();
+            base.OnFormShown();
             // Expects data[0] to be a CMD_S_MATCH_QUICK_END_NTF; any other payload leaves the
             // previous list as it was.
             object[] objs = this.data as object[];
@@ -74,7 +74,7 @@ public class EndMatchResultPanel : BaseUIForm
             }
         }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm(UIName.EndMatchResultPanel);
     }

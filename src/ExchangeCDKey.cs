@@ -42,9 +42,9 @@ public class ExchangeCDKey : BaseUIForm
         Content.GetChild("exchange").onClick.Set(exchang);
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
 
         cdKeyInput.text = string.Empty;
     }
@@ -102,9 +102,9 @@ public class ExchangeCDKey : BaseUIForm
 
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
-        base.lq();
+        base.OnFormHidden();
         UIManager.Instance.RemoveUIForm("ExchangeCDKey");    //销毁picel 界面
     }
 

@@ -56,9 +56,9 @@ public class ExitMatchResultPanel : BaseUIForm
 
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         object[] objs = this.data as object[];
         if (objs != null)
         {
@@ -90,7 +90,7 @@ public class ExitMatchResultPanel : BaseUIForm
     GButton BtnExit;
     GButton BtnContinue;
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm(UIName.ExitMatchResultPanel);
     }

@@ -72,9 +72,9 @@ public class GuideFishingBattleUI : BaseUIForm
     /// 打开时引导鱼游进来，接着当前引导进度（TriggerGuideTable 的 ID）往下引导；这一步的引导说完，
     /// 同一进度的引导对话（GuideDialogueTable）摆出引导炮台
     /// </summary>
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         goldText.text = gold.ToString();
         TriggerGuideUI.maxBulletCount = GUIDE_FISH_BULLETS;
         TriggerGuideUI.bulletCount = 0;

@@ -401,7 +401,7 @@ public class GuildMessage : BaseUIForm
         });
     }
     #endregion
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("GuildMessage");
     }

@@ -151,7 +151,7 @@ public class GuildPanel : BaseUIForm
     }
     #endregion
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("GuildPanel");
     }

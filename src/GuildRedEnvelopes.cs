@@ -136,7 +136,7 @@ public class GuildRedEnvelopes : BaseUIForm
     }
     #endregion
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("GuildRedEnvelopes");
     }

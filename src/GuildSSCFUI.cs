@@ -303,7 +303,7 @@ public class GuildSSCF : BaseUIForm {
 
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("GuildSSCF");
     }

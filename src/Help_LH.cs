@@ -37,7 +37,7 @@ public class Help_LH : BaseUIForm
     /// <summary>
     /// Removes the form by name; the name must match the one used when closing.
     /// </summary>
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("Help_LH");
     }

@@ -495,7 +495,7 @@ public class MainUI : BaseUIForm
                 {
                     contestBtn.onClick.Set((context) =>
                     {
-                        // Index 1 of the "suoding" controller is the locked state, set in dm from
+                        // Index 1 of the "suoding" controller is the locked state, set in OnFormShown from
                         // PassGroupId[1]. While locked, the click offers a jump to the unlock
                         // channel instead of opening the entry.
                         if (mode4_lockCtrl.selectedIndex == 1)
@@ -931,9 +931,9 @@ public class MainUI : BaseUIForm
     /// Form open. Certain new-player guide states send the player straight to the guide battle or
     /// trigger guide, and the rest of the lobby setup is skipped.
     /// </summary>
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         if (FishingUtility.guideProgress == (int)f.NEWPLAYER_STATE.妖姬自由炮)
         {
             UIManager.Instance.ShowUIForms("GuideFishingBattleUI");
@@ -1117,7 +1117,7 @@ public class MainUI : BaseUIForm
                {
                    Singleton<AllPvpConfig>.SetValue((AllPvpConfig)result.data);
                    // A repeat count of 0 makes the FairyGUI timer call resetPvpConfig every second
-                   // until it is removed in lq.
+                   // until it is removed in OnFormHidden.
                    Timers.inst.Add(1f, 0, resetPvpConfig);
                });
     }
@@ -1584,7 +1584,7 @@ public class MainUI : BaseUIForm
     /// <summary>
     /// The form close.
     /// </summary>
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         FairyGUI.Timers.inst.Remove(resetPvpConfig);
         FairyGUI.Timers.inst.Remove(TimerUpdateDailyMatch);

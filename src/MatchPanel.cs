@@ -109,9 +109,9 @@ public class MatchPanel : BaseUIForm
 		gold.setValue(update.GetGoldIngots());
 	}
 
-	protected override void dm()
+	protected override void OnFormShown()
 	{
-		base.dm();
+		base.OnFormShown();
 		Singleton<HttpHelper>.Instance.requestGetMatchInfo<MatchData>("InterfaceQpApi/Match/MatchScheduleList.aspx", OnMatchInfoReceived, MainUI.LoginMsg.dwUserID.ToString(), "1");
 		// When a match screen is opened directly, the balance refresh and the countdowns are
 		// skipped for this showing, and the request is cleared so it fires only once.
@@ -280,7 +280,7 @@ public class MatchPanel : BaseUIForm
 		return value.ToString();
 	}
 
-	protected override void lq()
+	protected override void OnFormHidden()
 	{
 		UIManager.Instance.RemoveUIForm("MatchPanel");
 	}

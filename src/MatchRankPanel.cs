@@ -45,9 +45,9 @@ public class MatchRankPanel : BaseUIForm
         list.itemRenderer = renderListItem;
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         Singleton<HttpHelper>.Instance.requestGetMatchInfo<MatchData>("InterfaceQpApi/Match/MatchScheduleList.aspx", onSchedule, MainUI.LoginMsg.dwUserID.ToString(), "2");
     }
 
@@ -81,7 +81,7 @@ public class MatchRankPanel : BaseUIForm
         item.GetChild("prize").text = string.Join(" ", gifts);
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm(UIName.MatchRankPanel);
     }

@@ -60,9 +60,9 @@ public class MountainCheckoutFail : BaseUIForm
         }
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         gift.numItems = rewardList.Count;
         // The displayed stage number is one above qcsfLayer, so layer 0 shows as stage 1.
         string str = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg, FishingBattleUI.qcsfLayer + 1);

@@ -69,9 +69,9 @@ public class MountainCheckoutSucess : BaseUIForm
         content.itemRenderer = OnContentRenderer;
         awardsList.itemRenderer = OnAwardListRenderer;
     }
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
 
         timeText.text = totalTime.ToString();
         // Both reward lists must have been supplied at least once, since a null list here throws
@@ -102,7 +102,7 @@ public class MountainCheckoutSucess : BaseUIForm
     /// <summary>
     /// Removes the form from the manager entirely instead of just hiding it.
     /// </summary>
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("MountainCheckoutSucess");
     }

@@ -47,9 +47,9 @@ public class MountainRank : BaseUIForm
     }
 
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // The reward data is taken from ClassicMode each time the form opens; it must be set
         // before then, since RefreshInfo reads it without a null check.
         rewardData = ClassicMode.Instance.mountainRewardData;
@@ -125,7 +125,7 @@ public class MountainRank : BaseUIForm
                 MainUI.LoginMsg.dwUserID.ToString());
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("MountainRank");
     }

@@ -35,9 +35,9 @@ public class MountainRewardPanel : BaseUIForm
         content.GetChild("frame").asCom.GetChild("closeButton").onClick.Set(close);
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         Singleton<HttpHelper>.Instance.requestUID<List<MountainRewardData>>("InterfaceQpApi/CalabashFish/PeakRewardList.aspx", result =>
         {
             if (result.code != 0)
@@ -62,7 +62,7 @@ public class MountainRewardPanel : BaseUIForm
         gifts.numItems = layer.UserPropList.Count;
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("MountainRewardPanel");
     }

@@ -81,7 +81,7 @@ public class OffLineReward : BaseUIForm
         }, MainUI.LoginMsg.dwUserID.ToString());
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("OffLineReward");
     }

@@ -45,9 +45,9 @@ public class QuickMatchPanel : BaseUIForm
         list.itemRenderer = renderListItem;
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         list.numItems = matchInfos.Count;
     }
 
@@ -81,7 +81,7 @@ public class QuickMatchPanel : BaseUIForm
         });
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("QuickMatchPanel");
     }

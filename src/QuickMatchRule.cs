@@ -27,7 +27,7 @@ public class QuickMatchRule : BaseUIForm
         contentPane.GetChild("Content").asCom.GetChild("frame").asCom.GetChild("closeButton").onClick.Set(close);
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("QuickMatchRule");
     }

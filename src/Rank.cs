@@ -51,7 +51,7 @@ public class RankList : BaseUIForm
     //数据
     private List<BatteryData> batteryList;
     /// <summary>
-    /// Index into batteryList, set through SetData; dm opens this tab, so it must be a valid child
+    /// Index into batteryList, set through SetData; OnFormShown opens this tab, so it must be a valid child
     /// index of rankList by then.
     /// </summary>
     private int selectedIndex;     //默认打开index
@@ -122,9 +122,9 @@ public class RankList : BaseUIForm
         rewardList.itemRenderer = RenderRewardItem;
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // The like history is requested first so the badges in RenderTitleItem can use it,
         // although the responses may come back in any order.
         Refresh();
@@ -365,7 +365,7 @@ public class RankList : BaseUIForm
         scoreText.text = guildRankData.ThisIntegral.ToString();
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("RankList");    //销毁picel 界面
     }

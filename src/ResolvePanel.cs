@@ -52,9 +52,9 @@ public class ResolvePanel : BaseUIForm
 
 
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // The selection is rebuilt from the saved setting on every run, so toggles from an earlier
         // visit that was never confirmed are dropped.
         quality.Clear();
@@ -93,7 +93,7 @@ public class ResolvePanel : BaseUIForm
         }
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("ResolvePanel");
     }

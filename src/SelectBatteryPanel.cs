@@ -214,9 +214,9 @@ public class SelectBattery : BaseUIForm
     /// <summary>
     /// 重写一下面板刷新前的操作
     /// </summary>
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
 
         countFild.text = "0";
 
@@ -658,7 +658,7 @@ public class SelectBattery : BaseUIForm
     /// <summary>
     /// 该面板释放时的事件
     /// </summary>
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("SelectBattery");
          

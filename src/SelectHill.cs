@@ -66,9 +66,9 @@ public class SelectHill : BaseUIForm
             })
         );
     }
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         groupItems.Clear();
         for (int i = 0; i < MainUI.Instance.hdcyGroupItems.Count; i++)
         {
@@ -143,7 +143,7 @@ public class SelectHill : BaseUIForm
         });
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("MonsterMode");
     }

@@ -86,9 +86,9 @@ public class SellPanel : BaseUIForm
 
 
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // Consumables start at quantity 0, so the total stays 0 until a quantity is entered.
         // Equipment is fixed at one.
         if (mType == SellType.Prop)
@@ -188,7 +188,7 @@ public class SellPanel : BaseUIForm
         close();
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("SellPanel");
     }

@@ -372,9 +372,9 @@ public class TriggerGuideUI : BaseUIForm
         }
     }
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // Firing stays blocked while the guide is shown; close turns it back on.
         GuideFiredBullets.canFire = false;
         Reset();
@@ -652,7 +652,7 @@ public class TriggerGuideUI : BaseUIForm
         }
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         // With table null, ExeNextGuide and Refresh return early until SetData runs again.
         table = null;

@@ -89,7 +89,7 @@ public class VIPPanel : BaseUIForm
         ((VIPDescItem)item).SetData(shown.Desc[index]);
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("VIPPanel");
     }
