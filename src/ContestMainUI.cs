@@ -545,14 +545,14 @@ public class ContestMainUI : BaseUIForm
     private void AddNumClickHandler(EventContext context)
     {
         Singleton<HttpHelper>.Instance.CommonRequest<CheckBuyPvpCount>("InterfaceQpApi/ProvingGrounds/CheckBuyCECount.aspx",
-            ck,
+            OnCheckBuyResult,
             new List<string>() { "type", "count" },
             new List<object>() { 1, 1 }
         );
 
         // Opens the purchase dialog only when the server allows buying. Price and maximum count
         // come from the server, not local config.
-        void ck(HttpConvert result)
+        void OnCheckBuyResult(HttpConvert result)
         {
             var data = (CheckBuyPvpCount)result.data;
             if (data.CanBuy == 1)
@@ -586,12 +586,12 @@ public class ContestMainUI : BaseUIForm
     {
         // Each change of the count asks the server for the price. If buying is no longer allowed,
         // the dialog is closed.
-        Singleton<HttpHelper>.Instance.CommonRequest<CheckBuyPvpCount>("InterfaceQpApi/ProvingGrounds/CheckBuyCECount.aspx", ck,
+        Singleton<HttpHelper>.Instance.CommonRequest<CheckBuyPvpCount>("InterfaceQpApi/ProvingGrounds/CheckBuyCECount.aspx", OnCheckPriceResult,
             new List<string>() { "type", "count" },
             new List<object>() { 1, count }
         );
 
-        void ck(HttpConvert result)
+        void OnCheckPriceResult(HttpConvert result)
         {
             var data = (CheckBuyPvpCount)result.data;
             if (data.CanBuy == 1)
