@@ -13,17 +13,17 @@ public class DailySign : BaseUIForm
 
     private int match;
 
-    private static DailySign dz;
+    private static DailySign instance;
     public static DailySign Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new DailySign();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new DailySign();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
     protected override void OnInit()

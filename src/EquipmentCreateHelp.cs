@@ -8,19 +8,19 @@ using UnityEngine;
 /// </summary>
 public class EquipmentCreateHelp : BaseUIForm
 {
-    private static EquipmentCreateHelp dz;
+    private static EquipmentCreateHelp instance;
     public static EquipmentCreateHelp Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new EquipmentCreateHelp();
+                instance = new EquipmentCreateHelp();
                 // Set before first use so the UI manager treats it as a popup over the forge
                 // screen.
-                dz.FormMode = UIFormMode.Popup;
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
 

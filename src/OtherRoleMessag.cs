@@ -28,7 +28,7 @@ public class OtherRoleMessag : BaseUIForm
     Int32 guildIndex;
     PlayerData data;
 
-    private static OtherRoleMessag dz;
+    private static OtherRoleMessag instance;
 
     /// <summary>
     /// One shared popup instance, created lazily in Popup mode.
@@ -37,12 +37,12 @@ public class OtherRoleMessag : BaseUIForm
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new OtherRoleMessag();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new OtherRoleMessag();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
 

@@ -18,17 +18,17 @@ public class ResolvePanel : BaseUIForm
     /// <summary>
     /// A single shared instance, created as a popup on first access.
     /// </summary>
-    static ResolvePanel dz;
+    static ResolvePanel instance;
     public static ResolvePanel Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new ResolvePanel();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new ResolvePanel();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
     protected override void OnInit()

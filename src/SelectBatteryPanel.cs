@@ -59,17 +59,17 @@ public class SelectBattery : BaseUIForm
 
     private int count_num;
     private string RecommendCE, MaxRecommendCE; // 推荐战力，最大推荐战力
-    private static SelectBattery dz;
+    private static SelectBattery instance;
     public static SelectBattery Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new SelectBattery();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new SelectBattery();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
     /// <summary>

@@ -22,17 +22,17 @@ public class SellPanel : BaseUIForm
     /// <summary>
     /// A single shared instance, so fields keep their values between openings.
     /// </summary>
-    static SellPanel dz;
+    static SellPanel instance;
     public static SellPanel Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new SellPanel();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new SellPanel();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
 

@@ -82,18 +82,18 @@ public class TriggerGuideUI : BaseUIForm
         }
     }
 
-    public static TriggerGuideUI dz = null;
+    public static TriggerGuideUI instance = null;
 
     public static TriggerGuideUI Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new TriggerGuideUI();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new TriggerGuideUI();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
 
