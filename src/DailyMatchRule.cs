@@ -25,10 +25,10 @@ public class DailyMatchRule : BaseUIForm
         UIUtility.Instance.SetUISize(contentPane);
         // The close button is found through Content and then frame, the same layout the help
         // popups use.
-        us=contentPane.GetChild("Content").asCom.GetChild("frame").asCom.GetChild("closeButton").asButton;
-        this.us.onClick.Set(new EventCallback0(this.close));
+        closeButton=contentPane.GetChild("Content").asCom.GetChild("frame").asCom.GetChild("closeButton").asButton;
+        this.closeButton.onClick.Set(new EventCallback0(this.close));
     }
-    GButton us;
+    GButton closeButton;
     protected override void OnFormHidden()
     {
         // Removing the form on this hook, not just hiding it, means the next open starts from a

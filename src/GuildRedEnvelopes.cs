@@ -11,7 +11,7 @@ public class GuildRedEnvelopes : BaseUIForm
     private GButton sendBtn;
     private MoneyContent money;
     private GoldContent gold;
-    private GButton jj;
+    private GButton closeButton;
     private GObject left;
     private GObject right;
     private GObject tipsNo;
@@ -57,7 +57,7 @@ public class GuildRedEnvelopes : BaseUIForm
         money = (MoneyContent)content.GetChild("money");
         gold = (GoldContent)content.GetChild("gold");
 
-        jj = content.GetChild("frame").asCom.GetChild("closeButton").asButton;
+        closeButton = content.GetChild("frame").asCom.GetChild("closeButton").asButton;
 
         left = content.GetChild("bt_left");
         right = content.GetChild("bt_right");
@@ -66,7 +66,7 @@ public class GuildRedEnvelopes : BaseUIForm
         list.itemRenderer = ListItemRenderer;
         list.scrollPane.onScroll.Set(CheckList);
 
-        jj.onClick.Set(close);
+        closeButton.onClick.Set(close);
         sendBtn.onClick.Set(send);
 
         // Registered once in OnInit, so balances keep updating from user attribute events even

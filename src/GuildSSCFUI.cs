@@ -10,7 +10,7 @@ public class GuildSSCF : BaseUIForm {
 
     #region UI
 
-    private GButton jj;                 // 返回按钮
+    private GButton returnButton;       // 返回按钮
     private GList rewardList;           // 战绩列表
     private GList receiveRewardList;    // 兑换列表
 
@@ -72,7 +72,7 @@ public class GuildSSCF : BaseUIForm {
         contentPane = FairyGUI.UIPackage.CreateObject("ClubPackage", "GuildSSCF").asCom;
         UIUtility.Instance.SetUISize(contentPane);
 
-        jj = contentPane.GetChild("return").asButton;
+        returnButton = contentPane.GetChild("return").asButton;
         rewardList = contentPane.GetChild("rewardList").asList;
         receiveRewardList = contentPane.GetChild("getRewardList").asList;
         rollBtn = contentPane.GetChild("rollBtn").asButton;
@@ -85,7 +85,7 @@ public class GuildSSCF : BaseUIForm {
         money = (MoneyContent)contentPane.GetChild("money");
         gold = (GoldContent)contentPane.GetChild("gold");
         cutScene = (GuildSSCFCutScene)contentPane.GetChild("act");
-        jj.onClick.Set(close);
+        returnButton.onClick.Set(close);
         rollBtn.onClick.Set(roll);
         rewardList.itemRenderer = RewardListRenderer;
         receiveRewardList.itemRenderer = ReceiveRewardListRenderer;
