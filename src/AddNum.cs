@@ -18,52 +18,52 @@ public enum AddNumType
 /// </summary>
 public class AddNum : BaseTips
 {
-    private GComponent gp;
-    private Transition ut;
+    private GComponent popup;
+    private Transition popupTransition;
     private GTextField count;
     private AddNumType type;
     private object value;
     private Vector2 offset3dModelCamera;
     public override void Display()
     {
-        // common and commonText share one asset; any type not listed leaves gp unset.
+        // common and commonText share one asset; any type not listed leaves popup unset.
         switch (type)
         {
             case AddNumType.common:
-                gp = UIPackage.CreateObject("GameuiPackage", "AddNum1").asCom;
+                popup = UIPackage.CreateObject("GameuiPackage", "AddNum1").asCom;
                 break;
             case AddNumType.commonText:
-                gp = UIPackage.CreateObject("GameuiPackage", "AddNum1").asCom;
+                popup = UIPackage.CreateObject("GameuiPackage", "AddNum1").asCom;
                 break;
             case AddNumType.commonStar:
-                gp = UIPackage.CreateObject("ChapterPackage", "Addstar").asCom;
+                popup = UIPackage.CreateObject("ChapterPackage", "Addstar").asCom;
                 break;
             case AddNumType.scale:
-                gp = UIPackage.CreateObject("GameuiPackage", "AddNum2").asCom;
+                popup = UIPackage.CreateObject("GameuiPackage", "AddNum2").asCom;
                 break;
             case AddNumType.text:
-                gp = UIPackage.CreateObject("GameuiPackage", "AddJN").asCom;
+                popup = UIPackage.CreateObject("GameuiPackage", "AddJN").asCom;
                 break;
             case AddNumType.common_2:
-                gp = UIPackage.CreateObject("GameuiPackage", "AddNum4").asCom;
+                popup = UIPackage.CreateObject("GameuiPackage", "AddNum4").asCom;
                 break;
             case AddNumType.bloodNum:
-                gp = UIPackage.CreateObject("GameuiPackage", "AddNum5").asCom;
+                popup = UIPackage.CreateObject("GameuiPackage", "AddNum5").asCom;
                 break;
             default:
                 break;
         }
         // Not touchable, so the popup never blocks clicks under it.
-        gp.touchable = false;
-        GRoot.inst.AddChild(gp);
-        count = gp.GetChild("text").asTextField;
-        ut = gp.GetTransition("t0");
-        gp.x = offset3dModelCamera.x;
-        gp.y = offset3dModelCamera.y;
+        popup.touchable = false;
+        GRoot.inst.AddChild(popup);
+        count = popup.GetChild("text").asTextField;
+        popupTransition = popup.GetTransition("t0");
+        popup.x = offset3dModelCamera.x;
+        popup.y = offset3dModelCamera.y;
         count.text = value.ToString();
         // If playing the transition throws, dispose at once so the popup doesn't stay on screen.
         try {
-            ut.Play(()=> {
+            popupTransition.Play(()=> {
                 Dispose();
             });
         }
@@ -99,7 +99,7 @@ public class AddNum : BaseTips
     public override void Dispose()
     {
         base.Dispose();
-        GRoot.inst.RemoveChild(gp,true);
+        GRoot.inst.RemoveChild(popup,true);
     }
 
 }
