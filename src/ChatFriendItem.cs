@@ -8,7 +8,7 @@ using System;
 public class ChatFriendItem:GButton
 {
     public GObject red;
-    private GLoader pu;
+    private GLoader headIcon;
     private GLoader vip;
     private GObject online;
     private GObject offline;
@@ -22,7 +22,7 @@ public class ChatFriendItem:GButton
     {
         base.ConstructFromXML(xml);
         red = GetChild("red");
-        pu = GetChild("head_icon").asLoader;
+        headIcon = GetChild("head_icon").asLoader;
         vip = GetChild("vip").asLoader;
         online = GetChild("online");
         offline = GetChild("offline");

@@ -8,7 +8,7 @@ using FairyGUI;
 public class EquipmentGemSetItem:GComponent
 {
 	private GLoader ico;
-	private GLoader ric;
+	private GLoader box;
 
 	public Controller setCtrl;
 	public Controller selectCtrl;
@@ -22,7 +22,7 @@ public class EquipmentGemSetItem:GComponent
     public override void ConstructFromXML(FairyGUI.Utils.XML xml)
 	{
         base.ConstructFromXML(xml);
-		ric=GetChild("box").asLoader;
+		box=GetChild("box").asLoader;
 		ico=GetChild("ItemIcon").asLoader;
 	    selectCtrl = GetController("equipt");
 		setCtrl = GetController("xiangqian");
@@ -37,7 +37,7 @@ public class EquipmentGemSetItem:GComponent
 		var soulData = LoadTables.GetInstance().GetValue<EquipmentSoulListTable>(data.SpiritId);
 
 		ico.url = string.Format(@"ui://HuluUi/{0}",soulData.IconID);
-		ric.url = string.Format(@"ui://BagPackage/pz_box{0}",data.SpiritGrade==0?1:data.SpiritGrade);
+		box.url = string.Format(@"ui://BagPackage/pz_box{0}",data.SpiritGrade==0?1:data.SpiritGrade);
 		setCtrl.selectedIndex = data.SpiritStatus == 1 ? 1 : 0;
 		selectCtrl.selectedIndex = 0;
 	    mName.text = soulData.PropName;
@@ -79,7 +79,7 @@ public class EquipmentGemSetItem:GComponent
 		selectCtrl.selectedIndex = 0;
 	    mBottomLine.visible = false;
 		ico.url = string.Empty;
-		ric.url = "ui://BagPackage/pz_box1";
+		box.url = "ui://BagPackage/pz_box1";
 	    mName.text = string.Empty;
 	    OnTouch = null;
 		OnPressTouch = null;

@@ -8,7 +8,7 @@ using System;
 /// </summary>
 public class EquipmentIcon : GButton
 {
-	private GLoader ric;
+	private GLoader box;
 	private GLoader ico;
 	private Controller lockCtrl;
 	private Controller typeCtrl;
@@ -29,7 +29,7 @@ public class EquipmentIcon : GButton
 	public override void ConstructFromXML(FairyGUI.Utils.XML xml)
 	{
 		base.ConstructFromXML(xml);
-		ric = GetChild("box").asLoader;
+		box = GetChild("box").asLoader;
 		ico = GetChild("ItemIcon").asLoader;
 		lockCtrl = GetController("lock");
 		typeCtrl = GetController("equipt");
@@ -68,7 +68,7 @@ public class EquipmentIcon : GButton
 		xuhao = i;
 		ico.url = string.Format(@"ui://HuluUi/{0}",LoadTables.GetInstance().GetValue<EquipmentListTable>(data.EquipmentId).EPIcon);
 		// Grade 0 is shown with frame 1.
-		ric.url = string.Format(@"ui://BagPackage/pz_box{0}",data.EquipmentGrade == 0 ? 1 : data.EquipmentGrade);
+		box.url = string.Format(@"ui://BagPackage/pz_box{0}",data.EquipmentGrade == 0 ? 1 : data.EquipmentGrade);
 		lockCtrl.selectedIndex = show ? 0 : 1;
 		// Page 0 is not assigned, 1 is assigned to the current cannon, 2 is another cannon.
 		typeCtrl.selectedIndex = data.FortId != 0 ? (data.FortId != HLTrain.Instance.curBatteryData.id ? 2 : 1) : 0;
@@ -89,7 +89,7 @@ public class EquipmentIcon : GButton
 		xuhao = i;
 		var propTable = LoadTables.GetInstance().GetValue<PropTable>(data.PropID);
 		ico.url = string.Format(@"ui://HuluUi/{0}", propTable.Pic);
-		ric.url = string.Format(@"ui://BagPackage/pz_box{0}", data.Quality);
+		box.url = string.Format(@"ui://BagPackage/pz_box{0}", data.Quality);
 		SetTouch(action);
 	}
 
@@ -98,7 +98,7 @@ public class EquipmentIcon : GButton
 		xuhao = i;
 		var aData = LoadTables.GetInstance().GetValue<AmuletListTable>(data.AmuletID);
 		ico.url = string.Format(@"ui://MagicPackage/{0}", aData.ArtID);
-		ric.url = string.Format(@"ui://BagPackage/pz_box{0}", data.Quality);
+		box.url = string.Format(@"ui://BagPackage/pz_box{0}", data.Quality);
 		if (data.YuanSoulId != 0)
 		{
 			var soulData = LoadTables.GetInstance().GetValue<SpiritListTable>(data.YuanSoulId);
@@ -115,7 +115,7 @@ public class EquipmentIcon : GButton
 	{
 		xuhao = i;
 		ico.url = string.Format(@"ui://HuluUi/{0}", LoadTables.GetInstance().GetValue<EquipmentListTable>(data.EquipmentId).EPIcon);
-		ric.url = string.Format(@"ui://BagPackage/pz_box{0}", data.EquipmentGrade == 0 ? 1 : data.EquipmentGrade);
+		box.url = string.Format(@"ui://BagPackage/pz_box{0}", data.EquipmentGrade == 0 ? 1 : data.EquipmentGrade);
 
 		// Toggling visibility forces the loader to refresh the first time a non-empty icon is set.
 		if (isChange&&ico.url!=string.Empty)
@@ -177,7 +177,7 @@ public class EquipmentIcon : GButton
 	public void SetNull(int? i = null)
 	{
 		ico.url = string.Empty;
-		ric.url = "ui://BagPackage/pz_box1";
+		box.url = "ui://BagPackage/pz_box1";
 		OnTouch = null;
 		if (zhulin != null)
 		{

@@ -15,7 +15,7 @@ public class Mail : BaseUIForm
     public GList mailRewardItemList;
 
     GTextField time;
-    GObject bgf;
+    GObject timeGroup;
 
     /// <summary>
     /// Lazily created, and always opened in popup mode.
@@ -62,7 +62,7 @@ public class Mail : BaseUIForm
         mailList = Content.GetChild("mailList").asList;
         mailRewardItemList = Content.GetChild("rewardItemList").asList;
         time = Content.GetChild("time").asTextField;
-        bgf = Content.GetChild("timegroup");
+        timeGroup = Content.GetChild("timegroup");
 
         var frame = Content.GetChild("frame").asCom;
         frame.GetChild("closeButton").onClick.Set(close);
@@ -241,7 +241,7 @@ public class Mail : BaseUIForm
             Singleton<HttpHelper>.Instance.requestReadOrDeleteMailReward<HttpMsg>("InterfaceQpApi/getMsgReadAndDel.aspx",
                 calllBackReadmail, MainUI.LoginMsg.dwUserID.ToString(), maildata[index].EId.ToString(), maildata[index].IsReceive.ToString(), "read");
 
-        bgf.visible = maildata[index].EnclosureEndTime != string.Empty;
+        timeGroup.visible = maildata[index].EnclosureEndTime != string.Empty;
         time.text = maildata[index].EnclosureEndTime;
 
         // An empty EnclosureEndTime means the attachment never expires. Once the parsed time is
@@ -329,7 +329,7 @@ public class Mail : BaseUIForm
         maildata.Clear();
         receiveBtn.visible = false;
         deleteBtn.visible = false;
-        bgf.visible = false;
+        timeGroup.visible = false;
         if (_getMaillDataCallBack != null)
             _getMaillDataCallBack(0);
     }
