@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class CheckRendering : MonoBehaviour {
-    SkinnedMeshRenderer fg;
+    SkinnedMeshRenderer meshRenderer;
     public string audioName; // 播放的音频名，默认为null
     public FishProp fishProp;
     // 用来判定怪物是否在主相机的视锥体中
@@ -9,7 +9,7 @@ public class CheckRendering : MonoBehaviour {
 
     void Start () {
         // 获取顶层节点下子节点的SkinnedMeshRenderer
-        fg = GetComponentInChildren<SkinnedMeshRenderer>();
+        meshRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
     }
 
     /// <summary>
@@ -22,7 +22,7 @@ public class CheckRendering : MonoBehaviour {
         
         // Only the bounds min, max and center are sampled, so a fish whose corners and center are
         // all off screen counts as invisible even if part of it shows.
-        bool rendering = IsInView(fg.bounds.min) || IsInView(fg.bounds.max) || IsInView(fg.bounds.center);
+        bool rendering = IsInView(meshRenderer.bounds.min) || IsInView(meshRenderer.bounds.max) || IsInView(meshRenderer.bounds.center);
 
         // Work happens only on a visibility change, so the shared on-screen list is touched once
         // per transition, not per frame.
