@@ -20,7 +20,7 @@ public class ModelView : GComponent
     private List<Transform> effect;
     private int id = 0;
     private bool isShowPaoDan = false;
-    private CannonResTable bo;
+    private CannonResTable cannonRes;
     private BatteryData battery;
     private Vector3 defaultModelPos;
     private Vector3 defaultModelRot;
@@ -77,8 +77,8 @@ public class ModelView : GComponent
                 }
             }
         }
-        // The table row must be read before load, because its callback and playAnim use bo.
-        bo = LoadTables.GetInstance().GetValue<CannonResTable>(this.id);
+        // The table row must be read before load, because its callback and playAnim use cannonRes.
+        cannonRes = LoadTables.GetInstance().GetValue<CannonResTable>(this.id);
         load(isPlay,action);
         //默认展示模型
         GetChild("model").visible = true;
@@ -101,7 +101,7 @@ public class ModelView : GComponent
     {
         if (model != null)
         {
-            playAnim(bo.displayAct, bo.displayEffect, bo.displayEffectNew, false);
+            playAnim(cannonRes.displayAct, cannonRes.displayEffect, cannonRes.displayEffectNew, false);
         }
         if (animatorPaoDan != null)
             animatorPaoDan.Play("Dz_qiwa_hl_zs_001");
@@ -139,7 +139,7 @@ public class ModelView : GComponent
                     LoadModel("PrefabsRes3D/Qiwa_hl_001",
                         (g) => {
                             animatorPaoDan = g.GetComponent<Animator>();
-                            playAnim(bo.standByAct, bo.standByEffect, bo.standByEffectNew, true, isPlay);
+                            playAnim(cannonRes.standByAct, cannonRes.standByEffect, cannonRes.standByEffectNew, true, isPlay);
                             animatorPaoDan.Play("Dz_qiwa_hl_dj_001");
                             isInitPaoDan = false;
                         });
@@ -147,7 +147,7 @@ public class ModelView : GComponent
                 else
                 {
                     //加载默认动画
-                    playAnim(bo.standByAct, bo.standByEffect, bo.standByEffectNew, true, isPlay);
+                    playAnim(cannonRes.standByAct, cannonRes.standByEffect, cannonRes.standByEffectNew, true, isPlay);
                 }
                 if (action != null)
                 {
@@ -362,8 +362,8 @@ public class ModelView : GComponent
         if (!isStandBy)
         {
             isShowPaoDan = true;
-            AudioManager.Instance.PlayEffect(bo.SkillShow, false);
-            MyTimer timer = new MyTimer(bo.displayTime, 1);
+            AudioManager.Instance.PlayEffect(cannonRes.SkillShow, false);
+            MyTimer timer = new MyTimer(cannonRes.displayTime, 1);
             timer.OnEnd += OnAniOver;
             timer.Start();
 
@@ -422,11 +422,11 @@ public class ModelView : GComponent
         PointType pointType = PointType.Body;
         if (type == 1)
         {
-            pointType = isStandBy ? (PointType)bo.standByPoint : (PointType)bo.displayPoint;
+            pointType = isStandBy ? (PointType)cannonRes.standByPoint : (PointType)cannonRes.displayPoint;
         }
         else if (type == 2)
         {
-            pointType = isStandBy ? (PointType)bo.standByEffectNewPoint : (PointType)bo.displayEffectNewPoint;
+            pointType = isStandBy ? (PointType)cannonRes.standByEffectNewPoint : (PointType)cannonRes.displayEffectNewPoint;
         }
         else if (type == 3)
         {
@@ -472,7 +472,7 @@ public class ModelView : GComponent
     {
         DestroyEffectTrans();
         isShowPaoDan = false;
-        playAnim(bo.standByAct, bo.standByEffect, bo.standByEffectNew, true);
+        playAnim(cannonRes.standByAct, cannonRes.standByEffect, cannonRes.standByEffectNew, true);
     }
     private void OnHlwActive()
     {
