@@ -10,7 +10,7 @@ public class GetWayPanel : BaseUIForm
 	GList list;
 	List<GetWay> info;
 	int tipID;
-	string gu;
+	string tipValue;
     private static GetWayPanel _instance;
     public static GetWayPanel Instance
     {
@@ -42,7 +42,7 @@ public class GetWayPanel : BaseUIForm
         }
 		 if(arvgs.Length > 2)
 		{
-            gu = arvgs[2].ToString();
+            tipValue = arvgs[2].ToString();
         }
 	}
 	protected override void OnInit()
@@ -61,11 +61,11 @@ public class GetWayPanel : BaseUIForm
 	{
 		base.OnAddForm();
 		list.numItems = info.Count;
-		// With an empty gu the tip text is shown raw; otherwise gu fills its {0} slot.
-		if(gu==string.Empty)
+		// With an empty tipValue the tip text is shown raw; otherwise tipValue fills its {0} slot.
+		if(tipValue==string.Empty)
 		tips.text=LoadTables.GetInstance().GetValue<Game_StringTable>(tipID).msg;
 		else
-		tips.text=string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(tipID).msg,gu);
+		tips.text=string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(tipID).msg,tipValue);
 	}
 
 	void ListRender(int index, GObject item)
