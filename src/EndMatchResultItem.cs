@@ -39,7 +39,7 @@ public class EndMatchResultItem : GComponent
             // Ranks 1 to 3 show only an icon named after the rank, such as no2; higher ranks show
             // only the number.
             this.rankText.text = nRank > 3 ? nRank.ToString() : string.Empty;
-            if (nRank >= (int)1 && nRank <= (int)3)
+            if (nRank >= 1 && nRank <= 3)
             {
                 this.rankIcon.visible = true;
                 this.rankIcon.url = "ui://HuluUi/no"+nRank;

@@ -68,7 +68,7 @@ public class EndMatchResultPanel : BaseUIForm
             EndMatchResultItem item= (EndMatchResultItem)this.rankList.GetChildAt(pos);
             item.SetPrize(prizeNode);
             // Only ranks 1 to 3 play a celebration effect, picked by rank number.
-            if (rank >= (int)1 && rank <= (int)3)
+            if (rank >= 1 && rank <= 3)
             {
                 UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_bisaijieguo_"+rank,this.SuccessAct, Vector3.zero,  f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero,false,false);
             }
