@@ -14,7 +14,7 @@ public class FiredBullets : MonoBehaviour
     public static bool isAutoFire;
     /// <summary>切换场景时不开火</summary>
     public static bool isSwitchingScene;
-    public static GComponent aaf;
+    public static GComponent effectLayer;
     private static int bulletID;
 
     public Vector3 cannonWorldPos;

@@ -736,7 +736,7 @@ public partial class FishingBattleUI : BaseUIForm
                 firedBullet.enabled = true;
             }
             firedBullet.cannonWorldPos = hulu.transform.position;
-            FiredBullets.aaf = CurViewport3;
+            FiredBullets.effectLayer = CurViewport3;
             firedBullet.uChairID = uChairID;
             firedBullet.cannonID = cannonID;
             firedBullet.cannonSelfIndex = cannonSelfIndex;
