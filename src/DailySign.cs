@@ -13,17 +13,17 @@ public class DailySign : BaseUIForm
 
     private int match;
 
-    private static DailySign dz;
+    private static DailySign instance;
     public static DailySign Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new DailySign();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new DailySign();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
     protected override void OnInit()
@@ -36,9 +36,9 @@ public class DailySign : BaseUIForm
         list.itemRenderer = DailySignIndex;
         signBtn.onClick.Set(onSign);
     }
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         SetHideCallBack(null);
         freshData();
     }
@@ -133,7 +133,7 @@ public class DailySign : BaseUIForm
     /// <summary>
     /// 该面板释放时的事件
     /// </summary>
-    protected override void lq()
+    protected override void OnFormHidden()
     {
 
         UIManager.Instance.RemoveUIForm("DailySign");

@@ -35,9 +35,9 @@ public class EndMatchResultPanel : BaseUIForm
         List<MatchQuickRankInfo> items;
         GList rankList;
         GGraph SuccessAct;
-        protected override void dm()
+        protected override void OnFormShown()
         {
-            base.dm();
+            base.OnFormShown();
             // Expects data[0] to be a CMD_S_MATCH_QUICK_END_NTF; any other payload leaves the
             // previous list as it was.
             object[] objs = this.data as object[];
@@ -68,13 +68,13 @@ public class EndMatchResultPanel : BaseUIForm
             EndMatchResultItem item= (EndMatchResultItem)this.rankList.GetChildAt(pos);
             item.SetPrize(prizeNode);
             // Only ranks 1 to 3 play a celebration effect, picked by rank number.
-            if (rank >= (int)1 && rank <= (int)3)
+            if (rank >= 1 && rank <= 3)
             {
                 UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_bisaijieguo_"+rank,this.SuccessAct, Vector3.zero,  f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero,false,false);
             }
         }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm(UIName.EndMatchResultPanel);
     }

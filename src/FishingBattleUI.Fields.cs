@@ -14,9 +14,6 @@ public partial class FishingBattleUI : BaseUIForm
     #region 炮台
     /// <summary>炮台（按逻辑座位 0-3）</summary>
     private FishCannon[] modelGos { get { return fishCannons; } }
-    private FishCannon[] abt { get { return fishCannons; } }
-    private GComponent[] abr { get { return paoComponent; } }
-    private GComponent[] abs { get { return paoKouComponents; } }
     /// <summary>炮台子弹数（按逻辑座位），玩家离开时隐藏</summary>
     private GObject[] bulletCount { get { return Array.ConvertAll(fishCannons, c => (GObject)c.bulletOrGoldTextField); } }
     private GObject[] oriBulletCount { get { return Array.ConvertAll(fishCannons, c => (GObject)c.bulletOrGold); } }
@@ -36,48 +33,34 @@ public partial class FishingBattleUI : BaseUIForm
     /// <summary>子弹所在平面到主相机的距离</summary>
     private float spawnPointZ { get { return bulletParentTransformFinalZPos; } }
     private Transform skillEffectParent { get { return m_TransBulletCapacity; } }
-    private Transform aap { get { return m_TransBulletCapacity; } }
-    private Vector3 agl { get { return effectScale; } }
-    private Dictionary<int, Queue<GTextField>> agk { get { return floatTextPool; } }
     private Vector3[] fourCorners = new Vector3[4];
     private BulletRes crtBulletRes;
     /// <summary>闯关道具剩余秒数</summary>
     private int gatePropTime;
     private List<MonthlyCardData> monthlyCards;
     private List<FishProp> fishBoxList = new List<FishProp>();
-    private GComponent acv { get { return CurViewport; } }
-    private GComponent acw { get { return CurViewport2; } }
-    private GComponent acx { get { return CurViewport3; } }
     private GComponent fguiEffectLayer1 { get { return CurViewport; } }
     private GComponent fguiEffectLayer2 { get { return CurViewport2; } }
     private GComponent fguiEffectLayer3 { get { return CurViewport3; } }
     #endregion
 
     #region 金币飘数（按逻辑座位）
-    private Transform[] abu { get { MakeChairMarkers(); return logicChairIDMarkerContainers; } }
-    private TextMesh[] abv { get { MakeChairMarkers(); return serverChairIDTextMeshes; } }
-    private bool[] abw { get { return cannonTransitionQueueReadyUpdate; } }
-    private Dictionary<ushort, Queue<long>> abx { get { return uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue; } }
+    private Transform[] chairMarkers { get { MakeChairMarkers(); return logicChairIDMarkerContainers; } }
+    private TextMesh[] chairMarkerTexts { get { MakeChairMarkers(); return serverChairIDTextMeshes; } }
     private GameObject[] lastReceiveDatas = new GameObject[4];
     private List<GameObject> lastRDList = new List<GameObject>();
     private Dictionary<ushort, Queue<long>> sumReceiveDataDict { get { return uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue; } }
     private bool[] isRepeatedReceivedList { get { return cannonTransitionQueueReadyUpdate; } }
-    private Dictionary<GComponent, Tweener> acz { get { return PaotaiTweenerLookupDictionary; } }
-    private Dictionary<GGraph, Tweener> ada { get { return JiaodianTweenerLookupDictionary; } }
-    private List<GComponent> adb { get { return goldTweenLookupList; } }
     #endregion
 
     #region 房间
-    private GoldSubType afk { get { return goldSubType; } set { goldSubType = value; } }
     private GoldSubType GoldRoomType { get { return goldSubType; } }
-    private GateSubType afl { get { return gateSubType; } set { gateSubType = value; } }
     /// <summary>闯关的玩法：进入房间前由选关的界面设置（常规关卡、王城副本）</summary>
     public GateSubType gateRoomType { get { return gateSubType; } set { gateSubType = value; } }
-    private CMD_S_GameStatus afu { get { return gameStatus; } set { gameStatus = value; } }
     /// <summary>正在退出房间</summary>
-    private bool aau;
+    private bool isExitingRoom;
     /// <summary>正在结算，不处理鱼的死亡</summary>
-    private bool afv;
+    private bool isSettling;
     private int crtScore;
     private long cachedScore;
     private int curLuckValue;
@@ -103,72 +86,45 @@ public partial class FishingBattleUI : BaseUIForm
     #endregion
 
     #region 闯关
-    private ClassicalTask aca { get { return ct; } }
-    private GateTarget acb { get { return gt; } }
-    private GGraph acc { get { return endTask; } }
-    private CMD_S_GameTaskStart acd { get { return gameTaskStart; } set { gameTaskStart = value; } }
     /// <summary>任务剩余秒数</summary>
-    private int ace;
+    private int taskSecondsLeft;
     /// <summary>同一时间只显示一个鱼来袭提示</summary>
-    private bool afd = true;
-    /// <summary>鱼来袭提示出现的位置</summary>
-    private GObject afb { get { return boss_coming; } }
-    /// <summary>当前波次（从1起）和最后一波</summary>
-    private int afh = 1;
-    private int afi { get { return waveCount; } }
+    private bool canShowIncomingFish = true;
+    /// <summary>当前波次（从1起）</summary>
+    private int curGateWave = 1;
     /// <summary>当前波次要击杀的数量</summary>
-    private int afj;
+    private int curWaveNeedKill;
     /// <summary>出鱼计时（秒）和循环长度</summary>
-    private int afx;
-    private int afy;
+    private int gateTimerCount;
+    private int gateTimerLoopTime;
     /// <summary>时间轴id到出鱼时间点</summary>
-    private Dictionary<int, int> afz = new Dictionary<int, int>();
+    private Dictionary<int, int> timerAxisSpawnTimes = new Dictionary<int, int>();
     /// <summary>会召唤随机鱼阵的鱼uid到鱼阵id</summary>
-    private Dictionary<uint, int> aga = new Dictionary<uint, int>();
-    private bool agb;
+    private Dictionary<uint, int> summonerCrowdArrayIDs = new Dictionary<uint, int>();
+    private bool isRandomCrowdActive;
     /// <summary>客户端生成的鱼uid</summary>
-    private static uint afw;
+    private static uint clientFishUid;
     /// <summary>闯关开场（第一波）时显示的层</summary>
-    private GObject afe { get { return contentPane.GetChild("layerMsg"); } }
-    private GComponent afm { get { return checkpoint; } }
-    private GTextField afn { get { return txt_checkpointNum; } }
-    private Transition afo { get { return tran_checkpoint; } }
-    private GComponent afp { get { return waveTips; } }
-    private GTextField afq { get { return tips_waveTips; } }
-    private Transition afr { get { return tran_waveTips; } }
-    private GComponent aer { get { return jfMc; } }
-    private GTextField aet { get { return jfTime; } }
-    private GTextField aeq { get { return txt_cd; } }
-    private GList adt { get { return next_prop_gk; } }
-    private List<tagPlayerPropInfo> adu { get { return propInfoList_gk; } }
-    private int adx;
-    private long adz;
+    private GObject layerMsg { get { return contentPane.GetChild("layerMsg"); } }
+    private int taskPropIndex;
+    private long taskPropCount;
     #endregion
 
     #region 界面
-    private GComponent aev { get { return headMenu; } }
-    private ushort aew { get { return headMenuChairID; } }
-    private GLoader aax { get { return bullet_capacity_gray_icon; } }
-    private GLoader aay { get { return bullet_capacity_icon; } }
-    private GLoader abe { get { return skill_capacity_gray_icon; } }
-    private GLoader abf { get { return skill_capacity_icon; } }
-    /// <summary>子弹能量、技能能量的组件，退出房间时隐藏</summary>
-    private GObject aav { get { return m_bulletCapacity; } }
-    private GObject abb { get { return m_skillCapacity; } }
-    private GObject ade;
-    private GObject adf;
-    private bool adm;
-    private GObject adr;
-    private GObject ads;
-    private bool adv;
-    private bool aeh;
-    private bool aei;
-    private GComponent acn;
-    private GObject acj;
-    private bool acq;
-    private bool acr;
-    private bool acu;
-    private GObject aft;
+    private GObject autoShootOn;
+    private GObject autoShootOff;
+    private bool isAutoShootPending;
+    private GObject clearAllOn;
+    private GObject clearAllOff;
+    private bool isClearAllPending;
+    private bool isAutoFireEnabled;
+    private bool isAutoFireTogglePending;
+    private GComponent controlPanel;
+    private GObject cannonSeat;
+    private bool isSeatPressed;
+    private bool isSeatLeft;
+    private bool isSeatShown;
+    private GObject battlePower;
     private GList propList { get { return skillList_prop; } }
     // 子弹栏、能量条和闯关各层的部件，按名字从界面取
     private GObject btnShow { get { return prop.GetChild("btnShow"); } }
@@ -215,7 +171,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// <summary>
     /// 注册战斗的消息
     /// </summary>
-    private void pl()
+    private void RegisterBattleMessages()
     {
         GameEventManager em = Singleton<GameEventManager>.Instance;
         em.Register<MDM_GR_USER_SUB_GR_USER_COME>(ReceiveUserCome);
@@ -256,7 +212,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private void ReceiveGateInfo(CDM_S_OfflineGateInfo resData)
     {
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             qcsfLayer = resData.GateId - 1;
         }
@@ -304,7 +260,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private void ReceiveGameStatus(CMD_S_GameStatus resData)
     {
-        afu = resData;
+        gameStatus = resData;
         SurroundingWalls.Build(spawnPointZ);
         int cannonCount = resData.gameStatusInfo.Length / resData.gun_value.Length;
         for (ushort uChairID = 0; uChairID < resData.gun_value.Length; uChairID++)
@@ -397,19 +353,6 @@ public partial class FishingBattleUI : BaseUIForm
     }
 
     /// <summary>
-    /// 刷新座位的金币（子弹）显示
-    /// </summary>
-    private void ST(ushort uniqueChairID, long money)
-    {
-        RefreshGoldInfo(uniqueChairID, money);
-    }
-
-    private void oj(ushort uniqueChairID, long score)
-    {
-        RefreshGoldInfo(uniqueChairID, score);
-    }
-
-    /// <summary>
     /// 座位上炮台的全部设置：炮台属性、开火、炮倍和能量
     /// </summary>
     private void OnCannonMultipleChanged(ushort uChairID, int selfIndex, uint cannonID, int gunValue, long bodyMoney, uint initialEnergy, uint maxEnergy, int initiativeSkillId, tagPlayerFairyInfo fairyInfo, AmuletInfo userAmulet)
@@ -491,7 +434,7 @@ public partial class FishingBattleUI : BaseUIForm
         }
     }
 
-    private void li(ushort uniqueChairID, uint addEnergy, int type)
+    private void AddCannonEnergy(ushort uniqueChairID, uint addEnergy, int type)
     {
         List<CannonProp> cannonProps = FishingUtility.GetCannonProps(uniqueChairID);
         if (cannonProps.Count > 0)
@@ -546,7 +489,7 @@ public partial class FishingBattleUI : BaseUIForm
 
     private void OnFinishedTweening(ushort logicID)
     {
-        abw[logicID] = false;
+        cannonTransitionQueueReadyUpdate[logicID] = false;
         CannonProp cannonProp = FishingUtility.GetCannonPropOfLogicChairID(logicID);
         if (cannonProp != null)
         {
@@ -622,12 +565,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private bool IsLvStart()
     {
-        return isUIInit && afu != null;
-    }
-
-    private bool ns()
-    {
-        return isUIInit;
+        return isUIInit && gameStatus != null;
     }
 
     private PoolableFguiObjData GetFeaturedMetalInfo(string resID, GComponent parent, Vector3 fguiPos, Vector3 scale)
@@ -661,7 +599,7 @@ public partial class FishingBattleUI : BaseUIForm
         }
     }
 
-    private void ky(int index, int propID, int propCount, bool isAdd)
+    private void AddPropToBar(int index, int propID, int propCount, bool isAdd)
     {
         PickUpBoxAdded((uint)propID, (uint)propCount);
     }
@@ -699,15 +637,15 @@ public partial class FishingBattleUI : BaseUIForm
         }
         if (MainUI.hdcyGroupIDs.Contains(enterRoom.GroupID))
         {
-            afk = GoldSubType.HDCY;
+            goldSubType = GoldSubType.HDCY;
         }
         else if (MainUI.lydbGroupIDs.Contains(enterRoom.GroupID))
         {
-            afk = GoldSubType.LYDB;
+            goldSubType = GoldSubType.LYDB;
         }
         else
         {
-            afk = GoldSubType.YMBZ;
+            goldSubType = GoldSubType.YMBZ;
         }
         CheckToggleBulletWH();
     }
@@ -717,14 +655,14 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     private void RefreshGate()
     {
-        afh = 1;
+        curGateWave = 1;
         gateFishKilled = 0;
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             // 这一层从第一波重新出鱼；波数是这一层的组在时间轴里的最大波次
-            afx = 0;
-            afz.Clear();
-            acb.SetData(commonGateTableID);
+            gateTimerCount = 0;
+            timerAxisSpawnTimes.Clear();
+            gt.SetData(commonGateTableID);
             waveCount = 0;
             foreach (object row in LoadTables.GetInstance().GetDict<TimerAxis_QcsfTable>().Values)
             {
@@ -818,7 +756,7 @@ public partial class FishingBattleUI : BaseUIForm
     private void RemoveCommon(object param)
     {
         redbox.visible = false;
-        afd = true;
+        canShowIncomingFish = true;
     }
 
     private void PlayBGLoopMusic()
@@ -844,11 +782,6 @@ public partial class FishingBattleUI : BaseUIForm
     private void UserGetBenefitsInfoCallback(HttpConvert hc)
     {
         HttpUserGetBenefitsInfoHandler(hc);
-    }
-
-    private void ml()
-    {
-        UserGetBenefitsInfo();
     }
 
     private static void ReqStore(MallSecBuyBulletTable secBulletTable)
@@ -1053,49 +986,39 @@ public partial class FishingBattleUI : BaseUIForm
         }
     }
 
-    private void hm(HttpConvert hc)
+    private void SetControlPanelOpen(bool isOpen, int type)
     {
-        OnHttpTips(hc);
+        controlPanel.visible = isOpen;
     }
 
-    private void iu(bool isOpen, int type)
+    private void SetCannonSeatVisible(bool isShow)
     {
-        acn.visible = isOpen;
+        cannonSeat.visible = isShow;
     }
 
-    private bool iv()
+    private void HideCannonSeat()
     {
-        return acu;
+        cannonSeat.visible = false;
     }
 
-    private void hj(bool isShow)
+    private void HideLayerMsg()
     {
-        acj.visible = isShow;
+        layerMsg.visible = false;
     }
 
-    private void il()
+    private void HideCheckpoint()
     {
-        acj.visible = false;
+        checkpoint.visible = false;
     }
 
-    private void lo()
+    private void HideWaveTips()
     {
-        afe.visible = false;
+        waveTips.visible = false;
     }
 
-    private void qr()
+    private void OnControlPanelOpened()
     {
-        afm.visible = false;
-    }
-
-    private void qs()
-    {
-        afp.visible = false;
-    }
-
-    private void qt()
-    {
-        acn.touchable = true;
+        controlPanel.touchable = true;
     }
     #endregion
 }

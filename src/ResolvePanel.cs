@@ -18,17 +18,17 @@ public class ResolvePanel : BaseUIForm
     /// <summary>
     /// A single shared instance, created as a popup on first access.
     /// </summary>
-    static ResolvePanel dz;
+    static ResolvePanel instance;
     public static ResolvePanel Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new ResolvePanel();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new ResolvePanel();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
     protected override void OnInit()
@@ -52,9 +52,9 @@ public class ResolvePanel : BaseUIForm
 
 
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // The selection is rebuilt from the saved setting on every run, so toggles from an earlier
         // visit that was never confirmed are dropped.
         quality.Clear();
@@ -93,7 +93,7 @@ public class ResolvePanel : BaseUIForm
         }
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("ResolvePanel");
     }

@@ -59,17 +59,17 @@ public class SelectBattery : BaseUIForm
 
     private int count_num;
     private string RecommendCE, MaxRecommendCE; // 推荐战力，最大推荐战力
-    private static SelectBattery dz;
+    private static SelectBattery instance;
     public static SelectBattery Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new SelectBattery();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new SelectBattery();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
     /// <summary>
@@ -214,9 +214,9 @@ public class SelectBattery : BaseUIForm
     /// <summary>
     /// 重写一下面板刷新前的操作
     /// </summary>
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
 
         countFild.text = "0";
 
@@ -658,7 +658,7 @@ public class SelectBattery : BaseUIForm
     /// <summary>
     /// 该面板释放时的事件
     /// </summary>
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("SelectBattery");
          

@@ -22,17 +22,17 @@ public class SellPanel : BaseUIForm
     /// <summary>
     /// A single shared instance, so fields keep their values between openings.
     /// </summary>
-    static SellPanel dz;
+    static SellPanel instance;
     public static SellPanel Instance
     {
         get
         {
-            if (dz == null)
+            if (instance == null)
             {
-                dz = new SellPanel();
-                dz.FormMode = UIFormMode.Popup;
+                instance = new SellPanel();
+                instance.FormMode = UIFormMode.Popup;
             }
-            return dz;
+            return instance;
         }
     }
 
@@ -86,9 +86,9 @@ public class SellPanel : BaseUIForm
 
 
 
-    protected override void dm()
+    protected override void OnFormShown()
     {
-        base.dm();
+        base.OnFormShown();
         // Consumables start at quantity 0, so the total stays 0 until a quantity is entered.
         // Equipment is fixed at one.
         if (mType == SellType.Prop)
@@ -188,7 +188,7 @@ public class SellPanel : BaseUIForm
         close();
     }
 
-    protected override void lq()
+    protected override void OnFormHidden()
     {
         UIManager.Instance.RemoveUIForm("SellPanel");
     }

@@ -45,27 +45,27 @@ public partial class FishingBattleUI : BaseUIForm
 
     void AnimExitFishing(uint propID, uint propCount)
     {
-        // Prop 20004 adds propCount to the value held in adz before it is passed on. Prop 1 in
-        // GOLD mode is added directly to the local player's score, and the score display is
-        // refreshed.
+        // Prop 20004 adds propCount to the value held in taskPropCount before it is passed on.
+        // Prop 1 in GOLD mode is added directly to the local player's score, and the score display
+        // is refreshed.
         if (propID == 20004)
         {
-            ky(adx, (int)propID, (int)(adz + propCount), true);
+            AddPropToBar(taskPropIndex, (int)propID, (int)(taskPropCount + propCount), true);
         }
         else if (propID == 1 && FishingUtility.GetGameGenre() == GameGenre.GOLD)
         {
             CannonProp cannonProp = FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0];
             FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score += propCount;
-            oj(BulletCount.MyUniqueChairID, FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score);
+            RefreshGoldInfo(BulletCount.MyUniqueChairID, FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score);
         }
     }
 
     void FireFish_Tempo(uint itemID, uint itemCount, Vector2 position, ushort chairID, uint cannonID)
     {
         Debug.Log("ShowPrize itemID: " + itemID + " ,itemCount: " + itemCount);
-        if (!ns())
+        if (!isUIInit)
             return;
-        GComponent com = GComPoolingSystem.Spawn("GameuiPackage", "act_prize_fish", acw);
+        GComponent com = GComPoolingSystem.Spawn("GameuiPackage", "act_prize_fish", CurViewport2);
         GComponent prize = com.GetChild("prize").asCom;
         PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>((int)itemID);
         com.position = position;
@@ -95,36 +95,37 @@ public partial class FishingBattleUI : BaseUIForm
 
     void AbortFishHandler(MDM_GP_MATCH_SUB_GP_MATCH_ABORT_RESULT a)
     {
-        // Both loops rely on abr, abs and abt having at least abt.Length entries.
-        for (int i = 0; i < abt.Length; i++)
+        // Both loops rely on paoComponent, paoKouComponents and fishCannons having at least
+        // fishCannons.Length entries.
+        for (int i = 0; i < fishCannons.Length; i++)
         {
             Debug.Log("set cannon false - AbortFishHandler " + i);
 
-            GComponent cannon = abr[i];
+            GComponent cannon = paoComponent[i];
             bool b = false;
-            abs[i].visible = b;
+            paoKouComponents[i].visible = b;
             cannon.visible = b;
 
-            GObject recgObj = abt[i].jia;
+            GObject recgObj = fishCannons[i].jia;
             b = false;
-            abt[i].jian.visible = b;
+            fishCannons[i].jian.visible = b;
             recgObj.visible = b;
 
-            aav.visible = false;
-            abb.visible = false;
+            m_bulletCapacity.visible = false;
+            m_skillCapacity.visible = false;
         }
-        // aau is set before the form closes and the network is torn down.
-        aau = true;
+        // isExitingRoom is set before the form closes and the network is torn down.
+        isExitingRoom = true;
         ResetTweeners();
         ResetTweeners2();
         RemoveMmmComponents();
         if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
         {
-            if (afk == GoldSubType.YDYJ)
+            if (goldSubType == GoldSubType.YDYJ)
             {
                 UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
             }
-            else if (afk == GoldSubType.HDCY || afk == GoldSubType.LYDB)
+            else if (goldSubType == GoldSubType.HDCY || goldSubType == GoldSubType.LYDB)
             {
                 // In these sub-types a pending forced exit keeps the form open, which presumably
                 // leaves the settlement flow to close it.
@@ -133,7 +134,7 @@ public partial class FishingBattleUI : BaseUIForm
                     UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
                 }
             }
-            else if (afk == GoldSubType.YMBZ)
+            else if (goldSubType == GoldSubType.YMBZ)
             {
                 if (!BattleSettlement.isMustExit)
                 {
@@ -147,14 +148,14 @@ public partial class FishingBattleUI : BaseUIForm
         }
         else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
         {
-            if (afl == GateSubType.QCSF)
+            if (gateSubType == GateSubType.QCSF)
             {
                 UIManager.Instance.CloseOrReturnUIForms("FishingBattleUI");
             }
         }
-        for (int i = 0; i < abt.Length; i++)
+        for (int i = 0; i < fishCannons.Length; i++)
         {
-            FishCannon fishCannon = abt[i];
+            FishCannon fishCannon = fishCannons[i];
             GameObject cannonGo = fishCannon.hulu.displayObject.cachedTransform.transform.gameObject;
             if (cannonGo.GetComponent<FiredBullets>() != null)
             {
@@ -172,27 +173,27 @@ public partial class FishingBattleUI : BaseUIForm
 
     void ResetTweeners()
     {
-        foreach (var tween in acz)
+        foreach (var tween in PaotaiTweenerLookupDictionary)
         {
             tween.Value.Kill();
         }
-        acz.Clear();
+        PaotaiTweenerLookupDictionary.Clear();
     }
     void ResetTweeners2()
     {
-        foreach (var tween in ada)
+        foreach (var tween in JiaodianTweenerLookupDictionary)
         {
             tween.Value.Kill();
         }
-        ada.Clear();
+        JiaodianTweenerLookupDictionary.Clear();
     }
     void RemoveMmmComponents()
     {
-        foreach (var com in adb)
+        foreach (var com in goldTweenLookupList)
         {
             contentPane.RemoveChild(com, true);
         }
-        adb.Clear();
+        goldTweenLookupList.Clear();
     }
 
     #endregion
@@ -215,52 +216,52 @@ public partial class FishingBattleUI : BaseUIForm
 
     void ShowIncomingFish(int fishKindID)
     {
-        // afd works as a gate, so only one incoming-fish banner shows at a time. It is cleared
-        // when a banner starts and set again when redbox's transition finishes.
-        if (!afd)
+        // canShowIncomingFish works as a gate, so only one incoming-fish banner shows at a time. It
+        // is cleared when a banner starts and set again when redbox's transition finishes.
+        if (!canShowIncomingFish)
             return;
         FishTable fishTable = LoadTables.GetInstance().GetValue<FishTable>(fishKindID);
-        var pos = afb.position;
+        var pos = boss_coming.position;
         //鱼出现特效
         if (fishTable.EnterEffect != null)
         {
-            afd = false;
-            GComponent com = GComPoolingSystem.Spawn("GameuiPackage", fishTable.EnterEffect, acx);
+            canShowIncomingFish = false;
+            GComponent com = GComPoolingSystem.Spawn("GameuiPackage", fishTable.EnterEffect, CurViewport3);
             com.position = pos;
-            GComponent fff = com.GetChild("content").asCom;
-            GObject qp = fff.GetChild("without");
-            GList lieb = fff.GetChild("drop_goods").asList;
+            GComponent content = com.GetChild("content").asCom;
+            GObject withoutPlaceholder = content.GetChild("without");
+            GList lieb = content.GetChild("drop_goods").asList;
             // Match and stage modes, and fish without a type-1 reward or with rewardID 0, show the
             // "without" placeholder and an empty drop list.
             if (FishingUtility.GetGameGenre() == GameGenre.GATE || FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH || FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH || fishTable.rewardType != 1 || fishTable.rewardID == 0)
             {
-                qp.visible = true;
+                withoutPlaceholder.visible = true;
                 lieb.numItems = 0;
             }
 
             else
             {
-                qp.visible = false;
-                List<int> mom = new List<int>();
-                Dictionary<int, object> mam = LoadTables.GetInstance().GetDict<FishDropRewardTable>();
-                foreach (KeyValuePair<int, object> nan in mam)
+                withoutPlaceholder.visible = false;
+                List<int> dropPropKindIDs = new List<int>();
+                Dictionary<int, object> dropRewards = LoadTables.GetInstance().GetDict<FishDropRewardTable>();
+                foreach (KeyValuePair<int, object> pair in dropRewards)
                 {
-                    FishDropRewardTable nam = (FishDropRewardTable)nan.Value;
+                    FishDropRewardTable dropReward = (FishDropRewardTable)pair.Value;
                     // Each prop kind with a positive count is added once, even if several reward
                     // rows give it.
-                    if (nam.fishDropRewardID == fishTable.rewardID && nam.count > 0 && !mom.Contains(nam.propKindID))
+                    if (dropReward.fishDropRewardID == fishTable.rewardID && dropReward.count > 0 && !dropPropKindIDs.Contains(dropReward.propKindID))
                     {
-                        mom.Add(nam.propKindID);
+                        dropPropKindIDs.Add(dropReward.propKindID);
                     }
                 }
-                mom.Sort(delegate (int a, int b)
+                dropPropKindIDs.Sort(delegate (int a, int b)
                 {
                     return b.CompareTo(a);//从大到小排序
                 });
                 var listitemRender = new ListItemRenderer(delegate (int index, GObject obj)
                 {
                     GComponent prize = obj.asCom.GetChild("prize").asCom;
-                    PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>(mom[index]);
+                    PropTable propTable = LoadTables.GetInstance().GetValue<PropTable>(dropPropKindIDs[index]);
                     prize.GetChild("prize_icon").asLoader.url = "ui://HuluUi/" + propTable.Pic;
                     if (propTable.Quality == 0)
                     {
@@ -272,11 +273,11 @@ public partial class FishingBattleUI : BaseUIForm
                     }
                     // The count is looked up by the prop kind id used as a FishDropRewardTable
                     // key, not by the row matched above.
-                    prize.GetChild("count").asTextField.text = "x" + LoadTables.GetInstance().GetValue<FishDropRewardTable>(mom[index]).count;
+                    prize.GetChild("count").asTextField.text = "x" + LoadTables.GetInstance().GetValue<FishDropRewardTable>(dropPropKindIDs[index]).count;
                     prize.GetChild("name").asTextField.text = propTable.PropName;
                 });
                 lieb.itemRenderer = listitemRender;
-                lieb.numItems = mom.Count;
+                lieb.numItems = dropPropKindIDs.Count;
             }
 
             // Play(1, 0, ...) plays the transition once with no delay. The redbox transition below
@@ -304,7 +305,7 @@ public partial class FishingBattleUI : BaseUIForm
             redbox.visible = true;
             redbox.GetTransition("t0").Play(2, 0, new PlayCompleteCallback(delegate
             {
-                afd = true;
+                canShowIncomingFish = true;
                 com.Dispose();
             }));
         }
@@ -327,8 +328,8 @@ public partial class FishingBattleUI : BaseUIForm
     {
         Debug.Log("<color=#FFFF00>任务开始 fish_kind_id: </color>" + a.fish_kind_id);
         rw.visible = true;
-        aca.SetData(a);
-        acd = a;
+        ct.SetData(a);
+        gameTaskStart = a;
         StartTaskTime(a.task_time);
     }
     /// <summary>
@@ -337,7 +338,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="time">秒为单位</param>
     void StartTaskTime(int time)
     {
-        ace = time;
+        taskSecondsLeft = time;
         // Timers.inst.Add(1, 0, ...) fires TimeUp_Task every second with repeat 0, so it runs
         // until removed by TimeUp_Task itself or by StopTimer.
         Timers.inst.Add(1, 0, TimeUp_Task);
@@ -348,9 +349,9 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="param"></param>
     void TimeUp_Task(object param = null)
     {
-        // ace reaches zero only after the tick that displayed 0 has decremented it. The timer then
-        // removes itself and hides the panel for the current genre.
-        if (ace <= 0)
+        // taskSecondsLeft reaches zero only after the tick that displayed 0 has decremented it. The
+        // timer then removes itself and hides the panel for the current genre.
+        if (taskSecondsLeft <= 0)
         {
             Timers.inst.Remove(TimeUp_Task);
             if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
@@ -363,53 +364,53 @@ public partial class FishingBattleUI : BaseUIForm
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
             {
-                aer.visible = false;
+                jfMc.visible = false;
             }
         }
         else
         {
             if (FishingUtility.GetGameGenre() == GameGenre.GOLD)
             {
-                if (afk == GoldSubType.YDYJ || afk == GoldSubType.HDCY || afk == GoldSubType.LYDB)
+                if (goldSubType == GoldSubType.YDYJ || goldSubType == GoldSubType.HDCY || goldSubType == GoldSubType.LYDB)
                 {
-                    TimeWarning(aca.timerText2);
-                    // ace-- passes the current value to the formatter and then decrements it, so
-                    // the display shows the value before this tick's decrement.
-                    aca.timerText.text = aca.timerText2.text = FishingUtility.FormatSeconds_m_s(ace--);
+                    TimeWarning(ct.timerText2);
+                    // taskSecondsLeft-- passes the current value to the formatter and then
+                    // decrements it, so the display shows the value before this tick's decrement.
+                    ct.timerText.text = ct.timerText2.text = FishingUtility.FormatSeconds_m_s(taskSecondsLeft--);
                 }
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
             {
-                if (afl == GateSubType.GATE)
+                if (gateSubType == GateSubType.GATE)
                 {
-                    TimeWarning(acb.timerText2);
-                    acb.timerText.text = acb.timerText2.text = FishingUtility.FormatSeconds_m_s(ace--);
-                    GroupList_GateTable cdt = LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID);
-                    int starNum = acb.stars.Length;
+                    TimeWarning(gt.timerText2);
+                    gt.timerText.text = gt.timerText2.text = FishingUtility.FormatSeconds_m_s(taskSecondsLeft--);
+                    GroupList_GateTable gateTable = LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID);
+                    int starNum = gt.stars.Length;
                     // delta_time is seconds elapsed since the countdown began, taking WinTime1 in
-                    // milliseconds as the full limit. With WinTime1 = 120000 and ace = 90,
-                    // delta_time = 120 - 90 = 30.
-                    int delta_time = cdt.WinTime1 / 1000 - ace;
+                    // milliseconds as the full limit. With WinTime1 = 120000 and
+                    // taskSecondsLeft = 90, delta_time = 120 - 90 = 30.
+                    int delta_time = gateTable.WinTime1 / 1000 - taskSecondsLeft;
                     // Star thresholds are checked from the loosest limit down. Past WinTime1 no
                     // star is left, past WinTime2 one, past WinTime3 two, otherwise every star in
-                    // acb.stars stays lit.
-                    if (delta_time > cdt.WinTime1 / 1000)
+                    // gt.stars stays lit.
+                    if (delta_time > gateTable.WinTime1 / 1000)
                         starNum = 0;
-                    else if (delta_time > cdt.WinTime2 / 1000)
+                    else if (delta_time > gateTable.WinTime2 / 1000)
                     {
                         starNum = 1;
-                        acb.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime1 / 1000);
+                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, gateTable.WinTime1 / 1000);
                     }
-                    else if (delta_time > cdt.WinTime3 / 1000)
+                    else if (delta_time > gateTable.WinTime3 / 1000)
                     {
                         starNum = 2;
-                        acb.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, cdt.WinTime2 / 1000);
+                        gt.limitText.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(82).msg, gateTable.WinTime2 / 1000);
                     }
                     // Stars are only ever grayed here, never relit, so a star lost earlier stays
                     // gray on later ticks.
-                    for (int i = starNum; i < acb.stars.Length; i++)
+                    for (int i = starNum; i < gt.stars.Length; i++)
                     {
-                        acb.stars[i].grayed = true;
+                        gt.stars[i].grayed = true;
                     }
                     if (!Main.pauseStatus)
                     {
@@ -418,7 +419,7 @@ public partial class FishingBattleUI : BaseUIForm
                 }
                 else
                 {
-                    aeq.text = (ace--).ToString();
+                    txt_cd.text = (taskSecondsLeft--).ToString();
                     if (!Main.pauseStatus)
                     {
                         GateTimerTick_guild();
@@ -428,7 +429,7 @@ public partial class FishingBattleUI : BaseUIForm
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.DAILYMATCH)
             {
-                aet.text = (ace--).ToString();
+                jfTime.text = (taskSecondsLeft--).ToString();
             }
 
 
@@ -437,12 +438,12 @@ public partial class FishingBattleUI : BaseUIForm
 
     void TimeWarning(GTextField timerText)
     {
-        if (ace <= TIME_WARNING_START)
+        if (taskSecondsLeft <= TIME_WARNING_START)
         {
             // Inside the warning window the text blinks, showing on even seconds and hiding on odd
             // ones.
-            timerText.visible = ace % 2 == 0;
-            if (ace >= 0)
+            timerText.visible = taskSecondsLeft % 2 == 0;
+            if (taskSecondsLeft >= 0)
             {
                 FishingUtility.PlayAudio("timeWarning");
             }
@@ -455,35 +456,35 @@ public partial class FishingBattleUI : BaseUIForm
 
     void GateTimerTick()
     {
-        if (agb)
+        if (isRandomCrowdActive)
         {
             return;
         }
         // The loop length comes from FishConfigTable first, with ClubConfigTable entry 1 as the
-        // fallback when that gives 0. A zero afy would make the modulo below throw.
-        if (afy == 0)
+        // fallback when that gives 0. A zero gateTimerLoopTime would make the modulo below throw.
+        if (gateTimerLoopTime == 0)
         {
             FishConfigTable fcfgTable = LoadTables.GetInstance().GetValue<FishConfigTable>(commonGateTableID);
-            afy = fcfgTable.gateBuildFishLoopTime;
+            gateTimerLoopTime = fcfgTable.gateBuildFishLoopTime;
         }
-        if (afy == 0)
-            afy = LoadTables.GetInstance().GetValue<ClubConfigTable>(1).IntervalTime;
-        if (afx == 0)
+        if (gateTimerLoopTime == 0)
+            gateTimerLoopTime = LoadTables.GetInstance().GetValue<ClubConfigTable>(1).IntervalTime;
+        if (gateTimerCount == 0)
         {
             GateTimerTick_OnStart();
         }
-        // afx counts ticks and wraps at afy, so spawn points are matched in the range 0..afy-1.
-        // With afy = 30 the count goes 1..29, then 0. Reaching 0 rebuilds the spawn schedule on
-        // the next tick.
-        afx = afx + 1;
-        afx = afx % afy;
+        // gateTimerCount counts ticks and wraps at gateTimerLoopTime, so spawn points are matched
+        // in the range 0..gateTimerLoopTime-1. With gateTimerLoopTime = 30 the count goes 1..29,
+        // then 0. Reaching 0 rebuilds the spawn schedule on the next tick.
+        gateTimerCount = gateTimerCount + 1;
+        gateTimerCount = gateTimerCount % gateTimerLoopTime;
         List<int> killList = new List<int>();
         List<KeyValuePair<int, uint>> passedList = new List<KeyValuePair<int, uint>>();
-        // Keys are collected in killList and removed after the loop, because removing from afz
-        // while enumerating it would throw.
-        foreach (var pair in afz)
+        // Keys are collected in killList and removed after the loop, because removing from
+        // timerAxisSpawnTimes while enumerating it would throw.
+        foreach (var pair in timerAxisSpawnTimes)
         {
-            if (afx == pair.Value)
+            if (gateTimerCount == pair.Value)
             {
                 killList.Add(pair.Key);
                 GateTimerTick_CreateNormalTrace(pair.Key, passedList);
@@ -492,14 +493,14 @@ public partial class FishingBattleUI : BaseUIForm
         }
         for (int i = 0; i < killList.Count; i++)
         {
-            afz.Remove(killList[i]);
+            timerAxisSpawnTimes.Remove(killList[i]);
         }
 
     }
 
     void GateTimerTick_OnStart()
     {
-        afz.Clear();
+        timerAxisSpawnTimes.Clear();
         //region 区分是否有鱼.
         bool no_fish = (LoadTables.GetInstance().GetValue<GroupList_GateTable>(commonGateTableID).NormalFish == 0);
         Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_GroupTable>();
@@ -511,14 +512,14 @@ public partial class FishingBattleUI : BaseUIForm
             {
                 // Random.Range with int arguments excludes the upper bound, so +1 makes
                 // timePointEnd itself a possible spawn tick.
-                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+                timerAxisSpawnTimes.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
             }
         }
     }
 
     void GateTimerTick_CreateNormalTrace(int timerAxisID, List<KeyValuePair<int, uint>> existPath)
     {
-        Debug.Log("gateTimerCount: " + afx + " ,timerAxisID: " + timerAxisID);
+        Debug.Log("gateTimerCount: " + gateTimerCount + " ,timerAxisID: " + timerAxisID);
         TimerAxis_GroupTable traceTable = LoadTables.GetInstance().GetValue<TimerAxis_GroupTable>(timerAxisID);
         if (traceTable.fishOrCrowd == 0)//0:鱼, 1: 鱼群
         {
@@ -526,17 +527,17 @@ public partial class FishingBattleUI : BaseUIForm
             // The int overload of Random.Range excludes traceIDEnd and fishKindEnd, so those ends
             // are never picked.
             data.trace_id = (uint)UnityEngine.Random.Range(traceTable.traceIDStart, traceTable.traceIDEnd);
-            data.elapsedMS = afw;
+            data.elapsedMS = clientFishUid;
             data.fish_kind_id = (uint)UnityEngine.Random.Range(traceTable.fishKindStart, traceTable.fishKindEnd);
             // fish_uid is taken before the path check, so a rejected duplicate still uses up a
             // uid, and elapsedMS reuses the counter value from before the increment.
-            data.fish_uid = ++afw;
+            data.fish_uid = ++clientFishUid;
             // A trace id already used this tick causes the spawn to be dropped. passedList is
             // fresh per tick, so duplicates are only detected within one tick.
             if (IsPathExist(existPath, data.trace_id, timerAxisID)) return;
             if (traceTable.CrowdArray != 0)
             {
-                aga[data.fish_uid] = traceTable.CrowdArray;
+                summonerCrowdArrayIDs[data.fish_uid] = traceTable.CrowdArray;
             }
             data.Blood = LoadTables.GetInstance().GetValue<FishTable>((int)data.fish_kind_id).PVEBlood;
             existPath.Add(new KeyValuePair<int, uint>(timerAxisID, data.trace_id));
@@ -546,7 +547,7 @@ public partial class FishingBattleUI : BaseUIForm
         {
             MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF cdata = new MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF();
             cdata.trace_id = (uint)UnityEngine.Random.Range(traceTable.traceIDStart, traceTable.traceIDEnd);
-            cdata.elapsedMS = afw;
+            cdata.elapsedMS = clientFishUid;
             cdata.fishCrowdID = (uint)UnityEngine.Random.Range(traceTable.fishKindStart, traceTable.fishKindEnd);
             CrowdInfoTable cit = LoadTables.GetInstance().GetValue<CrowdInfoTable>((int)cdata.fishCrowdID);
             cdata.fish_count = (uint)cit.fishKindIDs.Count;
@@ -556,7 +557,7 @@ public partial class FishingBattleUI : BaseUIForm
             cdata.crowdFishInfos = new CrowdFishInfo[cdata.fish_count];
             for (int i = 0; i < cdata.fish_count; i++)
             {
-                cdata.crowdFishInfos[i].fish_uid = ++afw;
+                cdata.crowdFishInfos[i].fish_uid = ++clientFishUid;
                 cdata.crowdFishInfos[i].Blood = LoadTables.GetInstance().GetValue<FishTable>((int)cit.fishKindIDs[i]).PVEBlood;
             }
             if (IsPathExist(existPath, cdata.trace_id, timerAxisID)) return;
@@ -567,50 +568,50 @@ public partial class FishingBattleUI : BaseUIForm
 
     void GateTimerTick_guild()
     {
-        if (agb)
+        if (isRandomCrowdActive)
         {
             return;
         }
 
 
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
-            afj = TimerAxis_QcsfTable.GetCount(GetQcsfGroupID(), afh);
+            curWaveNeedKill = TimerAxis_QcsfTable.GetCount(GetQcsfGroupID(), curGateWave);
         }
-        else if (afl == GateSubType.GUILD_COPY)
+        else if (gateSubType == GateSubType.GUILD_COPY)
         {
-            afj = TimerAxis_GuildCopyTable.GetCount(GuildCopySelect.canFightGroupIndex, afh);
+            curWaveNeedKill = TimerAxis_GuildCopyTable.GetCount(GuildCopySelect.canFightGroupIndex, curGateWave);
         }
 
 
 
-        if (afx == 0)
+        if (gateTimerCount == 0)
         {
-            if (afl == GateSubType.QCSF)
+            if (gateSubType == GateSubType.QCSF)
             {
                 GateTimerTick_OnStart_QCSF();
             }
-            else if (afl == GateSubType.GUILD_COPY)
+            else if (gateSubType == GateSubType.GUILD_COPY)
             {
                 GateTimerTick_OnStart_GUILD_COPY();
             }
         }
-        // Unlike GateTimerTick, afx is not wrapped here. Each wave's schedule runs once, and it is
-        // rebuilt only while afx is 0.
-        afx = afx + 1;
+        // Unlike GateTimerTick, gateTimerCount is not wrapped here. Each wave's schedule runs once,
+        // and it is rebuilt only while gateTimerCount is 0.
+        gateTimerCount = gateTimerCount + 1;
 
         List<int> killList = new List<int>();
         List<KeyValuePair<int, uint>> passedList = new List<KeyValuePair<int, uint>>();
-        foreach (var pair in afz)
+        foreach (var pair in timerAxisSpawnTimes)
         {
-            if (afx == pair.Value)
+            if (gateTimerCount == pair.Value)
             {
                 killList.Add(pair.Key);
-                if (afl == GateSubType.QCSF)
+                if (gateSubType == GateSubType.QCSF)
                 {
                     GateTimerTick_CreateNormalTrace_QCSF(pair.Key, passedList);
                 }
-                else if (afl == GateSubType.GUILD_COPY)
+                else if (gateSubType == GateSubType.GUILD_COPY)
                 {
                     GateTimerTick_CreateNormalTrace_GUILD_COPY(pair.Key, passedList);
                 }
@@ -618,7 +619,7 @@ public partial class FishingBattleUI : BaseUIForm
         }
         for (int i = 0; i < killList.Count; i++)
         {
-            afz.Remove(killList[i]);
+            timerAxisSpawnTimes.Remove(killList[i]);
         }
     }
 
@@ -634,28 +635,28 @@ public partial class FishingBattleUI : BaseUIForm
 
     void GateTimerTick_OnStart_QCSF()
     {
-        afz.Clear();
+        timerAxisSpawnTimes.Clear();
         Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_QcsfTable>();
         foreach (var dict in axisDict)
         {
             TimerAxis_QcsfTable dt = (TimerAxis_QcsfTable)dict.Value;
-            if (dt.groupid == GetQcsfGroupID() && dt.wave == afh)
+            if (dt.groupid == GetQcsfGroupID() && dt.wave == curGateWave)
             {
-                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+                timerAxisSpawnTimes.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
             }
         }
     }
 
     void GateTimerTick_OnStart_GUILD_COPY()
     {
-        afz.Clear();
+        timerAxisSpawnTimes.Clear();
         Dictionary<int, object> axisDict = LoadTables.GetInstance().GetDict<TimerAxis_GuildCopyTable>();
         foreach (var dict in axisDict)
         {
             TimerAxis_GuildCopyTable dt = (TimerAxis_GuildCopyTable)dict.Value;
-            if (dt.groupid == GuildCopySelect.canFightGroupIndex && dt.wave == afh)
+            if (dt.groupid == GuildCopySelect.canFightGroupIndex && dt.wave == curGateWave)
             {
-                afz.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
+                timerAxisSpawnTimes.Add(dict.Key, UnityEngine.Random.Range(dt.timePointStart, dt.timePointEnd + 1));
             }
         }
     }
@@ -677,13 +678,13 @@ public partial class FishingBattleUI : BaseUIForm
         {
             MDM_GF_GAME_SUB_S_FISH_TRACE_NTF data = new MDM_GF_GAME_SUB_S_FISH_TRACE_NTF();
             data.trace_id = (uint)UnityEngine.Random.Range(traceIDStart, traceIDEnd);
-            data.elapsedMS = afw;
+            data.elapsedMS = clientFishUid;
             data.fish_kind_id = (uint)UnityEngine.Random.Range(fishKindStart, fishKindEnd);
-            data.fish_uid = ++afw;
+            data.fish_uid = ++clientFishUid;
             if (IsPathExist(existPath, data.trace_id, timerAxisID)) return;
             if (CrowdArray != 0)
             {
-                aga[data.fish_uid] = CrowdArray;
+                summonerCrowdArrayIDs[data.fish_uid] = CrowdArray;
             }
             data.Blood = GetFishBlood((int)data.fish_kind_id);
             // Each stage fish is reported to the server with its uid and blood before it is queued
@@ -697,14 +698,14 @@ public partial class FishingBattleUI : BaseUIForm
         {
             MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF cdata = new MDM_GF_GAME_SUB_S_CROWD_TRACE_NTF();
             cdata.trace_id = (uint)UnityEngine.Random.Range(traceIDStart, traceIDEnd);
-            cdata.elapsedMS = afw;
+            cdata.elapsedMS = clientFishUid;
             cdata.fishCrowdID = (uint)UnityEngine.Random.Range(fishKindStart, fishKindEnd);
             CrowdInfoTable cit = LoadTables.GetInstance().GetValue<CrowdInfoTable>((int)cdata.fishCrowdID);
             cdata.fish_count = (uint)cit.fishKindIDs.Count;
             cdata.crowdFishInfos = new CrowdFishInfo[cdata.fish_count];
             for (int i = 0; i < cdata.fish_count; i++)
             {
-                cdata.crowdFishInfos[i].fish_uid = ++afw;
+                cdata.crowdFishInfos[i].fish_uid = ++clientFishUid;
                 cdata.crowdFishInfos[i].Blood = GetFishBlood((int)cit.fishKindIDs[i]);
             }
             if (IsPathExist(existPath, cdata.trace_id, timerAxisID)) return;
@@ -720,14 +721,14 @@ public partial class FishingBattleUI : BaseUIForm
     int GetFishBlood(int fishKindID)
     {
         FishTable fishTable = LoadTables.GetInstance().GetValue<FishTable>(fishKindID);
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             // A nonzero PVEBlood in FishTable takes priority, otherwise blood comes from the group
             // table by layer and fish type. Modes other than QCSF and GUILD_COPY yield 0.
             return fishTable.PVEBlood != 0 ? fishTable.PVEBlood : ((GroupList_QcsfTable)LoadTables.GetInstance().GetDict<GroupList_QcsfTable>()
                 [GetQcsfGroupID()]).GetInitBlood(qcsfLayer + 1, fishTable.fishtype);
         }
-        else if (afl == GateSubType.GUILD_COPY)
+        else if (gateSubType == GateSubType.GUILD_COPY)
         {
             return fishTable.PVEBlood != 0 ? fishTable.PVEBlood : ((GroupList_GuildCopyTable)LoadTables.GetInstance().GetDict<GroupList_GuildCopyTable>()
               [GuildCopySelect.canFightGroupIndex]).GetInitBlood(fishTable.fishtype);
@@ -737,40 +738,40 @@ public partial class FishingBattleUI : BaseUIForm
 
     void CheckLayerState()
     {
-        if (afh == 1)
+        if (curGateWave == 1)
         {
-            afe.visible = true;
-            afm.visible = false;
-            if (afl == GateSubType.QCSF)
+            layerMsg.visible = true;
+            checkpoint.visible = false;
+            if (gateSubType == GateSubType.QCSF)
             {
-                afm.visible = true;
-                afn.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg,
+                checkpoint.visible = true;
+                txt_checkpointNum.text = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(397).msg,
                     qcsfLayer + 1);
-                afo.Play(new PlayCompleteCallback(qr));
+                tran_checkpoint.Play(new PlayCompleteCallback(HideCheckpoint));
             }
-            else if (afl == GateSubType.GUILD_COPY)
+            else if (gateSubType == GateSubType.GUILD_COPY)
             {
                 UpdateLayerState_GuildHd();
             }
-            lo();
+            HideLayerMsg();
         }
         else
         {
-            afm.visible = false;
-            afe.visible = true;
+            checkpoint.visible = false;
+            layerMsg.visible = true;
             UpdateLayerState_GuildHd();
         }
     }
 
     void UpdateLayerState_GuildHd()
     {
-        afp.visible = true;
-        string baseText = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(398).msg, afh);
-        // Waves before the last one (afi) show a numbered wave text, while the last wave shows
-        // string 396 instead.
-        string targetText = afh < afi ? baseText : LoadTables.GetInstance().GetValue<Game_StringTable>(396).msg;
-        afq.text = targetText;
-        afr.Play(new PlayCompleteCallback(qs));
+        waveTips.visible = true;
+        string baseText = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(398).msg, curGateWave);
+        // Waves before the last one (waveCount) show a numbered wave text, while the last wave
+        // shows string 396 instead.
+        string targetText = curGateWave < waveCount ? baseText : LoadTables.GetInstance().GetValue<Game_StringTable>(396).msg;
+        tips_waveTips.text = targetText;
+        tran_waveTips.Play(new PlayCompleteCallback(HideWaveTips));
     }
 
     bool IsPathExist(List<KeyValuePair<int, uint>> existPath, uint traceID, int timerAxisID)
@@ -805,7 +806,7 @@ public partial class FishingBattleUI : BaseUIForm
     {
         // Only a finish for the task currently shown grants rewards, but any finish message stops
         // the countdown.
-        if (acd.task_id == a.task_id)
+        if (gameTaskStart.task_id == a.task_id)
         {
             CongratulationsAnimation();
             FinishTask();
@@ -818,15 +819,15 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void CongratulationsAnimation()
     {
-        acc.visible = true;
-        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_jn_renwu_text", acc, Vector3.zero, global::f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
+        endTask.visible = true;
+        UIUtility.Instance.PlayEffect("Prefabs_Effect/ui_jn_renwu_text", endTask, Vector3.zero, global::f.PREFAB_SCALE_IN_GGRAPH, Vector3.zero, false, true);
     }
     void FinishTask()
     {
-        List<taskInfos> taskInfoData = acd.ValidTaskInfos();
+        List<taskInfos> taskInfoData = gameTaskStart.ValidTaskInfos();
         for (int i = 0; i < taskInfoData.Count; i++)
         {
-            FireFish_Tempo((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount, FlyTargetPosition(taskInfoData.Count, i), acd.chair_id, FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0].cannonID);
+            FireFish_Tempo((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount, FlyTargetPosition(taskInfoData.Count, i), gameTaskStart.chair_id, FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0].cannonID);
             AnimExitFishing((uint)taskInfoData[i].propId, (uint)taskInfoData[i].propCount);
         }
     }
@@ -839,7 +840,7 @@ public partial class FishingBattleUI : BaseUIForm
 
     void OnReceiveTaskStatus(CMD_S_GameTaskStatus a)
     {
-        aca.progressText.text = a.taskCount + "/" + acd.task_count;
+        ct.progressText.text = a.taskCount + "/" + gameTaskStart.task_count;
     }
 
     void StopTimer()
@@ -853,24 +854,24 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="a"></param>
     void OnReceiveGateProp(CMD_S_GateProp a)
     {
-        adu.Clear();
+        propInfoList_gk.Clear();
         // Every entry is listed with a count of 1, whatever the server sends. Props 20005 and
         // 20006 also add the current cannon's energy value.
         for (int i = 0; i < a.PropCounts; i++)
         {
             uint propID = (uint)a.PropId[i];
-            adu.Add(new tagPlayerPropInfo() { PropID = propID, PropCount = (uint)1 });
+            propInfoList_gk.Add(new tagPlayerPropInfo() { PropID = propID, PropCount = (uint)1 });
             if (propID == 20005 || propID == 20006)
             {
                 CannonProp cp = FishingUtility.GetCannonProps(BulletCount.MyUniqueChairID)[0];
                 if (cp != null)
                 {
                     int add = LoadTables.GetInstance().GetValue<CannonTable>((int)cp.cannonID).energy;
-                    li(BulletCount.MyUniqueChairID, (uint)add, 0);
+                    AddCannonEnergy(BulletCount.MyUniqueChairID, (uint)add, 0);
                 }
             }
         }
-        adt.numItems = a.PropCounts;
+        next_prop_gk.numItems = a.PropCounts;
     }
     /// <summary>
     /// 战斗结束，服务端返回战斗结算数据
@@ -878,12 +879,12 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="a"></param>
     void OnReceiveGateLayerResult(CMD_S_UserGateInfos a)
     {
-        if (afl == GateSubType.QCSF)
+        if (gateSubType == GateSubType.QCSF)
         {
             ShowQcsfLayerResult(a);
             return;
         }
-        aau = true;
+        isExitingRoom = true;
         // The abort request is sent before the result screen opens, and a star level of 0 means
         // failure.
         Network.FishNetwork.SendNetWorkMessage(new MDM_GP_MATCH_SUB_GP_MATCH_ABORT());
@@ -907,13 +908,13 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void OnPublicAddFriendButtonClick()
     {
-        aev.visible = false;
-        CannonProp cannonPropToAddFriend = FishingUtility.GetCannonPropOfLogicChairID(aew);
+        headMenu.visible = false;
+        CannonProp cannonPropToAddFriend = FishingUtility.GetCannonPropOfLogicChairID(headMenuChairID);
         if (cannonPropToAddFriend != null)
         {
             // The request pairs the logged-in user with the player seated at the chair selected in
-            // aew, and nothing is sent when that seat is empty.
-            Singleton<HttpHelper>.Instance.requestSendFriendApplication<string>("InterfaceQpApi/Friend/SetFriendApplication.aspx", new Action<HttpConvert>(hm), MainUI.LoginMsg.dwUserID.ToString(), cannonPropToAddFriend.userID.ToString());
+            // headMenuChairID, and nothing is sent when that seat is empty.
+            Singleton<HttpHelper>.Instance.requestSendFriendApplication<string>("InterfaceQpApi/Friend/SetFriendApplication.aspx", new Action<HttpConvert>(OnHttpTips), MainUI.LoginMsg.dwUserID.ToString(), cannonPropToAddFriend.userID.ToString());
         }
     }
     /// <summary>
@@ -921,8 +922,8 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void OnPublicViewProfileButtonClick()
     {
-        aev.visible = false;
-        CannonProp cannonPropToViewProfile = FishingUtility.GetCannonPropOfLogicChairID(aew);
+        headMenu.visible = false;
+        CannonProp cannonPropToViewProfile = FishingUtility.GetCannonPropOfLogicChairID(headMenuChairID);
         if (cannonPropToViewProfile != null)
             UIManager.Instance.ShowUIForms("OtherRoleMessag", (int)cannonPropToViewProfile.userID);
     }
@@ -942,30 +943,30 @@ public partial class FishingBattleUI : BaseUIForm
 
     void OnAutoShoot_Lose()
     {
-        ade.visible = false;
-        adf.visible = true;
-        adm = false;
+        autoShootOn.visible = false;
+        autoShootOff.visible = true;
+        isAutoShootPending = false;
     }
 
     void OnAutoShoot_Win()
     {
-        ade.visible = true;
-        adf.visible = false;
-        adm = false;
+        autoShootOn.visible = true;
+        autoShootOff.visible = false;
+        isAutoShootPending = false;
     }
 
     void OnClearAll_Lose()
     {
-        adr.visible = false;
-        ads.visible = true;
-        adv = false;
+        clearAllOn.visible = false;
+        clearAllOff.visible = true;
+        isClearAllPending = false;
     }
 
     void OnClearAll_Win()
     {
-        adr.visible = true;
-        ads.visible = false;
-        adv = false;
+        clearAllOn.visible = true;
+        clearAllOff.visible = false;
+        isClearAllPending = false;
     }
 
 
@@ -975,81 +976,81 @@ public partial class FishingBattleUI : BaseUIForm
 
     void OnControlPannelMoveLeftTouOut()
     {
-        acq = false;
-        acr = true;
-        acj.touchable = true;
+        isSeatPressed = false;
+        isSeatLeft = true;
+        cannonSeat.touchable = true;
     }
     void OnControlPannelMoveLeftRelease()
     {
-        iu(false, 1);
-        acu = false;
-        acn.touchable = false;
-        il();
+        SetControlPanelOpen(false, 1);
+        isSeatShown = false;
+        controlPanel.touchable = false;
+        HideCannonSeat();
     }
     void OnControlPannelMoveRightTouOut()
     {
-        acq = false;
-        acr = false;
-        acj.touchable = false;
+        isSeatPressed = false;
+        isSeatLeft = false;
+        cannonSeat.touchable = false;
     }
     void OnControlPannelMoveRightRelease()
     {
-        iu(false, 2);
-        acu = true;
-        acn.touchable = true;
-        hj(iv());
+        SetControlPanelOpen(false, 2);
+        isSeatShown = true;
+        controlPanel.touchable = true;
+        SetCannonSeatVisible(isSeatShown);
     }
     void OnControlPannelCancel()
     {
-        iu(false, 3);
-        acu = false;
-        acn.touchable = false;
+        SetControlPanelOpen(false, 3);
+        isSeatShown = false;
+        controlPanel.touchable = false;
     }
 
     void MarkAborting(object param)
     {
-        aau = true;
+        isExitingRoom = true;
     }
 
     void ResetBattlePowerScale()
     {
-        aft.scale = Vector2.one;
+        battlePower.scale = Vector2.one;
     }
 
     void EnableAutoFire()
     {
-        aeh = true;
-        aei = false;
+        isAutoFireEnabled = true;
+        isAutoFireTogglePending = false;
     }
 
     void DisableAutoFire()
     {
-        aeh = false;
-        aei = false;
+        isAutoFireEnabled = false;
+        isAutoFireTogglePending = false;
     }
 
     void OnControlPannelOpen()
     {
-        acq = false;
-        acr = true;
-        acj.touchable = true;
-        iu(true, 4);
-        acn.visible = true;
-        acn.touchable = true;
-        acn.GetTransition("t0").Play(new PlayCompleteCallback(qt));
+        isSeatPressed = false;
+        isSeatLeft = true;
+        cannonSeat.touchable = true;
+        SetControlPanelOpen(true, 4);
+        controlPanel.visible = true;
+        controlPanel.touchable = true;
+        controlPanel.GetTransition("t0").Play(new PlayCompleteCallback(OnControlPanelOpened));
     }
 
     void OnControlPannelResume()
     {
-        iu(false, 5);
-        acu = true;
-        acn.touchable = true;
-        hj(true);
+        SetControlPanelOpen(false, 5);
+        isSeatShown = true;
+        controlPanel.touchable = true;
+        SetCannonSeatVisible(true);
     }
 
     void ResetClearAllCheck()
     {
-        adm = false;
+        isAutoShootPending = false;
     }
 
     #endregion

@@ -26,15 +26,15 @@ public partial class FishingBattleUI : BaseUIForm
     {
         // Each effect type keeps its own pool of text fields, so a recycled field keeps the font
         // size and colour it was made with.
-        if (!agk.ContainsKey(efType))
+        if (!floatTextPool.ContainsKey(efType))
         {
-            agk.Add(efType, new Queue<GTextField>());
+            floatTextPool.Add(efType, new Queue<GTextField>());
         }
 
         GTextField text;
-        if (agk[efType].Count > 0)
+        if (floatTextPool[efType].Count > 0)
         {
-            text = agk[efType].Dequeue();
+            text = floatTextPool[efType].Dequeue();
         }
         else
         {
@@ -57,14 +57,14 @@ public partial class FishingBattleUI : BaseUIForm
         {
             text.text = value;
         }
-        acw.AddChild(text);
+        CurViewport2.AddChild(text);
         text.position = FishingUtility.GetFGuiScreenPos(worldPos);
         // Drifts 50 to 70 units right and 50 to 70 units up over 0.5s. On completion the field is
         // detached and returned to its type's pool.
         text.TweenMove(new Vector2((text.position.x + 50 + 20 * Random.value), text.position.y - (50 + 20 * Random.value)), 0.5f).OnComplete(delegate ()
         {
             text.RemoveIt();
-            agk[efType].Enqueue(text);
+            floatTextPool[efType].Enqueue(text);
         });
     }
 
@@ -85,8 +85,8 @@ public partial class FishingBattleUI : BaseUIForm
         GameObject effObj = PrefabPoolingSystem.Spawn("hit0" + effType, true, posDefault);
         Transform effT = effObj.transform;
         effObj.SetActive(true);
-        effT.SetParent(aap);
-        effT.localScale = agl;
+        effT.SetParent(m_TransBulletCapacity);
+        effT.localScale = effectScale;
         var value = val > 0 ? val.ToString() : string.Empty;
         effT.GetChild(0).GetComponent<TextMesh>().text = value;
 
@@ -139,11 +139,11 @@ public partial class FishingBattleUI : BaseUIForm
     {
         UIManager uiManager = UIManager.Instance;
 
-        // Death results are only applied while none of these overlay panels is open and afv is
-        // false.
+        // Death results are only applied while none of these overlay panels is open and isSettling
+        // is false.
         return !uiManager.IsShowUIForm("BattleSettlement") && !uiManager.IsShowUIForm("TipsBox") &&
                !uiManager.IsShowUIForm("HelpGameUI") && !uiManager.IsShowUIForm("ExitMatchResultPanel") &&
-               !uiManager.IsShowUIForm("FishList") && !uiManager.IsShowUIForm("OtherRoleMessag") && !afv;
+               !uiManager.IsShowUIForm("FishList") && !uiManager.IsShowUIForm("OtherRoleMessag") && !isSettling;
     }
 
     /// <summary>
@@ -162,7 +162,7 @@ public partial class FishingBattleUI : BaseUIForm
         // the wave can advance on this same kill.
         if (FishingUtility.GetGameGenre() == GameGenre.GATE)
         {
-            if (afl == GateSubType.QCSF || afl == GateSubType.GUILD_COPY)
+            if (gateSubType == GateSubType.QCSF || gateSubType == GateSubType.GUILD_COPY)
             {
                 gateFishKilled++;
                 CheckGateNextWave();
@@ -214,22 +214,22 @@ public partial class FishingBattleUI : BaseUIForm
         //乾线躲藏处理怪物死亡相关逻辑
         if (FishingUtility.GetGameGenre() == GameGenre.GATE)
         {
-            if (afl == GateSubType.QCSF)
+            if (gateSubType == GateSubType.QCSF)
             {
-                acb.Killed(fishKind.fish_kind_id);
+                gt.Killed(fishKind.fish_kind_id);
             }
 
             //大怪吃AI怪随机出怪逻辑
-            if (agb == false && aga.ContainsKey(fishKind.fish_uid))
+            if (isRandomCrowdActive == false && summonerCrowdArrayIDs.ContainsKey(fishKind.fish_uid))
             {
-                agb = true;
-                afz.Clear();
+                isRandomCrowdActive = true;
+                timerAxisSpawnTimes.Clear();
                 // Queued as if the server sent it, so the usual message pipeline switches the
                 // scene.
                 Network.fishProtoQueue.Enqueue(new MDM_GF_GAME_SUB_S_SWITCH_SCENE());
 
                 //仅在当前波触发新的随机怪物波次
-                var randomFishCrowTableID = aga[fishKind.fish_uid];
+                var randomFishCrowTableID = summonerCrowdArrayIDs[fishKind.fish_uid];
                 var fishCrowdArrayTable = LoadTables.GetInstance().GetValue<FishCrowdArrayTable>(randomFishCrowTableID);
                 // The int Random.Range excludes its upper bound, so the index always stays inside
                 // the list. An empty list would have no valid index.
@@ -261,8 +261,9 @@ public partial class FishingBattleUI : BaseUIForm
                 for (int i = 0; i < minCrowdTraceNTF.fish_count; i++)
                 {
                     CrowdFishInfo item = new CrowdFishInfo();
-                    // Client-made uids count up from afw, so each fish in the group gets a new id.
-                    item.fish_uid = ++afw;
+                    // Client-made uids count up from clientFishUid, so each fish in the group gets
+                    // a new id.
+                    item.fish_uid = ++clientFishUid;
                     item.Blood = LoadTables.GetInstance().GetValue<FishTable>((int)crowelInfoTable.fishKindIDs[i]).PVEBlood;
                     minCrowdTraceNTF.crowdFishInfos[i] = item;
                 }
@@ -273,7 +274,7 @@ public partial class FishingBattleUI : BaseUIForm
                 TraceTable traceTable = LoadTables.GetInstance().GetValue<TraceTable>((int)minCrowdTraceNTF.trace_id);
                 FairyGUI.Timers.inst.Add(traceTable.duration, 1, delegate (object param)
                 {
-                    agb = false;
+                    isRandomCrowdActive = false;
                 });
             }
         }
@@ -284,19 +285,19 @@ public partial class FishingBattleUI : BaseUIForm
     /// </summary>
     void CheckGateNextWave()
     {
-        Debug.Log("CheckGateNextWave gateFishKilled: " + gateFishKilled + " ,curWaveNeedKill: " + afj + " curGateWave: " + afh + " ,qcsfLayer: " + qcsfLayer);
-        // Exact equality: the wave advances only on the kill that reaches afj, and only while afh
-        // is below the last wave afi.
-        if (gateFishKilled == afj &&
-            afh < afi)
+        Debug.Log("CheckGateNextWave gateFishKilled: " + gateFishKilled + " ,curWaveNeedKill: " + curWaveNeedKill + " curGateWave: " + curGateWave + " ,qcsfLayer: " + qcsfLayer);
+        // Exact equality: the wave advances only on the kill that reaches curWaveNeedKill, and only
+        // while curGateWave is below the last wave waveCount.
+        if (gateFishKilled == curWaveNeedKill &&
+            curGateWave < waveCount)
         {
             Debug.Log("<color=#FFFF00>--- play next wave ani</color>");
-            // Counters and afz are reset before the title plays, so kills in the new wave start
-            // from zero.
+            // Counters and timerAxisSpawnTimes are reset before the title plays, so kills in the
+            // new wave start from zero.
             gateFishKilled = 0;
-            afh++;
-            afz.Clear();
-            afx = 0;
+            curGateWave++;
+            timerAxisSpawnTimes.Clear();
+            gateTimerCount = 0;
             PlayBGLoopMusic();
             PlayChapterTitle();
         }
@@ -450,11 +451,11 @@ public partial class FishingBattleUI : BaseUIForm
     private Vector2 GetPosWithChairID(ushort uChairID, uint cannonID)
     {
         var logicChairID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        var cannonLocalPos = abr[logicChairID].LocalToRoot(Vector2.zero, GRoot.inst);
+        var cannonLocalPos = paoComponent[logicChairID].LocalToRoot(Vector2.zero, GRoot.inst);
         // Chairs 0 and 1 place the offset below the cannon, the others above.
         var flagP = logicChairID <= 1 ? -1 : 1;
         // The local player's spot is the screen position of the world origin, not the cannon.
-        var cachePosVector2 = uChairID == BulletCount.MyUniqueChairID ? (Vector2)FishingUtility.GetFGuiScreenPos(Vector3.zero) : cannonLocalPos + new Vector2(abr[logicChairID].width / 2, flagP * abt[logicChairID].hulu.height);
+        var cachePosVector2 = uChairID == BulletCount.MyUniqueChairID ? (Vector2)FishingUtility.GetFGuiScreenPos(Vector3.zero) : cannonLocalPos + new Vector2(paoComponent[logicChairID].width / 2, flagP * fishCannons[logicChairID].hulu.height);
         return cachePosVector2;
     }
 
@@ -468,13 +469,13 @@ public partial class FishingBattleUI : BaseUIForm
     private void ShowMetalEffect(int willCreatedCount, GameObject fishObj, ushort uChairID, uint cannonID, float goldSize, long score, bool isInitialAnimNum)
     {
         var logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        var toPos = abt[logicID].bulletOrGold.LocalToRoot(Vector2.zero, GRoot.inst);
+        var toPos = fishCannons[logicID].bulletOrGold.LocalToRoot(Vector2.zero, GRoot.inst);
         // The local player's coins use a different texture from other players'.
         string headCoinTex = uChairID == BulletCount.MyUniqueChairID ? "others_gold_putong" : "others_gold_putong_yin";
         for (var i = 0; i < willCreatedCount; i++)
         {
             // Each coin starts at a random point on the fish.
-            var info = GetFeaturedMetalInfo(headCoinTex, acv, FishingUtility.GetFGuiScreenPos(RandomVector(fishObj)), Vector3.one * goldSize);
+            var info = GetFeaturedMetalInfo(headCoinTex, CurViewport, FishingUtility.GetFGuiScreenPos(RandomVector(fishObj)), Vector3.one * goldSize);
             info.go.SetActive(true);
             info.particleSystem.Play();
 
@@ -513,7 +514,7 @@ public partial class FishingBattleUI : BaseUIForm
         // Only the local player's coins queue a floating number and play the sound.
         if (uChairID == BulletCount.MyUniqueChairID)
         {
-            abx[FishingUtility.GetLogicChairID(uChairID, cannonID)].Enqueue(willBeDisposed);
+            uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue[FishingUtility.GetLogicChairID(uChairID, cannonID)].Enqueue(willBeDisposed);
             CreateMetalTweenCallback(uChairID, cannonID);
             FishingUtility.PlayAudio("GetGold");
         }
@@ -528,25 +529,26 @@ public partial class FishingBattleUI : BaseUIForm
     private TweenCallback CreateMetalTweenCallback(ushort uChairID, uint cannonID)
     {
         ushort logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        // abw marks a number still floating for this cannon. New scores wait in abx, and
+        // cannonTransitionQueueReadyUpdate marks a number still floating for this cannon. New
+        // scores wait in uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue, and
         // OnFinishedTweening can show the next one.
-        if (abw[logicID])
+        if (cannonTransitionQueueReadyUpdate[logicID])
             return null;
         // Cannons 0 and 1 float the number upwards by 1.5 units, the others downwards.
         var flag = logicID <= 1 ? 1.5f : -1.5f;
-        if (abx[logicID].Count > 0)
+        if (uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue[logicID].Count > 0)
         {
-            abw[logicID] = true;
+            cannonTransitionQueueReadyUpdate[logicID] = true;
             var cachedPos = GetCannonTextNamePos(uChairID, cannonID);
-            abu[logicID].localScale = new Vector3(.12f, .12f, .12f);
-            abu[logicID].position = cachedPos;
-            abv[logicID].text = abx[logicID].Dequeue().ToString();
-            abu[logicID].DOMoveY(cachedPos.y + flag, 0.3f).OnComplete(() => OnFinishedTweening(logicID));
+            chairMarkers[logicID].localScale = new Vector3(.12f, .12f, .12f);
+            chairMarkers[logicID].position = cachedPos;
+            chairMarkerTexts[logicID].text = uniqueChairID_LastModifyTimeStamp_cannonTransitionQueue[logicID].Dequeue().ToString();
+            chairMarkers[logicID].DOMoveY(cachedPos.y + flag, 0.3f).OnComplete(() => OnFinishedTweening(logicID));
         }
         else
         {
             // With the queue empty the number object is moved off screen.
-            abu[logicID].position = HIDE_POS;
+            chairMarkers[logicID].position = HIDE_POS;
         }
         // This always returns null. The work happens through the tween callbacks.
         return null;
@@ -564,7 +566,7 @@ public partial class FishingBattleUI : BaseUIForm
         {
             var logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
             // Raised by 3 units for chairs 0 and 1, lowered by 3 for the others.
-            return CalculateWhereToThrow(logicID, abt[logicID].nameTextField, new Vector2(abt[logicID].nameTextField.width / 2, 0), logicID <= 1 ? 3 : -3);
+            return CalculateWhereToThrow(logicID, fishCannons[logicID].nameTextField, new Vector2(fishCannons[logicID].nameTextField.width / 2, 0), logicID <= 1 ? 3 : -3);
         }
     }
 
@@ -576,7 +578,7 @@ public partial class FishingBattleUI : BaseUIForm
     private Vector3 GetCannonTextNamePos(ushort uChairID, uint cannonID)
     {
         var logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
-        return CalculateWhereToThrow(logicID, abt[logicID].nameTextField, new Vector2(abt[logicID].nameTextField.width / 2, 0));
+        return CalculateWhereToThrow(logicID, fishCannons[logicID].nameTextField, new Vector2(fishCannons[logicID].nameTextField.width / 2, 0));
     }
 
     /// <summary>
@@ -603,7 +605,7 @@ public partial class FishingBattleUI : BaseUIForm
     /// <param name="gameStatusInfo"></param>
     private void RefreshGameStatusData(ushort uChairID, int chairIDIdx, int gameSelfIndex)
     {
-        var gameStatusInfo = afu.gameStatusInfo[chairIDIdx];
+        var gameStatusInfo = gameStatus.gameStatusInfo[chairIDIdx];
 
         // CannonID 0 means no cannon at this slot, so nothing is set up.
         if (gameStatusInfo.CannonID == 0)
@@ -619,8 +621,8 @@ public partial class FishingBattleUI : BaseUIForm
             return;
         }
 
-        OnCannonMultipleChanged(uChairID, gameSelfIndex, gameStatusInfo.CannonID, afu.gun_value[uChairID],
-            afu.body_money[uChairID], afu.initialEnergy[uChairID], afu.maxEnergy[uChairID],
+        OnCannonMultipleChanged(uChairID, gameSelfIndex, gameStatusInfo.CannonID, gameStatus.gun_value[uChairID],
+            gameStatus.body_money[uChairID], gameStatus.initialEnergy[uChairID], gameStatus.maxEnergy[uChairID],
             gameStatusInfo.InitiativeSkillId, gameStatusInfo.fairyInfo, gameStatusInfo.userAmulet);
 
         OnEquipSkillButtonSwitch(uChairID, gameStatusInfo.CannonID, gameStatusInfo.equipmentIDs, gameStatusInfo.fairyInfo.fairyID, gameStatusInfo.userAmulet);
@@ -635,12 +637,12 @@ public partial class FishingBattleUI : BaseUIForm
             if(gameStatusInfo.InitiativeSkillId != 0 && gameSelfIndex == 0)
             {
                 var skillIcon = LoadTables.GetInstance().GetValue<SkillTable>(gameStatusInfo.InitiativeSkillId).skillIcon;
-                aax.url = string.Format("ui://HuluUi/{0}", skillIcon);
-                aay.url = string.Format("ui://HuluUi/{0}", skillIcon);
-                abe.url = string.Format("ui://HuluUi/{0}", skillIcon);
-                abf.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                bullet_capacity_gray_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                bullet_capacity_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                skill_capacity_gray_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
+                skill_capacity_icon.url = string.Format("ui://HuluUi/{0}", skillIcon);
                 // A quick-match player with no money gets the blink-star prompt.
-                if (afu.body_money[uChairID] == 0)
+                if (gameStatus.body_money[uChairID] == 0)
                 {
                     if(FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH)
                     {
@@ -698,9 +700,9 @@ public partial class FishingBattleUI : BaseUIForm
         }
         ushort logicID = FishingUtility.GetLogicChairID(uChairID, cannonID);
         Debug.Log("set cannon true - InitCannon " + logicID);
-        abr[logicID].visible = abs[logicID].visible = true;
+        paoComponent[logicID].visible = paoKouComponents[logicID].visible = true;
 
-        var cachedCannon = abt[logicID];
+        var cachedCannon = fishCannons[logicID];
         cachedCannon.hulu.rotation = 0;
         var glLoader = cachedCannon.hulu.asLoader;
         // The loader is cleared before the idle animation url is set.
@@ -734,7 +736,7 @@ public partial class FishingBattleUI : BaseUIForm
                 firedBullet.enabled = true;
             }
             firedBullet.cannonWorldPos = hulu.transform.position;
-            FiredBullets.aaf = acx;
+            FiredBullets.effectLayer = CurViewport3;
             firedBullet.uChairID = uChairID;
             firedBullet.cannonID = cannonID;
             firedBullet.cannonSelfIndex = cannonSelfIndex;
@@ -761,13 +763,13 @@ public partial class FishingBattleUI : BaseUIForm
         // Chairs 0 and 1 show the multiple in the bottom field, the others in the top field.
         if (logicID <= 1)
         {
-            abt[logicID].bottomGunValueTextField.visible = true;
-            abt[logicID].bottomGunValueTextField.text = newCannonMultiple.ToString();
+            fishCannons[logicID].bottomGunValueTextField.visible = true;
+            fishCannons[logicID].bottomGunValueTextField.text = newCannonMultiple.ToString();
         }
         else
         {
-            abt[logicID].topGunValueTextField.visible = true;
-            abt[logicID].topGunValueTextField.text = newCannonMultiple.ToString();
+            fishCannons[logicID].topGunValueTextField.visible = true;
+            fishCannons[logicID].topGunValueTextField.text = newCannonMultiple.ToString();
         }
     }
 
@@ -803,22 +805,22 @@ public partial class FishingBattleUI : BaseUIForm
             {
                 // In gold mode the cached user score is updated as well as the label.
                 FishingUtility.GetUserComeOrMatch(cannonProp.userID).userCome.UserInfoHead.UserScoreInfo.Score = gold;
-                abt[logicID].bulletOrGoldTextField.text = gold.ToString();
+                fishCannons[logicID].bulletOrGoldTextField.text = gold.ToString();
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.GATE)
             {
                 // Gate mode shows a dash instead of gold.
-                abt[logicID].bulletOrGoldTextField.text = "——";
+                fishCannons[logicID].bulletOrGoldTextField.text = "——";
             }
             else if (FishingUtility.GetGameGenre() == GameGenre.QUICKMATCH)
             {
-                abt[logicID].bulletOrGoldTextField.text = gold.ToString();
+                fishCannons[logicID].bulletOrGoldTextField.text = gold.ToString();
             }
 
             if (FishingUtility.GetGameGenre() ==
                 GameGenre.DAILYMATCH)
             {
-                abt[logicID].bulletOrGoldTextField.text = gold.ToString();
+                fishCannons[logicID].bulletOrGoldTextField.text = gold.ToString();
             }
         }
     }

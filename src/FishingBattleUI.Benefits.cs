@@ -24,7 +24,7 @@ public partial class FishingBattleUI : BaseUIForm
 				int vipLv = LoadTables.GetInstance().GetValue<VipFunctionTable>((int) MainUI.LoginMsg.lGameVIPLV).Quota;
 				string tips = string.Format(LoadTables.GetInstance().GetValue<Game_StringTable>(145).msg, vipLv, showData.MaxNumber - showData.Number);
 				TipsBox.Instance.ShowTwoBtnTipsPanel(tips, string.Empty, LoadTables.GetInstance().GetValue<Game_StringTable>(31).msg,
-					LoadTables.GetInstance().GetValue<Game_StringTable>(32).msg, ml, null, null);
+					LoadTables.GetInstance().GetValue<Game_StringTable>(32).msg, UserGetBenefitsInfo, null, null);
 			}
 		}
 	}
@@ -43,21 +43,21 @@ public partial class FishingBattleUI : BaseUIForm
 
 	private void SubscribeEvent()
 	{
-		pl();
+		RegisterBattleMessages();
 	}
 
 	void HideAllMsgOnUI()
 	{
-		afe.visible = false;
-		afp.visible = false;
-		afm.visible = false;
+		layerMsg.visible = false;
+		waveTips.visible = false;
+		checkpoint.visible = false;
 	}
 
 	void btn_ShenLinSP_Hit()
 	{
-		iu(false, 4);
-		acu = true;
-		acn.touchable = true;
-		hj(true);
+		SetControlPanelOpen(false, 4);
+		isSeatShown = true;
+		controlPanel.touchable = true;
+		SetCannonSeatVisible(true);
 	}
 }
