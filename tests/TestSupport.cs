@@ -139,9 +139,15 @@ public static class TestGame
         }
         if (Network.FishNetwork != null)
         {
+            int gone = Count("game client gone");
             Network.FishNetwork.Close();
             Player.Frames(5);
             Network.FishNetwork = null;
+            // The server leaves the room as it sees the link go: logged before a later test's Reset.
+            for (int i = 0; i < 100 && Count("game client gone") == gone; i++)
+            {
+                Thread.Sleep(10);
+            }
         }
         ProtoListener.isLogonFinish = false;
         FishingUtility.ClearFishing();
@@ -181,6 +187,17 @@ public static class TestGame
         lock (log)
         {
             return log.Skip(mark).Any(l => l.Contains(text));
+        }
+    }
+
+    /// <summary>
+    /// How many lines holding text the server logged since it started.
+    /// </summary>
+    private static int Count(string text)
+    {
+        lock (log)
+        {
+            return log.Count(l => l.Contains(text));
         }
     }
 

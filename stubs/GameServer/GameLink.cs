@@ -104,7 +104,25 @@ public static class GameLink
     {
         dataFolder = data;
         Port = port;
-        Link.Serve("game", port, Handle);
+        Link.Serve("game", port, Handle, Gone);
+    }
+
+    /// <summary>
+    /// A client gone from a room whose fish still come leaves it at once, as the fish's next send
+    /// to the closed link would.
+    /// </summary>
+    static void Gone(Link link)
+    {
+        Room room;
+        lock (rooms)
+        {
+            rooms.TryGetValue(link, out room);
+        }
+        if (room == null) return;
+        lock (room)
+        {
+            if (room.fishTimer != null) Leave(link, room);
+        }
     }
 
     static void Handle(Link link, int main, int sub, byte[] body)

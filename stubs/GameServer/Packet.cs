@@ -38,9 +38,9 @@ public class Link
 
     /// <summary>
     /// Listens on 127.0.0.1:port; every client gets a thread that reads its packets and hands
-    /// each to handle (main, sub, body).
+    /// each to handle (main, sub, body), and the connection to gone when the client has left.
     /// </summary>
-    public static TcpListener Serve(string name, int port, Action<Link, int, int, byte[]> handle)
+    public static TcpListener Serve(string name, int port, Action<Link, int, int, byte[]> handle, Action<Link> gone = null)
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
@@ -52,14 +52,14 @@ public class Link
                 try { client = listener.AcceptTcpClient(); }
                 catch (SocketException) { return; }
                 catch (ObjectDisposedException) { return; }
-                new Thread(() => Read(name, client, handle)) { IsBackground = true }.Start();
+                new Thread(() => Read(name, client, handle, gone)) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
         Console.WriteLine(name + " on 127.0.0.1:" + port);
         return listener;
     }
 
-    static void Read(string name, TcpClient client, Action<Link, int, int, byte[]> handle)
+    static void Read(string name, TcpClient client, Action<Link, int, int, byte[]> handle, Action<Link> gone)
     {
         using (client)
         {
@@ -79,6 +79,7 @@ public class Link
                 }
             }
             catch (IOException) { }
+            if (gone != null) gone(link);
             Console.WriteLine(name + " client gone");
         }
     }
