@@ -134,23 +134,8 @@ public class EquipTests
         Assert.Equal("id=21,22,23&spirits=7001,7001,7001", Requests("Equipment/EquipmentSpiritCompose").Last());
         Assert.Equal("赤炎晶", Text(e + "remix/name"));
         Assert.True(EquipmentPanel.Instance.upgradeSuccess.visible);
-    }
 
-    /// <summary>
-    /// A fuse uses up the three gems and empties their slots, so fuse clicked again sends nothing.
-    /// </summary>
-    [Fact]
-    public void FuseAgainAfterAFuseSendsNothing()
-    {
-        string e = Equipment(4);
-        Until(() => ((GList)Player.Find(e + "remix/material_list")).numItems == 96);
-        for (int i = 0; i < 3; i++)
-        {
-            Player.Click(e + "remix/material_list/" + i);
-        }
-        Player.Click(e + "remix/bt_compound");
-        Until(() => Text(e + "remix/name") == "赤炎晶");
-
+        // The fuse used up the three gems and emptied their slots: fuse again sends nothing.
         Player.Click(e + "remix/bt_compound");
         Assert.Single(Requests("Equipment/EquipmentSpiritCompose"));
     }
