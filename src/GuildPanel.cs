@@ -121,10 +121,9 @@ public class GuildPanel : BaseUIForm
 
     private void GuildInfoSucceed(HttpConvert a)
     {
-        // guildInfo is set and its ID copied into CgInfo before the 103013 check runs, so data
-        // must be non-null even for that reply.
+        // The 103013 reply carries no guild data, so its ID is copied into CgInfo only after that
+        // check.
         guildInfo = a.data as GuildInfoData;
-        CgInfo.ID = guildInfo.ID;
 
         if (a.code == 103013) //您不再此公会，请选择加入相关公会或自行建立
         {
@@ -133,6 +132,7 @@ public class GuildPanel : BaseUIForm
             TipsBox.Instance.ShowTipsBox(LoadTables.GetInstance().GetValue<Game_StringTable>(70).msg);
             return;
         }
+        CgInfo.ID = guildInfo.ID;
 
         // The auto-click waits for the details reply, so the opened form can rely on CgInfo.ID
         // already being set.

@@ -297,6 +297,30 @@ public class SocialTests : IDisposable
     }
 
     /// <summary>
+    /// A role the guild has dropped opens it: the server's not-in-guild answer, with no guild data,
+    /// takes it back to the lobby with string 70.
+    /// </summary>
+    [Fact]
+    public void ARoleNoLongerInItsGuildIsSentBackToTheLobby()
+    {
+        uint uid = MainUI.LoginMsg.dwUserID;
+        MainUI.LoginMsg.dwUserID = 10009;
+        MainUI.Instance.isJoinGuild = true;
+        try
+        {
+            MainUI.Instance.openGuild();
+        }
+        finally
+        {
+            MainUI.LoginMsg.dwUserID = uid;
+        }
+
+        Assert.Equal(Msg(70), Tip().text);
+        Assert.False(UIManager.Instance.IsShowUIForm("GuildPanel"));
+        Assert.True(UIManager.Instance.IsShowUIForm("MainUI"));
+    }
+
+    /// <summary>
     /// Learning goes up to the level the guild has unlocked; unlocking goes up to the skill's
     /// maximum and costs the guild the table's contribution of the level unlocked.
     /// </summary>
