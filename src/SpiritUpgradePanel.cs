@@ -159,11 +159,17 @@ public class SpiritUpgradePanel : BaseUIForm
     }
 
     /// <summary>
-    /// The success effect starts after a 0.2 s delay. The list and the battery fight data are
-    /// refreshed straight away.
+    /// A refusal shows the server's message. Otherwise the success effect starts after a 0.2 s
+    /// delay, and the list and the battery fight data are refreshed straight away.
     /// </summary>
     private void GetResult(HttpConvert http)
     {
+        if (http.code != 0)
+        {
+            TipsBox.Instance.ShowTipsBox(http.msg);
+            return;
+        }
+
         FairyGUI.Timers.inst.Add(0.2f, 0, ShowSuccess);
 
         SpiritPanel.Instance.Refresh();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
 using Xunit;
@@ -259,7 +260,7 @@ public class EquipTests
 
     /// <summary>
     /// A spirit upgrades only with all its materials: one short opens their ways to get, one with
-    /// enough sends the upgrade of that spirit.
+    /// enough sends the upgrade of that spirit, and the server may still refuse it.
     /// </summary>
     [Fact]
     public void SpiritUpgradeNeedsAllItsMaterials()
@@ -277,5 +278,10 @@ public class EquipTests
         Player.Click(Pane("SpiritUpgradePanel") + "Content/bt_lock");
         Assert.Equal("userMagicSoulId=51&spiritId=6001", Requests("Magic/MagicSoulUpgrade").Last());
         Until(() => !UIManager.Instance.IsShowUIForm("SpiritUpgradePanel"));
+
+        // A refused upgrade shows the server's message, not the success.
+        UIManager.Instance.ShowUIForms("SpiritUpgradePanel", new object[] { 6001, new List<MaterialData>(), 52 });
+        Player.Click(Pane("SpiritUpgradePanel") + "Content/bt_lock");
+        Assert.Equal("元魂石不足", Text("TipsBox/TipsBox/tips"));
     }
 }
