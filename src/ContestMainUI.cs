@@ -304,8 +304,12 @@ public class ContestMainUI : BaseUIForm
 
         // The battery endpoint serves both sides. When the first battery belongs to the logged-in
         // user, the list fills the self panel; otherwise it is treated as the selected opponent
-        // and enables the fight button. An empty list after filtering out BatteryID 0 makes
-        // adata[0] throw.
+        // and enables the fight button. An empty list after filtering out BatteryID 0 names
+        // neither side, so it fills nothing.
+        if (adata.Count == 0)
+        {
+            return;
+        }
         if (adata[0].UserID == MainUI.LoginMsg.dwUserID)
         {
             self_match_num.text = adata.Count.ToString();

@@ -6,7 +6,7 @@ using static TestGame;
 
 /// <summary>
 /// The arena (比武场) from the lobby's PvP entrance, on the stand-in's data: 测试玩家 (10001, rank
-/// 120) against three opponents; the challenge's fight input pits 10001 (attack 300) against
+/// 120) against four opponents; the challenge's fight input pits 10001 (attack 300) against
 /// 20001 (attack 200).
 /// </summary>
 public class PvpScreenTests
@@ -73,6 +73,21 @@ public class PvpScreenTests
         Assert.Equal("3600", Text("ContestMainUI/biwu_select/other_wa_info1/zhanli_num1"));
         Assert.Equal("2500", Text("ContestMainUI/biwu_select/other_wa_info3/zhanli_num2"));
         Assert.False(Player.Find("ContestMainUI/biwu_select/bt_fight").grayed);
+    }
+
+    /// <summary>
+    /// An opponent with no cannons fills no cannon panel and leaves the fight off.
+    /// </summary>
+    [Fact]
+    public void AnOpponentWithNoCannonsCannotBeFought()
+    {
+        OpenArena();
+
+        Player.Click("ContestMainUI/biwu_select/select_list/3");
+
+        Assert.Equal("pt=0&at=0&ap=1&uid=20004", Requests("GetPVPBatteryInfo").Last());
+        Assert.Equal("新秀", Text("ContestMainUI/biwu_select/name"));
+        Assert.True(Player.Find("ContestMainUI/biwu_select/bt_fight").grayed);
     }
 
     /// <summary>
