@@ -46,7 +46,7 @@ public class AddFriendItem : GComponent
             MainUI.LoginMsg.dwUserID.ToString(), fid.ToString(), handlerStr);
     }
 
-    private void handleCallback(HttpConvert data)
+    public static void handleCallback(HttpConvert data)
     {
         TipsBox.Instance.ShowTipsBox(data.msg);
         // Both lists refresh only on success, since an accepted request moves into the friend

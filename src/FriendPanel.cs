@@ -131,11 +131,15 @@ public class FriendPanel : BaseUIForm
 
     private void clearReq()
     {
-        // Only rendered request items are refused; with a virtual list, requests outside the
-        // visible rows are not touched here.
-        foreach (GObject item in jsqList.GetChildren())
+        // Every request is refused, not only the rows the virtual list has rendered.
+        if (mJsqList == null)
         {
-            (item as AddFriendItem).refuse();
+            return;
+        }
+        foreach (FriendData data in mJsqList)
+        {
+            Singleton<HttpHelper>.Instance.requestHandleFriendApplication<string>("InterfaceQpApi/Friend/SetNewFriendApplication.aspx", AddFriendItem.handleCallback,
+                MainUI.LoginMsg.dwUserID.ToString(), data.FID.ToString(), "0");
         }
     }
 
