@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 using System.Net.Sockets;
@@ -26,10 +27,10 @@ public class Network
 
     /// <summary>
     /// Timer_Elapsed adds UI messages to plazaProtoQueue from a System.Timers thread-pool thread,
-    /// not the main thread.
+    /// not the main thread, so both queues are safe across threads.
     /// </summary>
-    public static Queue<object> plazaProtoQueue = new Queue<object>(200);
-    public static Queue<object> fishProtoQueue = new Queue<object>(300);
+    public static ConcurrentQueue<object> plazaProtoQueue = new ConcurrentQueue<object>();
+    public static ConcurrentQueue<object> fishProtoQueue = new ConcurrentQueue<object>();
 
     private static Network _plazaNetwork;
     /// <summary>

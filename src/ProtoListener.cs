@@ -51,13 +51,14 @@ public class ProtoListener : MonoBehaviour
 
     void Update()
     {
-        while (Network.plazaProtoQueue.Count > 0)
+        object proto;
+        while (Network.plazaProtoQueue.TryDequeue(out proto))
         {
-            HandleProto(Network.plazaProtoQueue.Dequeue());
+            HandleProto(proto);
         }
-        while (Network.fishProtoQueue.Count > 0)
+        while (Network.fishProtoQueue.TryDequeue(out proto))
         {
-            HandleProto(Network.fishProtoQueue.Dequeue());
+            HandleProto(proto);
         }
     }
 
