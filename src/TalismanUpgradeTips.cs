@@ -173,12 +173,17 @@ public class TalismanUpgradeTips : BaseUIForm
     }
 
     /// <summary>
-    /// Closes first, then refreshes whichever screen started the upgrade; the fight value is
-    /// refreshed in both cases.
+    /// Closes first, then shows a refusal's message, or refreshes whichever screen started the
+    /// upgrade; the fight value is refreshed in both of those cases.
     /// </summary>
     void upgradedata(HttpConvert msg)
     {
          close();
+         if (msg.code != 0)
+         {
+            TipsBox.Instance.ShowTipsBox(msg.msg);
+            return;
+         }
          if (type == 1)
          {
             HLTrain.Instance.talismanContent.playUpgrade();

@@ -279,9 +279,13 @@ public class EquipTests
         Assert.Equal("userMagicSoulId=51&spiritId=6001", Requests("Magic/MagicSoulUpgrade").Last());
         Until(() => !UIManager.Instance.IsShowUIForm("SpiritUpgradePanel"));
 
-        // A refused upgrade shows the server's message, not the success.
-        UIManager.Instance.ShowUIForms("SpiritUpgradePanel", new object[] { 6001, new List<MaterialData>(), 52 });
+        // A refused upgrade or unlock shows the server's message, not the success.
+        UIManager.Instance.ShowUIForms("SpiritUpgradePanel", new object[] { 6011, new List<MaterialData>(), 52 });
         Player.Click(Pane("SpiritUpgradePanel") + "Content/bt_lock");
-        Assert.Equal("元魂石不足", Text("TipsBox/TipsBox/tips"));
+        Assert.Equal("升级失败", Text("TipsBox/TipsBox/tips"));
+        TipsBox.Instance.contentPane.GetChild("tips").text = string.Empty;
+        UIManager.Instance.ShowUIForms("TalismanUpgradeTips", new object[] { 3, new List<MaterialData>(), new int[] { 52, 6011 } });
+        Player.Click(Pane("TalismanUpgradeTips") + "Content1/confirm");
+        Assert.Equal("升级失败", Text("TipsBox/TipsBox/tips"));
     }
 }
