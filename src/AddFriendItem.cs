@@ -32,21 +32,21 @@ public class AddFriendItem : GComponent
     public void agree()
     {
         // The server reads "1" as accept and "0" as refuse.
-        handleFriend("1");
+        handleFriend(fid, "1");
     }
 
     public void refuse()
     {
-        handleFriend("0");
+        handleFriend(fid, "0");
     }
 
-    private void handleFriend(string handlerStr)
+    public static void handleFriend(int fid, string handlerStr)
     {
         Singleton<HttpHelper>.Instance.requestHandleFriendApplication<string>("InterfaceQpApi/Friend/SetNewFriendApplication.aspx", handleCallback,
             MainUI.LoginMsg.dwUserID.ToString(), fid.ToString(), handlerStr);
     }
 
-    public static void handleCallback(HttpConvert data)
+    private static void handleCallback(HttpConvert data)
     {
         TipsBox.Instance.ShowTipsBox(data.msg);
         // Both lists refresh only on success, since an accepted request moves into the friend

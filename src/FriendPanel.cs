@@ -138,8 +138,7 @@ public class FriendPanel : BaseUIForm
         }
         foreach (FriendData data in mJsqList)
         {
-            Singleton<HttpHelper>.Instance.requestHandleFriendApplication<string>("InterfaceQpApi/Friend/SetNewFriendApplication.aspx", AddFriendItem.handleCallback,
-                MainUI.LoginMsg.dwUserID.ToString(), data.FID.ToString(), "0");
+            AddFriendItem.handleFriend(data.FID, "0");
         }
     }
 
