@@ -58,12 +58,18 @@ public class PvpScreenTests
     }
 
     /// <summary>
-    /// An opponent's cannons come by its own uid and make the fight possible.
+    /// An opponent's cannons come by its own uid and make the fight possible; one with no cannons
+    /// fills no cannon panel and leaves the fight off.
     /// </summary>
     [Fact]
     public void AnOpponentsCannonsAreItsOwnAndEnableTheFight()
     {
         OpenArena();
+
+        Player.Click("ContestMainUI/biwu_select/select_list/3");
+        Assert.Equal("pt=0&at=0&ap=1&uid=20004", Requests("GetPVPBatteryInfo").Last());
+        Assert.Equal("新秀", Text("ContestMainUI/biwu_select/name"));
+        Assert.True(Player.Find("ContestMainUI/biwu_select/bt_fight").grayed);
 
         Player.Click("ContestMainUI/biwu_select/select_list/1");
 
@@ -73,21 +79,6 @@ public class PvpScreenTests
         Assert.Equal("3600", Text("ContestMainUI/biwu_select/other_wa_info1/zhanli_num1"));
         Assert.Equal("2500", Text("ContestMainUI/biwu_select/other_wa_info3/zhanli_num2"));
         Assert.False(Player.Find("ContestMainUI/biwu_select/bt_fight").grayed);
-    }
-
-    /// <summary>
-    /// An opponent with no cannons fills no cannon panel and leaves the fight off.
-    /// </summary>
-    [Fact]
-    public void AnOpponentWithNoCannonsCannotBeFought()
-    {
-        OpenArena();
-
-        Player.Click("ContestMainUI/biwu_select/select_list/3");
-
-        Assert.Equal("pt=0&at=0&ap=1&uid=20004", Requests("GetPVPBatteryInfo").Last());
-        Assert.Equal("新秀", Text("ContestMainUI/biwu_select/name"));
-        Assert.True(Player.Find("ContestMainUI/biwu_select/bt_fight").grayed);
     }
 
     /// <summary>
