@@ -173,8 +173,8 @@ public class TalismanUpgradeTips : BaseUIForm
     }
 
     /// <summary>
-    /// Closes first, then shows a refusal's message, or refreshes whichever screen started the
-    /// upgrade; the fight value is refreshed in both of those cases.
+    /// Closes first. A refusal shows the server's message; otherwise whichever screen started the
+    /// upgrade is refreshed, and the fight value with it.
     /// </summary>
     void upgradedata(HttpConvert msg)
     {
